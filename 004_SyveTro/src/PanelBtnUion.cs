@@ -105,6 +105,10 @@ namespace SyveTro{
         /// The child tab indexes set here are what Btn_MouseDown uses to tell decrease (1) from
         /// increase (2).
         /// </summary>
+        public void SetTabIndex(int index, int code, string format)
+        {
+            SetTabIndex(index, code, format, "");
+        }
         public void SetTabIndex(int index, int code, string format, string unit)
         {
             TabIndex = index;
@@ -116,6 +120,10 @@ namespace SyveTro{
             btnInc.TabIndex = 2;
         }
 
+        public void SetMaxMin(float max, float min)
+        {
+            Max = max; Min = min;
+        }
         public void SetMaxMin(float max, float min, float step)
         {
             Max = max; Min = min; Step = step;

@@ -28,6 +28,10 @@ namespace SyveTro
         /// List order is filters, then whichever of LC, HC and FIR are enabled. On screen the order
         /// is FIR, LC, filters, HC.
         /// </summary>
+        public void SetFilterNum(int numFt)
+        {
+            SetFilterNum(numFt, false, false, false);
+        }
         public void SetFilterNum(int numFt, bool enlc, bool enhc, bool enfir)
         {
             int count = numFt + (enlc ? 1 : 0) + (enhc ? 1 : 0) + (enfir ? 1 : 0);

@@ -5,8 +5,8 @@ namespace WindowsFormsDSP
 {
     /// <summary>
     /// Calibration block, 62 bytes. Bytes 0..3 hold the start mark, 4..5 the CRC, and 6..61 the
-    /// Int16 values in BitConverter byte order. Bytes 32..33 and 48..49 are not assigned to any
-    /// field.
+    /// values in BitConverter byte order: Int16 fields, and the two weights as 4-byte floats at 30
+    /// and 46.
     /// </summary>
     public class CalcParaDspd : CalcParaBase
     {
@@ -21,9 +21,6 @@ namespace WindowsFormsDSP
         /// </summary>
         public void UpDataToArry()
         {
-            // A fresh buffer means the unused bytes (32..33, 48..49) are always written as zero.
-            // They still count toward the CRC, so they must stay zero for a rebuilt block to
-            // match.
             var temp = new byte[Size];           
             Buffer.BlockCopy(BitConverter.GetBytes(startBlock), 0, temp, 0, 4);          
             Buffer.BlockCopy(BitConverter.GetBytes(vpeak_a), 0, temp, 6, 2);              
@@ -38,7 +35,7 @@ namespace WindowsFormsDSP
             Buffer.BlockCopy(BitConverter.GetBytes(naux_b), 0, temp, 24, 2);                
             Buffer.BlockCopy(BitConverter.GetBytes(z_a), 0, temp, 26, 2);               
             Buffer.BlockCopy(BitConverter.GetBytes(z_b), 0, temp, 28, 2);                  
-            Buffer.BlockCopy(BitConverter.GetBytes(S1E_weight), 0, temp, 30, 2); 
+            Buffer.BlockCopy(BitConverter.GetBytes(S1E_weight), 0, temp, 30, 4); 
                         
             Buffer.BlockCopy(BitConverter.GetBytes(S22_temp_75), 0, temp, 34, 2); 
             Buffer.BlockCopy(BitConverter.GetBytes(S24_temp_80), 0, temp, 36, 2);
@@ -46,7 +43,7 @@ namespace WindowsFormsDSP
             Buffer.BlockCopy(BitConverter.GetBytes(S28_temp_hold), 0, temp, 40, 2);            
             Buffer.BlockCopy(BitConverter.GetBytes(S2A_fan_80), 0, temp, 42, 2);             
             Buffer.BlockCopy(BitConverter.GetBytes(S2C_fan_hold), 0, temp, 44, 2);               
-            Buffer.BlockCopy(BitConverter.GetBytes(S2E_weight), 0, temp, 46, 2);
+            Buffer.BlockCopy(BitConverter.GetBytes(S2E_weight), 0, temp, 46, 4);
                         
             Buffer.BlockCopy(BitConverter.GetBytes(rload_limit_max), 0, temp, 50, 2);            
             Buffer.BlockCopy(BitConverter.GetBytes(vout_limit_min), 0, temp, 52, 2);             
@@ -125,7 +122,7 @@ namespace WindowsFormsDSP
             this.naux_b = BitConverter.ToInt16(arry, 24);           
             this.z_a = BitConverter.ToInt16(arry, 26);            
             this.z_b = BitConverter.ToInt16(arry, 28);            
-            this.S1E_weight = BitConverter.ToInt16(arry, 30);
+            this.S1E_weight = BitConverter.ToSingle(arry, 30);
             
             this.S22_temp_75 = BitConverter.ToInt16(arry, 34);
             this.S24_temp_80 = BitConverter.ToInt16(arry, 36);
@@ -133,7 +130,7 @@ namespace WindowsFormsDSP
             this.S28_temp_hold = BitConverter.ToInt16(arry, 40);            
             this.S2A_fan_80 = BitConverter.ToInt16(arry, 42);            
             this.S2C_fan_hold = BitConverter.ToInt16(arry, 44);            
-            this.S2E_weight = BitConverter.ToInt16(arry, 46);
+            this.S2E_weight = BitConverter.ToSingle(arry, 46);
             
             this.rload_limit_max = BitConverter.ToInt16(arry, 50);            
             this.vout_limit_min = BitConverter.ToInt16(arry, 52);            
@@ -166,7 +163,7 @@ namespace WindowsFormsDSP
             this.naux_b = BitConverter.ToInt16(arry, 24);
             this.z_a = BitConverter.ToInt16(arry, 26);
             this.z_b = BitConverter.ToInt16(arry, 28);
-            this.S1E_weight = BitConverter.ToInt16(arry, 30);
+            this.S1E_weight = BitConverter.ToSingle(arry, 30);
 
            
             this.S22_temp_75 = BitConverter.ToInt16(arry, 34);
@@ -175,7 +172,7 @@ namespace WindowsFormsDSP
             this.S28_temp_hold = BitConverter.ToInt16(arry, 40);
             this.S2A_fan_80 = BitConverter.ToInt16(arry, 42);
             this.S2C_fan_hold = BitConverter.ToInt16(arry, 44);
-            this.S2E_weight = BitConverter.ToInt16(arry, 46);
+            this.S2E_weight = BitConverter.ToSingle(arry, 46);
 
             this.rload_limit_max = BitConverter.ToInt16(arry, 50);
             this.vout_limit_min = BitConverter.ToInt16(arry, 52);

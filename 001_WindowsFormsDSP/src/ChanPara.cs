@@ -19,7 +19,7 @@ namespace WindowsFormsDSP
             set
             {
                 gainType = value;
-                if (gainType == GainType.GainType0) gain = new Gain();
+                if (gainType == GainType.Gain) gain = new Gain();
                 if (gainType == GainType.GainBypass) gain = new GainBypass();
             }
         }

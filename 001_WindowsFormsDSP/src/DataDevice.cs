@@ -1372,7 +1372,7 @@ namespace WindowsFormsDSP
             ftLimit.Setfa(20000, 10, 0);
             // Slope runs from 6 to 48 in steps of 6. Linkwitz-Riley allows only multiples of 12.
             ftLimit.Setsa(48, 6, 6);
-            if (code == (byte)HLCCode.LinkwitzRiley)
+            if (code == (byte)HLCCode.Riley)
             {
                 ftLimit.Setsa(48, 12, 12);
             }

@@ -1,8 +1,6 @@
 using System;
 using System.Text;
 using System.Windows.Forms;
-using DspAlgorithm;
-using StorageTables;
 
 namespace WindowsFormsDSP
 {

@@ -1,6 +1,4 @@
 using System.Windows.Forms;
-using DspAlgorithm;
-using StorageTables;
 
 namespace WindowsFormsDSP
 {

@@ -12,11 +12,8 @@ namespace WindowsFormsDSP
         public static readonly TableRecord name1 = new TableRecord(38, 50);
         public static readonly TableRecord name2 = new TableRecord(88, 50);
         public static readonly TableRecord name3 = new TableRecord(138, 30);
-        /// <summary>
-        /// This spans 0xA8..0xAE and so overlaps link, which starts at 0xAB.
-        /// </summary>
         public static readonly TableRecord look = new TableRecord(0xA8, 3+4);
-        public static readonly TableRecord link = new TableRecord(0xAB, 16);
+        public static readonly TableRecord link = new TableRecord(0xAF, 16);
         public static readonly TableRecord mode = new TableRecord(0xBF, 1);
         /// <summary>
         /// Parameter data starts at 0x100 with no fixed length.

@@ -104,7 +104,7 @@ namespace WindowsFormsDSP
             dacrc = BitConverter.ToUInt16(arry, 2);
             // The result is discarded, so the stored dacrc is not checked against the block
             // contents here.
-            CRC.Crc1021(65535, arry, 4, Size - 4);            
+            CRC.CRC16_1021(65535, arry, 4, Size - 4);            
             int addr = EnvrParaTable.ident1.addres;
             int len = EnvrParaTable.ident1.length;
             byte[] data = new byte[len];
@@ -182,7 +182,7 @@ namespace WindowsFormsDSP
             Len = EnvrParaTable.dacrc.length;
             // CRC covers bytes 4 to 1023, so it must be computed after everything else is written
             // and excludes its own field and the start marker.
-            dacrc = CRC.Crc1021(65535, arryTemp, 4, Size - 4);
+            dacrc = CRC.CRC16_1021(65535, arryTemp, 4, Size - 4);
             Array.Copy(BitConverter.GetBytes(dacrc), 0, arryTemp, Addr, Len);
             Buffer.BlockCopy(arryTemp, 0, arry, 0, Size);
         }

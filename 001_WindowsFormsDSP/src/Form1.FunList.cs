@@ -30,7 +30,7 @@ namespace WindowsFormsDSP
         {
 
         }
-        public FuncRecord(FuncName func, int ch, ushort ad, ushort num)
+        public FuncRecord(FuncName func, int ch, ushort ad, ushort num = 0)
         {
             name = func.ToString();
             code = (byte)func;
@@ -40,7 +40,7 @@ namespace WindowsFormsDSP
             addr = ad;
             unit = num;
         }
-        public FuncRecord(FuncName func, int ch,int pg, ushort ad, ushort num)
+        public FuncRecord(FuncName func, int ch,int pg, ushort ad, ushort num = 0)
         {
             name = func.ToString();
             code = (byte)func;

@@ -134,7 +134,7 @@ namespace WindowsFormsDSP
                         byte[] mac = BitConverter.GetBytes(linkDev.mac) ;
                         prodName = String.Format("{0:X2}-{1:X2}-{2:X2}-{3:X2}-{4:X2}-{5:X2} {6}",
                             mac[0], mac[1], mac[2], mac[3], mac[4], mac[5],
-                            ((linkDev.type == HWTYPE.CCnD) ? "CCnD" : "DA4x00"));
+                            ((linkDev.type == Protocol.DEVTYPE.CCND) ? "CCnD" : "DA4x00"));
                     }
                     else
                     {
@@ -259,6 +259,19 @@ namespace WindowsFormsDSP
             // Always returns 0, whatever the command.
             return 0;
         }
+
+        /// <summary>
+        /// The controller's tab is veiled while it is read (ProductCCnD.BusyShow/BusyHide).
+        /// </summary>
+        public void BusyShow()
+        {
+            FormDSP.ShowBusy(this, true);
+        }
+
+        public void BusyHide()
+        {
+            FormDSP.ShowBusy(this, false);
+        }
         #endregion
 
         #region 具体控件处理
@@ -357,11 +370,11 @@ namespace WindowsFormsDSP
         #endregion
 
         #region 数据成员
-        private SOLLATIA.ProductCCnD ccnd;
+        private ProductCCnD ccnd;
 
         private WindowsFormsDSP.UserMessage.MsgSource MsgSource;
 
-        private SOLLATIA.DestGrop dest;
+        private DestGrop dest;
 
         private bool EnBinDingShow;
         #endregion

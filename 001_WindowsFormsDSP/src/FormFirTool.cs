@@ -887,7 +887,7 @@ namespace WindowsFormsDSP
                     }
                     fr.CalcFc();
                 }
-                else if ((PEQcode)fr.code == PEQcode.LowPass || (PEQcode)fr.code == PEQcode.HighPass)
+                else if ((PEQcode)fr.code == PEQcode.Low_Pass || (PEQcode)fr.code == PEQcode.HighPass)
                 {
                     // A raised-cosine low-pass or high-pass band keeps its gain at or below 0 dB.
                     if (fr.gain > 0) fr.gain = 0;

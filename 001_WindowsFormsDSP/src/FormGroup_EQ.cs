@@ -23,7 +23,7 @@ namespace WindowsFormsDSP
         public FormGroup_EQ()
         {
         }
-        public FormGroup_EQ(ref DSP_Basic.GroupPre_and_Out g, Control parent)
+        public FormGroup_EQ(ref GroupPre_and_Out g, Control parent)
             : base()
         {
             // The form is embedded as a borderless child that fills its parent control.
@@ -60,7 +60,7 @@ namespace WindowsFormsDSP
         /// 为本通道组设置一个新的输出；
         /// </summary>
         /// <param name="g"></param>
-        public void SetGroup(DSP_Basic.GroupPre_and_Out g)
+        public void SetGroup(GroupPre_and_Out g)
         {
             group = g;
             chanPara = group.prePara;
@@ -268,10 +268,10 @@ namespace WindowsFormsDSP
             ChangeCur();
 
             ReDraw();
-            // A change marked Passiv came from another source and is not broadcast again, which
+            // A change marked Msg came from another source and is not broadcast again, which
             // keeps linked views from echoing messages back and forth. Other sources notify
             // asynchronously through BeginInvoke.
-            if (es != EventSource.Passiv)
+            if (es != EventSource.Msg)
             {
                 UserMessage.TwoValueMessage<int, float> msg = new UserMessage.TwoValueMessage<int, float>(chan, val);
                 UserMessage.P2P src = new UserMessage.P2P(MsgSource);
@@ -338,7 +338,7 @@ namespace WindowsFormsDSP
             }
             GetLimit();
             GetCurve();
-            if (es != EventSource.Passiv)
+            if (es != EventSource.Msg)
             {
                 // SetCode has already returned for every band except the IIR ones, so this always
                 // yields TimeIndex. The negative branch maps a later band to a negative id; for

@@ -607,7 +607,7 @@ namespace WindowsFormsDSP
 			group.UpdataFilter(dest,0, chan, TimeIndex);
 		}
 
-		public void SentWaveChan(int index)
+		public void SentWaveChan(int index = -1)
 		{
 			// The first value tags the sender kind that MessageProcess checks for PEQ_WAVE. Index
 			// -1 means the whole channel.

@@ -64,7 +64,7 @@ namespace WindowsFormsDSP
                 PublicVar.devices.Refresh();
             }
 
-            btnDebug.Checked = PublicVar.debug;
+            btnDebug.Checked = PublicVar.Debug;
             ChangeLanguage();
 
             // Lets the form's KeyPress see keys typed while a child control has focus, which the
@@ -122,7 +122,7 @@ namespace WindowsFormsDSP
             // ButtonCheck does not toggle itself here, so the handler flips it before publishing
             // the new state.
             b.Checked = !b.Checked;
-            PublicVar.debug = b.Checked;
+            PublicVar.Debug = b.Checked;
             OneValueMessage<bool> msg = new OneValueMessage<bool>(b.Checked);
             MessageEvent?.Invoke(new P2P(MsgSource.Option), MSG_TYPE.MCUEN, msg);
         }
@@ -155,7 +155,7 @@ namespace WindowsFormsDSP
 
         private void FormOptionDef_Load(object sender, EventArgs e)
         {
-            this.Icon = PublicVar.Icon;
+            this.Icon = PublicVar.Icon_Big;
         }
 
         #region 语言切换

@@ -836,7 +836,7 @@ namespace WindowsFormsDSP
         {
             ImExportBinary trans = new ImExportBinary();
             // The import dialog is limited to the block type of this channel.
-            ExportBlock.GetType(chanPara as DataBlock, false, ref trans.type);
+            ExportBlock.GetType(chanPara as ChanPara, false, ref trans.type);
             if (!trans.Import())
                 return;
             if (trans.tag == null)

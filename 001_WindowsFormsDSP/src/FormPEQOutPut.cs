@@ -148,7 +148,7 @@ namespace WindowsFormsDSP
             }
             switch (product.DspClass)
             {
-                case PlateCode.DspClass.DSPD:
+                case DspClass.DSPD:
                     ProductDspd prod1 = (ProductDspd)product;
                     if (isOutPara)
                     {
@@ -159,7 +159,7 @@ namespace WindowsFormsDSP
                         if (chan == 1) muteAV1.SetSignal(prod1.state.iout2 * 0.1f, prod1.state.vout2 * 0.1f);
                     }
                     break;
-                case PlateCode.DspClass.DSPP:
+                case DspClass.DSPP:
                     ProductDspp prod2 = (ProductDspp)product;
                     if (isOutPara)
                     {
@@ -169,7 +169,7 @@ namespace WindowsFormsDSP
                         if (chan == 3) muteAV1.SetSignal(prod2.state.iPeak4 * 0.1f, prod2.state.vPeak4 * 0.1f);
                     }
                     break;
-                case PlateCode.DspClass.DSPT:
+                case DspClass.DSPT:
                     ProductDspt prod4 = (ProductDspt)product;
                     if (isOutPara)
                     {
@@ -231,7 +231,7 @@ namespace WindowsFormsDSP
         /// filter and the FIR, each sent to the device as it changes, and finally redraws the curve
         /// and tells peers unless the call came from a peer.
         /// </summary>
-        protected override void SetRest(FormPEQ.EventSource es,float val)
+        protected override void SetRest(EventSource es,float val)
         {
             if (InvokeRequired)
             {
@@ -334,7 +334,7 @@ namespace WindowsFormsDSP
         /// Pastes a whole channel: gain and filters together. The payload is ignored unless it is
         /// of the exact same parameter type.
         /// </summary>
-        protected override void SetPast(FormPEQ.EventSource es, object val)
+        protected override void SetPast(EventSource es, object val)
         {
             if (InvokeRequired)
             {
@@ -373,7 +373,7 @@ namespace WindowsFormsDSP
         /// <summary>
         /// Like SetPast, but it replaces only the filters; gain is neither changed nor sent.
         /// </summary>
-        protected override void SetPastPEQ(FormPEQ.EventSource es, object val)
+        protected override void SetPastPEQ(EventSource es, object val)
         {
             if (InvokeRequired)
             {
@@ -399,7 +399,7 @@ namespace WindowsFormsDSP
             product.UpdataFir(dest, 0, chan, 1);
             TimeIndex = -1;
         }
-        protected override void SetEnab(FormPEQ.EventSource es, float val)
+        protected override void SetEnab(EventSource es, float val)
         {
             if (InvokeRequired)
             {
@@ -441,7 +441,7 @@ namespace WindowsFormsDSP
                 MessageEvent?.BeginInvoke(peer, MSG_TYPE.PEQ_FTEN, action, null, null);
             }
         }
-        protected override void SetCode(FormPEQ.EventSource es, float val)
+        protected override void SetCode(EventSource es, float val)
         {
             if (InvokeRequired)
             {
@@ -475,7 +475,7 @@ namespace WindowsFormsDSP
                 MessageEvent?.BeginInvoke(peer, MSG_TYPE.PEQ_FTCO, action, null, null);
             }
         }
-        protected override void SetFreq(FormPEQ.EventSource es, float val)
+        protected override void SetFreq(EventSource es, float val)
         {
             if (InvokeRequired)
             {
@@ -521,7 +521,7 @@ namespace WindowsFormsDSP
                 MessageEvent?.BeginInvoke(peer, MSG_TYPE.PEQ_FTF0, action, null, null);
             }
         }
-        protected override void SetQSlp(FormPEQ.EventSource es, float val)
+        protected override void SetQSlp(EventSource es, float val)
         {
             if (InvokeRequired)
             {
@@ -565,7 +565,7 @@ namespace WindowsFormsDSP
                 MessageEvent?.BeginInvoke(peer, MSG_TYPE.PEQ_FTQS, action, null, null);
             }
         }
-        protected override void SetGain(FormPEQ.EventSource es, float val)
+        protected override void SetGain(EventSource es, float val)
         {
             if (InvokeRequired)
             {
@@ -602,7 +602,7 @@ namespace WindowsFormsDSP
                 MessageEvent?.BeginInvoke(peer, MSG_TYPE.PEQ_FTGA, action, null, null);
             }
         }
-        protected override void SetFirHn(FormPEQ.EventSource es, double[] val)
+        protected override void SetFirHn(EventSource es, double[] val)
         {
             if (InvokeRequired)
             {

@@ -191,7 +191,7 @@ namespace WindowsFormsDSP
                     }
                     break;
                 case MSG_TYPE.PROD_NEW: {
-                        var m = msg as OneValueMessage<ProductDspBase>;
+                        var m = msg as OneValueMessage<ProductBase>;
                         if (m == null) return 0;
                         prod = m.value as ProductDspBase;
                         if (prod.EntityState == EntityState.Remote && prod.Ident2.Contains(Serial))
@@ -201,7 +201,7 @@ namespace WindowsFormsDSP
                     }
                     break;
                 case MSG_TYPE.PROD_LINE: {
-                        var m = msg as OneValueMessage<ProductDspBase>;
+                        var m = msg as OneValueMessage<ProductBase>;
                         if (m == null) return 0;
                         prod = m.value as ProductDspBase;
                         if (prod.EntityState == EntityState.Virtual
@@ -1251,7 +1251,7 @@ namespace WindowsFormsDSP
                     }
                     /*当前Dspp方案与导入参数方案不同*/
                     #region 不同Schm块 <-> 不同参数 根据参数表格式, 查找对于的引擎/全局/矩阵等参数匹配至当前方案后导入.
-                    byte[] arry = Communication.PresetOpearDspp.FindSchme(schm);
+                    byte[] arry = Communication.PresetOpearDspp.FindSchme(schm, null);
                     if (arry == null)
                     {
                         err = "解析数据错误\n"; 
@@ -1349,7 +1349,7 @@ namespace WindowsFormsDSP
                     }
                     /*当前Dspt方案与导入参数方案不同*/
                     #region 不同Schm块 <-> 不同参数 根据参数表格式, 查找对于的引擎/全局/矩阵等参数匹配至当前方案后导入.
-                    byte[] arry = PresetOpearDspp.FindSchme(schm);
+                    byte[] arry = PresetOpearDspp.FindSchme(schm, null);
                     if (arry == null)
                     {
                         err = "解析数据错误\n"; 

@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Drawing.Drawing2D;
 using WindowsFormsDSP.Communication;
-using ImExport;
 using WindowsFormsDSP.UserMessage;
 using WindowsFormsDSP.SQLite.Dspp;
 
@@ -519,7 +518,7 @@ namespace WindowsFormsDSP
                 // Scheme method.
                 if (countIntEnv == 1 && countSpk == 4)
                 {
-                    OutMode outMode = ((ProductDspt)product).paraArea.modePara.outMode;
+                    DspOutMode outMode = ((ProductDspt)product).paraArea.modePara.outMode;
                     switch (modepara.outMode.Code)
                     {
                         case OutMode.Code.Schme_4xSE___:
@@ -551,7 +550,7 @@ namespace WindowsFormsDSP
                 }
                 else if (countIntEnv == 2 && countSpk == 4)
                 {
-                    OutMode outMode = ((ProductDspt)product).paraArea.modePara.outMode;
+                    DspOutMode outMode = ((ProductDspt)product).paraArea.modePara.outMode;
                     switch (modepara.outMode.Code)
                     {
                         case OutMode.Code.Schme_4xSE___:

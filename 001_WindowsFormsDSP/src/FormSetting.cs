@@ -123,7 +123,7 @@ namespace WindowsFormsDSP
             dgvSetting.Rows[0].Cells[0].Value = Resource.NName;
             dgvSetting.Rows[1].Cells[0].Value = Resource.Model;
             dgvSetting.Rows[2].Cells[0].Value = Resource.Serial;
-            string str = DspName.SName[DspName.ANameToCode(pd.DspMode)] + " " + pd.AmpMode;
+            string str = DspName.SName[(int)DspName.ANameToCode(pd.DspMode)] + " " + pd.AmpMode;
             // In factory or device-info mode the model becomes a combo whose first item is the
             // current name, followed by this family's types. Otherwise model and serial are
             // read-only, and the alias stays editable in both modes.
@@ -172,7 +172,7 @@ namespace WindowsFormsDSP
             dgvSetting.Rows[1].Cells[0].Value = Resource.Model;
             dgvSetting.Rows[2].Cells[0].Value = Resource.Serial;
 
-            string str = DspName.SName[DspName.ANameToCode(pd.DspMode)] + " " + pd.AmpMode;
+            string str = DspName.SName[(int)DspName.ANameToCode(pd.DspMode)] + " " + pd.AmpMode;
             if (PublicVar.FactoryMode || PublicVar.EnDevInfo)
             {
                 DataGridViewComboBoxCell cb = new DataGridViewComboBoxCell();
@@ -213,7 +213,7 @@ namespace WindowsFormsDSP
             dgvSetting.Rows[1].Cells[0].Value = Resource.Model;
             dgvSetting.Rows[2].Cells[0].Value = Resource.Serial;
 
-            string str = DspName.SName[DspName.ANameToCode(pd.DspMode)] + " " + pd.AmpMode;
+            string str = DspName.SName[(int)DspName.ANameToCode(pd.DspMode)] + " " + pd.AmpMode;
             if (PublicVar.FactoryMode || PublicVar.EnDevInfo)
             {
                 DataGridViewComboBoxCell cb = new DataGridViewComboBoxCell();

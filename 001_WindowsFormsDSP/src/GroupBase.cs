@@ -114,8 +114,8 @@ namespace WindowsFormsDSP
         #region 数据交互
         public virtual void StorePreset()
         {
-            string cap = Properties.Resource.SavePreset;
-            string txt = Properties.Resource.PresetGroupWriteSure + "\n";
+            string cap = Resource.SavePreset;
+            string txt = Resource.PresetGroupWriteSure + "\n";
             foreach (LinkDevice a in link)
             {
                 // Only devices in the remote state are listed in the confirmation prompt and

@@ -68,10 +68,10 @@ namespace WindowsFormsDSP
         {
             // Network search does not wait for replies. It only sends broadcast probes to two
             // ports and leaves any answers to the pack handling.
-            String ip = "255.255.255.255:8002";
+            String ip = PublicVar.ScanTarget + ":8002";
             PackDspd.NewPackScanID(helper.Address, ip);
             PackDspp.NewPackScanID(helper.Address, ip);
-            ip = "255.255.255.255:21536";
+            ip = PublicVar.ScanTarget + ":21536";
             PackDspd.NewPackScanID(helper.Address, ip);
             PackDspp.NewPackScanID(helper.Address, ip);
             PackDspt.NewPackScanID(helper.Address, ip);
@@ -105,7 +105,7 @@ namespace WindowsFormsDSP
                     }
                     if (fix == FixDspp)
                     {
-                        pack = PackDspp.NewPackScanID(helper.Address, "255.255.255.255:21536");
+                        pack = PackDspp.NewPackScanID(helper.Address, PublicVar.ScanTarget + ":21536");
                     }
                 }
                 if(pack==null)

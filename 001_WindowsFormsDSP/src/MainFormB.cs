@@ -457,7 +457,7 @@ namespace WindowsFormsDSP
             if (ReSizeAnchor != AnchorStyles.None)
             {
                 isResizing = true;
-                startPoint = Cursor.Position;
+                startPoint = System.Windows.Forms.Cursor.Position;
                 // On a borderless form the client size equals the outer size, so this rectangle
                 // can later be written back through Location and Size.
                 startRect = new Rectangle(this.Location, this.ClientSize);
@@ -533,7 +533,7 @@ namespace WindowsFormsDSP
             else
             {
                 // 计算鼠标移动的距离
-                Point movedPosition = Cursor.Position;
+                Point movedPosition = System.Windows.Forms.Cursor.Position;
                 // Screen coordinates are used because the form itself moves while the top or left
                 // edge is dragged, which shifts client coordinates under the cursor.
                 int deltaX = movedPosition.X - startPoint.X;

@@ -15,6 +15,20 @@ namespace WindowsFormsDSP
 		public const string Schme_1xPBTL_ = "1xPBTL";
 		public const string Schme_1xSE___ = "1xSE";
 
+		/// <summary>
+		/// The same mode names under the names the limit selection uses (ProductDspBase.SetLimit).
+		/// </summary>
+		public static class SchmeStr
+		{
+			public const string Code_4xSE___ = Schme_4xSE___;
+			public const string _2xSE_1xBTL_ = Schme_2xSE_BT;
+			public const string Code_2xSE__ = Schme_2xSE___;
+			public const string Code_2xPTL__ = Schme_2xPTL__;
+			public const string Code_2xBTL__ = Schme_2xBTL__;
+			public const string Code_1xBTL__ = Schme_1xBTL__;
+			public const string Code_1xPBTL_ = Schme_1xPBTL_;
+		}
+
 		public enum Code
 		{
 			Schme_4xSE___,	// 模式 0

@@ -297,7 +297,7 @@ namespace WindowsFormsDSP
             if (BusyCount == 0)
             {
                 if (form != null && !form.IsDisposed)
-                    ((FormDSP)form).BusyShow();
+                    ((FormCCnD)form).BusyShow();
                 OneValueMessage<ProductBase> m =
                     new OneValueMessage<ProductBase>(this);
                 // BeginInvoke raises the event asynchronously, so the caller does not wait for its
@@ -317,7 +317,7 @@ namespace WindowsFormsDSP
             if (BusyCount == 0)
             {
                 if (form != null && !form.IsDisposed)
-                    ((FormDSP)form).BusyHide();
+                    ((FormCCnD)form).BusyHide();
                 OneValueMessage<ProductBase> m =
                     new OneValueMessage<ProductBase>(this);
                 MessageEvent?.BeginInvoke(new P2P(MsgSource.Null), MSG_TYPE.PROD_LINE, m, null, null);
@@ -325,31 +325,31 @@ namespace WindowsFormsDSP
         }
         #endregion
         #region 更新
-        public float GetDelayMax(DestGrop dest, int mod_id, int chan)
+        public override float GetDelayMax(DestGrop dest, int mod_id, int chan)
         {
             return 0;
         }
 
-        public void UpdataGain(DestGrop dest, int mod_id, int chan, GainOp op)
+        public override void UpdataGain(DestGrop dest, int mod_id, int chan, GainOp op)
         {
         }
 
 
-        public void UpdataFilter(DestGrop dest, int mod_id, int chan, int FtIndex)
+        public override void UpdataFilter(DestGrop dest, int mod_id, int chan, int FtIndex)
         {
         }
-        public void UpdataFir(DestGrop dest, int mod_id, int chan, int op)
-        {
-        }
-
-        public void UpdataRmsl(int mod_id, int chan)
+        public override void UpdataFir(DestGrop dest, int mod_id, int chan, int op)
         {
         }
 
-        public void UpdataPeak(int mod_id, int chan)
+        public override void UpdataRmsl(int mod_id, int chan)
         {
         }
-        public void UpdataDamp(int mod_id, int chan)
+
+        public override void UpdataPeak(int mod_id, int chan)
+        {
+        }
+        public override void UpdataDamp(int mod_id, int chan)
         {
         }
         public void UpdataMixAB(int mod_id)
@@ -462,7 +462,7 @@ namespace WindowsFormsDSP
         }
         #endregion
         #region PeqArea functions
-        public ParaAreaBass ParaArea()
+        public override ParaAreaBass ParaArea()
         {
             return null;
         }

@@ -27,6 +27,18 @@ namespace WindowsFormsDSP
         /// </summary>
         public abstract LinkTurn Link { get; }
         /// <summary>
+        /// The page and group code calls these on a ProductDspBase; each device implements them
+        /// for ProductInterface.
+        /// </summary>
+        public abstract float GetDelayMax(DestGrop dest, int mod_id, int chan);
+        public abstract void UpdataGain(DestGrop dest, int mod_id, int chan, GainOp op);
+        public abstract void UpdataFilter(DestGrop dest, int mod_id, int chan, int FtIndex);
+        public abstract void UpdataFir(DestGrop dest, int mod_id, int chan, int op);
+        public abstract void UpdataRmsl(int mod_id, int chan);
+        public abstract void UpdataPeak(int mod_id, int chan);
+        public abstract void UpdataDamp(int mod_id, int chan);
+        public abstract ParaAreaBass ParaArea();
+        /// <summary>
         /// 音频处理的类初始化时做的一些共同的操作
         /// </summary>
         public ProductDspBase() : base()

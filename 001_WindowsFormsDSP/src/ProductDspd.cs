@@ -437,9 +437,9 @@ namespace WindowsFormsDSP
                             // no response and cleared by the next successful read.
                             if (msgPack.value.Error == PackError.ErrorNoRes && !Leave)
                                 Leave = true;
-                            if (msgPack.value.Error == PackError.ErrorOK && Leave)
+                            if (msgPack.value.Error == PackError.None && Leave)
                                 Leave = false;
-                            if (msgPack.value.Error == PackError.ErrorOK)
+                            if (msgPack.value.Error == PackError.None)
                             {
                                 if (Work)
                                     if (form != null && !form.IsDisposed)
@@ -565,7 +565,7 @@ namespace WindowsFormsDSP
                     {
                         DestGrop dest = msgFour.value1;
                         Thread t = null;
-                        if (dest <= DestGrop.IntPut4)
+                        if (dest <= DestGrop.IntPst)
                         {
                             t = new Thread(PastIntPEQ);
                         }
@@ -630,7 +630,7 @@ namespace WindowsFormsDSP
         /// Returns the largest delay in seconds. For example, a delay unit at index 4801 at 48 kHz
         /// gives 4800/48000 = 0.1 s.
         /// </summary>
-        public float GetDelayMax(DestGrop dest, int mod_id, int chan)
+        public override float GetDelayMax(DestGrop dest, int mod_id, int chan)
         {
             int index = 0;
             float value = 0;
@@ -670,7 +670,7 @@ namespace WindowsFormsDSP
         /// Writes the DSP parameter first and then the matching bytes of the cached parameter
         /// memory. op selects which of the two, or both, are sent.
         /// </summary>
-        public void UpdataGain(DestGrop dest, int mod_id, int chan, GainOp op)
+        public override void UpdataGain(DestGrop dest, int mod_id, int chan, GainOp op)
         {
             ProductDspd product = this;
             ChanPara cp = null;
@@ -831,7 +831,7 @@ namespace WindowsFormsDSP
         /// Each biquad takes five consecutive parameters, b0 b1 b2 -a1 -a2, so filter n starts at
         /// the unit address plus n*5.
         /// </summary>
-        public void UpdataFilter(DestGrop dest, int mod_id, int chan, int FtIndex)
+        public override void UpdataFilter(DestGrop dest, int mod_id, int chan, int FtIndex)
         {
             ProductDspd product = this;
             FuncName funcName = FuncName.None;
@@ -969,7 +969,7 @@ namespace WindowsFormsDSP
 
         }
 
-        public void UpdataFir(DestGrop dest, int mod_id, int chan, int op)
+        public override void UpdataFir(DestGrop dest, int mod_id, int chan, int op)
         {
         }
 
@@ -978,7 +978,7 @@ namespace WindowsFormsDSP
         /// The cache write below still stores the user's settings from lims, so they come back when
         /// the limiter is turned on again.
         /// </summary>
-        public void UpdataRmsl(int mod_id, int chan)
+        public override void UpdataRmsl(int mod_id, int chan)
         {
             LimiterRms lims = paraArea.modePara.OutPutPart[chan].rmsl;
             LimiterRms lims2 = paraArea.modePara.OutPutPart[chan].rmsl;
@@ -1053,7 +1053,7 @@ namespace WindowsFormsDSP
         /// disabled, and the cache keeps the real settings. Hold and release sit at offsets 33-34
         /// of PeakCompress.
         /// </summary>
-        public void UpdataPeak(int mod_id, int chan)
+        public override void UpdataPeak(int mod_id, int chan)
         {
             LimiterPeak lims = paraArea.modePara.OutPutPart[chan].peak;
             LimiterPeak lims2 = paraArea.modePara.OutPutPart[chan].peak;
@@ -1098,7 +1098,7 @@ namespace WindowsFormsDSP
             PackDspd.NewPackCacheWrite(ref product, offset, lims.GetBytes(), 3000);
         }
 
-        public void UpdataDamp(int mod_id, int chan)
+        public override void UpdataDamp(int mod_id, int chan)
         {
             ProductDspd product = this;
             Damp dmp = paraArea.modePara.OutPutPart[chan].damp;
@@ -1461,7 +1461,7 @@ namespace WindowsFormsDSP
         #endregion
 
         #region DataControl
-        public ParaAreaBass ParaArea()
+        public override ParaAreaBass ParaArea()
         {
             return paraArea;
         }

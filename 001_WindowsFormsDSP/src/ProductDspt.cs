@@ -406,8 +406,8 @@ namespace WindowsFormsDSP
                         strRet += msg + "未导入ParaArea.\n";
                 }
             }
-            ushort parasaddr = DsppParaTable.name3.addres;
-            ushort parasleng = DsppParaTable.name3.length;
+            ushort parasaddr = (ushort)DsppParaTable.name3.addres;
+            ushort parasleng = (ushort)DsppParaTable.name3.length;
             byte[] function_namet = new byte[parasleng];
             // One template area is reused for every preset slot. Its function list is set once,
             // and each slot only swaps in its byte array before parsing.
@@ -461,8 +461,8 @@ namespace WindowsFormsDSP
                         strRet += msg + "未导入ParaArea.\n";
                 }
             }
-            ushort addr = DsptEnvrTable.name2.addres;
-            ushort leng = DsptEnvrTable.name2.length;
+            ushort addr = (ushort)DsptEnvrTable.name2.addres;
+            ushort leng = (ushort)DsptEnvrTable.name2.length;
             byte[] function_name = new byte[leng];
             DsptEnvrArea tenva = new DsptEnvrArea();
             tenva.IntEnvPart = tpa.modePara.IntEnvPart;
@@ -687,9 +687,9 @@ namespace WindowsFormsDSP
                                 // reads while Work is set.
                                 if (message.value.Error == PackError.ErrorNoRes && !Leave)
                                     Leave = true;
-                                if (message.value.Error == PackError.OK && Leave)
+                                if (message.value.Error == PackError.None && Leave)
                                     Leave = false;
-                                if (message.value.Error == PackError.OK && Work && form != null && !form.IsDisposed)
+                                if (message.value.Error == PackError.None && Work && form != null && !form.IsDisposed)
                                     ((FormDSP)form).UpStatus();
                             }
                         }
@@ -884,7 +884,7 @@ namespace WindowsFormsDSP
         /// </summary>
         /// <param name="index">子项目的的下标</param>
         /// <returns>对应实效</returns>
-        public float GetDelayMax(DestGrop dest, int mod_id, int chan)
+        public override float GetDelayMax(DestGrop dest, int mod_id, int chan)
         {
             int count = 0;
             float ret = 0;
@@ -935,7 +935,7 @@ namespace WindowsFormsDSP
         /// <param name="subType">子项目类型</param>
         /// <param name="mod_id">子项目的的下标</param>
         /// <param name="op">对应的增益操作</param>
-        public void UpdataGain(DestGrop dest, int mod_id, int chan, GainOp op)
+        public override void UpdataGain(DestGrop dest, int mod_id, int chan, GainOp op)
         {
             ProductDspt pDsp = this;
             ChanPara pa = null;
@@ -972,7 +972,7 @@ namespace WindowsFormsDSP
         /// <param name="subType">子项目类型</param>
         /// <param name="mod_id">子项目的的下标</param>
         /// <param name="FtIndex">滤波器集合的下标</param>
-        public void UpdataFilter(DestGrop dest, int mod_id, int chan, int FtIndex)
+        public override void UpdataFilter(DestGrop dest, int mod_id, int chan, int FtIndex)
         {
             ProductDspt pDsp = this;
             DestFunc dest_fn;
@@ -1048,7 +1048,7 @@ namespace WindowsFormsDSP
         /// </summary>
         /// <param name="subType">子项目类型</param>
         /// <param name="mod_id">子项目的的下标</param>
-        public void UpdataFir(DestGrop dest, int mod_id, int chan, int op)
+        public override void UpdataFir(DestGrop dest, int mod_id, int chan, int op)
         {
             // FIR changes are never sent for a virtual device. An op other than 0 or 1 does
             // nothing.
@@ -1065,7 +1065,7 @@ namespace WindowsFormsDSP
         /// </summary>
         /// <param name="subType">子项目类型</param>
         /// <param name="mod_id">子项目的的下标</param>
-        public void UpdataRmsl(int mod_id, int chan)
+        public override void UpdataRmsl(int mod_id, int chan)
         {
             ProductDspt pDsp = this;
             LimiterRms rmsl = paraArea.modePara.OutPutPart[chan].rmsl;
@@ -1079,7 +1079,7 @@ namespace WindowsFormsDSP
         /// </summary>
         /// <param name="subType">子项目类型</param>
         /// <param name="mod_id">子项目的的下标</param>
-        public void UpdataPeak(int mod_id, int chan)
+        public override void UpdataPeak(int mod_id, int chan)
         {
             ProductDspt pDsp = this;
             LimiterPeak peak = paraArea.modePara.OutPutPart[chan].peak;
@@ -1093,7 +1093,7 @@ namespace WindowsFormsDSP
         /// </summary>
         /// <param name="subType">子项目类型</param>
         /// <param name="mod_id">子项目的的下标</param>
-        public void UpdataDamp(int mod_id, int chan)
+        public override void UpdataDamp(int mod_id, int chan)
         {
             ProductDspt pDsp = this;
             Damp damp = paraArea.modePara.OutPutPart[chan].damp;
@@ -1596,7 +1596,7 @@ namespace WindowsFormsDSP
         /// 在Dsp的多态函数
         /// </summary>
         /// <returns>返回的是Dspt的成员函数</returns>
-        public ParaAreaBass ParaArea()
+        public override ParaAreaBass ParaArea()
         {
             return paraArea;
         }

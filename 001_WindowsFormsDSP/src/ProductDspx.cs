@@ -35,7 +35,7 @@ namespace WindowsFormsDSP
         /// <summary>
         /// 预设操作
         /// </summary>
-        Communication.PresetOpearBase opearBase = new Communication.PresetOpearDspp();
+        Communication.PresetOpearBase opearBase = new Communication.PresetOpearDspx();
 
 
         public ProductDspx()
@@ -483,14 +483,14 @@ namespace WindowsFormsDSP
                                         Leave = true;
                                     }
                                 }
-                                if (pack.value.Error == PackError.ErrorNon)
+                                if (pack.value.Error == PackError.None)
                                 {
                                     if (Leave)
                                     {
                                         Leave = false;
                                     }
                                 }
-                                if (pack.value.Error == PackError.ErrorNon)
+                                if (pack.value.Error == PackError.None)
                                 {
                                     if (Work)
                                     {
@@ -605,9 +605,9 @@ namespace WindowsFormsDSP
                     if (msg is FourValueMessage<DestGrop, int, int, object> mPPT)
                     {
                         worker = null;
-                        // The DestGrop order matters here: values up to IntMid_4 are input pages,
+                        // The DestGrop order matters here: values up to IntPst are input pages,
                         // and every value above is an output page.
-                        if (mPPT.value1 <= DestGrop.IntMid_4)
+                        if (mPPT.value1 <= DestGrop.IntPst)
                         {
                             worker = new System.Threading.Thread(PastIntPEQ);
                         }
@@ -689,7 +689,7 @@ namespace WindowsFormsDSP
             return;
         }
 
-        public float GetDelayMax(DestGrop dest, int mod_id, int chan)
+        public override float GetDelayMax(DestGrop dest, int mod_id, int chan)
         {
             int addmer = 0;
             float rr = 0;
@@ -718,7 +718,7 @@ namespace WindowsFormsDSP
             }
             return rr;
         }
-        public void UpdataGain(DestGrop dest, int mod_id, int chan, GainOp op)
+        public override void UpdataGain(DestGrop dest, int mod_id, int chan, GainOp op)
         {
             ProductDspx prod = this;
             ChanPara conf = null;
@@ -741,7 +741,7 @@ namespace WindowsFormsDSP
             uint addr = (uint)(conf.gain.Addr - DsppParaTable.para.addres);
             PackDspx.NewPackParaCacheWrite(ref prod, addr, conf.gain.GetBytes());
         }
-        public void UpdataFilter(DestGrop dest, int mod_id, int chan, int FtIndex)
+        public override void UpdataFilter(DestGrop dest, int mod_id, int chan, int FtIndex)
         {
             ProductDspx prod = this;
             if (dest == DestGrop.IntMid || dest == DestGrop.OutMid)
@@ -791,7 +791,7 @@ namespace WindowsFormsDSP
                 }
             }
         }
-        public void UpdataFir(DestGrop dest, int mod_id, int chan, int op)
+        public override void UpdataFir(DestGrop dest, int mod_id, int chan, int op)
         {
             // FIR writes need a real unit and only exist on output channels. op 0 sends just the
             // enable flag; op 1 sends the full coefficient set.
@@ -815,7 +815,7 @@ namespace WindowsFormsDSP
                 thread.Start();
             }
         }
-        public void UpdataRmsl(int mod_id, int chan)
+        public override void UpdataRmsl(int mod_id, int chan)
         {
             ProductDspx prod = this;
             OutPutPara conf = paraArea.modePara.OutPutPart[chan];
@@ -824,7 +824,7 @@ namespace WindowsFormsDSP
             uint addr = (uint)(rmsl.Addr - DsppParaTable.para.addres);
             PackDspx.NewPackParaCacheWrite(ref prod, addr, rmsl.GetBytes());
         }
-        public void UpdataPeak(int mod_id, int chan)
+        public override void UpdataPeak(int mod_id, int chan)
         {
             ProductDspx prod = this;
             OutPutPara conf = paraArea.modePara.OutPutPart[chan];
@@ -833,7 +833,7 @@ namespace WindowsFormsDSP
             uint addr = (uint)(peak.Addr - DsppParaTable.para.addres);
             PackDspx.NewPackParaCacheWrite(ref prod, addr, peak.GetBytes());
         }
-        public void UpdataDamp(int mod_id, int chan)
+        public override void UpdataDamp(int mod_id, int chan)
         {
             ProductDspx prod = this;
             OutPutPara conf = paraArea.modePara.OutPutPart[chan];
@@ -1345,7 +1345,7 @@ namespace WindowsFormsDSP
                 ((FormDSP)form)?.MessageProcess(param, MSG_TYPE.UPDATAUI, msg);
             }
         }
-        public ParaAreaBass ParaArea()
+        public override ParaAreaBass ParaArea()
         {
             return paraArea;
         }

@@ -59,6 +59,19 @@ namespace WindowsFormsDSP
         public static bool EnDspMult = false;
 
         /// <summary>
+        /// The TabIndex of each switch's CheckBox in FormFunc, which FormFunc uses to tell them
+        /// apart.
+        /// </summary>
+        public enum TabIndexOption
+        {
+            EnDevInfo = 0,
+            EnMcu_Hex = 1,
+            EnConsole = 2,
+            EnCommLog = 3,
+            EnDspMult = 4,
+        }
+
+        /// <summary>
         /// Empty means no language chosen; Load accepts only zh-CN or en-US.
         /// </summary>
         public static string Language = "";//设置客户端语言
@@ -75,6 +88,13 @@ namespace WindowsFormsDSP
         public static string Path_DeInfo = "";//导入芯片设备信息文作件路径
         public static string Path_McuHex = "";//导入MCU固件文路径
         public static string Path_Schme_ = "";//解析处理事件文路径
+
+        /// <summary>
+        /// The address the network scan asks instead of the broadcast 255.255.255.255 (e.g. a
+        /// device stand-in on 127.0.0.1); set, it also offers the loopback adapter.
+        /// </summary>
+        public static string ScanAddress = "";
+        public static string ScanTarget { get { return string.IsNullOrEmpty(ScanAddress) ? "255.255.255.255" : ScanAddress; } }
 
         public static CommDevices devices = new CommDevices();
 
@@ -134,6 +154,8 @@ namespace WindowsFormsDSP
                     Path_DeInfo = Config.SelectSingleNode("//Path_DeInfo")?.InnerText;
                     Path_McuHex = Config.SelectSingleNode("//Path_McuHex")?.InnerText;
                     Path_Schme_ = Config.SelectSingleNode("//Path_Schme_")?.InnerText;
+                    ScanAddress = Config.SelectSingleNode("//ScanAddress")?.InnerText ?? "";
+                    if (ScanAddress != "") devices.Refresh();
 
                     // Each SOCKET holds the address of a connection that was open at save time.
                     // Addresses unknown to devices are skipped, and connections already open are
@@ -194,6 +216,7 @@ namespace WindowsFormsDSP
                 xml.AddTextNode(Config, "Path_DeInfo", Path_DeInfo);
                 xml.AddTextNode(Config, "Path_McuHex", Path_McuHex);
                 xml.AddTextNode(Config, "Path_Schme_", Path_Schme_);
+                xml.AddTextNode(Config, "ScanAddress", ScanAddress);
                 root.AppendChild(Config);//config
                 xml.XMLDom.Save(strPath);
 

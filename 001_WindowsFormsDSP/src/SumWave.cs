@@ -65,9 +65,9 @@ namespace WindowsFormsDSP
         /// The three views and the option set must be stored before the lists are resized, because
         /// new WaveFltr and WaveChan objects are built from them.
         /// </summary>
-        public void Set(int num_peq, int num_ch, int ch, SyveTro.PictureBoxFilter co, SyveTro.PictureBoxFir pt, EQOPtionSum eo)
+        public void Set(int ftNum, int subsets, int ch = 0, SyveTro.PictureBoxFilter co = null, SyveTro.PictureBoxFir pt = null, EQOPtionSum option = null)
         {
-            this.eo = eo;
+            this.eo = option;
             this.co = co;
             this.pt = pt;
             Index = ch;
@@ -75,8 +75,8 @@ namespace WindowsFormsDSP
             // A new handle set per call. Handles from a previous Set are dropped.
             this.cursor = new CursorMult();//光标参数
 
-            SetWaveFtCount(num_peq);
-            SetWaveChCount(num_ch);
+            SetWaveFtCount(ftNum);
+            SetWaveChCount(subsets);
         }
         /// <summary>
         /// Grows or shrinks the filter list to exactly num_peq. Existing entries keep their curves,
@@ -330,6 +330,13 @@ namespace WindowsFormsDSP
         }
         #endregion
         #region  DrawMage 
+        /// <summary>
+        /// No filter selected, drawn for this instance's own channel (Index).
+        /// </summary>
+        public void DrawMage(Graphics grap)
+        {
+            DrawMage(grap, -1, Index);
+        }
         /// <summary>
         /// Draw order sets what ends up on top: other filters, then the selected filter, then other
         /// channels, then this channel's sums, and the handles last.
@@ -1215,13 +1222,13 @@ namespace WindowsFormsDSP
                     break;
                 case PEQcode.LowShelving://低搁
                 case PEQcode.HighShelving://高搁
-                case PEQcode.TreLShelving:
-                case PEQcode.TreHShelving:
+                case PEQcode.HighPass:
+                case PEQcode.Low_Pass:
                     {
                         double gainy = (co.YLMax - 0.5 * filter.gain) / (co.YLMax - co.YLMin) * co.Curve.Height;
                         int gain1y = (int)((0.375 * filter.gain) / (co.YLMax - co.YLMin) * co.Curve.Height + 0.5);//拉杆位置
                         gain1y = filter.code == (int)PEQcode.HighShelving ? 1 * gain1y : -1 * gain1y;
-                        gain1y = filter.code == (int)PEQcode.TreHShelving ? 1 * gain1y : -1 * gain1y;
+                        gain1y = filter.code == (int)PEQcode.Low_Pass ? 1 * gain1y : -1 * gain1y;
                         // Quarter-octave scale for shelf widths, the inverse of the ×4 in
                         // Cursor_Move.
                         int dX = (int)(filter.sa * 0.25 / (log10_FreS - log10_FreA) * co.Curve.Width + 0.5);
@@ -2051,8 +2058,8 @@ namespace WindowsFormsDSP
                     break;
                 case PEQcode.LowShelving:
                 case PEQcode.HighShelving:
-                case PEQcode.TreLShelving:
-                case PEQcode.TreHShelving:
+                case PEQcode.HighPass:
+                case PEQcode.Low_Pass:
                     switch (Number)
                     {
                         case 0://中心

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using SyveTro;
-using KCIC;
 
 namespace WindowsFormsDSP
 {
@@ -491,16 +490,19 @@ namespace WindowsFormsDSP
         {
             enable = p.enable == 1;
             CalcGainPhase(p.ABshow.a, p.ABshow.b);
-            switch (p.code)
+            switch ((PEQcode)p.code)
             {
-                case FIRcode.AllPass:
+                case PEQcode.All_Pass:
+                case PEQcode.All_Pass1st:
                     region = 0;
                     break;
-                case FIRcode.Shelving:
-                case FIRcode.Shelving_H:
-                case FIRcode.EQ:
-                case FIRcode.EQ_L:
-                case FIRcode.EQ_H:
+                case PEQcode.LowShelving:
+                case PEQcode.HighShelving:
+                case PEQcode.Peaking:
+                case PEQcode.BaseBoost:
+                case PEQcode.BaseCut:
+                case PEQcode.TrebleBoost:
+                case PEQcode.TrebleCut:
                     region = 1;
                     break;
                 default:
@@ -512,16 +514,19 @@ namespace WindowsFormsDSP
         {
             enable = highFilter.enable == 1;
             CalcGainPhase(FtArry, index);
-            switch (highFilter.code)
+            switch ((PEQcode)highFilter.code)
             {
-                case FIRcode.AllPass:
+                case PEQcode.All_Pass:
+                case PEQcode.All_Pass1st:
                     region = 0;
                     break;
-                case FIRcode.Shelving:
-                case FIRcode.Shelving_H:
-                case FIRcode.EQ:
-                case FIRcode.EQ_L:
-                case FIRcode.EQ_H:
+                case PEQcode.LowShelving:
+                case PEQcode.HighShelving:
+                case PEQcode.Peaking:
+                case PEQcode.BaseBoost:
+                case PEQcode.BaseCut:
+                case PEQcode.TrebleBoost:
+                case PEQcode.TrebleCut:
                     region = 1;
                     break;
                 default:
@@ -573,7 +578,7 @@ namespace WindowsFormsDSP
             filter.enable = p.enable;
             filter.f0 = (float)(p.f0 * Math.Pow(10, (double)(Math.Abs(p.gain) / 40f)));
             filter.gain = p.gain;
-            filter.code = FIRcode.Shelving;
+            filter.code = (ushort)PEQcode.LowShelving;
             filter.slope = 0.5f;
             DspAlgorithm.CalcAB(filter, 96000);
             CalcGainPhase(filter.ABshow.a, filter.ABshow.b);
@@ -636,7 +641,7 @@ namespace WindowsFormsDSP
                 // The shelf corner scales with the factor, so gain 0.5 gives 500 Hz.
                 filter.f0 = (float)(1000 * p.gain);
                 filter.gain = (float)gain_db;
-                filter.code = FIRcode.Shelving;
+                filter.code = (ushort)PEQcode.LowShelving;
                 filter.slope = (float)(p.gain * k1 + c1);
                 DspAlgorithm.CalcAB(filter, 96000);
                 CalcGainPhase(filter.ABshow.a, filter.ABshow.b);

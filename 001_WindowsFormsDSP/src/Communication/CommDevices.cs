@@ -1,13 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using WindowsFormsDSP.Data;
-using WindowsFormsDSP.MyForms;
 using System.IO.Ports;
 using System.Net.Sockets;
 using System.Net.NetworkInformation;
 using System.Management;
-using WindowsFormsDSP.ProtocolQuery;
 using WindowsFormsDSP.UserMessage;
 using System.Diagnostics;
 
@@ -115,8 +112,10 @@ namespace WindowsFormsDSP.Communication
             {
                 foreach (NetworkInterface networkInterface in AllNetworkInterfaces)
                 {
-                    // Loopback, tunnel and other adapter types are never offered as channels.
-                    if (networkInterface.NetworkInterfaceType == NetworkInterfaceType.Ethernet || networkInterface.NetworkInterfaceType == NetworkInterfaceType.Wireless80211 || networkInterface.NetworkInterfaceType == NetworkInterfaceType.GigabitEthernet)
+                    // Tunnel and other adapter types are never offered as channels; loopback only
+                    // when the scan asks a configured address (ScanAddress).
+                    if (networkInterface.NetworkInterfaceType == NetworkInterfaceType.Ethernet || networkInterface.NetworkInterfaceType == NetworkInterfaceType.Wireless80211 || networkInterface.NetworkInterfaceType == NetworkInterfaceType.GigabitEthernet
+                        || (networkInterface.NetworkInterfaceType == NetworkInterfaceType.Loopback && !string.IsNullOrEmpty(WindowsFormsDSP.PublicVar.ScanAddress)))
                     {
                         foreach (UnicastIPAddressInformation item in networkInterface.GetIPProperties().UnicastAddresses)
                         {

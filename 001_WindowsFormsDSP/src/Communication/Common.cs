@@ -32,6 +32,15 @@ namespace WindowsFormsDSP.Communication
         FlagMcu = 0x00080000,
         EnWrite = 0x00100000,
         EnRead_ = 0x00200000,
+        FlagPeq = 0x00400000,           ///CCnD 各参数区
+        FlagPhy = 0x00800000,
+        FlagV3r = 0x01000000,
+        FlagScp = 0x02000000,
+        FlagTxt = 0x04000000,
+        FlagBin = 0x08000000,
+        FlagLnk = 0x10000000,
+        FlagRsv = 0x20000000,
+        FlagRst = 0x40000000,
 
         ///常用参数
         InitDevice = PCRead | First | PaName | ScRead | PaRead | EvRead,  ///初始化设备
@@ -47,6 +56,14 @@ namespace WindowsFormsDSP.Communication
         ImptEnvr = EvSave | EvRead | EvCall,             ///导入系统参数
         SaveEnvr = PaName | EvSave | EvRead | EvCall | EvSavD,  ///保存系统参数
         CallEnvr = EvRead | EvCall | EvCalD,    ///调用系统参数
+        PSSave = PaSave | ScSave,               ///保存预设与场景
+        PsMcu = FlagMcu,                        ///写MCU
+        Schm = ScSave,                          ///写场景
+        PaStor = SavePreset,                    ///存储整个预设
+        PaStorAll = SavePreset,
+        PeqStor = SavePreset | FlagPeq,         ///存储预设(来自分组PEQ)
+        PaStorPeqs = SavePreset | FlagPeq,
+        SavePreset1K = SavePreset | FlagPeq,
     }
     /// <summary>
     /// 协议操作码

@@ -383,6 +383,12 @@ namespace WindowsFormsDSP.Communication {
     }
     public class PackDspBase
     {
+        /// <summary>
+        /// 帧头, 帧尾 (OpCode.HEAD, OpCode.END), and how long after now a scan pack is due.
+        /// </summary>
+        public const byte STX = 0x02;
+        public const byte ETX = 0x03;
+        public const int SCAN_DELAY_TIME = 20;
         protected static uint uid;
         /// <summary>
         /// Each read returns and advances a shared counter. Any value whose low 16 bits equal 12356
@@ -530,7 +536,7 @@ namespace WindowsFormsDSP.Communication {
         /// <summary>添加数据包
         /// </summary>
         public override Pack AddPack(PackAdd op, Pack p) {
-            if (op == PackAdd.AddPack) {
+            if (op == PackAdd.RelpData) {
                 return packList.AddPack(p);
             } else if (op == PackAdd.DelePack) {
                 return packList.RelpPack(p);
@@ -555,9 +561,10 @@ namespace WindowsFormsDSP.Communication {
                 try {
                     ct = sp.BytesToRead;
                     data = new byte[ct];
-                    // Read can return fewer bytes than BytesToRead reported. Only ct bytes are
-                    // valid, yet the whole buffer is passed on.
+                    // Read can return fewer bytes than BytesToRead reported; only ct bytes are
+                    // passed on.
                     ct = sp.Read(data, 0, ct);
+                    Array.Resize(ref data, ct);
                 }catch(Exception ex) {
                     Console.WriteLine($"{Address} {ex.Message}"); 
                 }

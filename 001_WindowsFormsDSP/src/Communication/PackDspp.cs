@@ -9,9 +9,6 @@ using System.Runtime.InteropServices;
 
 using WindowsFormsDSP.UserMessage;
 
-using WindowsFormsDSP.Model;
-using WindowsFormsDSP.Model.DPP;
-using WindowsFormsDSP.Model.ParaTable;
 
 namespace WindowsFormsDSP.Communication
 {

@@ -195,7 +195,7 @@ namespace WindowsFormsDSP.Communication {
                 case OpCode.Read:
                     break;
                 case OpCode.Writ:
-                    if (order.nums <= 1024 && (ulong)(order.nums + addrInFunc) <= DsptParaArea.Size && order.data != null && order.data.Length != 0) {
+                    if (order.nums <= 1024 && (ulong)(order.nums + addrInFunc) <= (ulong)DsptParaArea.Size && order.data != null && order.data.Length != 0) {
                         ModePara paraDsp = product.paraArea.modePara;
                         int addr1, addr2;
                         for (int i = 0; i < paraDsp.CountIntMid; i++) {

@@ -940,7 +940,7 @@ namespace WindowsFormsDSP.Communication
 			} while (nsed < nums);
 			return listPack;
 		}
-		public static List<Pack> NewPackParaCacheWrite(ref ProductDspx prod, uint offset, byte[] data, int delayTime)
+		public static List<Pack> NewPackParaCacheWrite(ref ProductDspx prod, uint offset, byte[] data, int delayTime = 0)
 		{
 			List<byte> list = new List<byte>();
 			List<Pack> listPack = new List<Pack>();
@@ -1236,7 +1236,7 @@ namespace WindowsFormsDSP.Communication
 		{
 			uint addr = order.opAddr - AddrPara_;
 			byte no = (byte)(addr / DsppParaArea.Size);
-			addr %= DsppParaArea.Size;
+			addr %= (uint)DsppParaArea.Size;
 			if (order.opCode == (byte)OpCode.Read)
 			{
 				if (addr == DsppParaTable.name3.addres)
@@ -2058,7 +2058,7 @@ namespace WindowsFormsDSP.Communication
 			};
 			uint reg = order.opAddr - PackDspx.AddrPara_;
 			byte no = (byte)(reg / DsppParaArea.Size);
-			reg %= DsppParaArea.Size;
+			reg %= (uint)DsppParaArea.Size;
 			if ((order.nums + reg) > DsppParaArea.Size)
 			{
 				err = $"Error: Over";
@@ -2847,7 +2847,7 @@ namespace WindowsFormsDSP.Communication
 			{
 				reg -= AddrPara_;
 				byte no = (byte)(reg / DsppParaArea.Size);
-				reg %= DsppParaArea.Size;
+				reg %= (uint)DsppParaArea.Size;
 				message += $"{(OpCode)order.opCode}.ParaArea.0x{reg:X4}.0x{order.nums:X4}";
 				switch (order.opCode)
 				{

@@ -232,7 +232,7 @@ namespace WindowsFormsDSP.Communication
 			/// 房间广播 同一个广播命令 应答目标可能是不同的客户端
 			string[] addr = TargetAddress.Split(new Char[] { ':' });
 			// Assumes TargetAddress has the form "ip:port"; without a colon addr[1] throws.
-			String newAddr = "255.255.255.255:" + addr[1];
+			String newAddr = WindowsFormsDSP.PublicVar.ScanTarget + ":" + addr[1];
 			Pack tmpPack = ((HelperUdp)sh).FindPack(newAddr, part.UID);
 			// Unmatched replies still get a fresh pack so the data is handled.
 			if (tmpPack == null)

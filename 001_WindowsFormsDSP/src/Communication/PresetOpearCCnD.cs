@@ -152,7 +152,7 @@ namespace WindowsFormsDSP.Communication
             Wait(packs);
             // Nothing is written unless the build read succeeds, because the UID and Cnd it
             // supplies are needed for the MCU image.
-            if (packs[0].Error == DspErrorCode.Pass)
+            if (packs[0].Error == PackError.None)
             {
                 flag_uid = dest.Build.UID.Clone() as string;
                 flag_cnd = dest.Build.Cnd.Clone() as string;
@@ -175,7 +175,7 @@ namespace WindowsFormsDSP.Communication
                 if ((opear & ParaOpCode.FlagMcu) != 0)
                 {
                     para?.delegateProgress?.Invoke(dest.SID, "写入MCU...");
-                    dest.mcu = sour.mcu.Clone() as Mcu;
+                    dest.mcu = sour.mcu.Clone();
                     // The copied configuration takes the UID and Cnd read from this device, so the
                     // source's identity is not written onto the destination.
                     dest.mcu.SetUID(flag_uid, flag_cnd);
@@ -226,7 +226,7 @@ namespace WindowsFormsDSP.Communication
 
                     packs = PackCCnD.NewPackMcuAreaRCRC(ref dest, 0x00000000, 0x0001C000);
                     Wait(packs);
-                    if (packs[0].Error == DspErrorCode.Pass)
+                    if (packs[0].Error == PackError.None)
                     {
                         // Verification walks only the orders of the first pack, unlike the write
                         // step, which walks every pack.

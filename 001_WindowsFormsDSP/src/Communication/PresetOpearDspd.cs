@@ -836,7 +836,7 @@ namespace WindowsFormsDSP.Communication
                 {
                     title = Resource.McuWrite;
                     if (para != null && para.delegateProgress != null) para.delegateProgress(pd.SID, title + "...");
-                    pd.mcu = pdsour.mcu.Clone() as McuArea;
+                    pd.mcu = pdsour.mcu.Clone();
                     // SetUID returns true when the image cannot take this device's identity. Only
                     // when it returns false are the blocks whose CRC differs from the device
                     // rewritten.

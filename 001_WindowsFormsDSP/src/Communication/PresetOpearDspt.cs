@@ -1092,7 +1092,7 @@ namespace WindowsFormsDSP.Communication
                 {
                     // WriteParaFlag is a bit mask with one bit per preset; a 64-bit shift limits
                     // it to 64 presets.
-                    if ((WriteParaFlag & (1L << i)) != 0)
+                    if ((WriteParaFlag & (1UL << i)) != 0)
                     {
                         s = string.Format("{0}{1}", Resource.PresetWrite, i + 1);
                         para?.delegateProgress?.Invoke(dsp.SID, s + "...");
@@ -1136,7 +1136,7 @@ namespace WindowsFormsDSP.Communication
                                 // the same data again.
                                 for (int k = i + 1; k < preNums; k++)
                                 {
-                                    if ((WriteParaFlag & (1L << k)) != 0)
+                                    if ((WriteParaFlag & (1UL << k)) != 0)
                                     {
                                         if (ndv.paraAreaArray[k] != null && CRC.CRC16_1021(0, ndv.paraAreaArray[k].arry, 0, size) == crcAry)
                                         {
@@ -1158,7 +1158,7 @@ namespace WindowsFormsDSP.Communication
                 }
                 for (int i = 0; i < evnNums; i++)
                 {
-                    if ((WriteEnvrFlag & (1L << i)) != 0)
+                    if ((WriteEnvrFlag & (1UL << i)) != 0)
                     {
                         s = string.Format("{0}{1}", Resource.EnvrWrite, i + 1);
                         para?.delegateProgress?.Invoke(dsp.SID, s + "...");
@@ -1196,7 +1196,7 @@ namespace WindowsFormsDSP.Communication
                             {
                                 for (int k = i + 1; k < evnNums; k++)
                                 {
-                                    if ((WriteEnvrFlag & (1L << k)) != 0)
+                                    if ((WriteEnvrFlag & (1UL << k)) != 0)
                                     {
                                         if (ndv.envrAreaArray[k] != null && CRC.CRC16_1021(0, ndv.envrAreaArray[k].arry, 0, size) == crcAry)
                                         {
@@ -1275,7 +1275,7 @@ namespace WindowsFormsDSP.Communication
                 }
                 for (byte i = 0; i < preNums; i++)
                 {
-                    if ((WriteParaFlag & (1L << i)) != 0)
+                    if ((WriteParaFlag & (1UL << i)) != 0)
                     {
                         s = string.Format("{0}{1}", Resource.PresetVerify, i + 1);
                         para?.delegateProgress?.Invoke(dsp.SID, s + "...");
@@ -1289,7 +1289,7 @@ namespace WindowsFormsDSP.Communication
                 }
                 for (int i = 0; i < evnNums; i++)
                 {
-                    if ((WriteEnvrFlag & (1L << i)) != 0)
+                    if ((WriteEnvrFlag & (1UL << i)) != 0)
                     {
                         s = string.Format("{0}{1}...", Resource.EnvrVerify, i + 1);
                         para?.delegateProgress?.Invoke(dsp.SID, s + "...");
@@ -1351,7 +1351,7 @@ namespace WindowsFormsDSP.Communication
                 if (newBuild | reset)
                 {
                     startup = dsp.IsInited;
-                    pgs = PackDspt.NewPackReset(ref dsp);
+                    PackDspt.NewPackReset(ref dsp);
 
                     // The countdown is 10 seconds after a scheme change and 22 after an MCU write.
                     // Status polling starts only once three seconds have passed, e.g. with m = 10

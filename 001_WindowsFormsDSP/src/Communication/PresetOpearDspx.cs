@@ -6,7 +6,6 @@ using System.Globalization;
 using System.IO;
 using System.Threading;
 using SOLLATIA;
-using WindowsFormsDSP.Update;
 using WindowsFormsDSP.SQLite.Dspp;
 
 namespace WindowsFormsDSP.Communication
@@ -224,7 +223,7 @@ namespace WindowsFormsDSP.Communication
                 product.paraName[parano] = (string)product.paraArea.name3.Clone();
                 if (product.form != null && !product.form.IsDisposed)
                 {
-                    ((dlg.FormDSP)product.form).ParaUpdata();
+                    ((FormDSP)product.form).ParaUpdata();
                 }
                 return false;
             }
@@ -600,7 +599,7 @@ namespace WindowsFormsDSP.Communication
                 suc = true;
                 if (product.form != null && !product.form.IsDisposed)
                 {
-                    ((dlg.FormDSP)product.form).ParaUpdata();
+                    ((FormDSP)product.form).ParaUpdata();
                 }
             }
             return false;

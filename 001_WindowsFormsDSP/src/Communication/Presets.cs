@@ -3,7 +3,6 @@ using SyveTro;
 using System;
 using System.Threading;
 using System.Data.SQLite;
-using WindowsFormsDSP.UI;
 using System.Windows.Forms;
 using WindowsFormsDSP.UserMessage;
 using System.Collections.Generic;

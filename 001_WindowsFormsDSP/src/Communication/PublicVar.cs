@@ -20,7 +20,7 @@ namespace WindowsFormsDSP.Communication
         /// <summary>
         /// 语言
         /// </summary>
-        public static string Language = "";
+        public static string Language { get { return WindowsFormsDSP.PublicVar.Language; } }
 
         /// <summary>
         /// 调试模式
@@ -51,12 +51,12 @@ namespace WindowsFormsDSP.Communication
         /// <summary>
         /// 通讯设备检测
         /// </summary>
-        public static CommDevices devices = new CommDevices();
+        public static CommDevices devices { get { return WindowsFormsDSP.PublicVar.devices; } }
 
         /// <summary>
         /// 产品库
         /// </summary>
-        public static ProductManage products = new ProductManage();
+        public static ProductManage products { get { return WindowsFormsDSP.PublicVar.products; } }
 
         
         /// <summary>

@@ -79,6 +79,7 @@ namespace WindowsFormsDSP.UserMessage
         PROD_LINE,          //线性确认弹出
         PROD_PRESET,        //调用预设选项页面弹出
         SHOW_FIR_HN,        //显示头窗函数
+        FactoryMode,        //进入工厂模式
     }
     //消息源定义，主要标识界面
     public enum MsgSource : int

@@ -1,0 +1,2 @@
+// The program's CRCs are those of the control library.
+global using CRC = SyveTro.CRC;

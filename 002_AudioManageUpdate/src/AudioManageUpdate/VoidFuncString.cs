@@ -1,0 +1,4 @@
+namespace AudioManageUpdate
+{
+    public delegate void VoidFuncString(string txt);
+}

@@ -40,6 +40,14 @@ namespace WindowsFormsDSP
             }
             //参数加载
             PublicVar.Load();
+            //预设库检查
+            string directory = AppDomain.CurrentDomain.BaseDirectory;
+            string msg = SQLite.PresetFiles.Check(directory, "AudioManage.db");
+            string msgSchme = PresetFiles.Check(directory, "AudioManage.db");
+            if (msg != null || msgSchme != null)
+            {
+                MessageBoxEx.Show(msg ?? msgSchme);
+            }
             //打开窗口
             if (PublicVar.FormStyle == 0)
             {

@@ -25,6 +25,7 @@ namespace AudioManage.Tests
             File.WriteAllText(xml, $"<?xml version=\"1.0\" encoding=\"utf-8\" ?><set><Config><FormStyle>{style}</FormStyle></Config></set>");
             Form shown = null;
             bool visible = false;
+            Exception failed = null;
             Thread ui = new Thread(() =>
             {
                 System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 500 };
@@ -37,13 +38,21 @@ namespace AudioManage.Tests
                     shown.Close();
                 };
                 timer.Start();
-                typeof(MainForm).Assembly.EntryPoint.Invoke(null, null);
+                try
+                {
+                    typeof(MainForm).Assembly.EntryPoint.Invoke(null, null);
+                }
+                catch (Exception ex)
+                {
+                    failed = ex;
+                }
             });
             ui.SetApartmentState(ApartmentState.STA);
             ui.Start();
             bool ended = ui.Join(60000);
             File.Delete(xml);
             Assert.True(ended);
+            Assert.Null(failed);
             Assert.IsType(window, shown);
             Assert.True(visible);
         }

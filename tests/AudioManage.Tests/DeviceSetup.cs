@@ -1,0 +1,288 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using WindowsFormsDSP;
+using WindowsFormsDSP.Communication;
+using PublicVar = WindowsFormsDSP.PublicVar;
+
+namespace AudioManage.Tests
+{
+    /// <summary>
+    /// How a test gets a device to edit, as the program gets it: the main window on its own UI
+    /// thread, a device stand-in on 127.0.0.1 and a loopback adapter that scans it (the scan sees
+    /// the device, MainForm adds its tile and reads it with PROD_INIT), or a virtual device made
+    /// as the menu makes one. Open then opens the device window as a double-click on the tile
+    /// does. A stand-in device only holds its identity, so Dspp, Dspd and Dspt below also put a
+    /// scheme and preset 0 into its store: the images are built by the program's own area classes
+    /// (a function list naming the input and output cells, serialised by UpDataToArry), with the
+    /// device state the read needs (status with the preset count, additional parameters, the
+    /// edit cache holding the running preset).
+    /// </summary>
+    public sealed class DeviceSetup : IDisposable
+    {
+        private static int nextSn = 20000;
+
+        public readonly Stubs.Device Device;
+        public MainForm Main { get; private set; }
+        private readonly Stubs.StandIn standIn;
+        private readonly StreamWriter log;
+        private readonly HelperUdp loop;
+        private readonly Thread ui;
+        private readonly string xml = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "AudioManage.xml");
+        private readonly bool xmlThere;
+
+        /// <summary>
+        /// Starts the main window and, for a device, the stand-in playing it (waiting while another
+        /// process holds the ports).
+        /// </summary>
+        public DeviceSetup(Stubs.Device device = null)
+        {
+            Device = device;
+            xmlThere = File.Exists(xml);
+            PublicVar.ScanAddress = "127.0.0.1";
+            // As Program.Main: the preset store beside the exe is opened before the window.
+            WindowsFormsDSP.SQLite.PresetFiles.Check(AppDomain.CurrentDomain.BaseDirectory, "AudioManage.db");
+            PresetFiles.Check(AppDomain.CurrentDomain.BaseDirectory, "AudioManage.db");
+            using (ManualResetEventSlim ready = new ManualResetEventSlim())
+            {
+                ui = new Thread(() =>
+                {
+                    Main = new MainForm();
+                    ready.Set();
+                    Application.Run(Main);
+                });
+                ui.SetApartmentState(ApartmentState.STA);
+                ui.IsBackground = true;
+                ui.Start();
+                ready.Wait();
+            }
+            if (device == null)
+            {
+                return;
+            }
+            // STANDIN_LOG names a file that gets the stand-in's line per request.
+            string file = Environment.GetEnvironmentVariable("STANDIN_LOG");
+            log = file == null ? null : new StreamWriter(file, true) { AutoFlush = true };
+            standIn = new Stubs.StandIn(new[] { device }, log);
+            for (int i = 0; ; i++)
+            {
+                try
+                {
+                    standIn.Start();
+                    break;
+                }
+                catch (SocketException) when (i < 120)
+                {
+                    standIn.Stop();
+                    Thread.Sleep(1000);
+                }
+            }
+            loop = new HelperUdp(HardwareEnum.Win32_NetworkAdapter, "loopback", "127.0.0.1", "255.0.0.0");
+            loop.Start();
+            PublicVar.devices.list.Insert(0, loop);
+        }
+
+        public void Dispose()
+        {
+            try
+            {
+                OnUi(() => Main.Close());
+            }
+            catch (Exception)
+            {
+                // The window was already gone.
+            }
+            ui.Join(10000);
+            if (loop != null)
+            {
+                loop.Stop();
+                PublicVar.devices.list.Remove(loop);
+            }
+            standIn?.Stop();
+            log?.Dispose();
+            if (!xmlThere)
+            {
+                File.Delete(xml);
+            }
+        }
+
+        #region 设备
+        private static uint NewSn()
+        {
+            return (uint)Interlocked.Increment(ref nextSn);
+        }
+
+        private static void Write(Stubs.Device device, uint addr, byte[] data)
+        {
+            device.Write(addr, data);
+        }
+
+        /// <summary>
+        /// A DSP-PRO LA4X with a 4-in 4-out scheme: input select and noise threshold, input
+        /// calibration, four inputs (5 PEQ, delay), an NxM router, four outputs (8 PEQ, delay,
+        /// RMS limiter with its two filters, peak limiter, damping); preset 0 made on it is the
+        /// running preset, two presets usable.
+        /// </summary>
+        public static Stubs.Device Dspp()
+        {
+            uint sn = NewSn();
+            Stubs.Device device = new Stubs.Device("Dspp", 3, "DSPP LA4X", "|DSPPRO|LA4X DSP-PRO|" + sn, sn,
+                "1.0.0|0123456789ABCDEF2468ABCD|||HAL version: 1.1.3.0|20200717 19:00:00|target: ARM-F413");
+            DsppSchmeArea sch = DsppScheme();
+            DsppParaArea para = new DsppParaArea();
+            para.SetIdent();
+            para.funcList = sch.funcList;
+            para.InitFromAddrList();
+            para.InitFromDM0(sch);
+            para.UpDataToArry();
+            Write(device, PackDspp.AddrSchme, sch.arry);
+            Write(device, PackDspp.AddrPara_, para.arry);
+            Write(device, PackDspp.AddrCache, para.arry.Skip(DsppParaTable.para.addres).ToArray());
+            StateDspp state = new StateDspp();
+            state.preset = 0;
+            state.can_use_para_num = 2;
+            Write(device, PackDspBase.AddrStatus, Converter.StructToBytes(state));
+            AdditionalParameters additional = new AdditionalParameters();
+            additional.UpDataToArry();
+            Write(device, PackDspp.AddrAddit, additional.array);
+            return device;
+        }
+
+        /// <summary>
+        /// The DSP-PRO scheme of Dspp(): its function list (DSP addresses in steps the cells fit
+        /// in) and no DSP images.
+        /// </summary>
+        public static DsppSchmeArea DsppScheme()
+        {
+            DsppSchmeArea sch = new DsppSchmeArea();
+            sch.SetIdent();
+            List<FuncRecord> list = sch.funcList.list;
+            list.Add(new FuncRecord(FuncName.SignalSelect, 0, 10, 1));
+            list.Add(new FuncRecord(FuncName.NoiseLimit, 0, 11, 1));
+            for (int i = 1; i <= 4; i++)
+            {
+                list.Add(new FuncRecord(FuncName.CalibrationLevel, i, (ushort)(20 + i), 1));
+                list.Add(new FuncRecord(FuncName.IntputGain, i, (ushort)(100 + i), 1));
+                list.Add(new FuncRecord(FuncName.IntputPEQ, i, (ushort)(200 + 50 * i), 5));
+                list.Add(new FuncRecord(FuncName.IntputDelay, i, (ushort)(500 + i), 9600));
+            }
+            list.Add(new FuncRecord(FuncName.MixerNxM, 0, 600, 16));
+            for (int i = 1; i <= 4; i++)
+            {
+                int b = 1000 + 200 * i;
+                list.Add(new FuncRecord(FuncName.OutputGain, i, (ushort)b, 1));
+                list.Add(new FuncRecord(FuncName.OutputPEQ, i, (ushort)(b + 10), 8));
+                list.Add(new FuncRecord(FuncName.OutputDelay, i, (ushort)(b + 100), 9600));
+                list.Add(new FuncRecord(FuncName.FRmsLimiterAPEQ, i, (ushort)(b + 110), 2));
+                list.Add(new FuncRecord(FuncName.RmsCompress0C, i, (ushort)(b + 130), 1));
+                list.Add(new FuncRecord(FuncName.PeakCompress, i, (ushort)(b + 150), 1));
+                list.Add(new FuncRecord(FuncName.Damp, i, (ushort)(b + 190), 1));
+            }
+            sch.UpDataToArry();
+            return sch;
+        }
+        #endregion
+
+        #region 程序
+        /// <summary>
+        /// Runs f on the UI thread of the main window and returns its result.
+        /// </summary>
+        public T OnUi<T>(Func<T> f)
+        {
+            return (T)Main.Invoke(f);
+        }
+
+        public void OnUi(Action a)
+        {
+            Main.Invoke(a);
+        }
+
+        /// <summary>
+        /// Polls until done holds, at most ms milliseconds; true when it held.
+        /// </summary>
+        public static bool WaitFor(Func<bool> done, int ms = 20000)
+        {
+            DateTime end = DateTime.Now.AddMilliseconds(ms);
+            while (!done())
+            {
+                if (DateTime.Now > end)
+                {
+                    return false;
+                }
+                Thread.Sleep(50);
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Scans the loopback adapter and waits until the stand-in device is found and read.
+        /// </summary>
+        public T Scan<T>() where T : ProductDspBase
+        {
+            new HelperScan(loop, null);
+            T prod = null;
+            Assert(WaitFor(() => (prod = PublicVar.products.GetSerial(Device.Sn.ToString()).OfType<T>().FirstOrDefault()) != null),
+                "the device was not found");
+            Assert(WaitFor(() => prod.IsInited && (PublicVar.devices.FindPack(prod.io, prod)?.Count ?? 0) == 0), "the device was not read");
+            return prod;
+        }
+
+        /// <summary>
+        /// The tiles of the workspace.
+        /// </summary>
+        public List<DeviceEntity> Tiles
+        {
+            get { return ((PictureBoxWork)typeof(MainForm).GetField("pictureBox", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Main)).ListBtn; }
+        }
+
+        private DeviceEntity Tile(object target)
+        {
+            return Tiles.Find(t => t.Target == target);
+        }
+
+        /// <summary>
+        /// Opens the window of a device as a double-click on its tile does.
+        /// </summary>
+        public FormDSP Open(ProductDspBase prod)
+        {
+            return OnUi(() =>
+            {
+                typeof(MainForm).GetMethod("OpenEntity", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Main, new[] { Tile(prod) });
+                return (FormDSP)prod.form;
+            });
+        }
+
+        /// <summary>
+        /// An offline device of a kind, as the menu makes one.
+        /// </summary>
+        public ProductDspBase Virtual(DspClass type)
+        {
+            return OnUi(() =>
+            {
+                ProductDspBase before = LastTile();
+                typeof(MainForm).GetMethod("AddVirtual", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Main, new object[] { type });
+                ProductDspBase prod = LastTile();
+                return prod == before ? null : prod;
+            });
+        }
+
+        private ProductDspBase LastTile()
+        {
+            return Tiles.LastOrDefault()?.Target as ProductDspBase;
+        }
+
+        private static void Assert(bool ok, string what)
+        {
+            if (!ok)
+            {
+                throw new Xunit.Sdk.XunitException(what);
+            }
+        }
+        #endregion
+    }
+}

@@ -84,9 +84,33 @@ namespace AudioManage.Tests
             Raise(box, "OnKeyDown", new KeyEventArgs(Keys.Enter));
         }
 
+        private static void Type(PanelBtnUion box, string text)
+        {
+            Type(Find<TextBox>(box).First(), text);
+        }
+
         private static object Field(object o, string name)
         {
             return o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
+        }
+
+        /// <summary>
+        /// Starts what opens a modal dialog on the UI thread and returns the dialog once it shows.
+        /// </summary>
+        private static T Dialog<T>(DeviceSetup s, Action open) where T : Form
+        {
+            s.Main.BeginInvoke(open);
+            T dialog = null;
+            Assert.True(DeviceSetup.WaitFor(() => (dialog = s.OnUi(() => Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible))) != null));
+            return dialog;
+        }
+
+        /// <summary>
+        /// The value box of a page with its code (PEQOPerator), as the page set it up.
+        /// </summary>
+        private static PanelBtnUion Box(Control page, PEQOPerator code)
+        {
+            return Find<PanelBtnUion>(page).First(p => p.Code == (int)code);
         }
         #endregion
 
@@ -153,6 +177,140 @@ namespace AudioManage.Tests
                 Assert.Equal(cell.GetBytes(), CacheAt(s, prod.paraArea.modePara.mixerNM.Addr + 1 + 5 * 6, 6));
                 s.OnUi(() => Find<Button>(mixer).First(b => b.Text == "IN 2").PerformClick());
                 Assert.IsType<FormPEQIntPut>(s.OnUi(() => Shown(win)));
+            }
+        }
+
+        [Fact]
+        public void LimiterValuesAndItsFilterReachTheCache()
+        {
+            using (DeviceSetup s = new DeviceSetup(DeviceSetup.Dspp()))
+            {
+                ProductDspp prod = s.Scan<ProductDspp>();
+                FormDSP win = s.Open(prod);
+                s.OnUi(() => Jump(win, ButtonFuncCode.Limiter, 2));
+                FormLimit limit = s.OnUi(() => Page<FormLimit>(win));
+                OutPutPara outp = prod.paraArea.modePara.OutPutPart[1];
+                ChannelLimit lim = prod.limits[1];
+                s.OnUi(() => Type(Box(limit, PEQOPerator.Power), "123"));
+                s.OnUi(() => Type(Box(limit, PEQOPerator.Volte), "45"));
+                s.OnUi(() => Type(Box(limit, PEQOPerator.Dampv), "0.5"));
+                Assert.Equal(123f, outp.rmsl.powr);
+                Assert.Equal(45f, outp.peak.volt);
+                Assert.Equal(0.5f, outp.damp.rstc);
+                Assert.True(CacheHolds(s, prod));
+                Assert.Equal(outp.rmsl.GetBytes(), CacheAt(s, outp.rmsl.Addr, outp.rmsl.GetBytes().Length));
+                // The RMS side-chain filters: shown, the first picked, its frequency typed.
+                s.OnUi(() => Click((Control)Field(limit, "btnFreq")));
+                s.OnUi(() => Click(Find<Button>((Control)Field(limit, "panelFilter")).First()));
+                s.OnUi(() => Type(Box(limit, PEQOPerator.Freq), "150"));
+                Assert.Equal(150f, outp.FtArryRmsl[0].f0);
+                Assert.True(CacheHolds(s, prod));
+            }
+        }
+
+        [Fact]
+        public void LimiterValuesStopAtTheLimitsOfTheAmplifier()
+        {
+            using (DeviceSetup s = new DeviceSetup(DeviceSetup.Dspp()))
+            {
+                ProductDspp prod = s.Scan<ProductDspp>();
+                FormDSP win = s.Open(prod);
+                s.OnUi(() => Jump(win, ButtonFuncCode.Limiter, 1));
+                FormLimit limit = s.OnUi(() => Page<FormLimit>(win));
+                OutPutPara outp = prod.paraArea.modePara.OutPutPart[0];
+                ChannelLimit lim = prod.limits[0];
+                s.OnUi(() => Type(Box(limit, PEQOPerator.Power), "100000"));
+                s.OnUi(() => Type(Box(limit, PEQOPerator.Volte), "-5"));
+                Assert.Equal(lim.MaxRmslPowr, outp.rmsl.powr);
+                Assert.Equal(lim.MinPeakVolt, outp.peak.volt);
+                Assert.True(CacheHolds(s, prod));
+            }
+        }
+
+        [Fact]
+        public void OutputMutesReachTheCache()
+        {
+            using (DeviceSetup s = new DeviceSetup(DeviceSetup.Dspp()))
+            {
+                ProductDspp prod = s.Scan<ProductDspp>();
+                FormDSP win = s.Open(prod);
+                FormGeneral general = s.OnUi(() => Page<FormGeneral>(win));
+                MuteAV third = s.OnUi(() => Find<MuteAV>(general).First(m => m.Chan == 2));
+                s.OnUi(() => Click(Find<ButtonCheck>(third).First()));
+                Assert.True(DeviceSetup.WaitFor(() => prod.paraArea.modePara.OutPutPart[2].gain.mute == 1));
+                Assert.True(CacheHolds(s, prod));
+                Assert.True(s.OnUi(() => third.Mute));
+            }
+        }
+
+        [Fact]
+        public void SchemeSignalSourceAndNoiseThresholdReachTheDevice()
+        {
+            using (DeviceSetup s = new DeviceSetup(DeviceSetup.Dspp()))
+            {
+                ProductDspp prod = s.Scan<ProductDspp>();
+                FormDSP win = s.Open(prod);
+                FormSchme schme = s.OnUi(() => Page<FormSchme>(win));
+                ComboBox signal = (ComboBox)Field(schme, "cbSignal");
+                Assert.True(s.OnUi(() => signal.Visible));
+                s.OnUi(() => signal.SelectedIndex = (int)SignalSelect.MasterAnalog);
+                Assert.True(DeviceSetup.WaitFor(() => s.Device.Read(PackDspp.AddrAddit, 1)[0] == (byte)SignalSelect.MasterAnalog));
+                s.OnUi(() => Type((PanelBtnUion)Field(schme, "pbuNoise"), "-100"));
+                Assert.Equal(-100, prod.additional.noise);
+                Assert.True(DeviceSetup.WaitFor(() => s.Device.Read(PackDspp.AddrAddit + 1, 1)[0] == unchecked((byte)-100)));
+            }
+        }
+
+        [Fact]
+        public void InputCalibrationReachesTheCache()
+        {
+            using (DeviceSetup s = new DeviceSetup(DeviceSetup.Dspp()))
+            {
+                ProductDspp prod = s.Scan<ProductDspp>();
+                FormDSP win = s.Open(prod);
+                FormInput input = Dialog<FormInput>(s, () => Jump(win, ButtonFuncCode.IntSignal, 0));
+                s.OnUi(() => Type(Find<PanelBtnUion>(input).First(p => p.Code == 2), "12"));
+                Assert.Equal(12f, prod.paraArea.modePara.calibration.calichan[1].caliLevel.value);
+                Assert.True(CacheHolds(s, prod));
+                s.OnUi(() => input.Close());
+            }
+        }
+
+        [Fact]
+        public void SpeakerCopyPastesAWholeOutputChannel()
+        {
+            using (DeviceSetup s = new DeviceSetup(DeviceSetup.Dspp()))
+            {
+                ProductDspp prod = s.Scan<ProductDspp>();
+                FormDSP win = s.Open(prod);
+                s.OnUi(() => Jump(win, ButtonFuncCode.Limiter, 1));
+                s.OnUi(() => Type(Box(Page<FormLimit>(win), PEQOPerator.Power), "77"));
+                FormSchme schme = s.OnUi(() => Page<FormSchme>(win));
+                void Menu(int chan, int item)
+                {
+                    s.OnUi(() =>
+                    {
+                        Find<TabControl>(win).First().SelectedIndex = 0;
+                        ButtonMode spk = Find<ButtonMode>(schme).First(b => b.Func == ButtonFuncCode.Speaker && b.Chan == chan);
+                        Raise(spk, "OnMouseDown", new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0));
+                        ((ContextMenuStrip)Field(schme, "menu")).Items[item].PerformClick();
+                    });
+                }
+                Menu(1, 0);
+                // The copy reaches the main window's clip before paste is offered.
+                Assert.True(DeviceSetup.WaitFor(() => s.OnUi(() =>
+                {
+                    Find<TabControl>(win).First().SelectedIndex = 0;
+                    ButtonMode spk = Find<ButtonMode>(schme).First(b => b.Func == ButtonFuncCode.Speaker && b.Chan == 4);
+                    Raise(spk, "OnMouseDown", new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0));
+                    ContextMenuStrip menu = (ContextMenuStrip)Field(schme, "menu");
+                    menu.Close();
+                    return menu.Items[1].Enabled;
+                })));
+                Menu(4, 1);
+                OutPutPara[] outs = prod.paraArea.modePara.OutPutPart;
+                Assert.True(DeviceSetup.WaitFor(() => outs[3].rmsl.powr == 77f));
+                Assert.True(CacheHolds(s, prod));
             }
         }
     }

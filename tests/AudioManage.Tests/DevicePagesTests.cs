@@ -99,9 +99,21 @@ namespace AudioManage.Tests
         /// </summary>
         private static T Dialog<T>(DeviceSetup s, Action open) where T : Form
         {
-            s.Main.BeginInvoke(open);
+            Exception failed = null;
+            s.Main.BeginInvoke(new Action(() =>
+            {
+                try
+                {
+                    open();
+                }
+                catch (Exception e)
+                {
+                    failed = e;
+                }
+            }));
             T dialog = null;
-            Assert.True(DeviceSetup.WaitFor(() => (dialog = s.OnUi(() => Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible))) != null));
+            Assert.True(DeviceSetup.WaitFor(() => failed != null || (dialog = s.OnUi(() => Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible))) != null));
+            Assert.Null(failed);
             return dialog;
         }
 
@@ -311,6 +323,63 @@ namespace AudioManage.Tests
                 OutPutPara[] outs = prod.paraArea.modePara.OutPutPart;
                 Assert.True(DeviceSetup.WaitFor(() => outs[3].rmsl.powr == 77f));
                 Assert.True(CacheHolds(s, prod));
+            }
+        }
+
+        [Fact]
+        public void LinkAndLockAreStoredWithThePresetAndLoadCallsIt()
+        {
+            using (DeviceSetup s = new DeviceSetup(DeviceSetup.Dspp()))
+            {
+                ProductDspp prod = s.Scan<ProductDspp>();
+                FormDSP win = s.Open(prod);
+                FormSchme schme = s.OnUi(() => Page<FormSchme>(win));
+                // Outputs 1 and 2 linked in group A (the designer keeps the link button hidden, so
+                // its handler is run as its click would run it).
+                FormLink link = Dialog<FormLink>(s, () => Click((Button)Field(schme, "btnLink")));
+                s.OnUi(() =>
+                {
+                    List<ComboBox> outs = (List<ComboBox>)Field(link, "listOut");
+                    outs[0].SelectedIndex = 1;
+                    outs[1].SelectedIndex = 1;
+                    ((Button)Field(link, "btnOK")).PerformClick();
+                });
+                Assert.True(DeviceSetup.WaitFor(() => prod.Link.GetGroup(DestGrop.OutMid, 0).SequenceEqual(new[] { 0, 1 })));
+                // The signal route locked.
+                FormLocked lockForm = Dialog<FormLocked>(s, () => ((Button)Field(schme, "btnLock")).PerformClick());
+                s.OnUi(() =>
+                {
+                    ((CheckBox)Field(lockForm, "cbRoute")).Checked = true;
+                    ((Button)Field(lockForm, "btnOK")).PerformClick();
+                });
+                Assert.True(prod.paraArea.locked.Route);
+                // Stored as preset 2: the device's slot 2 holds them.
+                s.OnUi(() =>
+                {
+                    ((ComboBox)Field(win, "cbPreset")).SelectedIndex = 1;
+                    ((Button)Field(win, "btnStore")).PerformClick();
+                });
+                Assert.Contains("2", s.Answer(DialogResult.OK));
+                DsppParaArea stored = new DsppParaArea();
+                Assert.True(DeviceSetup.WaitFor(() =>
+                {
+                    stored.arry = s.Device.Read(PackDspp.AddrPara_ + 0x5000, DsppParaArea.Size);
+                    return DsppParaArea.CheckArry(stored.arry) == null;
+                }));
+                stored.funcList = prod.schmeArea.funcList;
+                stored.InitFromAddrList();
+                Assert.Null(stored.ArryToData());
+                Assert.Equal(new[] { 0, 1 }, stored.Link.GetGroup(DestGrop.OutMid, 1));
+                Assert.True(stored.locked.Route);
+                // Loading preset 1 calls it on the device and reads it back.
+                s.OnUi(() =>
+                {
+                    ((ComboBox)Field(win, "cbPreset")).SelectedIndex = 0;
+                    ((Button)Field(win, "btnLoad")).PerformClick();
+                });
+                Assert.Contains("1", s.Answer(DialogResult.OK));
+                Assert.True(DeviceSetup.WaitFor(() => s.Device.Read(PackDspp.AddrCall_, 2).SequenceEqual(new byte[] { 0, 0 }) && prod.IsInited));
+                Assert.True(DeviceSetup.WaitFor(() => !prod.paraArea.locked.Route && prod.Link.GetGroup(DestGrop.OutMid, 0).Length == 1));
             }
         }
     }

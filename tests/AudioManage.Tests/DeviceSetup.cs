@@ -276,6 +276,21 @@ namespace AudioManage.Tests
             return Tiles.LastOrDefault()?.Target as ProductDspBase;
         }
 
+        /// <summary>
+        /// Waits for a message box (a product shows them on its own thread), answers it and
+        /// returns its text.
+        /// </summary>
+        public string Answer(DialogResult result, int ms = 20000)
+        {
+            Form box = null;
+            Assert(WaitFor(() => (box = OnUi(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().DeclaringType == typeof(MessageBox)))) != null, ms),
+                "no message box: " + OnUi(() => string.Join(",", Application.OpenForms.Cast<Form>().Select(f => f.GetType().FullName + "/" + f.Text))));
+            string text = box.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic)
+                .Where(f => f.FieldType == typeof(string)).Select(f => (string)f.GetValue(box)).FirstOrDefault(t => !string.IsNullOrEmpty(t) && t != box.Text);
+            box.Invoke(new Action(() => box.DialogResult = result));
+            return text;
+        }
+
         private static void Assert(bool ok, string what)
         {
             if (!ok)

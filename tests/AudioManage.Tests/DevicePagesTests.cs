@@ -7,6 +7,7 @@ using WindowsFormsDSP;
 using WindowsFormsDSP.Communication;
 using SyveTro;
 using Xunit;
+using PublicVar = WindowsFormsDSP.PublicVar;
 
 namespace AudioManage.Tests
 {
@@ -67,7 +68,7 @@ namespace AudioManage.Tests
         /// </summary>
         private static void Raise(Control c, string on, EventArgs e)
         {
-            typeof(Control).GetMethod(on, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { e.GetType() }, null).Invoke(c, new object[] { e });
+            c.GetType().GetMethod(on, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { e.GetType() }, null).Invoke(c, new object[] { e });
         }
 
         private static void Click(Control c)
@@ -137,6 +138,38 @@ namespace AudioManage.Tests
                 byte[] mode = prod.paraArea.modePara.GetBytes();
                 return s.Device.Read(PackDspp.AddrCache, mode.Length).SequenceEqual(mode);
             });
+        }
+
+        /// <summary>
+        /// True once the DSP-D's edit cache holds the mode bytes of the product's parameter area.
+        /// </summary>
+        private static bool CacheHolds(DeviceSetup s, ProductDspd prod)
+        {
+            return DeviceSetup.WaitFor(() =>
+            {
+                byte[] mode = prod.paraArea.modePara.GetBytes();
+                return s.Device.Read(PackDspd.AddrCache, mode.Length).SequenceEqual(mode);
+            });
+        }
+
+        /// <summary>
+        /// A DSP-D scanned and read; the program warns that the preset store does not know its
+        /// DSP program, and the user goes on.
+        /// </summary>
+        private static ProductDspd ScanDspd(DeviceSetup s)
+        {
+            ProductDspd prod = s.Scan<ProductDspd>();
+            Assert.Contains(Resource.PresetNotSuitable, s.Answer(DialogResult.OK));
+            return prod;
+        }
+
+        /// <summary>
+        /// The parameter write (safeload) last sent to a DSP-D: the word address and the 5.23 word.
+        /// </summary>
+        private static bool SafeLoadHolds(DeviceSetup s, ProductDspd prod, int addr)
+        {
+            return DeviceSetup.WaitFor(() => s.Device.Read(PackDspd.AddrSafeL, 6)
+                .SequenceEqual(BitConverter.GetBytes((ushort)addr).Concat(prod.paraArea.GetParameter(addr, 1))));
         }
 
         private static byte[] CacheAt(DeviceSetup s, int addr, int count)
@@ -380,6 +413,76 @@ namespace AudioManage.Tests
                 Assert.Contains("1", s.Answer(DialogResult.OK));
                 Assert.True(DeviceSetup.WaitFor(() => s.Device.Read(PackDspp.AddrCall_, 2).SequenceEqual(new byte[] { 0, 0 }) && prod.IsInited));
                 Assert.True(DeviceSetup.WaitFor(() => !prod.paraArea.locked.Route && prod.Link.GetGroup(DestGrop.OutMid, 0).Length == 1));
+            }
+        }
+
+        [Fact]
+        public void DspdAbMixerSwitchesToInputB()
+        {
+            using (DeviceSetup s = new DeviceSetup(DeviceSetup.Dspd()))
+            {
+                ProductDspd prod = ScanDspd(s);
+                FormDSP win = s.Open(prod);
+                Assert.Equal(0, prod.paraArea.modePara.mixerAB.enable);
+                s.OnUi(() => Jump(win, ButtonFuncCode.MixAB, 0));
+                Assert.Equal(1, prod.paraArea.modePara.mixerAB.enable);
+                // Mixer A takes input B: its two words are 0 and 1.
+                Assert.Equal(0f, prod.paraArea.GetParameter(40));
+                Assert.Equal(1f, prod.paraArea.GetParameter(41));
+                Assert.True(CacheHolds(s, prod));
+                Assert.True(DeviceSetup.WaitFor(() => s.Device.Read(PackDspd.AddrSafeL, 6).SequenceEqual(
+                    BitConverter.GetBytes((ushort)40).Concat(prod.paraArea.GetParameter(40, 1)))));
+            }
+        }
+
+        [Fact]
+        public void MiniParameterSetWritesTheDsp()
+        {
+            using (DeviceSetup s = new DeviceSetup(DeviceSetup.Dspd()))
+            {
+                ProductDspd prod = ScanDspd(s);
+                FormDSP win = s.Open(prod);
+                FormSchme schme = s.OnUi(() => Page<FormSchme>(win));
+                s.OnUi(() => Raise((Control)Field(schme, "pictureBoxScheme"), "OnMouseDoubleClick", new MouseEventArgs(MouseButtons.Left, 2, 3, 3, 0)));
+                FormParaSet set = s.OnUi(() => Application.OpenForms.OfType<FormParaSet>().First());
+                s.OnUi(() =>
+                {
+                    DataGridView grid = Find<DataGridView>(set).First();
+                    DataGridViewRow row = grid.Rows.Cast<DataGridViewRow>().First(r => (ushort)r.Tag == 201);
+                    row.Cells[3].Value = "0.25";
+                    Raise(grid, "OnCellEndEdit", new DataGridViewCellEventArgs(3, row.Index));
+                    set.Close();
+                });
+                Assert.Equal(0.25f, prod.paraArea.GetParameter(201));
+                Assert.True(SafeLoadHolds(s, prod, 201));
+            }
+        }
+
+        [Fact]
+        public void DspdLimiterPageWritesADspRegister()
+        {
+            using (DeviceSetup s = new DeviceSetup(DeviceSetup.Dspd()))
+            {
+                ProductDspd prod = ScanDspd(s);
+                FormDSP win = s.Open(prod);
+                bool info = PublicVar.EnDevInfo;
+                PublicVar.EnDevInfo = true;
+                try
+                {
+                    s.OnUi(() => Jump(win, ButtonFuncCode.Limiter, 2));
+                }
+                finally
+                {
+                    PublicVar.EnDevInfo = info;
+                }
+                FormLimit limit = s.OnUi(() => Page<FormLimit>(win));
+                s.OnUi(() =>
+                {
+                    ((TextBox)Field(limit, "textBoxAddess")).Text = "260";
+                    Type((TextBox)Field(limit, "textBoxValue"), "-0.5");
+                });
+                Assert.Equal(-0.5f, prod.paraArea.GetParameter(260));
+                Assert.True(SafeLoadHolds(s, prod, 260));
             }
         }
     }

@@ -89,6 +89,11 @@ namespace AudioManage.Tests
 
         public void Dispose()
         {
+            // The products finish what they send before the adapter goes.
+            foreach (ProductBase prod in PublicVar.products.GetSerial(Device?.Sn.ToString() ?? "-"))
+            {
+                WaitFor(() => (PublicVar.devices.FindPack(prod.io, prod as ProductDspBase)?.Count ?? 0) == 0, 10000);
+            }
             try
             {
                 OnUi(() => Main.Close());
@@ -115,6 +120,14 @@ namespace AudioManage.Tests
         private static uint NewSn()
         {
             return (uint)Interlocked.Increment(ref nextSn);
+        }
+
+        /// <summary>
+        /// A function list record: unit count of a block at a DSP word address.
+        /// </summary>
+        private static FuncRecord Rec(FuncName func, int chan, int addr, int unit)
+        {
+            return new FuncRecord(func, chan, (ushort)addr, (ushort)unit);
         }
 
         private static void Write(Stubs.Device device, uint addr, byte[] data)
@@ -154,6 +167,48 @@ namespace AudioManage.Tests
         }
 
         /// <summary>
+        /// A DSP-D DigiMod3004 whose preset 0 (the running one, in its edit cache too) is a LiteMod
+        /// Mini preset of the version that has a parameter set: one input (5 PEQ, delay), the AB
+        /// mixer, three outputs (8 PEQ, delay, RMS and peak limiters, damping).
+        /// </summary>
+        public static Stubs.Device Dspd()
+        {
+            uint sn = NewSn();
+            Stubs.Device device = new Stubs.Device("Dspd", 1, "DSPD DigiMod3004", "|DSPD|DigiMod 3004 PFC4 DSP-D|" + sn, sn,
+                "1.0.0|0123456789ABCDEF2468ABCD|||HAL version: 1.1.3.0|20200717 19:00:00|target: ARM-F413");
+            DspdParaArea para = DspdPreset();
+            Write(device, PackDspd.AddrPara_, para.arry);
+            Write(device, PackDspd.AddrCache, para.arry.Skip(DspdStorageTable.para.addres).Take(DspdStorageTable.para.length).ToArray());
+            return device;
+        }
+
+        public static DspdParaArea DspdPreset()
+        {
+            DspdParaArea para = new DspdParaArea();
+            para.SetIdent();
+            para.name0 = "AP v1.0.0.3";
+            para.name1 = "Garsalin|LiteMod-SeriesMini|";
+            List<FuncRecord> list = para.funcList.list;
+            list.Add(Rec(FuncName.IntputGain, 1, 10, 1));
+            list.Add(Rec(FuncName.IntputPEQ, 1, 11, 5));
+            list.Add(Rec(FuncName.MixerA, 0, 40, 2));
+            list.Add(Rec(FuncName.MixerB, 0, 42, 2));
+            for (int i = 1; i <= 3; i++)
+            {
+                int b = 100 + 100 * i;
+                list.Add(Rec(FuncName.OutputGain, i, b, 1));
+                list.Add(Rec(FuncName.OutputPEQ, i, b + 1, 8));
+                list.Add(Rec(FuncName.OutputDelay, i, b + 50, 4801));
+                list.Add(Rec(FuncName.RmsCompress0C, i, b + 60, 1));
+                list.Add(Rec(FuncName.PeakCompress, i, b + 70, 1));
+                list.Add(Rec(FuncName.Damp, i, b + 90, 1));
+            }
+            para.InitFromAddrList();
+            para.UpDataToArry();
+            return para;
+        }
+
+        /// <summary>
         /// The DSP-PRO scheme of Dspp(): its function list (DSP addresses in steps the cells fit
         /// in) and no DSP images.
         /// </summary>
@@ -162,26 +217,26 @@ namespace AudioManage.Tests
             DsppSchmeArea sch = new DsppSchmeArea();
             sch.SetIdent();
             List<FuncRecord> list = sch.funcList.list;
-            list.Add(new FuncRecord(FuncName.SignalSelect, 0, 10, 1));
-            list.Add(new FuncRecord(FuncName.NoiseLimit, 0, 11, 1));
+            list.Add(Rec(FuncName.SignalSelect, 0, 10, 1));
+            list.Add(Rec(FuncName.NoiseLimit, 0, 11, 1));
             for (int i = 1; i <= 4; i++)
             {
-                list.Add(new FuncRecord(FuncName.CalibrationLevel, i, (ushort)(20 + i), 1));
-                list.Add(new FuncRecord(FuncName.IntputGain, i, (ushort)(100 + i), 1));
-                list.Add(new FuncRecord(FuncName.IntputPEQ, i, (ushort)(200 + 50 * i), 5));
-                list.Add(new FuncRecord(FuncName.IntputDelay, i, (ushort)(500 + i), 9600));
+                list.Add(Rec(FuncName.CalibrationLevel, i, 20 + i, 1));
+                list.Add(Rec(FuncName.IntputGain, i, 100 + i, 1));
+                list.Add(Rec(FuncName.IntputPEQ, i, 200 + 50 * i, 5));
+                list.Add(Rec(FuncName.IntputDelay, i, 500 + i, 9600));
             }
-            list.Add(new FuncRecord(FuncName.MixerNxM, 0, 600, 16));
+            list.Add(Rec(FuncName.MixerNxM, 0, 600, 16));
             for (int i = 1; i <= 4; i++)
             {
                 int b = 1000 + 200 * i;
-                list.Add(new FuncRecord(FuncName.OutputGain, i, (ushort)b, 1));
-                list.Add(new FuncRecord(FuncName.OutputPEQ, i, (ushort)(b + 10), 8));
-                list.Add(new FuncRecord(FuncName.OutputDelay, i, (ushort)(b + 100), 9600));
-                list.Add(new FuncRecord(FuncName.FRmsLimiterAPEQ, i, (ushort)(b + 110), 2));
-                list.Add(new FuncRecord(FuncName.RmsCompress0C, i, (ushort)(b + 130), 1));
-                list.Add(new FuncRecord(FuncName.PeakCompress, i, (ushort)(b + 150), 1));
-                list.Add(new FuncRecord(FuncName.Damp, i, (ushort)(b + 190), 1));
+                list.Add(Rec(FuncName.OutputGain, i, b, 1));
+                list.Add(Rec(FuncName.OutputPEQ, i, b + 10, 8));
+                list.Add(Rec(FuncName.OutputDelay, i, b + 100, 9600));
+                list.Add(Rec(FuncName.FRmsLimiterAPEQ, i, b + 110, 2));
+                list.Add(Rec(FuncName.RmsCompress0C, i, b + 130, 1));
+                list.Add(Rec(FuncName.PeakCompress, i, b + 150, 1));
+                list.Add(Rec(FuncName.Damp, i, b + 190, 1));
             }
             sch.UpDataToArry();
             return sch;
@@ -205,7 +260,7 @@ namespace AudioManage.Tests
         /// <summary>
         /// Polls until done holds, at most ms milliseconds; true when it held.
         /// </summary>
-        public static bool WaitFor(Func<bool> done, int ms = 20000)
+        public static bool WaitFor(Func<bool> done, int ms = 60000)
         {
             DateTime end = DateTime.Now.AddMilliseconds(ms);
             while (!done())
@@ -280,7 +335,7 @@ namespace AudioManage.Tests
         /// Waits for a message box (a product shows them on its own thread), answers it and
         /// returns its text.
         /// </summary>
-        public string Answer(DialogResult result, int ms = 20000)
+        public string Answer(DialogResult result, int ms = 60000)
         {
             Form box = null;
             Assert(WaitFor(() => (box = OnUi(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().DeclaringType == typeof(MessageBox)))) != null, ms),

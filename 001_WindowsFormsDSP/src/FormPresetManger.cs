@@ -549,17 +549,19 @@ namespace WindowsFormsDSP
                 else { return; }
             }
 
+            // The select cells hold the text "True" or "False", which Mono's check box cells hand
+            // back unconverted; Convert reads both that and a bool.
             if (rbWrite.Checked)
             {
                 para.opear= ParaOpCode.EnWrite;
                 if (this.McuEn && linMcu_ != -1)
                 {
-                    pnSelect = (bool)dataGridView.Rows[linMcu_].Cells[0].EditedFormattedValue;
+                    pnSelect = Convert.ToBoolean(dataGridView.Rows[linMcu_].Cells[0].EditedFormattedValue);
                     para.opear = para.opear | (pnSelect ? ParaOpCode.PsMcu : 0);
                 }
                 if (linSchm != -1)
                 {
-                    pnSelect = (bool)dataGridView.Rows[linSchm].Cells[0].EditedFormattedValue;
+                    pnSelect = Convert.ToBoolean(dataGridView.Rows[linSchm].Cells[0].EditedFormattedValue);
                     para.opear = para.opear | (pnSelect ? ParaOpCode.Schm : 0);
                 }
             }
@@ -584,7 +586,7 @@ namespace WindowsFormsDSP
             {
                 for (int i = 0; i < cntPara; i++)
                 {
-                    pnSelect = (bool)dataGridView.Rows[linPara + i].Cells[0].EditedFormattedValue;
+                    pnSelect = Convert.ToBoolean(dataGridView.Rows[linPara + i].Cells[0].EditedFormattedValue);
                     if (pnSelect)
                     {
                         para.ParaFlag |= (1ul << i);
@@ -592,7 +594,7 @@ namespace WindowsFormsDSP
                 }
                 for (int i = 0; i < cntEnvr; i++)
                 {
-                    pnSelect = (bool)dataGridView.Rows[linEnvr + i].Cells[0].EditedFormattedValue;
+                    pnSelect = Convert.ToBoolean(dataGridView.Rows[linEnvr + i].Cells[0].EditedFormattedValue);
                     if (pnSelect)
                     {
                         para.EnvrFlag |= (1ul << i);

@@ -485,5 +485,55 @@ namespace AudioManage.Tests
                 Assert.True(SafeLoadHolds(s, prod, 260));
             }
         }
+
+        [Fact]
+        public void PresetManagerWritesASchemeAndPresetIntoABlankDevice()
+        {
+            string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "DevicePagesTests");
+            System.IO.Directory.CreateDirectory(dir);
+            DsppSchmeArea sch = DeviceSetup.DsppScheme();
+            DsppParaArea para = DeviceSetup.DsppPreset(sch);
+            string schFile = System.IO.Path.Combine(dir, "LA4X 4IN-4OUT.schme");
+            string paraFile = System.IO.Path.Combine(dir, "LA4X 4IN-4OUT.preset");
+            System.IO.File.WriteAllBytes(schFile, sch.arry);
+            System.IO.File.WriteAllBytes(paraFile, para.arry);
+            using (DeviceSetup s = new DeviceSetup(DeviceSetup.Dspp(false)))
+            {
+                ProductDspp prod = s.Found<ProductDspp>();
+                // A blank device: its read stops at the scheme.
+                Assert.Contains("方案存储区起始标识错误", s.Answer(DialogResult.OK));
+                FormPresetManger manager = s.OnUi(() =>
+                {
+                    typeof(MainForm).GetMethod("MenuPresetManager_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(s.Main, new object[] { null, EventArgs.Empty });
+                    return (FormPresetManger)Field(s.Main, "formPresetManger");
+                });
+                DataGridView grid = (DataGridView)Field(manager, "dataGridView");
+                DataGridView devices = (DataGridView)Field(manager, "dataGridViewDevice");
+                s.OnUi(() => ((ComboBox)Field(manager, "cbDevice")).SelectedIndex = 7);
+                // Other devices of the series may be listed too: only this one is selected.
+                Assert.Equal(1, s.OnUi(() =>
+                {
+                    foreach (DataGridViewRow row in devices.Rows)
+                    {
+                        row.Cells[0].Value = (string)row.Cells[3].Value == prod.SID.ToString();
+                    }
+                    return devices.Rows.Cast<DataGridViewRow>().Count(r => (bool)r.Cells[0].Value);
+                }));
+                s.Main.BeginInvoke(new Action(() => Raise(grid, "OnCellClick", new DataGridViewCellEventArgs(5, 1))));
+                s.FileDialog(schFile);
+                s.Main.BeginInvoke(new Action(() => Raise(grid, "OnCellClick", new DataGridViewCellEventArgs(5, 2))));
+                s.FileDialog(paraFile);
+                Assert.True(DeviceSetup.WaitFor(() => s.OnUi(() => (string)grid.Rows[2].Cells[3].Value) == "LA4X 4IN-4OUT.preset"));
+                s.OnUi(() => ((Button)Field(manager, "btnApplySelected")).PerformClick());
+                Assert.True(DeviceSetup.WaitFor(() => prod.PresetManagerState == Resource.WriteSuccess));
+                Assert.Equal(sch.arry, s.Device.Read(PackDspp.AddrSchme, DsppSchmeArea.Size));
+                Assert.Equal(para.arry, s.Device.Read(PackDspp.AddrPara_, DsppParaArea.Size));
+                // Read again, the device has its scheme and its window its pages.
+                s.Open(prod);
+                Assert.True(DeviceSetup.WaitFor(() => prod.IsInited));
+                Assert.Equal(4, prod.paraArea.modePara.CountOutPut);
+            }
+            System.IO.Directory.Delete(dir, true);
+        }
     }
 }

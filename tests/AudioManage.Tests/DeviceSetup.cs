@@ -45,6 +45,11 @@ namespace AudioManage.Tests
             Device = device;
             xmlThere = File.Exists(xml);
             PublicVar.ScanAddress = "127.0.0.1";
+            // Mono's file dialogs open in the desktop folder, which they list on a thread of their
+            // own, and refuse to work where it is missing: they get a small folder.
+            string desktop = Path.Combine(Path.GetTempPath(), "AudioManage.Tests.Desktop");
+            Directory.CreateDirectory(desktop);
+            Environment.SetEnvironmentVariable("XDG_DESKTOP_DIR", desktop);
             // As Program.Main: the preset store beside the exe is opened before the window.
             WindowsFormsDSP.SQLite.PresetFiles.Check(AppDomain.CurrentDomain.BaseDirectory, "AudioManage.db");
             PresetFiles.Check(AppDomain.CurrentDomain.BaseDirectory, "AudioManage.db");
@@ -136,26 +141,24 @@ namespace AudioManage.Tests
         }
 
         /// <summary>
-        /// A DSP-PRO LA4X with a 4-in 4-out scheme: input select and noise threshold, input
+        /// A DSP-PRO LA4X (blank, with its identity and state alone, unless scheme) with a 4-in
+        /// 4-out scheme: input select and noise threshold, input
         /// calibration, four inputs (5 PEQ, delay), an NxM router, four outputs (8 PEQ, delay,
         /// RMS limiter with its two filters, peak limiter, damping); preset 0 made on it is the
         /// running preset, two presets usable.
         /// </summary>
-        public static Stubs.Device Dspp()
+        public static Stubs.Device Dspp(bool scheme = true)
         {
             uint sn = NewSn();
             Stubs.Device device = new Stubs.Device("Dspp", 3, "DSPP LA4X", "|DSPPRO|LA4X DSP-PRO|" + sn, sn,
                 "1.0.0|0123456789ABCDEF2468ABCD|||HAL version: 1.1.3.0|20200717 19:00:00|target: ARM-F413");
-            DsppSchmeArea sch = DsppScheme();
-            DsppParaArea para = new DsppParaArea();
-            para.SetIdent();
-            para.funcList = sch.funcList;
-            para.InitFromAddrList();
-            para.InitFromDM0(sch);
-            para.UpDataToArry();
-            Write(device, PackDspp.AddrSchme, sch.arry);
-            Write(device, PackDspp.AddrPara_, para.arry);
-            Write(device, PackDspp.AddrCache, para.arry.Skip(DsppParaTable.para.addres).ToArray());
+            if (scheme)
+            {
+                DsppParaArea para = DsppPreset(DsppScheme());
+                Write(device, PackDspp.AddrSchme, DsppScheme().arry);
+                Write(device, PackDspp.AddrPara_, para.arry);
+                Write(device, PackDspp.AddrCache, para.arry.Skip(DsppParaTable.para.addres).ToArray());
+            }
             StateDspp state = new StateDspp();
             state.preset = 0;
             state.can_use_para_num = 2;
@@ -164,6 +167,20 @@ namespace AudioManage.Tests
             additional.UpDataToArry();
             Write(device, PackDspp.AddrAddit, additional.array);
             return device;
+        }
+
+        /// <summary>
+        /// Preset 0 of the DSP-PRO scheme: the parameter area laid out on its function list.
+        /// </summary>
+        public static DsppParaArea DsppPreset(DsppSchmeArea sch)
+        {
+            DsppParaArea para = new DsppParaArea();
+            para.SetIdent();
+            para.funcList = sch.funcList;
+            para.InitFromAddrList();
+            para.InitFromDM0(sch);
+            para.UpDataToArry();
+            return para;
         }
 
         /// <summary>
@@ -245,16 +262,23 @@ namespace AudioManage.Tests
 
         #region 程序
         /// <summary>
-        /// Runs f on the UI thread of the main window and returns its result.
+        /// Runs f on the UI thread of the main window and returns its result; a UI thread that
+        /// does not get to it within a minute fails the test.
         /// </summary>
         public T OnUi<T>(Func<T> f)
         {
-            return (T)Main.Invoke(f);
+            IAsyncResult call = Main.BeginInvoke(f);
+            Assert(call.AsyncWaitHandle.WaitOne(60000), "the UI thread is stuck");
+            return (T)Main.EndInvoke(call);
         }
 
         public void OnUi(Action a)
         {
-            Main.Invoke(a);
+            OnUi(() =>
+            {
+                a();
+                return 0;
+            });
         }
 
         /// <summary>
@@ -275,14 +299,24 @@ namespace AudioManage.Tests
         }
 
         /// <summary>
-        /// Scans the loopback adapter and waits until the stand-in device is found and read.
+        /// Scans the loopback adapter and waits until the stand-in device is found (the main
+        /// window then reads it).
         /// </summary>
-        public T Scan<T>() where T : ProductDspBase
+        public T Found<T>() where T : ProductDspBase
         {
             new HelperScan(loop, null);
             T prod = null;
             Assert(WaitFor(() => (prod = PublicVar.products.GetSerial(Device.Sn.ToString()).OfType<T>().FirstOrDefault()) != null),
                 "the device was not found");
+            return prod;
+        }
+
+        /// <summary>
+        /// Scans the loopback adapter and waits until the stand-in device is found and read.
+        /// </summary>
+        public T Scan<T>() where T : ProductDspBase
+        {
+            T prod = Found<T>();
             Assert(WaitFor(() => prod.IsInited && (PublicVar.devices.FindPack(prod.io, prod)?.Count ?? 0) == 0), "the device was not read");
             return prod;
         }
@@ -342,8 +376,38 @@ namespace AudioManage.Tests
                 "no message box: " + OnUi(() => string.Join(",", Application.OpenForms.Cast<Form>().Select(f => f.GetType().FullName + "/" + f.Text))));
             string text = box.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic)
                 .Where(f => f.FieldType == typeof(string)).Select(f => (string)f.GetValue(box)).FirstOrDefault(t => !string.IsNullOrEmpty(t) && t != box.Text);
-            box.Invoke(new Action(() => box.DialogResult = result));
+            box.Invoke(new Action(() =>
+            {
+                IButtonControl button = result == DialogResult.OK || result == DialogResult.Yes ? box.AcceptButton : box.CancelButton;
+                if (button != null)
+                {
+                    button.PerformClick();
+                }
+                else
+                {
+                    box.DialogResult = result;
+                }
+            }));
+            Assert(WaitFor(() => OnUi(() => !Application.OpenForms.Cast<Form>().Contains(box))), "the message box stays");
             return text;
+        }
+
+        /// <summary>
+        /// Waits for a file dialog and types path into it, as the user picks a file.
+        /// </summary>
+        public void FileDialog(string path)
+        {
+            Form dialog = null;
+            Assert(WaitFor(() => (dialog = OnUi(() => Application.OpenForms.Cast<Form>()
+                .FirstOrDefault(f => f.Visible && f.GetType().FullName.Contains("CommonDialog")))) != null), "no file dialog");
+            // The dialog is answered once it has listed its folder, as a user would.
+            Thread.Sleep(1000);
+            Main.BeginInvoke(new Action(() =>
+            {
+                dialog.Controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
+                ((Button)dialog.AcceptButton).PerformClick();
+            }));
+            Assert(WaitFor(() => OnUi(() => !Application.OpenForms.Cast<Form>().Contains(dialog))), "the file dialog stays");
         }
 
         private static void Assert(bool ok, string what)

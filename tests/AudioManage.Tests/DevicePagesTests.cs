@@ -125,6 +125,52 @@ namespace AudioManage.Tests
         {
             return Find<PanelBtnUion>(page).First(p => p.Code == (int)code);
         }
+        /// <summary>
+        /// An Intel HEX record with its checksum.
+        /// </summary>
+        private static string HexRecord(int type, int addr, byte[] data)
+        {
+            List<byte> rec = new List<byte> { (byte)data.Length, (byte)(addr >> 8), (byte)addr, (byte)type };
+            rec.AddRange(data);
+            rec.Add((byte)(-rec.Sum(b => b) & 0xFF));
+            return ":" + BitConverter.ToString(rec.ToArray()).Replace("-", "");
+        }
+
+        /// <summary>
+        /// Opens the preset manager as its menu does, on the series of the DSP-PRO LA4X, with only
+        /// prod chosen among the devices.
+        /// </summary>
+        private static FormPresetManger Manager(DeviceSetup s, ProductDspBase prod)
+        {
+            FormPresetManger manager = s.OnUi(() =>
+            {
+                typeof(MainForm).GetMethod("MenuPresetManager_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(s.Main, new object[] { null, EventArgs.Empty });
+                return (FormPresetManger)Field(s.Main, "formPresetManger");
+            });
+            DataGridView devices = (DataGridView)Field(manager, "dataGridViewDevice");
+            s.OnUi(() => ((ComboBox)Field(manager, "cbDevice")).SelectedIndex = 7);
+            // Other devices of the series may be listed too: only this one is selected.
+            Assert.Equal(1, s.OnUi(() =>
+            {
+                foreach (DataGridViewRow row in devices.Rows)
+                {
+                    row.Cells[0].Value = (string)row.Cells[3].Value == prod.SID.ToString();
+                }
+                return devices.Rows.Cast<DataGridViewRow>().Count(r => (bool)r.Cells[0].Value);
+            }));
+            return manager;
+        }
+
+        /// <summary>
+        /// Clicks the import button of a row of the preset manager and picks file.
+        /// </summary>
+        private static void ManagerImport(DeviceSetup s, FormPresetManger manager, int row, string file)
+        {
+            DataGridView grid = (DataGridView)Field(manager, "dataGridView");
+            s.Main.BeginInvoke(new Action(() => Raise(grid, "OnCellClick", new DataGridViewCellEventArgs(5, row))));
+            s.FileDialog(file);
+        }
+
         #endregion
 
         #region 设备
@@ -502,27 +548,10 @@ namespace AudioManage.Tests
                 ProductDspp prod = s.Found<ProductDspp>();
                 // A blank device: its read stops at the scheme.
                 Assert.Contains("方案存储区起始标识错误", s.Answer(DialogResult.OK));
-                FormPresetManger manager = s.OnUi(() =>
-                {
-                    typeof(MainForm).GetMethod("MenuPresetManager_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(s.Main, new object[] { null, EventArgs.Empty });
-                    return (FormPresetManger)Field(s.Main, "formPresetManger");
-                });
+                FormPresetManger manager = Manager(s, prod);
                 DataGridView grid = (DataGridView)Field(manager, "dataGridView");
-                DataGridView devices = (DataGridView)Field(manager, "dataGridViewDevice");
-                s.OnUi(() => ((ComboBox)Field(manager, "cbDevice")).SelectedIndex = 7);
-                // Other devices of the series may be listed too: only this one is selected.
-                Assert.Equal(1, s.OnUi(() =>
-                {
-                    foreach (DataGridViewRow row in devices.Rows)
-                    {
-                        row.Cells[0].Value = (string)row.Cells[3].Value == prod.SID.ToString();
-                    }
-                    return devices.Rows.Cast<DataGridViewRow>().Count(r => (bool)r.Cells[0].Value);
-                }));
-                s.Main.BeginInvoke(new Action(() => Raise(grid, "OnCellClick", new DataGridViewCellEventArgs(5, 1))));
-                s.FileDialog(schFile);
-                s.Main.BeginInvoke(new Action(() => Raise(grid, "OnCellClick", new DataGridViewCellEventArgs(5, 2))));
-                s.FileDialog(paraFile);
+                ManagerImport(s, manager, 1, schFile);
+                ManagerImport(s, manager, 2, paraFile);
                 Assert.True(DeviceSetup.WaitFor(() => s.OnUi(() => (string)grid.Rows[2].Cells[3].Value) == "LA4X 4IN-4OUT.preset"));
                 s.OnUi(() => ((Button)Field(manager, "btnApplySelected")).PerformClick());
                 Assert.True(DeviceSetup.WaitFor(() => prod.PresetManagerState == Resource.WriteSuccess));
@@ -534,6 +563,45 @@ namespace AudioManage.Tests
                 Assert.Equal(4, prod.paraArea.modePara.CountOutPut);
             }
             System.IO.Directory.Delete(dir, true);
+        }
+
+        [Fact]
+        public void McuFirmwareIsImportedAndWrittenToTheDevice()
+        {
+            string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "DevicePagesTests");
+            System.IO.Directory.CreateDirectory(dir);
+            string hexFile = System.IO.Path.Combine(dir, "DSPPRO.hex");
+            byte[] code = Enumerable.Range(0, 32).Select(i => (byte)(0xA0 + i)).ToArray();
+            System.IO.File.WriteAllLines(hexFile, new[]
+            {
+                HexRecord(4, 0, new byte[] { 0x08, 0x00 }),
+                HexRecord(0, 0x4000, code.Take(16).ToArray()),
+                HexRecord(0, 0x4010, code.Skip(16).ToArray()),
+                HexRecord(1, 0, new byte[0])
+            });
+            bool mcuEn = PublicVar.EnMcu_Hex;
+            PublicVar.EnMcu_Hex = true;
+            try
+            {
+                using (DeviceSetup s = new DeviceSetup(DeviceSetup.Dspp()))
+                {
+                    ProductDspp prod = s.Scan<ProductDspp>();
+                    FormPresetManger manager = Manager(s, prod);
+                    ManagerImport(s, manager, 0, hexFile);
+                    DataGridView grid = (DataGridView)Field(manager, "dataGridView");
+                    Assert.True(DeviceSetup.WaitFor(() => s.OnUi(() => (string)grid.Rows[0].Cells[3].Value) == "DSPPRO.hex"));
+                    s.OnUi(() => ((Button)Field(manager, "btnApplySelected")).PerformClick());
+                    Assert.True(DeviceSetup.WaitFor(() => prod.PresetManagerState == Resource.WriteSuccess, 120000));
+                    // The image from 0x08004000 on, with the device's UID in its last page.
+                    Assert.Equal(code, s.Device.Read(PackDspp.AddrMcu__, code.Length));
+                    Assert.Equal(new byte[] { 0x01, 0x23, 0x45, 0x67 }, s.Device.Read(PackDspp.AddrMcu__ + 0x1C000 - 1024 + 32, 4));
+                }
+            }
+            finally
+            {
+                PublicVar.EnMcu_Hex = mcuEn;
+                System.IO.Directory.Delete(dir, true);
+            }
         }
     }
 }

@@ -247,6 +247,41 @@ namespace AudioManage.Tests
             return All<T>(form).Last();
         }
 
+
+        /// <summary>
+        /// Types text into a value panel and presses Enter, as a user edits a value.
+        /// </summary>
+        public static void Type(SyveTro.PanelBtnUion panel, string text)
+        {
+            TextBox box = (TextBox)Field(panel, "textbx");
+            box.Text = text;
+            Call(panel, "TextBox_KeyDown", box, new KeyEventArgs(Keys.Return));
+            Pump(() => false, 50);
+        }
+
+        public static T Ctl<T>(object page, string name)
+        {
+            return (T)Field(page, name);
+        }
+
+        /// <summary>
+        /// The bytes of a block of the running parameters on the device: a DSP-PRO keeps them in
+        /// its cache, at the block's offset in the parameter area less the 256-byte head.
+        /// </summary>
+        public static byte[] Cache(Stubs.Device device, int addr, int count)
+        {
+            return device.Read((uint)(PackDspp.AddrCache + addr - DsppParaTable.para.addres), count);
+        }
+
+        /// <summary>
+        /// Waits until the device holds these bytes for the block (the pages send after a delay).
+        /// </summary>
+        public static void AssertCache(Stubs.Device device, int addr, byte[] expected)
+        {
+            Pump(() => Cache(device, addr, expected.Length).SequenceEqual(expected), 5000);
+            Assert.Equal(expected, Cache(device, addr, expected.Length));
+        }
+
         public static object Field(object target, string name)
         {
             Type type = target.GetType();
@@ -289,9 +324,37 @@ namespace AudioManage.Tests
                 using (PeqSetup.Session s = PeqSetup.Scan(PeqSetup.Dspp()))
                 {
                     ProductDspp prod = (ProductDspp)s.Found[0];
+                    Stubs.Device device = s.Device(prod);
                     FormDSP form = PeqSetup.Open(prod, out Form host);
                     FormPEQOutPut page = PeqSetup.Jump<FormPEQOutPut>(form, ButtonFuncCode.OutPut, 2);
-                    Assert.NotNull(page);
+                    OutPutPara para = prod.paraArea.modePara.OutPutPart[1];
+
+                    // Filter 3: type Peaking, 1000 Hz, Q 2, -6 dB, typed.
+                    PeqSetup.Call(page, "ButtonFilter_Click", 2);
+                    PeqSetup.Ctl<Button>(page, "btn_fcode").PerformClick();
+                    ListBox types = PeqSetup.Ctl<ListBox>(page, "listBox_code");
+                    types.SelectedIndex = types.Items.IndexOf(FilterName.GetName(FilterCode.Peaking_));
+                    PeqSetup.Type(PeqSetup.Ctl<SyveTro.PanelBtnUion>(page, "panelFreq"), "1000");
+                    PeqSetup.Type(PeqSetup.Ctl<SyveTro.PanelBtnUion>(page, "panelQSlp"), "2");
+                    PeqSetup.Type(PeqSetup.Ctl<SyveTro.PanelBtnUion>(page, "panelGain"), "-6");
+                    PeqSetup.Ctl<Button>(page, "btn_enable").PerformClick();
+                    Filter ft = para.FtArry[2];
+                    Assert.Equal((ushort)PEQcode.Peaking, ft.code);
+                    Assert.Equal(new float[] { 1000, 2, -6 }, new[] { ft.f0, ft.q, ft.gain });
+                    Assert.Equal(1, ft.enable);
+                    PeqSetup.AssertCache(device, ft.Addr, ft.GetBytes());
+
+                    // Channel gain, delay, mute, phase and bypass.
+                    PeqSetup.Type(PeqSetup.Ctl<SyveTro.PanelBtnUion>(page, "panelAv__"), "-3");
+                    PeqSetup.Type(PeqSetup.Ctl<SyveTro.PanelBtnUion>(page, "panelDelS"), "2");
+                    PeqSetup.Ctl<Button>(page, "btnMute").PerformClick();
+                    PeqSetup.Ctl<Button>(page, "btnPhase").PerformClick();
+                    PeqSetup.Ctl<Button>(page, "btnBypass").PerformClick();
+                    GainBypass gain = (GainBypass)para.gain;
+                    Assert.Equal(-3f, gain.gain);
+                    Assert.Equal(0.002f, gain.delay, 6);
+                    Assert.Equal(new byte[] { 1, 1, 1 }, new[] { gain.mute, gain.phase, gain.bypass });
+                    PeqSetup.AssertCache(device, gain.Addr, gain.GetBytes());
                     host.Close();
                 }
             });

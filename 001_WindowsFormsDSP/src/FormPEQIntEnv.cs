@@ -309,9 +309,9 @@ namespace WindowsFormsDSP
             ChangeDel();
             ReDraw();
 
-            // First_ marks a change that came from outside this window. Only local changes are
+            // Msg marks a change that came from outside this window. Only local changes are
             // broadcast, so linked views do not echo messages back and forth.
-            if (es != EventSource.First_)
+            if (es != EventSource.Msg)
             {
                 UserMessage.TwoValueMessage<int, float> msg = new UserMessage.TwoValueMessage<int, float>(chan, val);
                 UserMessage.P2P d = new UserMessage.P2P(MsgSource);
@@ -355,7 +355,7 @@ namespace WindowsFormsDSP
 
             btn_enable.Checked = enb != 0;
             GetCurve();
-            if (es != EventSource.First_)
+            if (es != EventSource.Msg)
             {
                 // The index is encoded for the message: tone filters send their own index, later
                 // slots send a negative offset. The first shaped entry, with CountFt 8 at
@@ -398,7 +398,7 @@ namespace WindowsFormsDSP
             GetLimit();
             ChangeDel();
             GetCurve();
-            if (es != EventSource.First_)
+            if (es != EventSource.Msg)
             {
                 int temp = TimeIndex < chanPara.CountFt ? TimeIndex : -TimeIndex - 1 + chanPara.CountFt;
                 UserMessage.ThreeValueMessage<int, int, float> msg = new UserMessage.ThreeValueMessage<int, int, float>(chan, temp, val);
@@ -452,7 +452,7 @@ namespace WindowsFormsDSP
             {
                 return;
             }
-            if (es != EventSource.First_)
+            if (es != EventSource.Msg)
             {
                 // For local changes the panel is updated to show the new value, and remote updates
                 // skip it. The order matters because setting the panel may raise events again,
@@ -461,7 +461,7 @@ namespace WindowsFormsDSP
             }
             GetCurve();
 
-            if (es != EventSource.First_)
+            if (es != EventSource.Msg)
             {
                 // Unlike the other setters, frequency sends the raw TimeIndex without the negative
                 // encoding used for later slots.
@@ -517,7 +517,7 @@ namespace WindowsFormsDSP
             }
             GetCurve();
 
-            if (es != EventSource.First_)
+            if (es != EventSource.Msg)
             {
                 int temp = TimeIndex < chanPara.CountFt ? TimeIndex : -TimeIndex - 1 + chanPara.CountFt;
                 UserMessage.ThreeValueMessage<int, int, float> msg = new UserMessage.ThreeValueMessage<int, int, float>(chan, temp, val);
@@ -576,7 +576,7 @@ namespace WindowsFormsDSP
             }
             GetCurve();
 
-            if (es != EventSource.First_)
+            if (es != EventSource.Msg)
             {
                 int temp = TimeIndex < chanPara.CountFt ? TimeIndex : -TimeIndex - 1 + chanPara.CountFt;
                 UserMessage.ThreeValueMessage<int, int, float> msg = new UserMessage.ThreeValueMessage<int, int, float>(chan, temp, val);

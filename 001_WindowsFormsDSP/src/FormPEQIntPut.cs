@@ -208,9 +208,9 @@ namespace WindowsFormsDSP
                 ChangeCur();
                 ChangeDel();
                 ReDraw();
-                // Changes that arrive marked as First_ are applied here but not sent on to other
+                // Changes that arrive marked as Msg are applied here but not sent on to other
                 // views again.
-                if (es != EventSource.First_)
+                if (es != EventSource.Msg)
                 {
                     UserMessage.TwoValueMessage<int, float> data = new UserMessage.TwoValueMessage<int, float>(chan, val);
                     UserMessage.P2P p2p = new UserMessage.P2P(MsgSource);
@@ -246,7 +246,7 @@ namespace WindowsFormsDSP
                 // FtArry.
                 btn_enable.Checked = b == 0 ? false : true;
                 GetCurve();
-                if (es != EventSource.First_)
+                if (es != EventSource.Msg)
                 {
                     // Filter indexes are sent unchanged. Higher indexes are sent as negative
                     // numbers. With CountFt 10, TimeIndex 10 is sent as -1 and 11 as -2.
@@ -285,7 +285,7 @@ namespace WindowsFormsDSP
                 GetLimit();
                 ChangeDel();
                 GetCurve();
-                if (es != EventSource.First_)
+                if (es != EventSource.Msg)
                 {
                     int putindex = TimeIndex < fq.CountFt ? TimeIndex : -TimeIndex - 1 + fq.CountFt;
                     UserMessage.ThreeValueMessage<int, int, float> data = new UserMessage.ThreeValueMessage<int, int, float>(chan, putindex, val);
@@ -345,7 +345,7 @@ namespace WindowsFormsDSP
                     panelFreq.Value = val;
                 }
                 GetCurve();
-                if (es != EventSource.First_)
+                if (es != EventSource.Msg)
                 {
                     int putindex = TimeIndex < fq.CountFt ? TimeIndex : -TimeIndex - 1 + fq.CountFt;
                     UserMessage.ThreeValueMessage<int, int, float> data = new UserMessage.ThreeValueMessage<int, int, float>(chan, putindex, val);
@@ -385,7 +385,7 @@ namespace WindowsFormsDSP
                     panelQSlp.Value = val;
                 }
                 GetCurve();
-                if (es != EventSource.First_)
+                if (es != EventSource.Msg)
                 {
                     int putindex = TimeIndex < fq.CountFt ? TimeIndex : -TimeIndex - 1 + fq.CountFt;
                     UserMessage.ThreeValueMessage<int, int, float> data = new UserMessage.ThreeValueMessage<int, int, float>(chan, putindex, val);
@@ -436,7 +436,7 @@ namespace WindowsFormsDSP
                     panelGain.Value = val;
                 }
                 GetCurve();
-                if (es != EventSource.First_)
+                if (es != EventSource.Msg)
                 {
                     int putindex = TimeIndex < fq.CountFt ? TimeIndex : -TimeIndex - 1 + fq.CountFt;
                     UserMessage.ThreeValueMessage<int, int, float> data = new UserMessage.ThreeValueMessage<int, int, float>(chan, putindex, val);

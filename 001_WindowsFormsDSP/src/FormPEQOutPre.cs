@@ -242,9 +242,9 @@ namespace WindowsFormsDSP
             ChangeCur();
             ChangeDel();
             ReDraw();
-            // First_ marks a change that came from another view. It is applied here without being
+            // Msg marks a change that came from another view. It is applied here without being
             // echoed back, which stops message loops between open views.
-            if (es != EventSource.First_)
+            if (es != EventSource.Msg)
             {
                 UserMessage.TwoValueMessage<int, float> tm = new UserMessage.TwoValueMessage<int, float>(chan, val);
                 UserMessage.P2P p2p = new UserMessage.P2P(MsgSource);
@@ -343,7 +343,7 @@ namespace WindowsFormsDSP
             }
             btn_enable.Checked = any != 0;
             GetCurve();
-            if (es != EventSource.First_)
+            if (es != EventSource.Msg)
             {
                 // Peers decode fg by sign. An IIR slot sends its own index, and any other slot
                 // sends -(offset past the IIR block) - 1. With CountFt 8, slot 8 sends -1 and slot
@@ -383,7 +383,7 @@ namespace WindowsFormsDSP
             GetLimit();
             ChangeDel();
             GetCurve();
-            if (es != EventSource.First_)
+            if (es != EventSource.Msg)
             {
                 int fg = TimeIndex < chanPara.CountFt ? TimeIndex : -TimeIndex - 1 + chanPara.CountFt;
                 UserMessage.ThreeValueMessage<int, int, float> tm = new UserMessage.ThreeValueMessage<int, int, float>(chan, fg, val);
@@ -438,7 +438,7 @@ namespace WindowsFormsDSP
             // that panel.
             if (es != EventSource.First_) { panelFreq.Value = val; }
             GetCurve();
-            if (es != EventSource.First_)
+            if (es != EventSource.Msg)
             {
                 int fg = TimeIndex < chanPara.CountFt ? TimeIndex : -TimeIndex - 1 + chanPara.CountFt;
                 UserMessage.ThreeValueMessage<int, int, float> tm = new UserMessage.ThreeValueMessage<int, int, float>(chan, fg, val);
@@ -473,7 +473,7 @@ namespace WindowsFormsDSP
             }
             if (es != EventSource.First_) { panelQSlp.Value = val; }
             GetCurve();
-            if (es != EventSource.First_)
+            if (es != EventSource.Msg)
             {
                 int fg = TimeIndex < chanPara.CountFt ? TimeIndex : -TimeIndex - 1 + chanPara.CountFt;
                 UserMessage.ThreeValueMessage<int, int, float> tm = new UserMessage.ThreeValueMessage<int, int, float>(chan, fg, val);
@@ -529,7 +529,7 @@ namespace WindowsFormsDSP
             }
             if (es != EventSource.First_) { panelGain.Value = val; }
             GetCurve();
-            if (es != EventSource.First_)
+            if (es != EventSource.Msg)
             {
                 int fg = TimeIndex < chanPara.CountFt ? TimeIndex : -TimeIndex - 1 + chanPara.CountFt;
                 UserMessage.ThreeValueMessage<int, int, float> tm = new UserMessage.ThreeValueMessage<int, int, float>(chan, fg, val);
@@ -558,7 +558,7 @@ namespace WindowsFormsDSP
             sumWave.CalcSum();
             product.UpdataFir(dest, 0, chan, 1);
             ReDraw();
-            if (es != EventSource.First_)
+            if (es != EventSource.Msg)
             {
                 int fg = TimeIndex < chanPara.CountFt ? TimeIndex : -TimeIndex - 1 + chanPara.CountFt;
                 UserMessage.ThreeValueMessage<int, int, double[]> tm = new UserMessage.ThreeValueMessage<int, int, double[]>(chan, fg, val);

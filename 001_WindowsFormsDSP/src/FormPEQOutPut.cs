@@ -319,9 +319,9 @@ namespace WindowsFormsDSP
             ChangeCur();
             ChangeDel();
             ReDraw();
-            // A First_ event came from a peer, so it is not sent out again; this prevents a reset
+            // A Msg event came from a peer, so it is not sent out again; this prevents a reset
             // loop between linked views.
-            if (es != EventSource.First_)
+            if (es != EventSource.Msg)
             {
                 TwoValueMessage<int, float> action = new TwoValueMessage<int, float>(chan, val);
                 P2P peer = new P2P(MsgSource);
@@ -429,7 +429,7 @@ namespace WindowsFormsDSP
             }
             btn_enable.Checked = use != 0;
             GetCurve();
-            if (es != EventSource.First_)
+            if (es != EventSource.Msg)
             {
                 // Peers get the slot index unchanged for a parametric filter; for a crossover or
                 // the FIR slot the index is sent negative, as CountFt - TimeIndex - 1, so with
@@ -467,7 +467,7 @@ namespace WindowsFormsDSP
             GetLimit();
             ChangeDel();
             GetCurve();
-            if (es != EventSource.First_)
+            if (es != EventSource.Msg)
             {
                 int index = TimeIndex < chanPara.CountFt ? TimeIndex : (-TimeIndex) - 1 + chanPara.CountFt;
                 ThreeValueMessage<int, int, float> action = new ThreeValueMessage<int, int, float>(chan, index, val);
@@ -513,7 +513,7 @@ namespace WindowsFormsDSP
             // For a local edit the frequency control is updated to show the value.
             if (es != EventSource.First_) panelFreq.Value = val;
             GetCurve();
-            if (es != EventSource.First_)
+            if (es != EventSource.Msg)
             {
                 int index = TimeIndex < chanPara.CountFt ? TimeIndex : (-TimeIndex) - 1 + chanPara.CountFt;
                 ThreeValueMessage<int, int, float> action = new ThreeValueMessage<int, int, float>(chan, index, val);
@@ -557,7 +557,7 @@ namespace WindowsFormsDSP
             }
             if (es != EventSource.First_) panelQSlp.Value = val;
             GetCurve();
-            if (es != EventSource.First_)
+            if (es != EventSource.Msg)
             {
                 int index = TimeIndex < chanPara.CountFt ? TimeIndex : (-TimeIndex) - 1 + chanPara.CountFt;
                 ThreeValueMessage<int, int, float> action = new ThreeValueMessage<int, int, float>(chan, index, val);
@@ -594,7 +594,7 @@ namespace WindowsFormsDSP
             }
             if (es != EventSource.First_) panelGain.Value = val;
             GetCurve();
-            if (es != EventSource.First_)
+            if (es != EventSource.Msg)
             {
                 int index = TimeIndex < chanPara.CountFt ? TimeIndex : (-TimeIndex) - 1 + chanPara.CountFt;
                 ThreeValueMessage<int, int, float> action = new ThreeValueMessage<int, int, float>(chan, index, val);
@@ -620,7 +620,7 @@ namespace WindowsFormsDSP
             product.UpdataFir(dest, 0, chan, 1);
             ReDraw();
 
-            if (es != EventSource.First_)
+            if (es != EventSource.Msg)
             {
                 int index = TimeIndex < chanPara.CountFt ? TimeIndex : (-TimeIndex) - 1 + chanPara.CountFt;
                 ThreeValueMessage<int, int, double[]> action = new ThreeValueMessage<int, int, double[]>(chan, index, val);

@@ -282,6 +282,43 @@ namespace AudioManage.Tests
             Assert.Equal(expected, Cache(device, addr, expected.Length));
         }
 
+
+        /// <summary>
+        /// On a channel page: filter 3 made a 1000 Hz, Q 2, -6 dB peaking filter and enabled, the
+        /// channel gain -3 dB, delay 2 ms, muted, inverted and bypassed, all typed or clicked; the
+        /// device's cache then holds the blocks' new bytes.
+        /// </summary>
+        public static void EditFilterAndGain(FormPEQ page, ChanPara para, Stubs.Device device)
+        {
+            Call(page, "ButtonFilter_Click", 2);
+            Ctl<Button>(page, "btn_fcode").PerformClick();
+            ListBox types = Ctl<ListBox>(page, "listBox_code");
+            types.SelectedIndex = types.Items.IndexOf(FilterName.GetName(FilterCode.Peaking_));
+            Type(Ctl<SyveTro.PanelBtnUion>(page, "panelFreq"), "1000");
+            Type(Ctl<SyveTro.PanelBtnUion>(page, "panelQSlp"), "2");
+            Type(Ctl<SyveTro.PanelBtnUion>(page, "panelGain"), "-6");
+            if (para.FtArry[2].enable == 0)
+            {
+                Ctl<Button>(page, "btn_enable").PerformClick();
+            }
+            Filter ft = para.FtArry[2];
+            Assert.Equal((ushort)PEQcode.Peaking, ft.code);
+            Assert.Equal(new float[] { 1000, 2, -6 }, new[] { ft.f0, ft.q, ft.gain });
+            Assert.Equal(1, ft.enable);
+            AssertCache(device, ft.Addr, ft.GetBytes());
+
+            Type(Ctl<SyveTro.PanelBtnUion>(page, "panelAv__"), "-3");
+            Type(Ctl<SyveTro.PanelBtnUion>(page, "panelDelS"), "2");
+            Ctl<Button>(page, "btnMute").PerformClick();
+            Ctl<Button>(page, "btnPhase").PerformClick();
+            Ctl<Button>(page, "btnBypass").PerformClick();
+            GainBypass gain = (GainBypass)para.gain;
+            Assert.Equal(-3f, gain.gain);
+            Assert.Equal(0.002f, gain.delay, 6);
+            Assert.Equal(new byte[] { 1, 1, 1 }, new[] { gain.mute, gain.phase, gain.bypass });
+            AssertCache(device, gain.Addr, gain.GetBytes());
+        }
+
         public static object Field(object target, string name)
         {
             Type type = target.GetType();
@@ -329,32 +366,70 @@ namespace AudioManage.Tests
                     FormPEQOutPut page = PeqSetup.Jump<FormPEQOutPut>(form, ButtonFuncCode.OutPut, 2);
                     OutPutPara para = prod.paraArea.modePara.OutPutPart[1];
 
-                    // Filter 3: type Peaking, 1000 Hz, Q 2, -6 dB, typed.
-                    PeqSetup.Call(page, "ButtonFilter_Click", 2);
-                    PeqSetup.Ctl<Button>(page, "btn_fcode").PerformClick();
-                    ListBox types = PeqSetup.Ctl<ListBox>(page, "listBox_code");
-                    types.SelectedIndex = types.Items.IndexOf(FilterName.GetName(FilterCode.Peaking_));
-                    PeqSetup.Type(PeqSetup.Ctl<SyveTro.PanelBtnUion>(page, "panelFreq"), "1000");
-                    PeqSetup.Type(PeqSetup.Ctl<SyveTro.PanelBtnUion>(page, "panelQSlp"), "2");
-                    PeqSetup.Type(PeqSetup.Ctl<SyveTro.PanelBtnUion>(page, "panelGain"), "-6");
-                    PeqSetup.Ctl<Button>(page, "btn_enable").PerformClick();
-                    Filter ft = para.FtArry[2];
-                    Assert.Equal((ushort)PEQcode.Peaking, ft.code);
-                    Assert.Equal(new float[] { 1000, 2, -6 }, new[] { ft.f0, ft.q, ft.gain });
-                    Assert.Equal(1, ft.enable);
-                    PeqSetup.AssertCache(device, ft.Addr, ft.GetBytes());
+                    PeqSetup.EditFilterAndGain(page, para, device);
+                    host.Close();
+                }
+            });
+        }
 
-                    // Channel gain, delay, mute, phase and bypass.
-                    PeqSetup.Type(PeqSetup.Ctl<SyveTro.PanelBtnUion>(page, "panelAv__"), "-3");
-                    PeqSetup.Type(PeqSetup.Ctl<SyveTro.PanelBtnUion>(page, "panelDelS"), "2");
-                    PeqSetup.Ctl<Button>(page, "btnMute").PerformClick();
-                    PeqSetup.Ctl<Button>(page, "btnPhase").PerformClick();
-                    PeqSetup.Ctl<Button>(page, "btnBypass").PerformClick();
-                    GainBypass gain = (GainBypass)para.gain;
-                    Assert.Equal(-3f, gain.gain);
-                    Assert.Equal(0.002f, gain.delay, 6);
-                    Assert.Equal(new byte[] { 1, 1, 1 }, new[] { gain.mute, gain.phase, gain.bypass });
-                    PeqSetup.AssertCache(device, gain.Addr, gain.GetBytes());
+        [Fact]
+        public void InputPageEditsReachTheDevice()
+        {
+            PeqSetup.RunUi(() =>
+            {
+                using (PeqSetup.Session s = PeqSetup.Scan(PeqSetup.Dspp()))
+                {
+                    ProductDspp prod = (ProductDspp)s.Found[0];
+                    FormDSP form = PeqSetup.Open(prod, out Form host);
+                    FormPEQIntPut page = PeqSetup.Jump<FormPEQIntPut>(form, ButtonFuncCode.IntMid, 2);
+                    PeqSetup.EditFilterAndGain(page, prod.paraArea.modePara.IntPutPart[1], s.Device(prod));
+                    host.Close();
+                }
+            });
+        }
+
+        [Fact]
+        public void OutputPrePageEditsReachTheDevice()
+        {
+            PeqSetup.RunUi(() =>
+            {
+                using (PeqSetup.Session s = PeqSetup.Scan(PeqSetup.Dspp()))
+                {
+                    ProductDspp prod = (ProductDspp)s.Found[0];
+                    FormDSP form = PeqSetup.Open(prod, out Form host);
+                    FormPEQOutPre page = PeqSetup.Jump<FormPEQOutPre>(form, ButtonFuncCode.OutPre, 3);
+                    PeqSetup.EditFilterAndGain(page, prod.paraArea.modePara.OutPrePart[2], s.Device(prod));
+                    host.Close();
+                }
+            });
+        }
+
+        /// <summary>
+        /// Output 1 linked with output 2 (as FormLink sets the device's link table): an edit typed
+        /// on output 1's page is made on output 2 as well, on the device too, and on nothing else.
+        /// </summary>
+        [Fact]
+        public void LinkedOutputsTakeTheEditOfEither()
+        {
+            PeqSetup.RunUi(() =>
+            {
+                using (PeqSetup.Session s = PeqSetup.Scan(PeqSetup.Dspp()))
+                {
+                    ProductDspp prod = (ProductDspp)s.Found[0];
+                    Stubs.Device device = s.Device(prod);
+                    FormDSP form = PeqSetup.Open(prod, out Form host);
+                    prod.Link.Change(DestGrop.OutMid, true, 0, 1);
+                    FormPEQOutPut page = PeqSetup.Jump<FormPEQOutPut>(form, ButtonFuncCode.OutPut, 1);
+                    ModePara mode = prod.paraArea.modePara;
+                    PeqSetup.EditFilterAndGain(page, mode.OutPutPart[0], device);
+                    ChanPara linked = mode.OutPutPart[1];
+                    PeqSetup.Pump(() => linked.FtArry[2].gain == -6 && linked.gain.mute == 1, 5000);
+                    Assert.Equal(mode.OutPutPart[0].FtArry[2].GetBytes(), linked.FtArry[2].GetBytes());
+                    Assert.Equal(mode.OutPutPart[0].gain.GetBytes(), linked.gain.GetBytes());
+                    PeqSetup.AssertCache(device, linked.FtArry[2].Addr, linked.FtArry[2].GetBytes());
+                    PeqSetup.AssertCache(device, linked.gain.Addr, linked.gain.GetBytes());
+                    Assert.Equal(0f, mode.OutPutPart[2].FtArry[2].gain);
+                    Assert.Equal(0, mode.OutPutPart[2].gain.mute);
                     host.Close();
                 }
             });

@@ -134,7 +134,9 @@ namespace SyveTro
 
         }
 
-        private string text;
+        // Empty until Text is set: the designer sets Rotate first, and Mono's MeasureString
+        // throws on a null string where the .NET Framework measures nothing.
+        private string text = "";
         private RotateAngle rotate;
         private System.ComponentModel.IContainer components;
     }

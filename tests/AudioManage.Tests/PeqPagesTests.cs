@@ -199,25 +199,29 @@ namespace AudioManage.Tests
         }
 
         /// <summary>
-        /// A device window as MainForm opens it: FormDSP in a tab of a shown window.
+        /// The device's window as the user opens it: a tile on MainForm's workspace, double-clicked
+        /// (MainForm.OpenEntity hosts FormDSP in a tab and joins its messages to the main window).
         /// </summary>
         public static FormDSP Open(ProductDspBase prod, out Form host)
         {
-            host = new Form();
-            host.Size = new System.Drawing.Size(1280, 800);
-            TabControl tabs = new TabControl();
-            tabs.Dock = DockStyle.Fill;
-            host.Controls.Add(tabs);
-            host.Show();
-            TabPage page = new TabPage("device");
-            tabs.TabPages.Add(page);
-            FormDSP form = new FormDSP(ref prod);
-            prod.form = form;
-            form.TopLevel = false;
-            form.Dock = DockStyle.Fill;
-            page.Controls.Add(form);
-            form.Show();
-            return form;
+            MainForm main = new MainForm();
+            main.Show();
+            host = main;
+            DeviceEntity tile = Tile(main, prod);
+            Call(main, "OpenEntity", tile);
+            Pump(() => prod.form != null, 5000);
+            return (FormDSP)prod.form;
+        }
+
+        public static DeviceEntity Tile(MainForm main, object target)
+        {
+            Call(main, "AddTile", target, target is ProductBase prod ? prod.TextTwo : ((GroupBass)target).Ident, DeviceEntityStatus.Inited);
+            return Work(main).ListBtn.Last();
+        }
+
+        public static PictureBoxWork Work(MainForm main)
+        {
+            return (PictureBoxWork)Field(main, "pictureBox");
         }
 
         public static IEnumerable<T> All<T>(Control root) where T : Control
@@ -241,9 +245,12 @@ namespace AudioManage.Tests
         /// </summary>
         public static T Jump<T>(FormDSP form, ButtonFuncCode func, int chan) where T : Form
         {
+            // The scheme is the first tab; the user goes back to it for the next block.
+            All<TabControl>(form).First().SelectedIndex = 0;
             ButtonMode button = All<ButtonMode>(form).First(b => b.Func == func && b.Chan == chan);
+            int count = All<T>(form).Count();
             button.PerformClick();
-            Pump(() => All<T>(form).Any(), 5000);
+            Assert.True(Pump(() => All<T>(form).Count() > count, 5000), "the scheme button opened no page");
             return All<T>(form).Last();
         }
 
@@ -257,6 +264,22 @@ namespace AudioManage.Tests
             box.Text = text;
             Call(panel, "TextBox_KeyDown", box, new KeyEventArgs(Keys.Return));
             Pump(() => false, 50);
+        }
+
+        /// <summary>
+        /// Clicks a button as the user does: its tab is brought to the front first.
+        /// </summary>
+        public static void Click(Button button)
+        {
+            for (Control c = button; c != null; c = c.Parent)
+            {
+                if (c is TabPage tab && tab.Parent is TabControl tabs)
+                {
+                    tabs.SelectedTab = tab;
+                }
+            }
+            Pump(() => false, 50);
+            button.PerformClick();
         }
 
         public static T Ctl<T>(object page, string name)
@@ -291,7 +314,7 @@ namespace AudioManage.Tests
         public static void EditFilterAndGain(FormPEQ page, ChanPara para, Stubs.Device device)
         {
             Call(page, "ButtonFilter_Click", 2);
-            Ctl<Button>(page, "btn_fcode").PerformClick();
+            Click(Ctl<Button>(page, "btn_fcode"));
             ListBox types = Ctl<ListBox>(page, "listBox_code");
             types.SelectedIndex = types.Items.IndexOf(FilterName.GetName(FilterCode.Peaking_));
             Type(Ctl<SyveTro.PanelBtnUion>(page, "panelFreq"), "1000");
@@ -299,7 +322,7 @@ namespace AudioManage.Tests
             Type(Ctl<SyveTro.PanelBtnUion>(page, "panelGain"), "-6");
             if (para.FtArry[2].enable == 0)
             {
-                Ctl<Button>(page, "btn_enable").PerformClick();
+                Click(Ctl<Button>(page, "btn_enable"));
             }
             Filter ft = para.FtArry[2];
             Assert.Equal((ushort)PEQcode.Peaking, ft.code);
@@ -309,9 +332,9 @@ namespace AudioManage.Tests
 
             Type(Ctl<SyveTro.PanelBtnUion>(page, "panelAv__"), "-3");
             Type(Ctl<SyveTro.PanelBtnUion>(page, "panelDelS"), "2");
-            Ctl<Button>(page, "btnMute").PerformClick();
-            Ctl<Button>(page, "btnPhase").PerformClick();
-            Ctl<Button>(page, "btnBypass").PerformClick();
+            Click(Ctl<Button>(page, "btnMute"));
+            Click(Ctl<Button>(page, "btnPhase"));
+            Click(Ctl<Button>(page, "btnBypass"));
             GainBypass gain = (GainBypass)para.gain;
             Assert.Equal(-3f, gain.gain);
             Assert.Equal(0.002f, gain.delay, 6);
@@ -367,7 +390,7 @@ namespace AudioManage.Tests
                     OutPutPara para = prod.paraArea.modePara.OutPutPart[1];
 
                     PeqSetup.EditFilterAndGain(page, para, device);
-                    host.Close();
+                    host.Dispose();
                 }
             });
         }
@@ -383,7 +406,7 @@ namespace AudioManage.Tests
                     FormDSP form = PeqSetup.Open(prod, out Form host);
                     FormPEQIntPut page = PeqSetup.Jump<FormPEQIntPut>(form, ButtonFuncCode.IntMid, 2);
                     PeqSetup.EditFilterAndGain(page, prod.paraArea.modePara.IntPutPart[1], s.Device(prod));
-                    host.Close();
+                    host.Dispose();
                 }
             });
         }
@@ -399,7 +422,7 @@ namespace AudioManage.Tests
                     FormDSP form = PeqSetup.Open(prod, out Form host);
                     FormPEQOutPre page = PeqSetup.Jump<FormPEQOutPre>(form, ButtonFuncCode.OutPre, 3);
                     PeqSetup.EditFilterAndGain(page, prod.paraArea.modePara.OutPrePart[2], s.Device(prod));
-                    host.Close();
+                    host.Dispose();
                 }
             });
         }
@@ -430,7 +453,113 @@ namespace AudioManage.Tests
                     PeqSetup.AssertCache(device, linked.gain.Addr, linked.gain.GetBytes());
                     Assert.Equal(0f, mode.OutPutPart[2].FtArry[2].gain);
                     Assert.Equal(0, mode.OutPutPart[2].gain.mute);
-                    host.Close();
+                    host.Dispose();
+                }
+            });
+        }
+
+        /// <summary>
+        /// Copy on output 1's page, paste on output 3's: output 3 takes output 1's filters and
+        /// gain, on the device too (the paste button is enabled by the copy).
+        /// </summary>
+        [Fact]
+        public void CopyAndPasteCarryAChannelToAnother()
+        {
+            PeqSetup.RunUi(() =>
+            {
+                using (PeqSetup.Session s = PeqSetup.Scan(PeqSetup.Dspp()))
+                {
+                    ProductDspp prod = (ProductDspp)s.Found[0];
+                    Stubs.Device device = s.Device(prod);
+                    FormDSP form = PeqSetup.Open(prod, out Form host);
+                    ModePara mode = prod.paraArea.modePara;
+                    FormPEQOutPut one = PeqSetup.Jump<FormPEQOutPut>(form, ButtonFuncCode.OutPut, 1);
+                    PeqSetup.EditFilterAndGain(one, mode.OutPutPart[0], device);
+                    FormPEQOutPut three = PeqSetup.Jump<FormPEQOutPut>(form, ButtonFuncCode.OutPut, 3);
+                    Button paste = PeqSetup.Ctl<Button>(three, "btnPast");
+                    Assert.False(paste.Enabled);
+                    PeqSetup.Click(PeqSetup.Ctl<Button>(one, "btnCopy"));
+                    Assert.True(PeqSetup.Pump(() => paste.Enabled, 3000));
+                    PeqSetup.Click(paste);
+                    ChanPara target = mode.OutPutPart[2];
+                    // The paste lays the enabled filters out first.
+                    Assert.Equal(mode.OutPutPart[0].FtArry[2].GetBytes(), target.FtArry[0].GetBytes());
+                    Assert.Equal(mode.OutPutPart[0].gain.GetBytes(), target.gain.GetBytes());
+                    PeqSetup.AssertCache(device, target.FtArry[0].Addr, target.FtArry[0].GetBytes());
+                    PeqSetup.AssertCache(device, target.gain.Addr, target.gain.GetBytes());
+                    host.Dispose();
+                }
+            });
+        }
+
+        /// <summary>
+        /// FIR settings of an output: Apply in FormFirSet sends PEQ_FTRC, and the page writes the
+        /// taps to the device.
+        /// </summary>
+        [Fact]
+        public void FirSettingsApplyWritesTheTaps()
+        {
+            PeqSetup.RunUi(() =>
+            {
+                using (PeqSetup.Session s = PeqSetup.Scan(PeqSetup.Dspp()))
+                {
+                    ProductDspp prod = (ProductDspp)s.Found[0];
+                    Stubs.Device device = s.Device(prod);
+                    FormDSP form = PeqSetup.Open(prod, out Form host);
+                    FormPEQOutPut page = PeqSetup.Jump<FormPEQOutPut>(form, ButtonFuncCode.OutPut, 2);
+                    Fir fir = prod.paraArea.modePara.OutPutPart[1].fir;
+                    PeqSetup.Call(page, "ButtonFilter_Click", fir == null ? -1 : prod.paraArea.modePara.OutPutPart[1].CountFt + 2);
+                    PeqSetup.Click(PeqSetup.Ctl<Button>(page, "btnFIRImpt"));
+                    FormFirSet set = PeqSetup.Ctl<FormFirSet>(page, "formFirSet");
+                    double[] taps = Enumerable.Range(0, fir.Count).Select(i => i == 3 ? 0.5 : i == 4 ? 0.25 : 0.0).ToArray();
+                    ((List<Fir>)PeqSetup.Field(set, "Firs"))[0].SetHnDsp(taps);
+                    PeqSetup.Call(set, "PanelFir_Click", PeqSetup.Field(set, "panelFir0"), EventArgs.Empty);
+                    PeqSetup.Click(PeqSetup.Ctl<Button>(set, "btnApply"));
+                    Assert.Equal(taps, fir.HnDsp);
+                    PeqSetup.AssertCache(device, fir.Addr + 2, fir.HnGetBytes());
+                    set.Close();
+                    host.Dispose();
+                }
+            });
+        }
+
+        /// <summary>
+        /// View axes set on one page reach every open page (through the main window); a curve
+        /// option ticked in FormViewOption changes the page's view of that channel.
+        /// </summary>
+        [Fact]
+        public void ViewAxesReachEveryPageAndOptionsTheirChannel()
+        {
+            PeqSetup.RunUi(() =>
+            {
+                using (PeqSetup.Session s = PeqSetup.Scan(PeqSetup.Dspp()))
+                {
+                    ProductDspp prod = (ProductDspp)s.Found[0];
+                    FormDSP form = PeqSetup.Open(prod, out Form host);
+                    FormPEQOutPut output = PeqSetup.Jump<FormPEQOutPut>(form, ButtonFuncCode.OutPut, 1);
+                    FormPEQIntPut input = PeqSetup.Jump<FormPEQIntPut>(form, ButtonFuncCode.IntMid, 1);
+                    PeqSetup.Click(PeqSetup.Ctl<Button>(output, "btnViewSet"));
+                    FormViewSet view = PeqSetup.Ctl<FormViewSet>(output, "formViewSet");
+                    PeqSetup.Ctl<NumericUpDown>(view, "numGainMax").Value = 12;
+                    PeqSetup.Ctl<NumericUpDown>(view, "numGainMin").Value = -24;
+                    PeqSetup.Ctl<NumericUpDown>(view, "numFrequMin").Value = 50;
+                    PeqSetup.Ctl<NumericUpDown>(view, "numFrequMax").Value = 10000;
+                    PeqSetup.Click(PeqSetup.Ctl<Button>(view, "btnOK"));
+                    foreach (FormPEQ page in new FormPEQ[] { output, input })
+                    {
+                        SyveTro.PictureBoxFilter pw = PeqSetup.Ctl<SyveTro.PictureBoxFilter>(page, "pw");
+                        Assert.True(PeqSetup.Pump(() => pw.AxisMax == 10000, 3000));
+                        Assert.Equal(new float[] { 12, -24, 50 }, new float[] { pw.YLMax, pw.YLMin, pw.AxisMin });
+                    }
+
+                    PeqSetup.Click(PeqSetup.Ctl<Button>(output, "btnViewOption"));
+                    FormViewOption option = PeqSetup.Ctl<FormViewOption>(output, "formViewOption");
+                    CheckBox gain2 = PeqSetup.All<CheckBox>(option).First(c => c.TabIndex == 1 * 6 + 2);
+                    bool before = output.eo.everyone[1].AvGain_;
+                    gain2.Checked = !gain2.Checked;
+                    PeqSetup.Call(option, "checkBox_Click", gain2, EventArgs.Empty);
+                    Assert.NotEqual(before, output.eo.everyone[1].AvGain_);
+                    host.Dispose();
                 }
             });
         }

@@ -34,6 +34,7 @@ namespace WindowsFormsDSP {
             this.Show();
 
             thread = new System.Threading.Thread(FirFunc);
+            thread.IsBackground = true;
             thread.Start();
         }
 

@@ -32,9 +32,9 @@ namespace WindowsFormsDSP
             ParaUpdata();
             Show();
 
-            // The worker runs in an endless loop and is not made a background thread, so it stays
-            // alive after the form closes.
+            // The worker runs in an endless loop; as a background thread it ends with the program.
             thread = new System.Threading.Thread(FirFunc);
+            thread.IsBackground = true;
             thread.Start();
         }
 

@@ -71,10 +71,10 @@ namespace AudioManage.Tests
         /// A DSP-PRO LA4X on the stand-in's bus ID 3 holding the scheme and preset 0; every call
         /// gives another serial, so the scan reports it as a new device.
         /// </summary>
-        public static Stubs.Device Dspp()
+        public static Stubs.Device Dspp(byte id = 3)
         {
             uint sn = ++serial;
-            Stubs.Device device = new Stubs.Device("Dspp", 3, "DSPP LA4X", "|DSPPRO|LA4X DSP-PRO|" + sn, sn,
+            Stubs.Device device = new Stubs.Device("Dspp", id, "DSPP LA4X", "|DSPPRO|LA4X DSP-PRO|" + sn, sn,
                 "1.0.0|0123456789ABCDEF2468ABCD|||HAL version: 1.1.3.0|20200717 19:00:00|target: ARM-F413");
             DsppSchmeArea schme = Scheme();
             DsppParaArea para = Preset(schme);
@@ -217,6 +217,31 @@ namespace AudioManage.Tests
         {
             Call(main, "AddTile", target, target is ProductBase prod ? prod.TextTwo : ((GroupBass)target).Ident, DeviceEntityStatus.Inited);
             return Work(main).ListBtn.Last();
+        }
+
+        /// <summary>
+        /// A left click on the workspace at a point, as the mouse gives it.
+        /// </summary>
+        public static void ClickWork(PictureBoxWork work, System.Drawing.Point at)
+        {
+            MouseEventArgs e = new MouseEventArgs(MouseButtons.Left, 1, at.X, at.Y, 0);
+            Call(work, "OnMouseDown", e);
+            Call(work, "OnMouseClick", e);
+            Call(work, "OnMouseUp", e);
+        }
+
+        /// <summary>
+        /// The centre of a channel's mark at the foot of a tile.
+        /// </summary>
+        public static System.Drawing.Point ChanMark(PictureBoxWork work, DeviceEntity tile, int chan)
+        {
+            System.Drawing.Rectangle[] marks = (System.Drawing.Rectangle[])Call(work, "getChanRectangle", tile.Rect);
+            return new System.Drawing.Point(marks[chan].X + marks[chan].Width / 2, marks[chan].Y + marks[chan].Height / 2);
+        }
+
+        public static System.Drawing.Point Middle(DeviceEntity tile)
+        {
+            return new System.Drawing.Point(tile.Rect.X + 20, tile.Rect.Y + 5);
         }
 
         public static PictureBoxWork Work(MainForm main)
@@ -560,6 +585,57 @@ namespace AudioManage.Tests
                     PeqSetup.Call(option, "checkBox_Click", gain2, EventArgs.Empty);
                     Assert.NotEqual(before, output.eo.everyone[1].AvGain_);
                     host.Dispose();
+                }
+            });
+        }
+
+        /// <summary>
+        /// An output group on the workspace: the group tile selected, output 1 of one device and
+        /// output 2 of another clicked into it, the group window opened; an edit typed there is
+        /// made on both devices' channels and reaches both devices.
+        /// </summary>
+        [Fact]
+        public void GroupEditReachesEachLinkedDevice()
+        {
+            PeqSetup.RunUi(() =>
+            {
+                using (PeqSetup.Session s = PeqSetup.Scan(PeqSetup.Dspp(3), PeqSetup.Dspp(4)))
+                {
+                    ProductDspp a = (ProductDspp)s.Found[0];
+                    ProductDspp b = (ProductDspp)s.Found[1];
+                    MainForm main = new MainForm();
+                    main.Show();
+                    PictureBoxWork work = PeqSetup.Work(main);
+                    DeviceEntity tileA = PeqSetup.Tile(main, a);
+                    DeviceEntity tileB = PeqSetup.Tile(main, b);
+                    GroupOut group = new GroupOut();
+                    PeqSetup.Call(main, "AddGroup", group);
+                    DeviceEntity tileG = work.ListBtn.Last();
+
+                    PeqSetup.ClickWork(work, PeqSetup.Middle(tileG));
+                    Assert.True(work.GroupSelectChan);
+                    PeqSetup.ClickWork(work, PeqSetup.ChanMark(work, tileA, 0));
+                    PeqSetup.ClickWork(work, PeqSetup.ChanMark(work, tileB, 1));
+                    Assert.Equal(new[] { 1u, 2u }, group.link.Select(l => l.chanFlag));
+                    Assert.Equal(new ProductDspBase[] { a, b }, group.link.Select(l => l.prod));
+
+                    PeqSetup.Call(main, "OpenEntity", tileG);
+                    FormGroupOutPut page = (FormGroupOutPut)group.form;
+                    PeqSetup.Type(PeqSetup.Ctl<SyveTro.PanelBtnUion>(page, "panelAv__"), "-4");
+                    PeqSetup.Call(page, "ButtonFilter_Click", 1);
+                    PeqSetup.Type(PeqSetup.Ctl<SyveTro.PanelBtnUion>(page, "panelFreq"), "250");
+                    PeqSetup.Type(PeqSetup.Ctl<SyveTro.PanelBtnUion>(page, "panelGain"), "3");
+                    foreach ((ProductDspp prod, int chan) in new[] { (a, 0), (b, 1) })
+                    {
+                        OutPutPara para = prod.paraArea.modePara.OutPutPart[chan];
+                        Assert.Equal(-4f, para.gain.gain);
+                        Assert.Equal(new float[] { 250, 3 }, new[] { para.FtArry[1].f0, para.FtArry[1].gain });
+                        PeqSetup.AssertCache(s.Device(prod), para.gain.Addr, para.gain.GetBytes());
+                        PeqSetup.AssertCache(s.Device(prod), para.FtArry[1].Addr, para.FtArry[1].GetBytes());
+                    }
+                    Assert.Equal(0f, a.paraArea.modePara.OutPutPart[1].gain.gain);
+                    Assert.Equal(0f, b.paraArea.modePara.OutPutPart[0].gain.gain);
+                    main.Dispose();
                 }
             });
         }

@@ -639,5 +639,39 @@ namespace AudioManage.Tests
                 }
             });
         }
+
+        /// <summary>
+        /// The coefficient words a DSP-D gets for a peaking filter of 1 kHz, Q 1.41, +6 dB at 48
+        /// kHz: the cookbook biquad b0 b1 b2 -a1 -a2 (a0 = 1), each as 5.23 fixed point in 28
+        /// bits, at the filter's registers (the unit's address plus 5 per filter).
+        /// </summary>
+        [Fact]
+        public void PeakingFilterGivesItsBiquadWordsAtItsRegisters()
+        {
+            ProductDspd prod = new ProductDspd();
+            prod.paraArea.funcList.list.Add(new FuncRecord(FuncName.OutputGain, 1, (ushort)0x20, (ushort)1));
+            prod.paraArea.funcList.list.Add(new FuncRecord(FuncName.OutputPEQ, 1, (ushort)0x40, (ushort)8));
+            prod.paraArea.InitFromAddrList();
+            Filter ft = prod.paraArea.modePara.OutPutPart[0].FtArry[3];
+            ft.enable = 1;
+            ft.code = (ushort)PEQcode.Peaking;
+            ft.f0 = 1000;
+            ft.q = 1.41f;
+            ft.gain = 6;
+            DspAlgorithm.CalcAB(ft, prod.SampleRate);
+            prod.UpdataFilter(DestGrop.OutMid, 0, 0, 3);
+
+            double A = Math.Pow(10, 6 / 40.0), w0 = 2 * Math.PI * 1000 / 48000;
+            double alpha = Math.Sin(w0) / (2 * 1.41), a0 = 1 + alpha / A;
+            double[] coef = { (1 + alpha * A) / a0, -2 * Math.Cos(w0) / a0, (1 - alpha * A) / a0, 2 * Math.Cos(w0) / a0, -(1 - alpha / A) / a0 };
+            for (int i = 0; i < 5; i++)
+            {
+                int word = prod.paraArea.GetParameterInt(0x40 + 3 * 5 + i);
+                int expected = (int)((uint)(coef[i] * (1 << 23)) & 0x0FFFFFFF);
+                Assert.InRange(word, expected - 1, expected + 1);
+            }
+            // b0 = 1.03158 is 0x840ABE in 5.23.
+            Assert.InRange(prod.paraArea.GetParameterInt(0x40 + 15), 0x840ABD, 0x840ABF);
+        }
     }
 }

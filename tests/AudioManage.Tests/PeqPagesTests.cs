@@ -673,5 +673,40 @@ namespace AudioManage.Tests
             // b0 = 1.03158 is 0x840ABE in 5.23.
             Assert.InRange(prod.paraArea.GetParameterInt(0x40 + 15), 0x840ABD, 0x840ABF);
         }
+
+        /// <summary>
+        /// A device taken offline from its tile's menu is a virtual device (no io): its pages
+        /// still edit it, and nothing reaches the device.
+        /// </summary>
+        [Fact]
+        public void OfflineDeviceIsEditedWithoutSending()
+        {
+            PeqSetup.RunUi(() =>
+            {
+                using (PeqSetup.Session s = PeqSetup.Scan(PeqSetup.Dspp()))
+                {
+                    ProductDspp prod = (ProductDspp)s.Found[0];
+                    Stubs.Device device = s.Device(prod);
+                    MainForm main = new MainForm();
+                    main.Show();
+                    DeviceEntity tile = PeqSetup.Tile(main, prod);
+                    PeqSetup.Call(main, "ToVirtual", tile);
+                    Assert.Null(prod.io);
+                    PeqSetup.Call(main, "OpenEntity", tile);
+                    FormPEQOutPut page = PeqSetup.Jump<FormPEQOutPut>((FormDSP)prod.form, ButtonFuncCode.OutPut, 1);
+                    OutPutPara para = prod.paraArea.modePara.OutPutPart[0];
+                    byte[] before = PeqSetup.Cache(device, para.gain.Addr, para.gain.Length);
+                    PeqSetup.Type(PeqSetup.Ctl<SyveTro.PanelBtnUion>(page, "panelAv__"), "-5");
+                    PeqSetup.Call(page, "ButtonFilter_Click", 0);
+                    PeqSetup.Type(PeqSetup.Ctl<SyveTro.PanelBtnUion>(page, "panelFreq"), "400");
+                    PeqSetup.Pump(() => false, 500);
+                    Assert.Equal(-5f, para.gain.gain);
+                    Assert.Equal(400f, para.FtArry[0].f0);
+                    Assert.Equal(before, PeqSetup.Cache(device, para.gain.Addr, para.gain.Length));
+                    Assert.NotEqual(para.gain.GetBytes(), before);
+                    main.Dispose();
+                }
+            });
+        }
     }
 }

@@ -26,14 +26,16 @@ namespace AudioManage.Tests
             Form shown = null;
             bool visible = false;
             Exception failed = null;
+            HashSet<Form> before = new HashSet<Form>(Application.OpenForms.Cast<Form>());
             Thread ui = new Thread(() =>
             {
                 System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 500 };
                 timer.Tick += (s, e) =>
                 {
-                    if (Application.OpenForms.Count == 0) return;
+                    Form opened = Application.OpenForms.Cast<Form>().FirstOrDefault(f => !before.Contains(f));
+                    if (opened == null) return;
                     timer.Stop();
-                    shown = Application.OpenForms[0];
+                    shown = opened;
                     visible = shown.Visible;
                     shown.Close();
                 };

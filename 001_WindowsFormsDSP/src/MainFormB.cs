@@ -1035,7 +1035,7 @@ namespace WindowsFormsDSP
                 byte[] area_Param = null;
                 //Seting
                 {
-                    string pathScheme = @"D:\Projects\DSP21489\ADSP21489\ADSP21489.schme";
+                    string pathScheme = PublicVar.Path_Dspx__ + ".schme";
                     //
                     System.IO.FileStream dataFile;
                     System.IO.BinaryReader binReader;
@@ -1056,7 +1056,7 @@ namespace WindowsFormsDSP
                 }
 
                 {
-                    string pathParam = @"D:\Projects\DSP21489\ADSP21489\ADSP21489.preset";
+                    string pathParam = PublicVar.Path_Dspx__ + ".preset";
                     //
                     System.IO.FileStream dataFile;
                     System.IO.BinaryReader binReader;

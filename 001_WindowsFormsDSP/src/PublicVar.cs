@@ -88,6 +88,11 @@ namespace WindowsFormsDSP
         public static string Path_DeInfo = "";//导入芯片设备信息文作件路径
         public static string Path_McuHex = "";//导入MCU固件文路径
         public static string Path_Schme_ = "";//解析处理事件文路径
+        /// <summary>
+        /// The DSP-X scheme and parameter files without their extension (.schme, .preset), as
+        /// FormPresetDspx exports them; Add Amp and PresetOpearDspx.FindSchme read them.
+        /// </summary>
+        public static string Path_Dspx__ = @"D:\Projects\DSP21489\ADSP21489\ADSP21489";
 
         /// <summary>
         /// The address the network scan asks instead of the broadcast 255.255.255.255 (e.g. a
@@ -154,6 +159,7 @@ namespace WindowsFormsDSP
                     Path_DeInfo = Config.SelectSingleNode("//Path_DeInfo")?.InnerText;
                     Path_McuHex = Config.SelectSingleNode("//Path_McuHex")?.InnerText;
                     Path_Schme_ = Config.SelectSingleNode("//Path_Schme_")?.InnerText;
+                    Path_Dspx__ = Config.SelectSingleNode("//Path_Dspx__")?.InnerText ?? Path_Dspx__;
                     ScanAddress = Config.SelectSingleNode("//ScanAddress")?.InnerText ?? "";
                     if (ScanAddress != "") devices.Refresh();
 
@@ -216,6 +222,7 @@ namespace WindowsFormsDSP
                 xml.AddTextNode(Config, "Path_DeInfo", Path_DeInfo);
                 xml.AddTextNode(Config, "Path_McuHex", Path_McuHex);
                 xml.AddTextNode(Config, "Path_Schme_", Path_Schme_);
+                xml.AddTextNode(Config, "Path_Dspx__", Path_Dspx__);
                 xml.AddTextNode(Config, "ScanAddress", ScanAddress);
                 root.AppendChild(Config);//config
                 xml.XMLDom.Save(strPath);

@@ -71,7 +71,7 @@ namespace WindowsFormsDSP.Communication
         {
             try
             {
-                string SchmeFileName = @"D:\Projects\DSP21489\ADSP21489\ADSP21489.schme";
+                string SchmeFileName = WindowsFormsDSP.PublicVar.Path_Dspx__ + ".schme";
                 FileStream schmeFile = new FileStream(SchmeFileName, FileMode.Open);
                 BinaryReader schmeBinReader = new BinaryReader(schmeFile);
                 FileInfo file = new FileInfo(SchmeFileName);
@@ -85,7 +85,7 @@ namespace WindowsFormsDSP.Communication
                 schmeFile.Close();
                 schmeFile.Dispose();
 
-                string paraFileName = @"D:\Projects\DSP21489\ADSP21489\ADSP21489.preset";
+                string paraFileName = WindowsFormsDSP.PublicVar.Path_Dspx__ + ".preset";
                 schmeFile = new FileStream(paraFileName, FileMode.Open);
                 schmeBinReader = new BinaryReader(schmeFile);
                 file = new FileInfo(paraFileName);

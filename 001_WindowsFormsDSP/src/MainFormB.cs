@@ -1116,7 +1116,7 @@ namespace WindowsFormsDSP
 
         private void ToolAddGrp_Click(Object sender, EventArgs e)
         {
-            var target = new GroupBass();
+            var target = new GroupPre_and_Out();
                 // The name uses GroupBass.Count as it stands when this group is created.
                 target.Ident = "Group " + GroupBass.Count; ;
             //

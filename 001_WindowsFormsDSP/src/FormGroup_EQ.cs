@@ -791,7 +791,9 @@ namespace WindowsFormsDSP
             dgvFilter.Rows[3].Cells[t1].Value = string.Format("{0:F2}", ft.SlopeOrQ);
             dgvFilter.Rows[4].Cells[t1].Value = ft.GetName();
 
-            if (dgvFilter.CurrentCell.ColumnIndex == t1)
+            // While the constructor fills the grid no cell is current yet under Mono, which makes
+            // the first cell current only once the grid is shown.
+            if (dgvFilter.CurrentCell?.ColumnIndex == t1)
             {
                 TextBox tb = dgvFilter.EditingControl as TextBox;
                 if (tb != null)
@@ -832,7 +834,7 @@ namespace WindowsFormsDSP
                     System.Drawing.Color.FromArgb(102, 102, 102) : System.Drawing.Color.FromArgb(51, 51, 51);
 
             dgvFilter.Rows[2].Cells[t1].Value = string.Format("{0:F1}", diff.gain);
-            if (dgvFilter.CurrentCell.ColumnIndex == t1)
+            if (dgvFilter.CurrentCell?.ColumnIndex == t1)
             {
                 TextBox tb = dgvFilter.EditingControl as TextBox;
                 if (tb != null)

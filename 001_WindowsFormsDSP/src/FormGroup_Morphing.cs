@@ -807,8 +807,10 @@ namespace WindowsFormsDSP
             dgvFilter.Rows[2].Cells[index].Value = string.Format("{0:F1}", chanPara.Contour.gain);
 
             // If the cell is currently being edited, the edit box is updated too, because the box
-            // keeps its own text and would otherwise commit a stale value.
-            if (dgvFilter.CurrentCell.ColumnIndex == index)
+            // keeps its own text and would otherwise commit a stale value. While the constructor
+            // fills the grid no cell is current yet under Mono, which makes the first cell current
+            // only once the grid is shown.
+            if (dgvFilter.CurrentCell?.ColumnIndex == index)
             {
                 TextBox v = dgvFilter.EditingControl as TextBox;
                 if (v != null)
@@ -846,7 +848,7 @@ namespace WindowsFormsDSP
             dgvFilter.Rows[0].Cells[index].Style.BackColor = dgvFilter.Rows[0].Cells[index].Style.SelectionBackColor = chanPara.Factor.enable == 0 ? Color.FromArgb(0x66, 0x66, 0x66) : Color.FromArgb(0x33, 0x33, 0x33);
             dgvFilter.Rows[1].Cells[index].Value = string.Format("{0:F2}", chanPara.Factor.gain);
 
-            if (dgvFilter.CurrentCell.ColumnIndex == index)
+            if (dgvFilter.CurrentCell?.ColumnIndex == index)
             {
                 TextBox v = dgvFilter.EditingControl as TextBox;
                 if (v != null)

@@ -274,9 +274,9 @@ namespace WindowsFormsDSP
             else
             {
                 byte v = (byte)val;
-                // A change from this window's own controls only updates the fader's mute display.
-                // It does not touch chanPara, notify other windows or write to the device.
-                if (es == EventSource.First_)
+                // A change from another page only updates the fader's mute display; one from this
+                // window's own controls sets chanPara, tells the other pages and writes the device.
+                if (es != EventSource.First_)
                 {
                     // The float is truncated to a byte, and only 1 counts as muted on the fader.
                     Fader[chan].Mute = (v == 1);
@@ -304,10 +304,10 @@ namespace WindowsFormsDSP
             else
             {
                 byte v = (byte)val;
-                if (es == EventSource.First_)
+                if (es != EventSource.First_)
                 {
-                    // As with mute, a change from this window's own controls only updates the
-                    // fader display, and only 1 counts as inverted.
+                    // As with mute, a change from another page only updates the fader display,
+                    // and only 1 counts as inverted.
                     Fader[chan].Pola = (v == 1);
                 }
                 else

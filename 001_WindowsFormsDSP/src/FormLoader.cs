@@ -1037,11 +1037,13 @@ namespace WindowsFormsDSP
         private void PresetBtn_MouseUp(object sender, MouseEventArgs e)
         {
             Console.WriteLine(string.Format("{0} {1}", "PresetBtn_MouseUp", e.Location));
-            // A drop is handled only for a drag that actually moved. The state is reset at the end
-            // in every case.
+            // A drop is handled only for a drag that actually moved, and only where there are unit
+            // or bank slots to drop on (the custom builder has none). The state is reset at the
+            // end in every case.
             if (this.PresetBtn_Cur != null &&
                 PresetBtn_IsDown &&
-                PresetBtn_IsDownAndMove)
+                PresetBtn_IsDownAndMove &&
+                UnitPresetPanel != null)
             {
                 var btn = PresetBtn_Cur;
                 Point p = e.Location;

@@ -661,6 +661,8 @@ namespace WindowsFormsDSP
         private void FormX_Load(Object sender, EventArgs e)
         {
             this.Icon = PublicVar.Icon_Big;
+            // The first layout: SizeChanged, which places the Master button, has not fired yet.
+            ChangeLocation();
 
             // Mode starts at -1, so this first call passes the early return in ChanageMode and
             // performs the full Setup layout, even though toolSetup_ was already checked in

@@ -200,11 +200,15 @@ namespace WindowsFormsDSP
             {
                 case 0:
                     FormOnlyGain gain = new FormOnlyGain(ref product, panelPage);
+                    // The constructor sets the fader values only; SetEntity also shows mute and
+                    // polarity.
+                    gain.SetEntity(product);
                     gain.MessageEvent = PageMessage;
                     Keep(i, gain, gain.MessageProcess, MsgSource.OnlyGain);
                     break;
                 case 1:
                     FormOnlyDely dely = new FormOnlyDely(ref product, panelPage);
+                    dely.SetEntity(product);
                     dely.MessageEvent = PageMessage;
                     Keep(i, dely, dely.MessageProcess, MsgSource.OnlyDelay);
                     break;

@@ -383,22 +383,26 @@ namespace AudioManage.Tests
                 Press(Work(main), new Point(rect.X + 10, rect.Y + 10));
                 FormDSPX dspx = Get<FormDSPX>(main, "form");
                 Assert.NotNull(dspx);
-                List<PanelBtn> buttons = Get<List<PanelBtn>>(dspx, "buttons");
-                foreach (PanelBtn page in buttons.Reverse<PanelBtn>())
-                {
-                    Click(page);
-                }
                 Form[] pages = Get<Form[]>(dspx, "pages");
-                Assert.IsType<FormOnlyDely>(pages[1]);
+                var gain = Get<SignalDisplayXandFader[]>(Assert.IsType<FormOnlyGain>(pages[0]), "Fader")[1];
+                Type(gain.Controls.OfType<TextBoxX>().First(), "-6");
+                Assert.Equal(-6f, amp.paraArea.modePara.OutPrePart[1].gain.gain);
+                Click(gain.Controls.OfType<PanelBtn>().First(c => c.Text == "M"));
+                Assert.Equal(1, amp.paraArea.modePara.OutPrePart[1].gain.mute);
+
+                List<PanelBtn> buttons = Get<List<PanelBtn>>(dspx, "buttons");
+                Click(buttons[1]);
+                var dely = Get<SignalDisplayXandFader[]>(Assert.IsType<FormOnlyDely>(pages[1]), "Fader")[1];
+                Assert.True(dely.Mute);
+                Click(dely.Controls.OfType<PanelBtn>().First(c => c.Text == "+"));
+                Assert.Equal(1, amp.paraArea.modePara.OutPrePart[1].gain.phase);
+                Assert.True(Until(() => gain.Pola));
+
+                Click(buttons[2]);
+                Click(buttons[3]);
                 Assert.IsType<FormOutPutPEQ>(pages[2]);
                 Assert.IsType<FormContourEQ>(pages[3]);
-                Assert.True(pages[0].Visible);
-                var fader = Get<SignalDisplayXandFader[]>(pages[0], "Fader")[1];
-                Type(fader.Controls.OfType<TextBoxX>().First(), "-6");
-                Assert.Equal(-6f, amp.paraArea.modePara.OutPrePart[1].gain.gain);
-                Click(fader.Controls.OfType<PanelBtn>().First(c => c.Text == "M"));
-                Assert.Equal(1, amp.paraArea.modePara.OutPrePart[1].gain.mute);
-                Assert.True(Until(() => Get<SignalDisplayXandFader[]>(pages[1], "Fader")[1].Mute));
+                Assert.True(pages[3].Visible && !pages[0].Visible);
             });
         }
 

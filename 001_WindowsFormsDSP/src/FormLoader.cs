@@ -352,7 +352,7 @@ namespace WindowsFormsDSP
                     btn2.CheckedEnable = false;
                     // The button shows the file name without its folder. For example,
                     // "C:\P\a.lpst" with path "C:\P" becomes "a.lpst", and the extension stays.
-                    btn2.Text = files[i].Replace(path + "\\", "");
+                    btn2.Text = Path.GetFileName(files[i]);
                     UserPresetBtns.Add(btn2);
                 }
             }
@@ -1635,7 +1635,6 @@ namespace WindowsFormsDSP
                     this.Controls.Remove(btn);
                 }
                 UserPresetBtnCreate(path, name);
-                this.Controls.AddRange(UserPresetBtns.ToArray());
                 ControlChange(this.Width, this.Height);
                 this.ResumeLayout(true);
             }

@@ -1602,6 +1602,13 @@ namespace WindowsFormsDSP
         /// <param name="e"></param>
         private void Btn_Click(object sender, EventArgs e)
         {
+            // Mono raises Click on every release, also on one away from the button that ends a
+            // drag, where .NET raises it only over the button; that drop is PresetBtn_MouseUp's.
+            MouseEventArgs me = e as MouseEventArgs;
+            if (me != null && !((Control)sender).ClientRectangle.Contains(me.Location))
+            {
+                return;
+            }
             if (this.form != null)
             {
                 this.form.Dispose();

@@ -217,21 +217,24 @@ namespace AudioManage.Tests
         }
 
         /// <summary>
-        /// Drags a factory preset, as the mouse does, and drops it at a point of the loader.
+        /// Drags a preset button and releases it at a point of the loader, with the events in
+        /// Mono's order: a release raises Click before MouseUp, wherever it is.
         /// </summary>
-        static void Drag(FormLoader loader, string preset, Point drop)
+        static void Drag(FormLoader loader, PanelBtn btn, Point drop)
         {
-            PanelBtn btn = Get<List<PanelBtn>>(loader, "FactPresetBtns").First(b => b.Text == preset);
             Mouse(btn, "MouseDown", 5, 5);
             Mouse(btn, "MouseMove", 20, 5);
             Assert.IsType<FormPresetBtn>(Get<Form>(loader, "form"));
             Mouse(btn, "MouseMove", 40, 5);
             Point e = drop;
             e.Offset(-btn.Left - btn.Parent.Left, -btn.Top - btn.Parent.Top);
+            Call(btn, "OnClick", new MouseEventArgs(MouseButtons.Left, 1, e.X, e.Y, 0));
             Mouse(btn, "MouseUp", e.X, e.Y);
             Pump();
             Assert.Null(Get<Form>(loader, "form"));
         }
+
+        static void Drag(FormLoader loader, string preset, Point drop) => Drag(loader, Get<List<PanelBtn>>(loader, "FactPresetBtns").First(b => b.Text == preset), drop);
 
         static Point Centre(Control c, Control panel) => new Point(panel.Left + c.Left + c.Width / 2, panel.Top + c.Top + c.Height / 2);
 
@@ -246,6 +249,20 @@ namespace AudioManage.Tests
                 Assert.Equal("002:SB18_100_C", Get<List<PanelBtn>>(main, "PanelCheckS")[3].Text);
                 Assert.Equal("SB18_100_C", slots[3].Text);
                 Assert.Equal("", slots[1].Text);
+
+                // A user file, listed as the folder button lists it, into slot 3; then slot 3 to 5.
+                string dir = Path.Combine(scratch, "lpst");
+                Directory.CreateDirectory(dir);
+                File.WriteAllText(Path.Combine(dir, "MySub.lpst"), "");
+                Call(loader, "UserPresetBtnCreate", dir, "*.lpst");
+                Call(loader, "OnSizeChanged", EventArgs.Empty);
+                PanelBtn file = Get<List<PanelBtn>>(loader, "UserPresetBtns").Single();
+                Assert.Equal("MySub.lpst", file.Text);
+                Drag(loader, file, Centre(slots[5], Get<Control>(loader, "UnitPresetPanel")));
+                Assert.Equal("003:MySub", Get<List<PanelBtn>>(main, "PanelCheckS")[3].Text);
+                Drag(loader, slots[5], Centre(slots[9], Get<Control>(loader, "UnitPresetPanel")));
+                Assert.Equal("005:MySub", Get<List<PanelBtn>>(main, "PanelCheckS")[3].Text);
+                Assert.Equal("", slots[5].Text);
 
                 Click(Get<Control>(loader, "BtnClose"));
                 Assert.True(Get<Control>(main, "splitContainer").Visible);

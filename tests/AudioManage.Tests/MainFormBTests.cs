@@ -77,7 +77,7 @@ namespace AudioManage.Tests
         {
             var e = new MouseEventArgs(MouseButtons.Left, 1, x, y, 0);
             Call(c, "OnMouseDown", e);
-            Call(c, "OnClick", EventArgs.Empty);
+            Call(c, "OnClick", e);
             Call(c, "OnMouseUp", e);
             Pump();
         }
@@ -166,7 +166,7 @@ namespace AudioManage.Tests
             return (ProductDspx)Work(main).ListBtn.Last().Target;
         }
 
-        static string scratch = Path.Combine(Path.GetTempPath(), "MainFormBTests");
+        static string scratch = Path.Combine(Path.GetTempPath(), "MainFormBTests-" + System.Diagnostics.Process.GetCurrentProcess().Id);
 
         [Fact]
         public void TheBorderlessWindowMovesResizesMaximisesAndCloses()
@@ -454,6 +454,14 @@ namespace AudioManage.Tests
                 Click(Get<Control>(main, "toolTuning"));
                 Press(work, new Point(tiles[2].Rect.X + 60, tiles[2].Rect.Y + 5));
                 FormDSPX dspx = Get<FormDSPX>(main, "form");
+                Click(Get<List<PanelBtn>>(dspx, "buttons")[1]);
+                var morphing = Assert.IsType<FormGroup_Morphing>(Get<Form[]>(dspx, "pages")[1]);
+                DataGridView contour = Get<DataGridView>(morphing, "dgvFilter");
+                Call(contour, "OnCellClick", new DataGridViewCellEventArgs(1, 2));
+                contour.Rows[2].Cells[1].Value = "3";
+                Pump();
+                Assert.Equal(3f, group.prePara.Contour.gain);
+
                 Click(Get<List<PanelBtn>>(dspx, "buttons")[2]);
                 var eq = Assert.IsType<FormGroup_EQ>(Get<Form[]>(dspx, "pages")[2]);
                 DataGridView grid = Get<DataGridView>(eq, "dgvFilter");

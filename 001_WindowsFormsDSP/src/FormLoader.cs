@@ -352,7 +352,7 @@ namespace WindowsFormsDSP
                     btn2.CheckedEnable = false;
                     // The button shows the file name without its folder. For example,
                     // "C:\P\a.lpst" with path "C:\P" becomes "a.lpst", and the extension stays.
-                    btn2.Text = files[i].Replace(path + "\\", "");
+                    btn2.Text = Path.GetFileName(files[i]);
                     UserPresetBtns.Add(btn2);
                 }
             }
@@ -1037,11 +1037,13 @@ namespace WindowsFormsDSP
         private void PresetBtn_MouseUp(object sender, MouseEventArgs e)
         {
             Console.WriteLine(string.Format("{0} {1}", "PresetBtn_MouseUp", e.Location));
-            // A drop is handled only for a drag that actually moved. The state is reset at the end
-            // in every case.
+            // A drop is handled only for a drag that actually moved, and only where there are unit
+            // or bank slots to drop on (the custom builder has none). The state is reset at the
+            // end in every case.
             if (this.PresetBtn_Cur != null &&
                 PresetBtn_IsDown &&
-                PresetBtn_IsDownAndMove)
+                PresetBtn_IsDownAndMove &&
+                UnitPresetPanel != null)
             {
                 var btn = PresetBtn_Cur;
                 Point p = e.Location;
@@ -1600,6 +1602,13 @@ namespace WindowsFormsDSP
         /// <param name="e"></param>
         private void Btn_Click(object sender, EventArgs e)
         {
+            // Mono raises Click on every release, also on one away from the button that ends a
+            // drag, where .NET raises it only over the button; that drop is PresetBtn_MouseUp's.
+            MouseEventArgs me = e as MouseEventArgs;
+            if (me != null && !((Control)sender).ClientRectangle.Contains(me.Location))
+            {
+                return;
+            }
             if (this.form != null)
             {
                 this.form.Dispose();
@@ -1633,7 +1642,6 @@ namespace WindowsFormsDSP
                     this.Controls.Remove(btn);
                 }
                 UserPresetBtnCreate(path, name);
-                this.Controls.AddRange(UserPresetBtns.ToArray());
                 ControlChange(this.Width, this.Height);
                 this.ResumeLayout(true);
             }

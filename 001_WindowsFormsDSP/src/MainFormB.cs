@@ -661,6 +661,8 @@ namespace WindowsFormsDSP
         private void FormX_Load(Object sender, EventArgs e)
         {
             this.Icon = PublicVar.Icon_Big;
+            // The first layout: SizeChanged, which places the Master button, has not fired yet.
+            ChangeLocation();
 
             // Mode starts at -1, so this first call passes the early return in ChanageMode and
             // performs the full Setup layout, even though toolSetup_ was already checked in
@@ -1035,7 +1037,7 @@ namespace WindowsFormsDSP
                 byte[] area_Param = null;
                 //Seting
                 {
-                    string pathScheme = @"D:\Projects\DSP21489\ADSP21489\ADSP21489.schme";
+                    string pathScheme = PublicVar.Path_Dspx__ + ".schme";
                     //
                     System.IO.FileStream dataFile;
                     System.IO.BinaryReader binReader;
@@ -1056,7 +1058,7 @@ namespace WindowsFormsDSP
                 }
 
                 {
-                    string pathParam = @"D:\Projects\DSP21489\ADSP21489\ADSP21489.preset";
+                    string pathParam = PublicVar.Path_Dspx__ + ".preset";
                     //
                     System.IO.FileStream dataFile;
                     System.IO.BinaryReader binReader;
@@ -1116,7 +1118,7 @@ namespace WindowsFormsDSP
 
         private void ToolAddGrp_Click(Object sender, EventArgs e)
         {
-            var target = new GroupBass();
+            var target = new GroupPre_and_Out();
                 // The name uses GroupBass.Count as it stands when this group is created.
                 target.Ident = "Group " + GroupBass.Count; ;
             //

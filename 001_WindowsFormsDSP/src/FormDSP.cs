@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
+using WindowsFormsDSP.Communication;
 using WindowsFormsDSP.UserMessage;
 
 namespace WindowsFormsDSP
@@ -40,6 +41,12 @@ namespace WindowsFormsDSP
         private FormInformationGrid formGrid;
         private FormSetting formSetting;
         private bool Busy;
+        /// <summary>
+        /// The status read every second while the window is open, and the Leave last shown.
+        /// </summary>
+        private Timer timerStatus;
+        private List<Pack> statusPacks;
+        private bool leave;
 
         private Panel panelTool;
         private Label labelPreset;
@@ -61,12 +68,10 @@ namespace WindowsFormsDSP
             InitializeComponent();
             Text = product.TextTwo;
 
-            formSchme = new FormSchme(ref product);
-            formSchme.jumpPage = JumpTo;
-            formSchme.MessageEvent = PageMessage;
-            AddPage(ButtonFuncCode.None, 0, formSchme, formSchme.MessageProcess);
-            // The output page scales its meters by the device's limits, which come with its mode.
-            if (product.limits != null)
+            AddSchme();
+            // The output page scales its meters by the device's limits, which come with its mode;
+            // a device without a scheme (no outputs) has none.
+            if (product.limits != null && product.ParaArea()?.modePara?.OutPutPart?.Length > 0)
             {
                 formGeneral = new FormGeneral(ref product);
                 formGeneral.MessageEvent = PageMessage;
@@ -86,6 +91,14 @@ namespace WindowsFormsDSP
             UpdataPreset();
             ChangeLanguage();
             FormClosing += FormDSP_FormClosing;
+            // While the window is open the product works: its status is read every second and
+            // shown (UpStatus); a device that stops answering is marked gone (Leave).
+            product.Work = true;
+            leave = product.Leave;
+            timerStatus = new Timer();
+            timerStatus.Interval = 1000;
+            timerStatus.Tick += TimerStatus_Tick;
+            timerStatus.Start();
             Show();
         }
 
@@ -116,9 +129,9 @@ namespace WindowsFormsDSP
         }
 
         /// <summary>
-        /// Puts a page into its own tab, after the tabs already open.
+        /// Puts a page into its own tab, after the tabs already open or at index.
         /// </summary>
-        private Page AddPage(ButtonFuncCode func, int chan, Form form, UserBaseMsgEvent process)
+        private Page AddPage(ButtonFuncCode func, int chan, Form form, UserBaseMsgEvent process, int index = -1)
         {
             Page page = new Page();
             page.Func = func;
@@ -137,14 +150,38 @@ namespace WindowsFormsDSP
             // TabControlEx2 reads ImageKey when it paints, which Mono leaves null.
             tab.ImageKey = "";
 
-            pages.Add(page);
-            tabControl.TabPages.Add(tab);
+            if (index < 0)
+            {
+                pages.Add(page);
+                tabControl.TabPages.Add(tab);
+            }
+            else
+            {
+                pages.Insert(index, page);
+                tabControl.TabPages.Insert(index, tab);
+            }
             // The page is docked into a tab that already has its size, so it never lays itself out
             // on an empty area.
             tab.Size = tabControl.DisplayRectangle.Size;
             tab.Controls.Add(form);
             form.Show();
             return page;
+        }
+
+        /// <summary>
+        /// The scheme page, first of the tabs; a device without a scheme (no function list yet)
+        /// has none until a read brings one.
+        /// </summary>
+        private void AddSchme()
+        {
+            if (formSchme != null || product.ParaArea()?.funcList == null)
+            {
+                return;
+            }
+            formSchme = new FormSchme(ref product);
+            formSchme.jumpPage = JumpTo;
+            formSchme.MessageEvent = PageMessage;
+            AddPage(ButtonFuncCode.None, 0, formSchme, formSchme.MessageProcess, 0);
         }
 
         private void ClosePage(Page page)
@@ -603,6 +640,31 @@ namespace WindowsFormsDSP
 
         #region 产品调用
         /// <summary>
+        /// One status read at a time, none while the product is busy; a change of Leave goes to
+        /// the main window's tile.
+        /// </summary>
+        private void TimerStatus_Tick(object sender, EventArgs e)
+        {
+            if (leave != product.Leave)
+            {
+                leave = product.Leave;
+                MessageEvent?.Invoke(new P2P(MsgSource.DspMain), MSG_TYPE.PROD_LINE, new OneValueMessage<ProductBase>(product));
+            }
+            if (product.EntityState != EntityState.Remote || Busy
+                || (statusPacks != null && statusPacks.Exists(a => a != null && a.Status != PackStatus.EndResponse)))
+            {
+                return;
+            }
+            switch (product)
+            {
+                case ProductDspd dspd: statusPacks = PackDspd.NewPackStatus(ref dspd); break;
+                case ProductDspp dspp: statusPacks = PackDspp.NewPackStatus(ref dspp); break;
+                case ProductDspt dspt: statusPacks = PackDspt.NewPackStatus(ref dspt); break;
+                case ProductDspx dspx: statusPacks = PackDspx.NewPackStatus(ref dspx); break;
+            }
+        }
+
+        /// <summary>
         /// A status read answered: the page in view shows the new status and levels.
         /// </summary>
         public void UpStatus()
@@ -646,6 +708,7 @@ namespace WindowsFormsDSP
                 return;
             }
             ModePara mode = product.ParaArea()?.modePara;
+            AddSchme();
             foreach (Page page in pages.ToArray())
             {
                 if (page.Func != ButtonFuncCode.None && (page.Mode != mode || !Fits(page.Func, page.Chan, mode)))
@@ -920,6 +983,8 @@ namespace WindowsFormsDSP
 
         private void FormDSP_FormClosing(object sender, FormClosingEventArgs e)
         {
+            timerStatus.Stop();
+            product.Work = false;
             // The pages are child forms: they get their own closing (FormSchme closes its dialog).
             foreach (Page page in pages.ToArray())
             {

@@ -214,23 +214,18 @@ namespace WindowsFormsDSP
                 {
                     return;
                 }
-                if (prod.EntityState != EntityState.Virtual && !prod.IsInited)
-                {
-                    // Not read yet (or the read failed): read it again; the tile turns green
-                    // when done.
-                    prod.MessageProcess(new P2P(MsgSource.Main), MSG_TYPE.PROD_INIT, null);
-                    return;
-                }
-                ParaAreaBass para = prod.ParaArea();
-                if (para == null || para.modePara == null || para.modePara.CountOutPut == 0)
-                {
-                    MessageBoxEx.Show(prod.TextTwo + "\n" + Resource.NoAction, Resource.Tips, MessageBoxButtons.OK);
-                    return;
-                }
+                // A device without a scheme (blank) opens too: its identity, status and settings
+                // still work.
                 FormDSP form = new FormDSP(ref prod);
                 form.MessageEvent = MessageProcess;
                 prod.form = form;
                 AddPage(form, prod.TextTwo);
+                // Not read yet (or the read failed): read it again once its window is there; the
+                // tile turns green when done.
+                if (prod.EntityState != EntityState.Virtual && !prod.IsInited)
+                {
+                    prod.MessageProcess(new P2P(MsgSource.Main), MSG_TYPE.PROD_INIT, null);
+                }
             }
         }
 

@@ -169,12 +169,12 @@ namespace WindowsFormsDSP
         }
 
         /// <summary>
-        /// The scheme page, first of the tabs; a device without a scheme (no function list yet)
-        /// has none until a read brings one.
+        /// The scheme page, first of the tabs, for a device read (or made offline): one not read
+        /// yet, or whose read found no scheme, has none until a read brings one.
         /// </summary>
         private void AddSchme()
         {
-            if (formSchme != null || product.ParaArea()?.funcList == null)
+            if (formSchme != null || !(product.IsInited || product.EntityState == EntityState.Virtual))
             {
                 return;
             }

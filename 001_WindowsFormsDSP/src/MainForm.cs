@@ -215,7 +215,13 @@ namespace WindowsFormsDSP
                     return;
                 }
                 // A device without a scheme (blank) opens too: its identity, status and settings
-                // still work.
+                // still work; an offline one has nothing without its outputs.
+                ParaAreaBass para = prod.ParaArea();
+                if (prod.EntityState == EntityState.Virtual && (para == null || para.modePara == null || para.modePara.CountOutPut == 0))
+                {
+                    MessageBoxEx.Show(prod.TextTwo + "\n" + Resource.NoAction, Resource.Tips, MessageBoxButtons.OK);
+                    return;
+                }
                 FormDSP form = new FormDSP(ref prod);
                 form.MessageEvent = MessageProcess;
                 prod.form = form;

@@ -21,7 +21,7 @@ namespace AudioManage.Tests
     /// The scan and the device window's jobs against the device stand-in on 127.0.0.1 (ScanAddress),
     /// through the loopback adapter's HelperUdp as the program opens it.
     /// </summary>
-    public class DeviceScanTests
+    public class DeviceScanTests : IDisposable
     {
         static readonly List<ProductBase> found = new List<ProductBase>();
         static readonly Random random = new Random();
@@ -121,6 +121,16 @@ namespace AudioManage.Tests
             form.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { sender, EventArgs.Empty });
         }
 
+        /// <summary>
+        /// The adapters as shipped again: the loopback adapter closed and left out.
+        /// </summary>
+        public void Dispose()
+        {
+            PublicVar.devices.Find("127.0.0.1")?.Stop();
+            PublicVar.ScanAddress = "";
+            PublicVar.devices.Refresh();
+        }
+
         [Fact]
         public void ScanFindsEachFamilyOnceAndEachOpensItsWindow()
         {
@@ -147,10 +157,9 @@ namespace AudioManage.Tests
                 foreach (ProductDspBase prod in products)
                 {
                     ProductDspBase dsp = prod;
-                    FormDSP form = new FormDSP(ref dsp);
+                    using FormDSP form = new FormDSP(ref dsp);
                     Assert.Contains(Field<FormInfo>(form, "formInfo"), form.Controls.OfType<TabControl>().Single().TabPages.Cast<TabPage>().SelectMany(a => a.Controls.Cast<Control>()));
                     form.Close();
-                    form.Dispose();
                 }
             }
             finally
@@ -169,7 +178,7 @@ namespace AudioManage.Tests
             try
             {
                 ProductBase prod = Assert.Single(Scan(sn));
-                FormSetting setting = new FormSetting(ref prod);
+                using FormSetting setting = new FormSetting(ref prod);
                 DataGridView grid = Field<DataGridView>(setting, "dgvSetting");
                 grid.Rows[0].Cells[1].Value = "Stage";
                 grid.Rows[2].Cells[1].Value = sn2.ToString();
@@ -206,7 +215,7 @@ namespace AudioManage.Tests
                 Assert.True(Until(() => status[0].Status == PackStatus.EndResponse));
 
                 ProductDspBase dsp = dspd;
-                FormInfo info = new FormInfo(ref dsp);
+                using FormInfo info = new FormInfo(ref dsp);
                 info.ParaUpdata();
                 ButtonCheck standby = Field<ButtonCheck>(info, "btnStandby");
                 Assert.True(standby.Checked);

@@ -60,7 +60,7 @@ namespace AudioManage.Tests
         static StandIn StartStandIn(TextWriter log, params Device[] devices)
         {
             StandIn standIn = new StandIn(devices, log);
-            DateTime end = DateTime.Now.AddMinutes(5);
+            DateTime end = DateTime.Now.AddMinutes(2);
             while (true)
             {
                 try

@@ -214,15 +214,10 @@ namespace WindowsFormsDSP
                 {
                     return;
                 }
-                if (prod.EntityState != EntityState.Virtual && !prod.IsInited)
-                {
-                    // Not read yet (or the read failed): read it again; the tile turns green
-                    // when done.
-                    prod.MessageProcess(new P2P(MsgSource.Main), MSG_TYPE.PROD_INIT, null);
-                    return;
-                }
+                // A device without a scheme (blank) opens too: its identity, status and settings
+                // still work; an offline one has nothing without its outputs.
                 ParaAreaBass para = prod.ParaArea();
-                if (para == null || para.modePara == null || para.modePara.CountOutPut == 0)
+                if (prod.EntityState == EntityState.Virtual && (para == null || para.modePara == null || para.modePara.CountOutPut == 0))
                 {
                     MessageBoxEx.Show(prod.TextTwo + "\n" + Resource.NoAction, Resource.Tips, MessageBoxButtons.OK);
                     return;
@@ -231,6 +226,12 @@ namespace WindowsFormsDSP
                 form.MessageEvent = MessageProcess;
                 prod.form = form;
                 AddPage(form, prod.TextTwo);
+                // Not read yet (or the read failed): read it again once its window is there; the
+                // tile turns green when done.
+                if (prod.EntityState != EntityState.Virtual && !prod.IsInited)
+                {
+                    prod.MessageProcess(new P2P(MsgSource.Main), MSG_TYPE.PROD_INIT, null);
+                }
             }
         }
 

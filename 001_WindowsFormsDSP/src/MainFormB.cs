@@ -1016,6 +1016,15 @@ namespace WindowsFormsDSP
         {
             Close();
         }
+
+        /// <summary>
+        /// The settings are kept on closing, as the style-0 window keeps them.
+        /// </summary>
+        protected override void OnFormClosed(FormClosedEventArgs e)
+        {
+            PublicVar.Save();
+            base.OnFormClosed(e);
+        }
         
         
 

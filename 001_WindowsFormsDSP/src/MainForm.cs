@@ -102,7 +102,7 @@ namespace WindowsFormsDSP
                 return;
             }
             entity.Status = StatusOf(prod);
-            entity.Text = prod.TextTwo;
+            entity.Text = prod.NameDspAliasSn;
             pictureBox.ReDraw();
         }
 
@@ -281,7 +281,7 @@ namespace WindowsFormsDSP
             ((ProductInterface)prod).RemoteToVirtual();
             prod.EntityState = EntityState.Virtual;
             prod.MessageEvent = MessageProcess;
-            AddTile(prod, prod.TextTwo, DeviceEntityStatus.Virtual);
+            AddTile(prod, prod.NameDspAliasSn, DeviceEntityStatus.Virtual);
         }
         #endregion
 
@@ -510,7 +510,7 @@ namespace WindowsFormsDSP
                         prod.MessageEvent = MessageProcess;
                         RunUI(() =>
                         {
-                            AddTile(prod, prod.TextTwo, StatusOf(prod));
+                            AddTile(prod, prod.NameDspAliasSn, StatusOf(prod));
                             formPresetManger?.MessageProcess(p, cmd, msg);
                             prod.MessageProcess(new P2P(MsgSource.Main), MSG_TYPE.PROD_INIT, null);
                         });

@@ -568,9 +568,9 @@ namespace WindowsFormsDSP
             {
                 // Only the first dropped file is imported.
                 string str = ((System.Array)e.Data.GetData(DataFormats.FileDrop)).GetValue(0).ToString();
-                // The path is split after the last backslash. For example, "C:\a\b.preset" gives
+                // The path is split after the last directory separator. For example, "C:\a\b.preset" gives
                 // "C:\a\" and "b.preset".
-                int i = str.LastIndexOf("\\");
+                int i = str.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
                 string path1 = str.Substring(0, i + 1);
                 string name1 = str.Substring(i + 1);
 

@@ -913,9 +913,9 @@ namespace WindowsFormsDSP
                 // Only the first dropped file is used.
                 string path = ((Array)e.Data.GetData(DataFormats.FileDrop)).GetValue(0).ToString();
 
-                // Splits at the last backslash and keeps it on filePath, so the pair matches what
+                // Splits at the last directory separator and keeps it on filePath, so the pair matches what
                 // BtnSelect_Click stores.
-                int index = path.LastIndexOf("\\");
+                int index = path.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
                 string filePath = path.Substring(0, index + 1);
                 string fileName = path.Substring(index + 1);
 

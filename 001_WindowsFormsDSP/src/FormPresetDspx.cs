@@ -1418,10 +1418,10 @@ namespace WindowsFormsDSP
             {
                 // Only the first dropped file is handled.
                 string strFile = ((Array)e.Data.GetData(DataFormats.FileDrop)).GetValue(0).ToString();
-                // Splits at the last backslash, so strPath keeps the trailing separator in the
-                // same form as strFilePath. Without a backslash, i is -1, the path is empty and
+                // Splits at the last directory separator, so strPath keeps the trailing separator in the
+                // same form as strFilePath. Without one, i is -1, the path is empty and
                 // the name is the whole string.
-                int i = strFile.LastIndexOf("\\");
+                int i = strFile.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
                 string strPath = strFile.Substring(0, i + 1);
                 string strName = strFile.Substring(i + 1);
                 // The check is a substring test, so "a.xml.bak" is treated as XML. The .xml check

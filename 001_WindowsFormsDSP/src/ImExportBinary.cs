@@ -143,10 +143,10 @@ namespace WindowsFormsDSP
 
             message += string.Format("Preset {0}：{1}\n", Resource.FileExported, filepath);
 
-            // Splits on the last backslash, so name and path match what a later import or export
+            // Splits on the last directory separator, so name and path match what a later import or export
             // dialog expects.
-            name = filepath.Substring(filepath.LastIndexOf("\\") + 1);
-            path = filepath.Substring(0, filepath.LastIndexOf("\\"));
+            name = filepath.Substring(filepath.LastIndexOf(Path.DirectorySeparatorChar) + 1);
+            path = filepath.Substring(0, filepath.LastIndexOf(Path.DirectorySeparatorChar));
 
             // With no text set, only the binary image is written.
             if (txt == null)
@@ -262,8 +262,8 @@ namespace WindowsFormsDSP
             }
 
             message = string.Format("Schme {0}:{1}\n", Resource.FileImported, filepath);
-            name = filepath.Substring(filepath.LastIndexOf("\\") + 1);
-            path = filepath.Substring(0, filepath.LastIndexOf("\\"));
+            name = filepath.Substring(filepath.LastIndexOf(Path.DirectorySeparatorChar) + 1);
+            path = filepath.Substring(0, filepath.LastIndexOf(Path.DirectorySeparatorChar));
             return ImExResult.Successful;
         }
         public new void ExportSchme()
@@ -288,8 +288,8 @@ namespace WindowsFormsDSP
 
             message += string.Format("Schme {0}：{1}\n", Resource.FileExported, filepath);
 
-            name = filepath.Substring(filepath.LastIndexOf("\\") + 1);
-            path = filepath.Substring(0, filepath.LastIndexOf("\\"));
+            name = filepath.Substring(filepath.LastIndexOf(Path.DirectorySeparatorChar) + 1);
+            path = filepath.Substring(0, filepath.LastIndexOf(Path.DirectorySeparatorChar));
 
             if (txt == null)
             {
@@ -430,8 +430,8 @@ namespace WindowsFormsDSP
 
             message += string.Format("{0}:{1}\n", Resource.FileExported, filepath);
 
-            name = filepath.Substring(filepath.LastIndexOf("\\") + 1);
-            path = filepath.Substring(0, filepath.LastIndexOf("\\"));
+            name = filepath.Substring(filepath.LastIndexOf(Path.DirectorySeparatorChar) + 1);
+            path = filepath.Substring(0, filepath.LastIndexOf(Path.DirectorySeparatorChar));
 
             if (txt == null)
             {
@@ -528,8 +528,8 @@ namespace WindowsFormsDSP
             }
 
             message = string.Format("{0}:{1}\n", Resource.FileImported, filepath);
-            name = filepath.Substring(filepath.LastIndexOf("\\") + 1);
-            path = filepath.Substring(0, filepath.LastIndexOf("\\"));
+            name = filepath.Substring(filepath.LastIndexOf(Path.DirectorySeparatorChar) + 1);
+            path = filepath.Substring(0, filepath.LastIndexOf(Path.DirectorySeparatorChar));
             return ImExResult.Successful;
         }
         public ImExResult ImportEnvr(string path, string name)
@@ -627,8 +627,8 @@ namespace WindowsFormsDSP
 
             message += string.Format("{0}:{1}\n", Resource.FileExported, filepath);
 
-            name = filepath.Substring(filepath.LastIndexOf("\\") + 1);
-            path = filepath.Substring(0, filepath.LastIndexOf("\\"));
+            name = filepath.Substring(filepath.LastIndexOf(Path.DirectorySeparatorChar) + 1);
+            path = filepath.Substring(0, filepath.LastIndexOf(Path.DirectorySeparatorChar));
 
             if (txt == null)
             {
@@ -782,7 +782,7 @@ namespace WindowsFormsDSP
             message += string.Format("Text {0}:{1} envr.txt\n", Resource.FileExported, filepath);
 
             // The folder of the chosen base is kept so the next dialog opens there.
-            path = filepath.Substring(0, filepath.LastIndexOf("\\"));
+            path = filepath.Substring(0, filepath.LastIndexOf(Path.DirectorySeparatorChar));
         }
         /// <summary>
         /// Reads the whole file into tag with no size, marker or CRC check. Any length up to
@@ -1008,8 +1008,8 @@ namespace WindowsFormsDSP
                 message = Resource.ExportCancel;
                 return;
             }
-            name = filepath.Substring(filepath.LastIndexOf("\\") + 1);
-            path = filepath.Substring(0, filepath.LastIndexOf("\\"));
+            name = filepath.Substring(filepath.LastIndexOf(Path.DirectorySeparatorChar) + 1);
+            path = filepath.Substring(0, filepath.LastIndexOf(Path.DirectorySeparatorChar));
 
             List<string> list = new List<String>();
             bool start = false;
@@ -1142,8 +1142,8 @@ namespace WindowsFormsDSP
             // After a read error the success text replaces the error message, and true is still
             // returned.
             message = "文件已导入：" + filepath + "\n";
-            name = filepath.Substring(filepath.LastIndexOf("\\") + 1);
-            path = filepath.Substring(0, filepath.LastIndexOf("\\"));
+            name = filepath.Substring(filepath.LastIndexOf(Path.DirectorySeparatorChar) + 1);
+            path = filepath.Substring(0, filepath.LastIndexOf(Path.DirectorySeparatorChar));
             return true ;
         }
         /// <summary>
@@ -1174,8 +1174,8 @@ namespace WindowsFormsDSP
 
             message += "文件已导出：" + filepath + "\n";
 
-            name = filepath.Substring(filepath.LastIndexOf("\\") + 1);
-            path = filepath.Substring(0, filepath.LastIndexOf("\\"));
+            name = filepath.Substring(filepath.LastIndexOf(Path.DirectorySeparatorChar) + 1);
+            path = filepath.Substring(0, filepath.LastIndexOf(Path.DirectorySeparatorChar));
         }
         /// <summary>
         /// Tag must hold a string here. An empty or null string cancels the export instead of

@@ -351,9 +351,8 @@ namespace WindowsFormsDSP.SQLite.Dspp
             str = str + string.Format(" {0}, {1}, {2} )", PresetFilesDspp.ColCRCD, PresetFilesDspp.ColCRCS, PresetFilesDspp.ColStop);
             str = str + string.Format(" VALUES (:FileName, :FileContent,");
             str = str + string.Format(" '{0:X04}', '{1:X04}', '{2:X04}',", record.CRCA, record.CRCD, record.CRCS);
-            // Unlike the Dspd insert, Stop is quoted here and stored as the text 'True' or
-            // 'False'.
-            str = str + string.Format(" '{0}')", record.Stop);
+            // Stop is written as bool text, as in PresetUpdate, so that Stop = 0 finds it.
+            str = str + string.Format(" {0})", record.Stop);
             command.CommandText = str;
             command.CommandType = System.Data.CommandType.Text;
             if (command.ExecuteNonQuery() <= 0)

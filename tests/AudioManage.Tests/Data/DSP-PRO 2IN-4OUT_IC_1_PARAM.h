@@ -1,0 +1,1 @@
+/* register header: pages are read only for ADAU1466 */

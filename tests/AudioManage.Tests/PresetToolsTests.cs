@@ -98,5 +98,55 @@ namespace AudioManage.Tests
             Assert.Equal(schme.arry, sche);
             Assert.Equal(para.arry, pre);
         }
+
+        [Fact]
+        public void DspdDesignExportGivesAPresetThatImportsBack()
+        {
+            FormPresetDspd form = new FormPresetDspd();
+            SetField(form, "strFilePath", DataDir);
+            SetField(form, "strFileName", "DSP-D DM3004PFC4 2IN-3OUT.xml");
+            ((ComboBox)Field(form, "cbDSP")).Text = "DSP-D";
+            ((ComboBox)Field(form, "cbDevice")).Text = "DigiMod3004PFC4";
+            form.BtnAnalysis_Click(null, EventArgs.Empty);
+            output.WriteLine(Text(form, "richTextBoxMessage"));
+            DspdParaArea area = (DspdParaArea)Field(form, "storageArea");
+            Assert.Equal("DSP-D DM3004PFC4 2IN-3OUTM", area.name3);
+            Assert.Equal(2, area.modePara.CountIntMid);
+            Assert.Equal(3, area.modePara.CountOutPut);
+
+            // What BtnExport writes through ExportPreset.
+            File.WriteAllBytes(dir + "a.preset", area.arry);
+            ImExportBinary io = new ImExportBinary();
+            Assert.Equal(ImExResult.Successful, io.ImportPreset(dir, "a.preset"));
+            DspdParaArea back = new DspdParaArea();
+            Buffer.BlockCopy((byte[])io.tag, 0, back.arry, 0, DspdParaArea.Size);
+            Assert.Null(back.ArryToData());
+            Assert.Equal(area.ToString(), back.ToString());
+        }
+
+        [Fact]
+        public void DspxDesignExportGivesSchemeAndPreset()
+        {
+            FormPresetDspx form = new FormPresetDspx();
+            SetField(form, "strFilePath", DataDir);
+            SetField(form, "strFileName", "DSP-X 4IN-4OUT.xml");
+            Call(form, "BtnAnalysis_Click", null, EventArgs.Empty);
+            output.WriteLine(Text(form, "richTextBoxMessage"));
+            DspxSchmeArea schme = (DspxSchmeArea)Field(form, "schmeArea");
+            DspxParaArea para = (DspxParaArea)Field(form, "paraArea");
+            Assert.Equal(4, para.modePara.CountOutPut);
+            Assert.Equal(schme.dacrc, para.shcrc);
+
+            File.WriteAllBytes(dir + "ADSP21489.schme", schme.arry);
+            File.WriteAllBytes(dir + "ADSP21489.preset", para.arry);
+            ImExportBinary io = new ImExportBinary();
+            Assert.Equal(ImExResult.Successful, io.ImportSchme(dir, "ADSP21489.schme"));
+            io = new ImExportBinary();
+            Assert.Equal(ImExResult.Successful, io.ImportPara(dir, "ADSP21489.preset"));
+            DspxSchmeArea back = new DspxSchmeArea();
+            Array.Copy(File.ReadAllBytes(dir + "ADSP21489.schme"), back.arry, DspxSchmeArea.Size);
+            Assert.Null(back.ArryToData());
+            Assert.Equal(schme.funcList.ToString(), back.funcList.ToString());
+        }
     }
 }

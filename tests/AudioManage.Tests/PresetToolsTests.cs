@@ -1,16 +1,76 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Threading;
 using System.Reflection;
 using System.Windows.Forms;
 using SOLLATIA;
 using WindowsFormsDSP;
 using WindowsFormsDSP.Communication;
 using WindowsFormsDSP.SQLite.Dspp;
+using WindowsFormsDSP.UserMessage;
 using Xunit;
 using Xunit.Abstractions;
 
 namespace AudioManage.Tests
 {
+    /// <summary>
+    /// Answers the modal windows that the code opens on the test's thread, as a user would: a
+    /// file dialog gets the next queued path typed into its file name box and Open/Save (a null
+    /// path cancels it); a message box is answered with its accept button (or its cancel button
+    /// while Refuse is set) and its text is kept.
+    /// </summary>
+    internal sealed class Modals : IDisposable
+    {
+        private readonly Queue<string> files = new Queue<string>();
+        private readonly HashSet<Form> seen = new HashSet<Form>();
+        private readonly System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 };
+        public readonly List<string> Boxes = new List<string>();
+        public bool Refuse;
+
+        public Modals(params string[] paths)
+        {
+            foreach (string path in paths) files.Enqueue(path);
+            timer.Tick += Tick;
+            timer.Start();
+        }
+
+        private void Tick(object sender, EventArgs e)
+        {
+            foreach (Form form in Application.OpenForms.Cast<Form>().ToArray())
+            {
+                if (!form.Modal || !form.Visible || seen.Contains(form)) continue;
+                seen.Add(form);
+                string kind = form.GetType().FullName;
+                if (kind.Contains("CommonDialog"))
+                {
+                    string path = files.Count == 0 ? null : files.Dequeue();
+                    if (path == null)
+                    {
+                        ((Button)form.CancelButton).PerformClick();
+                        continue;
+                    }
+                    form.Controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
+                    ((Button)form.AcceptButton).PerformClick();
+                }
+                else if (kind.Contains("MessageBox"))
+                {
+                    FieldInfo text = form.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
+                    Boxes.Add(text == null ? form.Text : (string)text.GetValue(form));
+                    IButtonControl answer = Refuse && form.CancelButton != null ? form.CancelButton : form.AcceptButton;
+                    if (answer != null) answer.PerformClick(); else form.Close();
+                }
+            }
+        }
+
+        public void Dispose()
+        {
+            timer.Stop();
+            timer.Dispose();
+        }
+    }
+
     public class PresetToolsTests : IDisposable
     {
         private readonly ITestOutputHelper output;
@@ -147,6 +207,65 @@ namespace AudioManage.Tests
             Array.Copy(File.ReadAllBytes(dir + "ADSP21489.schme"), back.arry, DspxSchmeArea.Size);
             Assert.Null(back.ArryToData());
             Assert.Equal(schme.funcList.ToString(), back.funcList.ToString());
+        }
+
+        private static void WaitFile(string path, int size)
+        {
+            for (int i = 0; i < 100 && !(File.Exists(path) && new FileInfo(path).Length == size); i++)
+            {
+                Thread.Sleep(100);
+            }
+            Thread.Sleep(200);
+        }
+
+        private DspdParaArea DesignDspd()
+        {
+            FormPresetDspd form = new FormPresetDspd();
+            SetField(form, "strFilePath", DataDir);
+            SetField(form, "strFileName", "DSP-D DM3004PFC4 2IN-3OUT.xml");
+            ((ComboBox)Field(form, "cbDSP")).Text = "DSP-D";
+            ((ComboBox)Field(form, "cbDevice")).Text = "DigiMod3004PFC4";
+            form.BtnAnalysis_Click(null, EventArgs.Empty);
+            return (DspdParaArea)Field(form, "storageArea");
+        }
+
+        private static ProductDspBase Virtual(DspClass type)
+        {
+            ProductDspBase prod = ProductDspBase.ProductInit(type);
+            ((ProductInterface)prod).RemoteToVirtual();
+            prod.EntityState = EntityState.Virtual;
+            return prod;
+        }
+
+        [Fact]
+        public void DspdPresetExportedThenImportedRestoresTheParameters()
+        {
+            OpenStore();
+            File.WriteAllBytes(dir + "design.preset", DesignDspd().arry);
+            ProductDspd pd = (ProductDspd)Virtual(DspClass.DSPD);
+            using (Modals modals = new Modals(dir + "design.preset"))
+            {
+                pd.MessageProcess(new P2P(MsgSource.DspMain), MSG_TYPE.IMPORT, new OneValueMessage<int>(0));
+                // The store holds no scheme with the preset's program CRC: the user is asked.
+                Assert.Single(modals.Boxes);
+            }
+            Assert.Equal(3, pd.paraArea.modePara.CountOutPut);
+            pd.paraArea.modePara.OutPutPart[1].gain.gain = -6.5f;
+            pd.paraArea.modePara.OutPutPart[2].FtArry[1].f0 = 250;
+            using (new Modals(dir + "edited.preset"))
+            {
+                pd.MessageProcess(new P2P(MsgSource.DspMain), MSG_TYPE.EXPORT, new OneValueMessage<int>(0));
+            }
+            WaitFile(dir + "edited.preset", DspdParaArea.Size);
+
+            ProductDspd back = (ProductDspd)Virtual(DspClass.DSPD);
+            using (new Modals(dir + "edited.preset"))
+            {
+                back.MessageProcess(new P2P(MsgSource.DspMain), MSG_TYPE.IMPORT, new OneValueMessage<int>(0));
+            }
+            Assert.Equal(-6.5f, back.paraArea.modePara.OutPutPart[1].gain.gain);
+            Assert.Equal(250f, back.paraArea.modePara.OutPutPart[2].FtArry[1].f0);
+            Assert.Equal(pd.paraArea.arry, back.paraArea.arry);
         }
     }
 }

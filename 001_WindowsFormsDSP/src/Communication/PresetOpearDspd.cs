@@ -67,7 +67,6 @@ namespace WindowsFormsDSP.Communication
             {
                 opear &= ~ParaOpCode.ImptPreset;
                 opear &= ~ParaOpCode.PaCall;
-                opear &= ~ParaOpCode.PaExpt;
                 opear &= ~ParaOpCode.PaName;
                 opear &= ~ParaOpCode.PaRead;
                 opear &= ~ParaOpCode.PCRead;

@@ -68,7 +68,6 @@ namespace WindowsFormsDSP.Communication
                 opear &= ~ParaOpCode.PCRead;
                 opear &= ~ParaOpCode.ScSave;
                 opear &= ~ParaOpCode.PSSave;
-                opear &= ~ParaOpCode.PaExpt;
             }
             return false;
         }

@@ -63,7 +63,6 @@ namespace WindowsFormsDSP.Communication
                 opear &= ~ParaOpCode.PCRead;
                 opear &= ~ParaOpCode.ScSave;
                 opear &= ~ParaOpCode.PSSave;
-                opear &= ~ParaOpCode.PaExpt;
             }
             return false;
         }

@@ -267,5 +267,106 @@ namespace AudioManage.Tests
             Assert.Equal(250f, back.paraArea.modePara.OutPutPart[2].FtArry[1].f0);
             Assert.Equal(pd.paraArea.arry, back.paraArea.arry);
         }
+
+        /// <summary>
+        /// The design's scheme and preset in the store, as FormSQLiteDspp adds them.
+        /// </summary>
+        private DsppParaArea StoreDspp()
+        {
+            FormPresetDspp form = AnalyseDspp();
+            File.WriteAllBytes(dir + "DSP-PRO 2IN-4OUT.schme", ((DsppSchmeArea)Field(form, "schmeArea")).arry);
+            File.WriteAllBytes(dir + "DSP-PRO 2IN-4OUT.preset", ((DsppParaArea)Field(form, "paraArea")).arry);
+            OpenStore();
+            FormSQLiteDspp sqlite = new FormSQLiteDspp();
+            Call(sqlite, "AddOneFile", dir, "DSP-PRO 2IN-4OUT.schme");
+            Call(sqlite, "AddOneFile", dir, "DSP-PRO 2IN-4OUT.preset");
+            return (DsppParaArea)Field(form, "paraArea");
+        }
+
+        [Fact]
+        public void DsppPresetExportedThenImportedRestoresTheParameters()
+        {
+            StoreDspp();
+            ProductDspp pd = (ProductDspp)Virtual(DspClass.DSPP);
+            Assert.Equal(4, pd.paraArea.modePara.CountOutPut);
+            pd.paraArea.modePara.OutPutPart[3].gain.gain = -3f;
+            pd.paraArea.modePara.IntPutPart[1].FtArry[2].gain = 4.5f;
+            using (new Modals(dir + "edited.preset"))
+            {
+                pd.MessageProcess(new P2P(MsgSource.DspMain), MSG_TYPE.EXPORT, new OneValueMessage<int>(0));
+            }
+            WaitFile(dir + "edited.preset", DsppParaArea.Size);
+
+            ProductDspp back = (ProductDspp)Virtual(DspClass.DSPP);
+            Assert.Equal(0f, back.paraArea.modePara.OutPutPart[3].gain.gain);
+            using (Modals modals = new Modals(dir + "edited.preset"))
+            {
+                back.MessageProcess(new P2P(MsgSource.DspMain), MSG_TYPE.IMPORT, new OneValueMessage<int>(0));
+                Assert.Empty(modals.Boxes);
+            }
+            Assert.Equal(-3f, back.paraArea.modePara.OutPutPart[3].gain.gain);
+            Assert.Equal(4.5f, back.paraArea.modePara.IntPutPart[1].FtArry[2].gain);
+            Assert.Equal(pd.paraArea.arry, back.paraArea.arry);
+        }
+
+        [Fact]
+        public void ImportOfAWrongFileKindOrACancelledDialogLeavesTheParameters()
+        {
+            StoreDspp();
+            File.WriteAllBytes(dir + "dspd.preset", DesignDspd().arry);
+            ProductDspp pd = (ProductDspp)Virtual(DspClass.DSPP);
+            byte[] before = (byte[])pd.paraArea.arry.Clone();
+            using (Modals modals = new Modals(dir + "dspd.preset", null))
+            {
+                // A DSP-D preset has another length: the import ends with the code's message.
+                pd.MessageProcess(new P2P(MsgSource.DspMain), MSG_TYPE.IMPORT, new OneValueMessage<int>(0));
+                Assert.Equal(new[] { string.Format("{0}:{1} 0x{2:X}\n", Resource.ImportCancel, Resource.FileLength, DspdParaArea.Size) }, modals.Boxes);
+                // A cancelled dialog ends it without a word.
+                pd.MessageProcess(new P2P(MsgSource.DspMain), MSG_TYPE.IMPORT, new OneValueMessage<int>(0));
+                Assert.Single(modals.Boxes);
+            }
+            pd.paraArea.UpDataToArry();
+            Assert.Equal(before, pd.paraArea.arry);
+
+            ImExportBinary io = new ImExportBinary();
+            Assert.Equal(ImExResult.Error, io.ImportPreset(dir, "DSP-PRO 2IN-4OUT.preset"));
+            Assert.Equal(string.Format("Preset{0}\n{1}=0x{2:X}\n", Resource.ImportCancel, Resource.FileLength, DsppParaArea.Size), io.message);
+            byte[] bad = File.ReadAllBytes(dir + "dspd.preset");
+            bad[100] ^= 0xFF;
+            File.WriteAllBytes(dir + "bad.preset", bad);
+            io = new ImExportBinary();
+            Assert.Equal(ImExResult.Error, io.ImportPreset(dir, "bad.preset"));
+            Assert.Equal(string.Format("{0}\n{1}\n", Resource.ImportCancel, Resource.CRCCheckError), io.message);
+        }
+
+        [Fact]
+        public void DspxPresetExportedThenImportedRestoresTheParameters()
+        {
+            FormPresetDspx form = new FormPresetDspx();
+            SetField(form, "strFilePath", DataDir);
+            SetField(form, "strFileName", "DSP-X 4IN-4OUT.xml");
+            Call(form, "BtnAnalysis_Click", null, EventArgs.Empty);
+            byte[] sch = ((DspxSchmeArea)Field(form, "schmeArea")).arry;
+            byte[] para = ((DspxParaArea)Field(form, "paraArea")).arry;
+            string error;
+            ProductDspx pd = ProductDspx.Create("DSP-X", "LA4X", sch, para, "1.0.0.0", out error);
+            Assert.True(string.IsNullOrEmpty(error), error);
+            pd.EntityState = EntityState.Virtual;
+            pd.paraArea.modePara.OutPutPart[2].gain.gain = -12f;
+            using (new Modals(dir + "edited.preset"))
+            {
+                pd.MessageProcess(new P2P(MsgSource.DspMain), MSG_TYPE.EXPORT, new OneValueMessage<int>(0));
+            }
+            WaitFile(dir + "edited.preset", DspxParaArea.Size);
+
+            ProductDspx back = ProductDspx.Create("DSP-X", "LA4X", sch, para, "1.0.0.0", out error);
+            back.EntityState = EntityState.Virtual;
+            using (new Modals(dir + "edited.preset"))
+            {
+                back.MessageProcess(new P2P(MsgSource.DspMain), MSG_TYPE.IMPORT, new OneValueMessage<int>(0));
+            }
+            Assert.Equal(-12f, back.paraArea.modePara.OutPutPart[2].gain.gain);
+            Assert.Equal(pd.paraArea.arry, back.paraArea.arry);
+        }
     }
 }

@@ -368,5 +368,46 @@ namespace AudioManage.Tests
             Assert.Equal(-12f, back.paraArea.modePara.OutPutPart[2].gain.gain);
             Assert.Equal(pd.paraArea.arry, back.paraArea.arry);
         }
+
+        [Fact]
+        public void PresetManagerXmlExportThenImportRestoresTheDevice()
+        {
+            StoreDspp();
+            ProductDspp pd = (ProductDspp)Virtual(DspClass.DSPP);
+            pd.Ident1 = "DSPP LA4X";
+            pd.Ident2 = "|DSPPRO|LA4X DSP-PRO|2002";
+            pd.paraArea.modePara.OutPutPart[0].gain.gain = -9f;
+            pd.paraArea.UpDataToArry();
+            new ImExportXml().Export(pd, dir + "device.xml");
+
+            FormPresetManger manager = new FormPresetManger();
+            using (new Modals(dir + "device.xml"))
+            {
+                Call(manager, "btnImport_Click", null, EventArgs.Empty);
+            }
+            ProductDspp back = Assert.IsType<ProductDspp>(Field(manager, "productSource"));
+            Assert.Equal("|DSPPRO|LA4X", Field(manager, "Serial"));
+            Assert.Equal(-9f, back.paraArea.modePara.OutPutPart[0].gain.gain);
+            Assert.Equal(pd.paraArea.arry, back.paraArea.arry);
+            Assert.Equal(pd.schmeArea.arry, back.schmeArea.arry);
+
+            using (new Modals(dir + "again.xml"))
+            {
+                Call(manager, "btnExport_Click", null, EventArgs.Empty);
+            }
+            Assert.Equal(File.ReadAllText(dir + "device.xml"), File.ReadAllText(dir + "again.xml"));
+            Assert.Equal(dir.TrimEnd(Path.DirectorySeparatorChar), WindowsFormsDSP.PublicVar.Path_DeInfo);
+
+            // A file that is no device file: nothing is taken.
+            File.WriteAllText(dir + "other.xml", "<?xml version=\"1.0\"?><AudioManage><Device><DeviceType>Toaster</DeviceType></Device></AudioManage>");
+            ImExportXml io = new ImExportXml();
+            using (new Modals(dir + "other.xml", null))
+            {
+                Assert.Null(io.Import());
+                Assert.Equal(string.Format("{0}\n{1}\n", Resource.ImportCancel, Resource.Type), io.message);
+                Assert.Null(io.Import());
+                Assert.Equal(Resource.ImportCancel, io.message);
+            }
+        }
     }
 }

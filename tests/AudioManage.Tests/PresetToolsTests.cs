@@ -19,7 +19,9 @@ namespace AudioManage.Tests
     /// Answers the modal windows that the code opens on the test's thread, as a user would: a
     /// file dialog gets the next queued path typed into its file name box and Open/Save (a null
     /// path cancels it); a message box is answered with its accept button (or its cancel button
-    /// while Refuse is set) and its text is kept.
+    /// while Refuse is set) and its text is kept; any other modal window is closed. Mono fires no
+    /// timer while a tick runs, so a window that an answer opens would stay: Mono's file dialog
+    /// is pointed at an existing last folder, lest it open a box about a missing one.
     /// </summary>
     internal sealed class Modals : IDisposable
     {
@@ -27,11 +29,21 @@ namespace AudioManage.Tests
         private readonly HashSet<Form> seen = new HashSet<Form>();
         private readonly System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 };
         public readonly List<string> Boxes = new List<string>();
+        /// <summary>
+        /// Any other modal window is closed; its type is kept.
+        /// </summary>
+        public readonly List<string> Others = new List<string>();
         public bool Refuse;
 
         public Modals(params string[] paths)
         {
             foreach (string path in paths) files.Enqueue(path);
+            Type config = typeof(Form).Assembly.GetType("System.Windows.Forms.MWFConfig");
+            if (config != null && paths.Length != 0 && paths[0] != null)
+            {
+                config.GetMethod("SetValue", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
+                    .Invoke(null, new object[] { "FileDialog", "LastFolder", Path.GetDirectoryName(paths[0]) });
+            }
             timer.Tick += Tick;
             timer.Start();
         }
@@ -60,6 +72,11 @@ namespace AudioManage.Tests
                     Boxes.Add(text == null ? form.Text : (string)text.GetValue(form));
                     IButtonControl answer = Refuse && form.CancelButton != null ? form.CancelButton : form.AcceptButton;
                     if (answer != null) answer.PerformClick(); else form.Close();
+                }
+                else
+                {
+                    Others.Add(kind);
+                    form.Close();
                 }
             }
         }
@@ -381,6 +398,7 @@ namespace AudioManage.Tests
             new ImExportXml().Export(pd, dir + "device.xml");
 
             FormPresetManger manager = new FormPresetManger();
+            WindowsFormsDSP.PublicVar.Path_DeInfo = dir;
             using (new Modals(dir + "device.xml"))
             {
                 Call(manager, "btnImport_Click", null, EventArgs.Empty);
@@ -408,6 +426,49 @@ namespace AudioManage.Tests
                 Assert.Null(io.Import());
                 Assert.Equal(Resource.ImportCancel, io.message);
             }
+        }
+
+        [Fact]
+        public void ProtectedPresetIsExportedOnlyWithItsPassword()
+        {
+            StoreDspp();
+            ProductDspp pd = (ProductDspp)Virtual(DspClass.DSPP);
+            pd.Ident1 = "DSPP LA4X";
+            pd.Ident2 = "|DSPPRO|LA4X DSP-PRO|2002";
+            ImExportXml xml = new ImExportXml();
+            xml.Export(pd, dir + "device.xml");
+            Assert.Equal(string.Format("{0}:{1}\n", Resource.FileExported, dir + "device.xml"), xml.message);
+            FormPresetManger manager = new FormPresetManger();
+            WindowsFormsDSP.PublicVar.Path_DeInfo = dir;
+            using (new Modals(dir + "device.xml"))
+            {
+                Call(manager, "btnImport_Click", null, EventArgs.Empty);
+            }
+            byte[] secret = System.Text.Encoding.UTF8.GetBytes("secret");
+            ((ushort[])Field(manager, "paraPcrc"))[0] = SyveTro.CRC.CRC16_1021(0, secret, 0, secret.Length);
+
+            // The password typed into the manager matches the preset's lock: no question, the
+            // preset is exported.
+            TextBox password = (TextBox)Field(manager, "textBoxPassword");
+            password.Text = "secret";
+            Call(manager, "TextBoxPassword_Leave", password, EventArgs.Empty);
+            using (new Modals(dir + "p0.preset"))
+            {
+                Call(manager, "ParaExport", 0);
+            }
+            Assert.Equal((byte[])Field(((Array)Field(manager, "paraArry")).GetValue(0), "arry"), File.ReadAllBytes(dir + "p0.preset"));
+
+            // Any other password leaves it to the password window, which lets only the lock's
+            // password through. (Under Mono the window itself cannot open: its Load calls user32
+            // GetKeyState.)
+            ushort lockCrc = ((ushort[])Field(manager, "paraPcrc"))[0];
+            FormPassWordVerify verify = new FormPassWordVerify("?", lockCrc);
+            ((TextBox)Field(verify, "textBox")).Text = "wrong";
+            Call(verify, "CheckPassWord");
+            Assert.Equal(DialogResult.None, verify.DialogResult);
+            ((TextBox)Field(verify, "textBox")).Text = "secret";
+            Call(verify, "CheckPassWord");
+            Assert.Equal(DialogResult.OK, verify.DialogResult);
         }
     }
 }

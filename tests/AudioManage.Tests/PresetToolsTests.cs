@@ -470,5 +470,48 @@ namespace AudioManage.Tests
             Call(verify, "CheckPassWord");
             Assert.Equal(DialogResult.OK, verify.DialogResult);
         }
+
+        [Fact]
+        public void StoreRowsAreFoundRenamedAndDeletedFromTheStoreWindow()
+        {
+            StoreDspp();
+            FormSQLiteDspp sqlite = new FormSQLiteDspp();
+            DataGridView grid = (DataGridView)Field(sqlite, "dataGridView1");
+            Call(sqlite, "Find", "2IN 4OUT");
+            Assert.Equal(new[] { "DSP-PRO 2IN-4OUT.schme", "DSP-PRO 2IN-4OUT.preset" },
+                grid.Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow).Select(r => r.Cells[0].Value.ToString()));
+            Call(sqlite, "Find", "nothing_like_it");
+            Assert.Equal(0, grid.Rows.Cast<DataGridViewRow>().Count(r => !r.IsNewRow));
+
+            // Scheme mode: the row's name is edited, its extension kept.
+            PresetRecordDspp record = PresetFilesDspp.GetPresetData("FileName", "DSP-PRO 2IN-4OUT.schme");
+            FormSchmeModeDspp mode = new FormSchmeModeDspp(ref record);
+            ((TextBox)Field(mode, "textBoxName")).Text = "DSP-PRO LA4X 2IN-4OUT";
+            Call(mode, "BtnOK_Click", null, EventArgs.Empty);
+            Assert.Equal(DialogResult.OK, mode.DialogResult);
+            PresetFilesDspp.SetPresetSchme(record);
+            Assert.Equal(record.ID, PresetFilesDspp.GetPresetData("FileName", "DSP-PRO LA4X 2IN-4OUT.schme").ID);
+
+            // Delete the selected row after the question.
+            Call(sqlite, "Find", "LA4X");
+            grid.Rows[0].Cells[0].Selected = true;
+            using (Modals modals = new Modals())
+            {
+                Call(sqlite, "ButtonDelete_Click", null, EventArgs.Empty);
+                Assert.Single(modals.Boxes);
+            }
+            Assert.Null(PresetFilesDspp.GetPresetData("FileName", "DSP-PRO LA4X 2IN-4OUT.schme"));
+            Assert.NotNull(PresetFilesDspp.GetPresetData("FileName", "DSP-PRO 2IN-4OUT.preset"));
+
+            // System.Data.SQLite has no encryption: the password button reports false.
+            Assert.False(WindowsFormsDSP.PresetFiles.sql.ChangePassword(null, "CHANGE_ME"));
+        }
+
+        [Fact]
+        public void MissingStoreIsReported()
+        {
+            Assert.Equal("缺少文件AudioManage.db", WindowsFormsDSP.SQLite.PresetFiles.Check(dir, "AudioManage.db"));
+            Assert.Equal("缺少文件AudioManage.db", WindowsFormsDSP.PresetFiles.Check(dir, "AudioManage.db"));
+        }
     }
 }

@@ -146,8 +146,9 @@ namespace WindowsFormsDSP
         {
             get
             {
-                // Either model being "UnKnown" hides the alias and serial entirely.
-                if (DspMode.Equals("UnKnown") || AmpMode.Equals("UnKnown"))
+                // Either model being "UnKnown", or not set yet (an offline device made from the
+                // menu has no identity), hides the alias and serial entirely.
+                if (DspMode == null || AmpMode == null || DspMode.Equals("UnKnown") || AmpMode.Equals("UnKnown"))
                 {
                     return "UnKnown";
                 }

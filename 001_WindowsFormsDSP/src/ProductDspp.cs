@@ -132,6 +132,8 @@ namespace WindowsFormsDSP
                 byte[] sch = null, para = null;
                 PresetOpearDspp.FindSchme("", ref sch, ref para);
                 Set(sch, para);
+                // The limits a read device gets after its scheme (PresetOpearDspp).
+                CheckLimit();
             }
 
             if (form != null && !form.IsDisposed)

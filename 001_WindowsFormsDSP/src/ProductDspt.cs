@@ -170,6 +170,8 @@ namespace WindowsFormsDSP
                 // initialised one keeps its current data and just loses its identity.
                 PresetOpearDspt.FindSchme("", ref sch, ref para, ref file);
                 Set(sch, para);
+                // The limits a read device gets after its scheme (PresetOpearDspt).
+                CheckLimit();
             }
 
             if (form != null && !form.IsDisposed)

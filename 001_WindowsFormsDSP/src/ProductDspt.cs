@@ -266,24 +266,24 @@ namespace WindowsFormsDSP
         {
             // Only buffers of the exact expected sizes are accepted. schmeArea is replaced before
             // para is checked, so a false return can still leave the new scheme in place.
-            if (sch.Length == DsppSchmeArea.Size)
+            if (sch != null && sch.Length == DsppSchmeArea.Size)
             {
                 schmeArea.arry = new byte[DsppSchmeArea.Size];
                 Array.Copy(sch, schmeArea.arry, DsppSchmeArea.Size);
 
-                if (!String.IsNullOrEmpty(schmeArea.ArryToData()))
+                if (String.IsNullOrEmpty(schmeArea.ArryToData()))
                 {
-                    if (para.Length == DsppParaArea.Size)
+                    if (para != null && para.Length == DsptParaArea.Size)
                     {
-                        paraArea.arry = new byte[DsppParaArea.Size];
-                        Array.Copy(para, paraArea.arry, DsppParaArea.Size);
+                        paraArea.arry = new byte[DsptParaArea.Size];
+                        Array.Copy(para, paraArea.arry, DsptParaArea.Size);
 
                         // paraArea needs the scheme's function list before InitFromAddrList, or it
                         // has no address list to lay its fields out by.
                         paraArea.funcList = schmeArea.funcList;
                         paraArea.InitFromAddrList();
 
-                        if (!String.IsNullOrEmpty(paraArea.ArryToData()))
+                        if (String.IsNullOrEmpty(paraArea.ArryToData()))
                         {
                             paraName[0] = paraArea.name3;
                             // A successful load always sets the usable preset count to 2, the same

@@ -94,9 +94,13 @@ namespace WindowsFormsDSP.Communication
             string cp = "DSPT 2IN-4OUT 2024.05.21.preset";
             string ce = "DSPT 2IN-4OUT 2024.05.21.envr";
 
-            sche = ZipHelper.Decompress(WindowsFormsDSP.SQLite.Dspp.PresetFilesDspp.GetPresetData("FileName", cs).FileContent);
-            para = ZipHelper.Decompress(WindowsFormsDSP.SQLite.Dspp.PresetFilesDspp.GetPresetData("FileName", cp).FileContent);
-            envr = ZipHelper.Decompress(WindowsFormsDSP.SQLite.Dspp.PresetFilesDspp.GetPresetData("FileName", ce).FileContent);
+            // A row missing from the store leaves its array null.
+            WindowsFormsDSP.SQLite.Dspp.PresetRecordDspp rs = WindowsFormsDSP.SQLite.Dspp.PresetFilesDspp.GetPresetData("FileName", cs);
+            WindowsFormsDSP.SQLite.Dspp.PresetRecordDspp rp = WindowsFormsDSP.SQLite.Dspp.PresetFilesDspp.GetPresetData("FileName", cp);
+            WindowsFormsDSP.SQLite.Dspp.PresetRecordDspp re = WindowsFormsDSP.SQLite.Dspp.PresetFilesDspp.GetPresetData("FileName", ce);
+            sche = rs == null ? null : ZipHelper.Decompress(rs.FileContent);
+            para = rp == null ? null : ZipHelper.Decompress(rp.FileContent);
+            envr = re == null ? null : ZipHelper.Decompress(re.FileContent);
         }
 
         public static byte[] FindSchme(ushort crcData, string name)

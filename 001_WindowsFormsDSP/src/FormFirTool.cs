@@ -1265,8 +1265,11 @@ namespace WindowsFormsDSP
         private void CalcHn()
         {
             // Runs on the worker thread. ReDrawTaps below marshals itself to the UI thread through
-            // Invoke.
-            FirAlgorithm.CalcHn(ref Fir.HnDsp, SampleRate, Filters);
+            // Invoke. The taps are computed into an array of their own, as SetTaps may meanwhile
+            // give the FIR another length (and set the event for another pass).
+            double[] hn = new double[Taps];
+            FirAlgorithm.CalcHn(ref hn, SampleRate, Filters);
+            Fir.HnDsp = hn;
             // The last magnitude wave shows the response of the computed FIR taps.
             sumWaveMage.WaveFt[Filters.Count].CalcGain(ref Fir, SampleRate, 1);   // 滤波图计算
 

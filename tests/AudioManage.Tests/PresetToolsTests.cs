@@ -513,5 +513,219 @@ namespace AudioManage.Tests
             Assert.Equal("缺少文件AudioManage.db", WindowsFormsDSP.SQLite.PresetFiles.Check(dir, "AudioManage.db"));
             Assert.Equal("缺少文件AudioManage.db", WindowsFormsDSP.PresetFiles.Check(dir, "AudioManage.db"));
         }
+
+        /// <summary>
+        /// An offline DSP-PRO added as the user adds it (Device > + Offline Device > DSP-P) to a
+        /// fresh store whose first DSP-PRO scheme is PeqSetup's (outputs with PEQ and a 64-tap
+        /// FIR), its window opened from the tile.
+        /// </summary>
+        internal static FormDSP OpenOffline(string dir, out MainForm main, out ProductDspp prod)
+        {
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "AudioManage.db"), dir + "AudioManage.db");
+            Assert.Null(WindowsFormsDSP.SQLite.PresetFiles.Check(dir, "AudioManage.db"));
+            Assert.Null(WindowsFormsDSP.PresetFiles.Check(dir, "AudioManage.db"));
+            DsppSchmeArea schme = PeqSetup.Scheme();
+            File.WriteAllBytes(dir + "DSP-PRO LA4X.schme", schme.arry);
+            File.WriteAllBytes(dir + "DSP-PRO LA4X.preset", PeqSetup.Preset(schme).arry);
+            FormSQLiteDspp sqlite = new FormSQLiteDspp();
+            Call(sqlite, "AddOneFile", dir, "DSP-PRO LA4X.schme");
+            Call(sqlite, "AddOneFile", dir, "DSP-PRO LA4X.preset");
+
+            main = new MainForm();
+            main.Show();
+            ((ToolStripMenuItem)Field(main, "menuAddVirtual")).DropDownItems[1].PerformClick();
+            DeviceEntity tile = PeqSetup.Work(main).ListBtn.Last();
+            prod = Assert.IsType<ProductDspp>(tile.Target);
+            Assert.Equal(4, prod.paraArea.modePara.CountOutPut);
+            // Double-click on the tile.
+            Call(main, "OpenEntity", tile);
+            return Assert.IsType<FormDSP>(prod.form);
+        }
+
+        /// <summary>
+        /// Right click on the speaker button of an output, then a menu item; the file dialog it
+        /// opens gets path (null cancels it).
+        /// </summary>
+        private static void SpeakerMenu(FormSchme scheme, ButtonMode speaker, int item, string path)
+        {
+            Call(scheme, "BtnSch_MouseDown", speaker, new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0));
+            SyveTro.RightMenu menu = (SyveTro.RightMenu)Field(scheme, "menu");
+            using (new Modals(path))
+            {
+                menu.Items[item].PerformClick();
+            }
+            menu.Close();
+        }
+
+        [Fact]
+        public void SpeakerChannelFileExportedThenImportedRestoresTheOutput()
+        {
+            PeqSetup.RunUi(() =>
+            {
+                FormDSP form = OpenOffline(dir, out MainForm main, out ProductDspp prod);
+                FormSchme scheme = PeqSetup.All<FormSchme>(form).First();
+                ButtonMode speaker = PeqSetup.All<ButtonMode>(form).First(b => b.Func == ButtonFuncCode.Speaker && b.Chan == 2);
+                OutPutPara para = prod.paraArea.modePara.OutPutPart[1];
+                byte[] blank = para.GetBytes();
+                para.gain.gain = -4.5f;
+                para.FtArry[1].f0 = 330;
+                para.FtArry[1].gain = 3;
+                para.FtArry[1].enable = 1;
+                para.fir.HnDsp[2] = 0.25;
+                byte[] edited = para.GetBytes();
+                SpeakerMenu(scheme, speaker, 3, dir + "out2.chan");
+                Assert.True(File.Exists(dir + "out2.chan"));
+                para.gain.gain = 0;
+                para.FtArry[1].f0 = 1000;
+                para.FtArry[1].gain = 0;
+                para.FtArry[1].enable = 0;
+                para.fir.HnDsp[2] = 0;
+                Assert.Equal(blank, para.GetBytes());
+
+                // An input's file (exported from input 1's page) and a cancelled dialog leave the
+                // output as it is.
+                FormPEQIntPut input = PeqSetup.Jump<FormPEQIntPut>(form, ButtonFuncCode.IntMid, 1);
+                using (new Modals(dir + "in1.ipeq"))
+                {
+                    PeqSetup.Click(PeqSetup.Ctl<Button>(input, "btnExpt"));
+                }
+                Assert.True(File.Exists(dir + "in1.ipeq"));
+                SpeakerMenu(scheme, speaker, 2, dir + "in1.ipeq");
+                SpeakerMenu(scheme, speaker, 2, null);
+                PeqSetup.Pump(() => false, 1000);
+                Assert.Equal(blank, para.GetBytes());
+
+                SpeakerMenu(scheme, speaker, 2, dir + "out2.chan");
+                PeqSetup.Pump(() => para.GetBytes().SequenceEqual(edited), 5000);
+                Assert.Equal(edited, para.GetBytes());
+                Assert.Equal(blank, prod.paraArea.modePara.OutPutPart[2].GetBytes());
+                main.Dispose();
+            });
+        }
+
+        [Fact]
+        public void PeqPageChannelFileExportedThenImportedRestoresTheChannel()
+        {
+            PeqSetup.RunUi(() =>
+            {
+                FormDSP form = OpenOffline(dir, out MainForm main, out ProductDspp prod);
+                FormPEQOutPut page = PeqSetup.Jump<FormPEQOutPut>(form, ButtonFuncCode.OutPut, 3);
+                OutPutPara para = prod.paraArea.modePara.OutPutPart[2];
+                byte[] blank = para.GetBytes();
+                para.gain.gain = -7f;
+                para.gain.mute = 1;
+                para.FtArry[0].f0 = 2500;
+                para.FtArry[0].gain = -4;
+                para.FtArry[0].enable = 1;
+                byte[] edited = para.GetBytes();
+                using (new Modals(dir + "out3.opeq"))
+                {
+                    PeqSetup.Click(PeqSetup.Ctl<Button>(page, "btnExpt"));
+                }
+                para.gain.gain = 0;
+                para.gain.mute = 0;
+                para.FtArry[0].f0 = 1000;
+                para.FtArry[0].gain = 0;
+                para.FtArry[0].enable = 0;
+                Assert.Equal(blank, para.GetBytes());
+
+                // Input 2's page takes no output file.
+                FormPEQIntPut input = PeqSetup.Jump<FormPEQIntPut>(form, ButtonFuncCode.IntMid, 2);
+                byte[] inputBefore = prod.paraArea.modePara.IntPutPart[1].GetBytes();
+                using (new Modals(dir + "out3.opeq"))
+                {
+                    PeqSetup.Click(PeqSetup.Ctl<Button>(input, "btnImpt"));
+                }
+                PeqSetup.Pump(() => false, 500);
+                Assert.Equal(inputBefore, prod.paraArea.modePara.IntPutPart[1].GetBytes());
+
+                using (new Modals(dir + "out3.opeq"))
+                {
+                    PeqSetup.Click(PeqSetup.Ctl<Button>(page, "btnImpt"));
+                }
+                PeqSetup.Pump(() => para.GetBytes().SequenceEqual(edited), 5000);
+                Assert.Equal(edited, para.GetBytes());
+                main.Dispose();
+            });
+        }
+
+        /// <summary>
+        /// The DSP-T scheme, preset and environment as the store holds them under the fixed
+        /// names an offline DSP-T reads (PresetOpearDspt.FindSchme): 2 environment inputs with
+        /// PEQ and FIR, 4 outputs with PEQ and delay, a 2x4 mixer.
+        /// </summary>
+        private void StoreDspt()
+        {
+            DsppSchmeArea schme = new DsppSchmeArea();
+            schme.SetIdent();
+            ushort addr = 0x0100;
+            void Add(FuncName func, int ch, ushort unit)
+            {
+                schme.funcList.list.Add(new FuncRecord(func, ch, addr, unit));
+                addr += Math.Max(unit, (ushort)1);
+            }
+            for (int ch = 1; ch <= 2; ch++)
+            {
+                Add(FuncName.IntEnvGain, ch, 1);
+                Add(FuncName.IntEnvPEQ, ch, 5);
+                Add(FuncName.IntEnvFIR, ch, 32);
+            }
+            for (int ch = 1; ch <= 4; ch++)
+            {
+                Add(FuncName.OutputGain, ch, 1);
+                Add(FuncName.OutputPEQ, ch, 8);
+                Add(FuncName.OutputDelay, ch, 960);
+            }
+            Add(FuncName.MixerNxM, 0, 8);
+            schme.UpDataToArry();
+            DsptParaArea para = new DsptParaArea();
+            para.SetIdent();
+            para.funcList = schme.funcList;
+            para.InitFromAddrList();
+            para.InitFromDM0(schme);
+            para.UpDataToArry();
+            DsptEnvrArea envr = new DsptEnvrArea();
+            envr.IntEnvPart = para.modePara.IntEnvPart;
+            envr.UpDataToArry();
+            File.WriteAllBytes(dir + "DSPT 2IN-4OUT 2024.05.21.schme", schme.arry);
+            File.WriteAllBytes(dir + "DSPT 2IN-4OUT 2024.05.21.preset", para.arry);
+            File.WriteAllBytes(dir + "DSPT 2IN-4OUT 2024.05.21.envr", envr.arry);
+            FormSQLiteDspp sqlite = new FormSQLiteDspp();
+            foreach (string kind in new[] { "schme", "preset", "envr" })
+            {
+                Call(sqlite, "AddOneFile", dir, "DSPT 2IN-4OUT 2024.05.21." + kind);
+                Assert.Equal("文件导入成功! DSPT 2IN-4OUT 2024.05.21." + kind, Text(sqlite, "textBoxLog"));
+            }
+        }
+
+        [Fact]
+        public void DsptPresetExportedThenImportedRestoresTheParameters()
+        {
+            OpenStore();
+            // Without the rows an offline DSP-T stays blank.
+            Assert.Equal(0, ((ProductDspt)Virtual(DspClass.DSPT)).paraArea.modePara.CountOutPut);
+            StoreDspt();
+            ProductDspt pd = (ProductDspt)Virtual(DspClass.DSPT);
+            Assert.Equal(4, pd.paraArea.modePara.CountOutPut);
+            Assert.Equal(2, pd.paraArea.modePara.CountIntEnv);
+            pd.paraArea.modePara.OutPutPart[3].gain.gain = -7f;
+            pd.paraArea.modePara.OutPutPart[0].FtArry[4].f0 = 125;
+            using (new Modals(dir + "edited.preset"))
+            {
+                pd.MessageProcess(new P2P(MsgSource.DspMain), MSG_TYPE.EXPORT, new OneValueMessage<int>(0));
+            }
+            WaitFile(dir + "edited.preset", DsptParaArea.Size);
+
+            ProductDspt back = (ProductDspt)Virtual(DspClass.DSPT);
+            Assert.Equal(0f, back.paraArea.modePara.OutPutPart[3].gain.gain);
+            using (Modals modals = new Modals(dir + "edited.preset"))
+            {
+                back.MessageProcess(new P2P(MsgSource.DspMain), MSG_TYPE.IMPORT, new OneValueMessage<int>(0));
+                Assert.Empty(modals.Boxes);
+            }
+            Assert.Equal(-7f, back.paraArea.modePara.OutPutPart[3].gain.gain);
+            Assert.Equal(125f, back.paraArea.modePara.OutPutPart[0].FtArry[4].f0);
+            Assert.Equal(pd.paraArea.arry, back.paraArea.arry);
+        }
     }
 }

@@ -1,0 +1,489 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using WindowsFormsDSP;
+using WindowsFormsDSP.Communication;
+using SyveTro;
+using Xunit;
+using PublicVar = WindowsFormsDSP.PublicVar;
+
+namespace AudioManage.Tests
+{
+    /// <summary>
+    /// The device pages of the scheme, mixer, limiter, outputs and information, and the product's
+    /// own jobs, on a stand-in device scanned and opened as the program does (DeviceSetup): each
+    /// edit made on a page must show in the device's store at the address the program computes.
+    /// A DSP-PRO keeps the running preset in its edit cache, so after an edit the cache must hold
+    /// the parameter area's mode bytes as the program lays them out.
+    /// </summary>
+    public class DevicePagesTests
+    {
+        #region 界面
+        private static IEnumerable<T> Find<T>(Control root) where T : Control
+        {
+            foreach (Control c in root.Controls)
+            {
+                if (c is T t)
+                {
+                    yield return t;
+                }
+                foreach (T d in Find<T>(c))
+                {
+                    yield return d;
+                }
+            }
+        }
+
+        /// <summary>
+        /// The page in view in a device window.
+        /// </summary>
+        private static Form Shown(FormDSP win)
+        {
+            TabControl tabs = Find<TabControl>(win).First();
+            return tabs.SelectedTab.Controls.OfType<Form>().First();
+        }
+
+        /// <summary>
+        /// The page of a kind open in a device window.
+        /// </summary>
+        private static T Page<T>(FormDSP win) where T : Form
+        {
+            return Find<TabControl>(win).First().TabPages.Cast<TabPage>().SelectMany(t => t.Controls.OfType<T>()).FirstOrDefault();
+        }
+
+        /// <summary>
+        /// Clicks a block button of the scheme page, with its tab brought up first as the user
+        /// does.
+        /// </summary>
+        private static void Jump(FormDSP win, ButtonFuncCode func, int chan)
+        {
+            Find<TabControl>(win).First().SelectedIndex = 0;
+            Find<ButtonMode>(win).First(b => b.Func == func && b.Chan == chan).PerformClick();
+        }
+
+        /// <summary>
+        /// Raises a control's own event handler as the user's click, key or mouse does.
+        /// </summary>
+        private static void Raise(Control c, string on, EventArgs e)
+        {
+            c.GetType().GetMethod(on, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { e.GetType() }, null).Invoke(c, new object[] { e });
+        }
+
+        private static void Click(Control c)
+        {
+            Raise(c, "OnClick", EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// Types text into a value box and presses Enter.
+        /// </summary>
+        private static void Type(TextBox box, string text)
+        {
+            box.Text = text;
+            Raise(box, "OnKeyDown", new KeyEventArgs(Keys.Enter));
+        }
+
+        private static void Type(PanelBtnUion box, string text)
+        {
+            Type(Find<TextBox>(box).First(), text);
+        }
+
+        private static object Field(object o, string name)
+        {
+            return o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
+        }
+
+        /// <summary>
+        /// Starts what opens a modal dialog on the UI thread and returns the dialog once it shows.
+        /// </summary>
+        private static T Dialog<T>(DeviceSetup s, Action open) where T : Form
+        {
+            Exception failed = null;
+            s.Main.BeginInvoke(new Action(() =>
+            {
+                try
+                {
+                    open();
+                }
+                catch (Exception e)
+                {
+                    failed = e;
+                }
+            }));
+            T dialog = null;
+            Assert.True(DeviceSetup.WaitFor(() => failed != null || (dialog = s.OnUi(() => Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible))) != null));
+            Assert.Null(failed);
+            return dialog;
+        }
+
+        /// <summary>
+        /// The value box of a page with its code (PEQOPerator), as the page set it up.
+        /// </summary>
+        private static PanelBtnUion Box(Control page, PEQOPerator code)
+        {
+            return Find<PanelBtnUion>(page).First(p => p.Code == (int)code);
+        }
+        #endregion
+
+        #region 设备
+        /// <summary>
+        /// True once the DSP-PRO's edit cache holds the mode bytes of the product's parameter area.
+        /// </summary>
+        private static bool CacheHolds(DeviceSetup s, ProductDspp prod)
+        {
+            return DeviceSetup.WaitFor(() =>
+            {
+                byte[] mode = prod.paraArea.modePara.GetBytes();
+                return s.Device.Read(PackDspp.AddrCache, mode.Length).SequenceEqual(mode);
+            });
+        }
+
+        /// <summary>
+        /// True once the DSP-D's edit cache holds the mode bytes of the product's parameter area.
+        /// </summary>
+        private static bool CacheHolds(DeviceSetup s, ProductDspd prod)
+        {
+            return DeviceSetup.WaitFor(() =>
+            {
+                byte[] mode = prod.paraArea.modePara.GetBytes();
+                return s.Device.Read(PackDspd.AddrCache, mode.Length).SequenceEqual(mode);
+            });
+        }
+
+        /// <summary>
+        /// A DSP-D scanned and read; the program warns that the preset store does not know its
+        /// DSP program, and the user goes on.
+        /// </summary>
+        private static ProductDspd ScanDspd(DeviceSetup s)
+        {
+            ProductDspd prod = s.Scan<ProductDspd>();
+            Assert.Contains(Resource.PresetNotSuitable, s.Answer(DialogResult.OK));
+            return prod;
+        }
+
+        /// <summary>
+        /// The parameter write (safeload) last sent to a DSP-D: the word address and the 5.23 word.
+        /// </summary>
+        private static bool SafeLoadHolds(DeviceSetup s, ProductDspd prod, int addr)
+        {
+            return DeviceSetup.WaitFor(() => s.Device.Read(PackDspd.AddrSafeL, 6)
+                .SequenceEqual(BitConverter.GetBytes((ushort)addr).Concat(prod.paraArea.GetParameter(addr, 1))));
+        }
+
+        private static byte[] CacheAt(DeviceSetup s, int addr, int count)
+        {
+            return s.Device.Read((uint)(PackDspp.AddrCache + addr - DsppParaTable.para.addres), count);
+        }
+        #endregion
+
+        [Fact]
+        public void SchemeButtonsOpenTheirPages()
+        {
+            using (DeviceSetup s = new DeviceSetup(DeviceSetup.Dspp()))
+            {
+                ProductDspp prod = s.Scan<ProductDspp>();
+                FormDSP win = s.Open(prod);
+                Assert.IsType<FormSchme>(s.OnUi(() => Shown(win)));
+                s.OnUi(() => Jump(win, ButtonFuncCode.OutPut, 2));
+                Assert.IsType<FormPEQOutPut>(s.OnUi(() => Shown(win)));
+                s.OnUi(() => Jump(win, ButtonFuncCode.Limiter, 3));
+                Assert.IsType<FormLimit>(s.OnUi(() => Shown(win)));
+                s.OnUi(() => Jump(win, ButtonFuncCode.MixNM, 0));
+                Assert.IsType<FormMixer>(s.OnUi(() => Shown(win)));
+            }
+        }
+
+        [Fact]
+        public void MixerCellsReachTheCacheAndItsButtonsJump()
+        {
+            using (DeviceSetup s = new DeviceSetup(DeviceSetup.Dspp()))
+            {
+                ProductDspp prod = s.Scan<ProductDspp>();
+                FormDSP win = s.Open(prod);
+                s.OnUi(() => Jump(win, ButtonFuncCode.MixNM, 0));
+                FormMixer mixer = s.OnUi(() => Page<FormMixer>(win));
+                MixerIn cell = prod.paraArea.modePara.mixerNM.mixer[5];
+                Assert.Equal(1, cell.mute);
+                // Concise view: the cell's switch unmutes it.
+                s.OnUi(() => Click(Find<ButtonCheck>(mixer).First(b => b.TabIndex == 205)));
+                Assert.Equal(0, cell.mute);
+                Assert.True(CacheHolds(s, prod));
+                // Detailed view: gain typed, phase turned.
+                s.OnUi(() => Find<Button>(mixer).First(b => b.Text == Resource.Concise).PerformClick());
+                PanelGain panel = s.OnUi(() => Find<PanelGain>(mixer).First(p => p.TabIndex == PanelGain.TabIndexStart + 5 * PanelGain.TabIndexStep));
+                Assert.True(s.OnUi(() => panel.Visible));
+                s.OnUi(() => Type(panel.textbx, "-12.5"));
+                s.OnUi(() => Click(panel.phase));
+                Assert.Equal(-12.5f, cell.gain);
+                Assert.Equal(1, cell.phase);
+                Assert.True(CacheHolds(s, prod));
+                Assert.Equal(cell.GetBytes(), CacheAt(s, prod.paraArea.modePara.mixerNM.Addr + 1 + 5 * 6, 6));
+                s.OnUi(() => Find<Button>(mixer).First(b => b.Text == "IN 2").PerformClick());
+                Assert.IsType<FormPEQIntPut>(s.OnUi(() => Shown(win)));
+            }
+        }
+
+        [Fact]
+        public void LimiterValuesAndItsFilterReachTheCache()
+        {
+            using (DeviceSetup s = new DeviceSetup(DeviceSetup.Dspp()))
+            {
+                ProductDspp prod = s.Scan<ProductDspp>();
+                FormDSP win = s.Open(prod);
+                s.OnUi(() => Jump(win, ButtonFuncCode.Limiter, 2));
+                FormLimit limit = s.OnUi(() => Page<FormLimit>(win));
+                OutPutPara outp = prod.paraArea.modePara.OutPutPart[1];
+                ChannelLimit lim = prod.limits[1];
+                s.OnUi(() => Type(Box(limit, PEQOPerator.Power), "123"));
+                s.OnUi(() => Type(Box(limit, PEQOPerator.Volte), "45"));
+                s.OnUi(() => Type(Box(limit, PEQOPerator.Dampv), "0.5"));
+                Assert.Equal(123f, outp.rmsl.powr);
+                Assert.Equal(45f, outp.peak.volt);
+                Assert.Equal(0.5f, outp.damp.rstc);
+                Assert.True(CacheHolds(s, prod));
+                Assert.Equal(outp.rmsl.GetBytes(), CacheAt(s, outp.rmsl.Addr, outp.rmsl.GetBytes().Length));
+                // The RMS side-chain filters: shown, the first picked, its frequency typed.
+                s.OnUi(() => Click((Control)Field(limit, "btnFreq")));
+                s.OnUi(() => Click(Find<Button>((Control)Field(limit, "panelFilter")).First()));
+                s.OnUi(() => Type(Box(limit, PEQOPerator.Freq), "150"));
+                Assert.Equal(150f, outp.FtArryRmsl[0].f0);
+                Assert.True(CacheHolds(s, prod));
+            }
+        }
+
+        [Fact]
+        public void LimiterValuesStopAtTheLimitsOfTheAmplifier()
+        {
+            using (DeviceSetup s = new DeviceSetup(DeviceSetup.Dspp()))
+            {
+                ProductDspp prod = s.Scan<ProductDspp>();
+                FormDSP win = s.Open(prod);
+                s.OnUi(() => Jump(win, ButtonFuncCode.Limiter, 1));
+                FormLimit limit = s.OnUi(() => Page<FormLimit>(win));
+                OutPutPara outp = prod.paraArea.modePara.OutPutPart[0];
+                ChannelLimit lim = prod.limits[0];
+                s.OnUi(() => Type(Box(limit, PEQOPerator.Power), "100000"));
+                s.OnUi(() => Type(Box(limit, PEQOPerator.Volte), "-5"));
+                Assert.Equal(lim.MaxRmslPowr, outp.rmsl.powr);
+                Assert.Equal(lim.MinPeakVolt, outp.peak.volt);
+                Assert.True(CacheHolds(s, prod));
+            }
+        }
+
+        [Fact]
+        public void OutputMutesReachTheCache()
+        {
+            using (DeviceSetup s = new DeviceSetup(DeviceSetup.Dspp()))
+            {
+                ProductDspp prod = s.Scan<ProductDspp>();
+                FormDSP win = s.Open(prod);
+                FormGeneral general = s.OnUi(() => Page<FormGeneral>(win));
+                MuteAV third = s.OnUi(() => Find<MuteAV>(general).First(m => m.Chan == 2));
+                s.OnUi(() => Click(Find<ButtonCheck>(third).First()));
+                Assert.True(DeviceSetup.WaitFor(() => prod.paraArea.modePara.OutPutPart[2].gain.mute == 1));
+                Assert.True(CacheHolds(s, prod));
+                Assert.True(s.OnUi(() => third.Mute));
+            }
+        }
+
+        [Fact]
+        public void SchemeSignalSourceAndNoiseThresholdReachTheDevice()
+        {
+            using (DeviceSetup s = new DeviceSetup(DeviceSetup.Dspp()))
+            {
+                ProductDspp prod = s.Scan<ProductDspp>();
+                FormDSP win = s.Open(prod);
+                FormSchme schme = s.OnUi(() => Page<FormSchme>(win));
+                ComboBox signal = (ComboBox)Field(schme, "cbSignal");
+                Assert.True(s.OnUi(() => signal.Visible));
+                s.OnUi(() => signal.SelectedIndex = (int)SignalSelect.MasterAnalog);
+                Assert.True(DeviceSetup.WaitFor(() => s.Device.Read(PackDspp.AddrAddit, 1)[0] == (byte)SignalSelect.MasterAnalog));
+                s.OnUi(() => Type((PanelBtnUion)Field(schme, "pbuNoise"), "-100"));
+                Assert.Equal(-100, prod.additional.noise);
+                Assert.True(DeviceSetup.WaitFor(() => s.Device.Read(PackDspp.AddrAddit + 1, 1)[0] == unchecked((byte)-100)));
+            }
+        }
+
+        [Fact]
+        public void InputCalibrationReachesTheCache()
+        {
+            using (DeviceSetup s = new DeviceSetup(DeviceSetup.Dspp()))
+            {
+                ProductDspp prod = s.Scan<ProductDspp>();
+                FormDSP win = s.Open(prod);
+                FormInput input = Dialog<FormInput>(s, () => Jump(win, ButtonFuncCode.IntSignal, 0));
+                s.OnUi(() => Type(Find<PanelBtnUion>(input).First(p => p.Code == 2), "12"));
+                Assert.Equal(12f, prod.paraArea.modePara.calibration.calichan[1].caliLevel.value);
+                Assert.True(CacheHolds(s, prod));
+                s.OnUi(() => input.Close());
+            }
+        }
+
+        [Fact]
+        public void SpeakerCopyPastesAWholeOutputChannel()
+        {
+            using (DeviceSetup s = new DeviceSetup(DeviceSetup.Dspp()))
+            {
+                ProductDspp prod = s.Scan<ProductDspp>();
+                FormDSP win = s.Open(prod);
+                s.OnUi(() => Jump(win, ButtonFuncCode.Limiter, 1));
+                s.OnUi(() => Type(Box(Page<FormLimit>(win), PEQOPerator.Power), "77"));
+                FormSchme schme = s.OnUi(() => Page<FormSchme>(win));
+                void Menu(int chan, int item)
+                {
+                    s.OnUi(() =>
+                    {
+                        Find<TabControl>(win).First().SelectedIndex = 0;
+                        ButtonMode spk = Find<ButtonMode>(schme).First(b => b.Func == ButtonFuncCode.Speaker && b.Chan == chan);
+                        Raise(spk, "OnMouseDown", new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0));
+                        ((ContextMenuStrip)Field(schme, "menu")).Items[item].PerformClick();
+                    });
+                }
+                Menu(1, 0);
+                // The copy reaches the main window's clip before paste is offered.
+                Assert.True(DeviceSetup.WaitFor(() => s.OnUi(() =>
+                {
+                    Find<TabControl>(win).First().SelectedIndex = 0;
+                    ButtonMode spk = Find<ButtonMode>(schme).First(b => b.Func == ButtonFuncCode.Speaker && b.Chan == 4);
+                    Raise(spk, "OnMouseDown", new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0));
+                    ContextMenuStrip menu = (ContextMenuStrip)Field(schme, "menu");
+                    menu.Close();
+                    return menu.Items[1].Enabled;
+                })));
+                Menu(4, 1);
+                OutPutPara[] outs = prod.paraArea.modePara.OutPutPart;
+                Assert.True(DeviceSetup.WaitFor(() => outs[3].rmsl.powr == 77f));
+                Assert.True(CacheHolds(s, prod));
+            }
+        }
+
+        [Fact]
+        public void LinkAndLockAreStoredWithThePresetAndLoadCallsIt()
+        {
+            using (DeviceSetup s = new DeviceSetup(DeviceSetup.Dspp()))
+            {
+                ProductDspp prod = s.Scan<ProductDspp>();
+                FormDSP win = s.Open(prod);
+                FormSchme schme = s.OnUi(() => Page<FormSchme>(win));
+                // Outputs 1 and 2 linked in group A (the designer keeps the link button hidden, so
+                // its handler is run as its click would run it).
+                FormLink link = Dialog<FormLink>(s, () => Click((Button)Field(schme, "btnLink")));
+                s.OnUi(() =>
+                {
+                    List<ComboBox> outs = (List<ComboBox>)Field(link, "listOut");
+                    outs[0].SelectedIndex = 1;
+                    outs[1].SelectedIndex = 1;
+                    ((Button)Field(link, "btnOK")).PerformClick();
+                });
+                Assert.True(DeviceSetup.WaitFor(() => prod.Link.GetGroup(DestGrop.OutMid, 0).SequenceEqual(new[] { 0, 1 })));
+                // The signal route locked.
+                FormLocked lockForm = Dialog<FormLocked>(s, () => ((Button)Field(schme, "btnLock")).PerformClick());
+                s.OnUi(() =>
+                {
+                    ((CheckBox)Field(lockForm, "cbRoute")).Checked = true;
+                    ((Button)Field(lockForm, "btnOK")).PerformClick();
+                });
+                Assert.True(prod.paraArea.locked.Route);
+                // Stored as preset 2: the device's slot 2 holds them.
+                s.OnUi(() =>
+                {
+                    ((ComboBox)Field(win, "cbPreset")).SelectedIndex = 1;
+                    ((Button)Field(win, "btnStore")).PerformClick();
+                });
+                Assert.Contains("2", s.Answer(DialogResult.OK));
+                DsppParaArea stored = new DsppParaArea();
+                Assert.True(DeviceSetup.WaitFor(() =>
+                {
+                    stored.arry = s.Device.Read(PackDspp.AddrPara_ + 0x5000, DsppParaArea.Size);
+                    return DsppParaArea.CheckArry(stored.arry) == null;
+                }));
+                stored.funcList = prod.schmeArea.funcList;
+                stored.InitFromAddrList();
+                Assert.Null(stored.ArryToData());
+                Assert.Equal(new[] { 0, 1 }, stored.Link.GetGroup(DestGrop.OutMid, 1));
+                Assert.True(stored.locked.Route);
+                // Loading preset 1 calls it on the device and reads it back.
+                s.OnUi(() =>
+                {
+                    ((ComboBox)Field(win, "cbPreset")).SelectedIndex = 0;
+                    ((Button)Field(win, "btnLoad")).PerformClick();
+                });
+                Assert.Contains("1", s.Answer(DialogResult.OK));
+                Assert.True(DeviceSetup.WaitFor(() => s.Device.Read(PackDspp.AddrCall_, 2).SequenceEqual(new byte[] { 0, 0 }) && prod.IsInited));
+                Assert.True(DeviceSetup.WaitFor(() => !prod.paraArea.locked.Route && prod.Link.GetGroup(DestGrop.OutMid, 0).Length == 1));
+            }
+        }
+
+        [Fact]
+        public void DspdAbMixerSwitchesToInputB()
+        {
+            using (DeviceSetup s = new DeviceSetup(DeviceSetup.Dspd()))
+            {
+                ProductDspd prod = ScanDspd(s);
+                FormDSP win = s.Open(prod);
+                Assert.Equal(0, prod.paraArea.modePara.mixerAB.enable);
+                s.OnUi(() => Jump(win, ButtonFuncCode.MixAB, 0));
+                Assert.Equal(1, prod.paraArea.modePara.mixerAB.enable);
+                // Mixer A takes input B: its two words are 0 and 1.
+                Assert.Equal(0f, prod.paraArea.GetParameter(40));
+                Assert.Equal(1f, prod.paraArea.GetParameter(41));
+                Assert.True(CacheHolds(s, prod));
+                Assert.True(DeviceSetup.WaitFor(() => s.Device.Read(PackDspd.AddrSafeL, 6).SequenceEqual(
+                    BitConverter.GetBytes((ushort)40).Concat(prod.paraArea.GetParameter(40, 1)))));
+            }
+        }
+
+        [Fact]
+        public void MiniParameterSetWritesTheDsp()
+        {
+            using (DeviceSetup s = new DeviceSetup(DeviceSetup.Dspd()))
+            {
+                ProductDspd prod = ScanDspd(s);
+                FormDSP win = s.Open(prod);
+                FormSchme schme = s.OnUi(() => Page<FormSchme>(win));
+                s.OnUi(() => Raise((Control)Field(schme, "pictureBoxScheme"), "OnMouseDoubleClick", new MouseEventArgs(MouseButtons.Left, 2, 3, 3, 0)));
+                FormParaSet set = s.OnUi(() => Application.OpenForms.OfType<FormParaSet>().First());
+                s.OnUi(() =>
+                {
+                    DataGridView grid = Find<DataGridView>(set).First();
+                    DataGridViewRow row = grid.Rows.Cast<DataGridViewRow>().First(r => (ushort)r.Tag == 201);
+                    row.Cells[3].Value = "0.25";
+                    Raise(grid, "OnCellEndEdit", new DataGridViewCellEventArgs(3, row.Index));
+                    set.Close();
+                });
+                Assert.Equal(0.25f, prod.paraArea.GetParameter(201));
+                Assert.True(SafeLoadHolds(s, prod, 201));
+            }
+        }
+
+        [Fact]
+        public void DspdLimiterPageWritesADspRegister()
+        {
+            using (DeviceSetup s = new DeviceSetup(DeviceSetup.Dspd()))
+            {
+                ProductDspd prod = ScanDspd(s);
+                FormDSP win = s.Open(prod);
+                bool info = PublicVar.EnDevInfo;
+                PublicVar.EnDevInfo = true;
+                try
+                {
+                    s.OnUi(() => Jump(win, ButtonFuncCode.Limiter, 2));
+                }
+                finally
+                {
+                    PublicVar.EnDevInfo = info;
+                }
+                FormLimit limit = s.OnUi(() => Page<FormLimit>(win));
+                s.OnUi(() =>
+                {
+                    ((TextBox)Field(limit, "textBoxAddess")).Text = "260";
+                    Type((TextBox)Field(limit, "textBoxValue"), "-0.5");
+                });
+                Assert.Equal(-0.5f, prod.paraArea.GetParameter(260));
+                Assert.True(SafeLoadHolds(s, prod, 260));
+            }
+        }
+    }
+}

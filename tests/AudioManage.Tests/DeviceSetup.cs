@@ -94,11 +94,6 @@ namespace AudioManage.Tests
 
         public void Dispose()
         {
-            // The products finish what they send before the adapter goes.
-            foreach (ProductBase prod in PublicVar.products.GetSerial(Device?.Sn.ToString() ?? "-"))
-            {
-                WaitFor(() => (PublicVar.devices.FindPack(prod.io, prod as ProductDspBase)?.Count ?? 0) == 0, 10000);
-            }
             try
             {
                 OnUi(() => Main.Close());
@@ -106,6 +101,11 @@ namespace AudioManage.Tests
             catch (Exception)
             {
                 // The window was already gone.
+            }
+            // The products finish what they send before the adapter goes.
+            foreach (ProductBase prod in PublicVar.products.GetSerial(Device?.Sn.ToString() ?? "-"))
+            {
+                WaitFor(() => (PublicVar.devices.FindPack(prod.io, prod as ProductDspBase)?.Count ?? 0) == 0, 10000);
             }
             ui.Join(10000);
             if (loop != null)

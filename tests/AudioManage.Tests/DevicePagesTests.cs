@@ -603,5 +603,52 @@ namespace AudioManage.Tests
                 System.IO.Directory.Delete(dir, true);
             }
         }
+
+        [Fact]
+        public void OfflineDeviceShowsItsEditsAndSendsNothing()
+        {
+            using (DeviceSetup s = new DeviceSetup())
+            {
+                DsppSchmeArea sch = DeviceSetup.DsppScheme();
+                s.Store(new KeyValuePair<string, byte[]>("DSP-PRO LA4X.schme", sch.arry),
+                    new KeyValuePair<string, byte[]>("DSP-PRO LA4X.preset", DeviceSetup.DsppPreset(sch).arry));
+                ProductDspp prod = Assert.IsType<ProductDspp>(s.Virtual(DspClass.DSPP));
+                Assert.Null(prod.io);
+                FormDSP win = s.Open(prod);
+                s.OnUi(() => Jump(win, ButtonFuncCode.MixNM, 0));
+                ButtonCheck cell = s.OnUi(() => Find<ButtonCheck>(Page<FormMixer>(win)).First(b => b.TabIndex == 203));
+                s.OnUi(() => Click(cell));
+                Assert.Equal(0, prod.paraArea.modePara.mixerNM.mixer[3].mute);
+                Assert.True(s.OnUi(() => cell.Checked));
+                s.OnUi(() => Jump(win, ButtonFuncCode.Limiter, 1));
+                PanelBtnUion power = s.OnUi(() => Box(Page<FormLimit>(win), PEQOPerator.Power));
+                s.OnUi(() => Type(power, "99"));
+                Assert.Equal(99f, prod.paraArea.modePara.OutPutPart[0].rmsl.powr);
+                Assert.Equal(99f, s.OnUi(() => power.Value));
+                // Nothing was queued for a device: there is none behind it.
+                Assert.Empty(PublicVar.devices.list.Where(h => h.IsOpened()).SelectMany(h => h.FindAll(prod)));
+            }
+        }
+
+        [Fact]
+        public void ControllerVolumeAndSourceReachTheBoundAmplifier()
+        {
+            using (DeviceSetup s = new DeviceSetup(DeviceSetup.Dspp(model: "DA4800", version: "4.2.3")))
+            {
+                ProductDspp amp = s.Scan<ProductDspp>();
+                ProductCCnD ccnd = Assert.IsType<ProductCCnD>(s.Virtual(DspClass.CCnD));
+                // Its first output bound to the controller, as the workspace binds them.
+                CCnDLinkDevice slot = ccnd.alisArea.FindAsOrNull(amp);
+                slot.prod = amp;
+                slot.mac = amp.mac;
+                slot.chanFlag = 0x01;
+                FormCCnD form = s.Open(ccnd);
+                s.OnUi(() => Type((PanelBtnUion)Field(form, "panelAv__"), "5"));
+                Assert.Equal(5, ccnd.Option.Volume);
+                Assert.True(DeviceSetup.WaitFor(() => s.Device.Read(PackDspp.AddrAlias + 0x210, 2).SequenceEqual(new byte[] { ProductCCnD.TypeB[5], 0 })));
+                s.OnUi(() => ((ComboBox)Field(form, "cbSignal_")).SelectedIndex = 2);
+                Assert.True(DeviceSetup.WaitFor(() => s.Device.Read(PackDspp.AddrAlias + 0x210, 2).SequenceEqual(new byte[] { ProductCCnD.TypeB[5], 2 })));
+            }
+        }
     }
 }

@@ -35,6 +35,7 @@ namespace AudioManage.Tests
         private readonly Thread ui;
         private readonly string xml = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "AudioManage.xml");
         private readonly bool xmlThere;
+        private string storeDir;
 
         /// <summary>
         /// Starts the main window and, for a device, the stand-in playing it (waiting while another
@@ -115,6 +116,11 @@ namespace AudioManage.Tests
             }
             standIn?.Stop();
             log?.Dispose();
+            if (storeDir != null)
+            {
+                WindowsFormsDSP.SQLite.PresetFiles.Check(AppDomain.CurrentDomain.BaseDirectory, "AudioManage.db");
+                PresetFiles.Check(AppDomain.CurrentDomain.BaseDirectory, "AudioManage.db");
+            }
             if (!xmlThere)
             {
                 File.Delete(xml);
@@ -141,17 +147,17 @@ namespace AudioManage.Tests
         }
 
         /// <summary>
-        /// A DSP-PRO LA4X (blank, with its identity and state alone, unless scheme) with a 4-in
-        /// 4-out scheme: input select and noise threshold, input
+        /// A DSP-PRO (LA4X unless model names another, firmware 1.0.0 unless version does; blank,
+        /// with its identity and state alone, unless scheme) with a 4-in 4-out scheme: input select and noise threshold, input
         /// calibration, four inputs (5 PEQ, delay), an NxM router, four outputs (8 PEQ, delay,
         /// RMS limiter with its two filters, peak limiter, damping); preset 0 made on it is the
         /// running preset, two presets usable.
         /// </summary>
-        public static Stubs.Device Dspp(bool scheme = true)
+        public static Stubs.Device Dspp(bool scheme = true, string model = "LA4X", string version = "1.0.0")
         {
             uint sn = NewSn();
-            Stubs.Device device = new Stubs.Device("Dspp", 3, "DSPP LA4X", "|DSPPRO|LA4X DSP-PRO|" + sn, sn,
-                "1.0.0|0123456789ABCDEF2468ABCD|||HAL version: 1.1.3.0|20200717 19:00:00|target: ARM-F413");
+            Stubs.Device device = new Stubs.Device("Dspp", 3, "DSPP " + model, "|DSPPRO|" + model + " DSP-PRO|" + sn, sn,
+                version + "|0123456789ABCDEF2468ABCD|||HAL version: 1.1.3.0|20200717 19:00:00|target: ARM-F413");
             if (scheme)
             {
                 DsppParaArea para = DsppPreset(DsppScheme());
@@ -342,7 +348,43 @@ namespace AudioManage.Tests
             return OnUi(() =>
             {
                 typeof(MainForm).GetMethod("OpenEntity", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Main, new[] { Tile(prod) });
-                return (FormDSP)prod.form;
+                return prod.form as FormDSP;
+            });
+        }
+
+        /// <summary>
+        /// Opens the window of a controller as a double-click on its tile does.
+        /// </summary>
+        public FormCCnD Open(ProductCCnD prod)
+        {
+            return OnUi(() =>
+            {
+                typeof(MainForm).GetMethod("OpenEntity", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Main, new[] { Tile(prod) });
+                return (FormCCnD)prod.form;
+            });
+        }
+
+        /// <summary>
+        /// A fresh copy of the shipped preset store that holds files, added as FormSQLiteDspp adds
+        /// them (Tools > SQLite); the shipped store is opened again on Dispose.
+        /// </summary>
+        public void Store(params KeyValuePair<string, byte[]>[] files)
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "DeviceSetup.Store." + Device?.Sn) + Path.DirectorySeparatorChar;
+            Directory.CreateDirectory(dir);
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "AudioManage.db"), dir + "AudioManage.db", true);
+            WindowsFormsDSP.SQLite.PresetFiles.Check(dir, "AudioManage.db");
+            PresetFiles.Check(dir, "AudioManage.db");
+            storeDir = dir;
+            OnUi(() =>
+            {
+                FormSQLiteDspp sqlite = new FormSQLiteDspp();
+                foreach (KeyValuePair<string, byte[]> file in files)
+                {
+                    File.WriteAllBytes(dir + file.Key, file.Value);
+                    typeof(FormSQLiteDspp).GetMethod("AddOneFile", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(sqlite, new object[] { dir, file.Key });
+                }
+                sqlite.Dispose();
             });
         }
 

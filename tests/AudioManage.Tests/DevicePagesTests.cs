@@ -650,5 +650,33 @@ namespace AudioManage.Tests
                 Assert.True(DeviceSetup.WaitFor(() => s.Device.Read(PackDspp.AddrAlias + 0x210, 2).SequenceEqual(new byte[] { ProductCCnD.TypeB[5], 2 })));
             }
         }
+
+        [Fact]
+        public void DsptInputModeComesFromTheStoreAndOutputModeNarrowsThePages()
+        {
+            using (DeviceSetup s = new DeviceSetup())
+            {
+                s.Store(DeviceSetup.DsptRows("DSPT 2IN-4OUT 2024.05.21", 2).Concat(DeviceSetup.DsptRows("DSPT 1IN-4OUT 2025.03.12", 1)).ToArray());
+                ProductDspt prod = Assert.IsType<ProductDspt>(s.Virtual(DspClass.DSPT));
+                Assert.Equal(2, prod.paraArea.modePara.CountIntEnv);
+                FormDSP win = s.Open(prod);
+                FormSchme schme = s.OnUi(() => Page<FormSchme>(win));
+                ComboBox modeInt = (ComboBox)Field(schme, "comboBoxModeInt");
+                Assert.True(s.OnUi(() => modeInt.Visible));
+                // 1-IN: the scheme, preset and environment of the 1-input rows.
+                s.OnUi(() => modeInt.SelectedIndex = 0);
+                Assert.True(DeviceSetup.WaitFor(() => prod.paraArea.modePara.CountIntEnv == 1
+                    && s.OnUi(() => Find<ButtonMode>(Page<FormSchme>(win)).Count(b => b.Func == ButtonFuncCode.IntEnv)) == 1));
+                // 2xBTL: two outputs left on the output page.
+                ComboBox modeOut = (ComboBox)Field(s.OnUi(() => Page<FormSchme>(win)), "comboBoxModeOut");
+                s.OnUi(() => modeOut.SelectedIndex = (int)OutMode.Code.Schme_2xBTL__);
+                Assert.Equal(OutMode.Code.Schme_2xBTL__, prod.paraArea.modePara.outMode.Code);
+                Assert.True(DeviceSetup.WaitFor(() => s.OnUi(() =>
+                {
+                    Find<TabControl>(win).First().SelectedTab = (TabPage)Page<FormGeneral>(win).Parent;
+                    return Find<MuteAV>(Page<FormGeneral>(win)).Count(m => m.Visible);
+                }) == 2));
+            }
+        }
     }
 }

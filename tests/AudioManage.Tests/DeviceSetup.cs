@@ -190,6 +190,52 @@ namespace AudioManage.Tests
         }
 
         /// <summary>
+        /// The three store rows of a DSP-T design as FormSQLiteDspp takes them (name.schme,
+        /// name.preset, name.envr): inputs environment inputs (gain, 5 PEQ, 32-tap FIR), four
+        /// outputs (gain, 8 PEQ, delay, RMS and peak limiters), the input mixer and the output
+        /// router that carries the output mode.
+        /// </summary>
+        public static KeyValuePair<string, byte[]>[] DsptRows(string name, int inputs)
+        {
+            DsppSchmeArea sch = new DsppSchmeArea();
+            sch.SetIdent();
+            List<FuncRecord> list = sch.funcList.list;
+            for (int i = 1; i <= inputs; i++)
+            {
+                list.Add(Rec(FuncName.IntEnvGain, i, 10 * i, 1));
+                list.Add(Rec(FuncName.IntEnvPEQ, i, 100 + 10 * i, 5));
+                list.Add(Rec(FuncName.IntEnvFIR, i, 200 + 40 * i, 32));
+            }
+            for (int i = 1; i <= 4; i++)
+            {
+                int b = 400 + 100 * i;
+                list.Add(Rec(FuncName.OutputGain, i, b, 1));
+                list.Add(Rec(FuncName.OutputPEQ, i, b + 1, 8));
+                list.Add(Rec(FuncName.OutputDelay, i, b + 50, 960));
+                list.Add(Rec(FuncName.RmsCompress0C, i, b + 60, 1));
+                list.Add(Rec(FuncName.PeakCompress, i, b + 70, 1));
+            }
+            list.Add(Rec(FuncName.MixerNxM, 0, 1000, 4 * inputs));
+            list.Add(Rec(FuncName.MixerNxM, 1, 1100, 16));
+            sch.UpDataToArry();
+            DsptParaArea para = new DsptParaArea();
+            para.SetIdent();
+            para.funcList = sch.funcList;
+            para.InitFromAddrList();
+            para.InitFromDM0(sch);
+            para.UpDataToArry();
+            DsptEnvrArea envr = new DsptEnvrArea();
+            envr.IntEnvPart = para.modePara.IntEnvPart;
+            envr.UpDataToArry();
+            return new[]
+            {
+                new KeyValuePair<string, byte[]>(name + ".schme", sch.arry),
+                new KeyValuePair<string, byte[]>(name + ".preset", para.arry),
+                new KeyValuePair<string, byte[]>(name + ".envr", envr.arry)
+            };
+        }
+
+        /// <summary>
         /// A DSP-D DigiMod3004 whose preset 0 (the running one, in its edit cache too) is a LiteMod
         /// Mini preset of the version that has a parameter set: one input (5 PEQ, delay), the AB
         /// mixer, three outputs (8 PEQ, delay, RMS and peak limiters, damping).

@@ -678,5 +678,49 @@ namespace AudioManage.Tests
                 }) == 2));
             }
         }
+
+        [Fact]
+        public void MixerGainStopsAtItsLimits()
+        {
+            using (DeviceSetup s = new DeviceSetup(DeviceSetup.Dspp()))
+            {
+                ProductDspp prod = s.Scan<ProductDspp>();
+                FormDSP win = s.Open(prod);
+                s.OnUi(() => Jump(win, ButtonFuncCode.MixNM, 0));
+                FormMixer mixer = s.OnUi(() => Page<FormMixer>(win));
+                s.OnUi(() => Find<Button>(mixer).First(b => b.Text == Resource.Concise).PerformClick());
+                PanelGain panel = s.OnUi(() => Find<PanelGain>(mixer).First(p => p.TabIndex == PanelGain.TabIndexStart));
+                MixerIn cell = prod.paraArea.modePara.mixerNM.mixer[0];
+                s.OnUi(() => Type(panel.textbx, "20"));
+                Assert.Equal(6f, cell.gain);
+                Assert.True(CacheHolds(s, prod));
+                s.OnUi(() => Type(panel.textbx, "-100"));
+                Assert.Equal(-40f, cell.gain);
+                Assert.True(CacheHolds(s, prod));
+                // Text that is no number counts as 0 dB.
+                s.OnUi(() => Type(panel.textbx, "x"));
+                Assert.Equal(0f, cell.gain);
+                Assert.True(CacheHolds(s, prod));
+            }
+        }
+
+        [Fact]
+        public void DelayLimitsFollowTheDelayUnitsOfTheScheme()
+        {
+            using (DeviceSetup s = new DeviceSetup(DeviceSetup.Dspd()))
+            {
+                ProductDspd prod = ScanDspd(s);
+                // An output delay unit of 4801 samples at 48 kHz holds 0.1 s; an input without one
+                // has the two external slots, 0.34 s for a single input.
+                Assert.Equal(0.1f, prod.GetDelayMax(DestGrop.OutMid, 0, 0), 4);
+                Assert.Equal(0.34f, prod.GetDelayMax(DestGrop.IntMid, 0, 0));
+                Assert.Equal(0.1f, new ProductDspp { paraArea = { funcList = DeviceSetup.DsppScheme().funcList } }.GetDelayMax(DestGrop.IntMid, 0, 0), 4);
+                // 0.3 s is 14400 samples: the first slot takes 8191, the second the rest.
+                prod.paraArea.modePara.IntPutPart[0].gain.delay = 0.3f;
+                prod.UpdataGain(DestGrop.IntMid, 0, 0, GainOp.OpDelay);
+                Assert.True(DeviceSetup.WaitFor(() => s.Device.Read(PackDspd.AddrDelay, 4)
+                    .SequenceEqual(BitConverter.GetBytes((ushort)8191).Concat(BitConverter.GetBytes((ushort)(14400 - 8191))))));
+            }
+        }
     }
 }

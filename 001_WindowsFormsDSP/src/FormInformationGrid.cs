@@ -98,7 +98,6 @@ namespace WindowsFormsDSP
 		public void Set(ProductDspBase product)
 		{
 			this.product = product;
-			this.numSn.Value = product.sn;
 			this.dataGridView.Rows.Clear();
 			// Rows 0–4 are the fixed rows for alias, ident 1, ident 2, key mode and calculation
 			// parameters. Later rows are added per class up to `nums`.
@@ -135,6 +134,8 @@ namespace WindowsFormsDSP
 			this.dataGridView.Rows[2].Cells[0].Value = "";
 			this.dataGridView.Rows[2].Cells[3].Value = "";
 			this.dataGridView.Rows[2].Cells[4].Value = "";
+			// The serial follows the rows it rewrites (Ident2), so they exist when it changes.
+			this.numSn.Value = product.sn;
 
 			SetKey();
 

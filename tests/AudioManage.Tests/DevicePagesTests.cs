@@ -722,5 +722,56 @@ namespace AudioManage.Tests
                     .SequenceEqual(BitConverter.GetBytes((ushort)8191).Concat(BitConverter.GetBytes((ushort)(14400 - 8191))))));
             }
         }
+
+        [Fact]
+        public void FactoryGridWritesAPresetIntoItsSlotAndEditsSerialAndCalcParameters()
+        {
+            string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "DevicePagesTests");
+            System.IO.Directory.CreateDirectory(dir);
+            DsppSchmeArea sch = DeviceSetup.DsppScheme();
+            DsppParaArea para = DeviceSetup.DsppPreset(sch);
+            para.name3 = "GRID";
+            para.modePara.mixerNM.mixer[0].mute = 0;
+            para.UpDataToArry();
+            string paraFile = System.IO.Path.Combine(dir, "GRID.preset");
+            System.IO.File.WriteAllBytes(paraFile, para.arry);
+            bool factory = PublicVar.FactoryMode;
+            PublicVar.FactoryMode = true;
+            try
+            {
+                using (DeviceSetup s = new DeviceSetup(DeviceSetup.Dspp()))
+                {
+                    ProductDspp prod = s.Scan<ProductDspp>();
+                    FormDSP win = s.Open(prod);
+                    FormInformationGrid grid = s.OnUi(() => Page<FormInformationGrid>(win));
+                    DataGridView rows = (DataGridView)Field(grid, "dataGridView");
+                    // Preset 2's import: the file goes into the device's slot 2, which then runs.
+                    s.Main.BeginInvoke(new Action(() => Raise(rows, "OnCellContentClick", new DataGridViewCellEventArgs(3, 7 + 1))));
+                    s.FileDialog(paraFile);
+                    Assert.True(DeviceSetup.WaitFor(() => s.Device.Read(PackDspp.AddrPara_ + 0x5000, DsppParaArea.Size).SequenceEqual(para.arry)));
+                    Assert.True(DeviceSetup.WaitFor(() => prod.state.preset == 1 && prod.paraArea.name3 == "GRID"));
+                    // The serial and the calibration block are edited on the product.
+                    s.OnUi(() => ((NumericUpDown)Field(grid, "numSn")).Value = 4242);
+                    Assert.Equal(4242u, prod.sn);
+                    Assert.EndsWith("|4242", s.OnUi(() => (string)rows.Rows[2].Cells[2].Value));
+                    s.OnUi(() => Raise(rows, "OnCellContentClick", new DataGridViewCellEventArgs(3, 4)));
+                    FormCalcEdit calc = s.OnUi(() => Application.OpenForms.OfType<FormCalcEdit>().First());
+                    s.OnUi(() =>
+                    {
+                        DataGridView cells = Find<DataGridView>(calc).First();
+                        DataGridViewRow row = cells.Rows.Cast<DataGridViewRow>().First(r => (string)r.Cells[0].Value == "gain");
+                        row.Cells[1].Value = "1.5";
+                        Raise(cells, "OnCellEndEdit", new DataGridViewCellEventArgs(1, row.Index));
+                        calc.Close();
+                    });
+                    Assert.Equal(1.5f, prod.calcPara.gain);
+                }
+            }
+            finally
+            {
+                PublicVar.FactoryMode = factory;
+                System.IO.Directory.Delete(dir, true);
+            }
+        }
     }
 }

@@ -16,12 +16,13 @@ namespace AudioManage.Tests
     /// How a test gets a device to edit, as the program gets it: the main window on its own UI
     /// thread, a device stand-in on 127.0.0.1 and a loopback adapter that scans it (the scan sees
     /// the device, MainForm adds its tile and reads it with PROD_INIT), or a virtual device made
-    /// as the menu makes one. Open then opens the device window as a double-click on the tile
-    /// does. A stand-in device only holds its identity, so Dspp, Dspd and Dspt below also put a
-    /// scheme and preset 0 into its store: the images are built by the program's own area classes
-    /// (a function list naming the input and output cells, serialised by UpDataToArry), with the
-    /// device state the read needs (status with the preset count, additional parameters, the
-    /// edit cache holding the running preset).
+    /// as the menu makes one from the preset store (Store). Open then opens the device window as a
+    /// double-click on the tile does. A stand-in device only holds its identity, so Dspp and Dspd
+    /// below also put a scheme and preset 0 into its store, and DsptRows makes the store rows of
+    /// an offline DSP-T: the images are built by the program's own area classes (a function list
+    /// naming the input and output cells, serialised by UpDataToArry), with the device state the
+    /// read needs (status with the preset count, additional parameters, the edit cache holding
+    /// the running preset).
     /// </summary>
     public sealed class DeviceSetup : IDisposable
     {
@@ -120,6 +121,7 @@ namespace AudioManage.Tests
             {
                 WindowsFormsDSP.SQLite.PresetFiles.Check(AppDomain.CurrentDomain.BaseDirectory, "AudioManage.db");
                 PresetFiles.Check(AppDomain.CurrentDomain.BaseDirectory, "AudioManage.db");
+                Directory.Delete(storeDir, true);
             }
             if (!xmlThere)
             {

@@ -64,6 +64,21 @@ namespace AudioManage.Tests
         }
 
         /// <summary>
+        /// Picks a preset in the device window and presses Load or Store once the user can: the
+        /// window is hidden while the product still works.
+        /// </summary>
+        private static void Preset(DeviceSetup s, FormDSP win, string button, int preset)
+        {
+            Button b = s.OnUi(() => (Button)Field(win, button));
+            Assert.True(DeviceSetup.WaitFor(() => s.OnUi(() => b.CanSelect)));
+            s.OnUi(() =>
+            {
+                ((ComboBox)Field(win, "cbPreset")).SelectedIndex = preset;
+                b.PerformClick();
+            });
+        }
+
+        /// <summary>
         /// Raises a control's own event handler as the user's click, key or mouse does.
         /// </summary>
         private static void Raise(Control c, string on, EventArgs e)
@@ -167,8 +182,7 @@ namespace AudioManage.Tests
         private static void ManagerImport(DeviceSetup s, FormPresetManger manager, int row, string file)
         {
             DataGridView grid = (DataGridView)Field(manager, "dataGridView");
-            s.Main.BeginInvoke(new Action(() => Raise(grid, "OnCellClick", new DataGridViewCellEventArgs(5, row))));
-            s.FileDialog(file);
+            s.FileDialog(() => Raise(grid, "OnCellClick", new DataGridViewCellEventArgs(5, row)), file);
         }
 
         #endregion
@@ -433,11 +447,7 @@ namespace AudioManage.Tests
                 });
                 Assert.True(prod.paraArea.locked.Route);
                 // Stored as preset 2: the device's slot 2 holds them.
-                s.OnUi(() =>
-                {
-                    ((ComboBox)Field(win, "cbPreset")).SelectedIndex = 1;
-                    ((Button)Field(win, "btnStore")).PerformClick();
-                });
+                Preset(s, win, "btnStore", 1);
                 Assert.Contains("2", s.Answer(DialogResult.OK));
                 DsppParaArea stored = new DsppParaArea();
                 Assert.True(DeviceSetup.WaitFor(() =>
@@ -451,11 +461,7 @@ namespace AudioManage.Tests
                 Assert.Equal(new[] { 0, 1 }, stored.Link.GetGroup(DestGrop.OutMid, 1));
                 Assert.True(stored.locked.Route);
                 // Loading preset 1 calls it on the device and reads it back.
-                s.OnUi(() =>
-                {
-                    ((ComboBox)Field(win, "cbPreset")).SelectedIndex = 0;
-                    ((Button)Field(win, "btnLoad")).PerformClick();
-                });
+                Preset(s, win, "btnLoad", 0);
                 Assert.Contains("1", s.Answer(DialogResult.OK));
                 Assert.True(DeviceSetup.WaitFor(() => s.Device.Read(PackDspp.AddrCall_, 2).SequenceEqual(new byte[] { 0, 0 }) && prod.IsInited));
                 Assert.True(DeviceSetup.WaitFor(() => !prod.paraArea.locked.Route && prod.Link.GetGroup(DestGrop.OutMid, 0).Length == 1));
@@ -746,10 +752,12 @@ namespace AudioManage.Tests
                     FormInformationGrid grid = s.OnUi(() => Page<FormInformationGrid>(win));
                     DataGridView rows = (DataGridView)Field(grid, "dataGridView");
                     // Preset 2's import: the file goes into the device's slot 2, which then runs.
-                    s.Main.BeginInvoke(new Action(() => Raise(rows, "OnCellContentClick", new DataGridViewCellEventArgs(3, 7 + 1))));
-                    s.FileDialog(paraFile);
+                    s.FileDialog(() => Raise(rows, "OnCellContentClick", new DataGridViewCellEventArgs(3, 7 + 1)), paraFile);
                     Assert.True(DeviceSetup.WaitFor(() => s.Device.Read(PackDspp.AddrPara_ + 0x5000, DsppParaArea.Size).SequenceEqual(para.arry)));
                     Assert.True(DeviceSetup.WaitFor(() => prod.state.preset == 1 && prod.paraArea.name3 == "GRID"));
+                    // The import's end refreshes the grid (posted to the window) before the edit.
+                    Assert.True(DeviceSetup.WaitFor(() => !((System.Threading.Thread)Field(prod, "thread")).IsAlive));
+                    s.OnUi(() => { });
                     // The serial and the calibration block are edited on the product.
                     s.OnUi(() => ((NumericUpDown)Field(grid, "numSn")).Value = 4242);
                     Assert.Equal(4242u, prod.sn);

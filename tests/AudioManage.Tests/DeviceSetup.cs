@@ -483,11 +483,14 @@ namespace AudioManage.Tests
         }
 
         /// <summary>
-        /// Waits for a file dialog and types path into it, as the user picks a file.
+        /// Runs open on the UI thread, waits for the file dialog it opens in the folder of path
+        /// and types path into it, as the user picks a file.
         /// </summary>
-        public void FileDialog(string path)
+        public void FileDialog(Action open, string path)
         {
             Form dialog = null;
+            Modals.LastFolder(path);
+            Main.BeginInvoke(open);
             Assert(WaitFor(() => (dialog = OnUi(() => Application.OpenForms.Cast<Form>()
                 .FirstOrDefault(f => f.Visible && f.GetType().FullName.Contains("CommonDialog")))) != null), "no file dialog");
             // The dialog is answered once it has listed its folder, as a user would.

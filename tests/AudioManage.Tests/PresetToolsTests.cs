@@ -38,14 +38,25 @@ namespace AudioManage.Tests
         public Modals(params string[] paths)
         {
             foreach (string path in paths) files.Enqueue(path);
-            Type config = typeof(Form).Assembly.GetType("System.Windows.Forms.MWFConfig");
-            if (config != null && paths.Length != 0 && paths[0] != null)
+            if (paths.Length != 0 && paths[0] != null)
             {
-                config.GetMethod("SetValue", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
-                    .Invoke(null, new object[] { "FileDialog", "LastFolder", Path.GetDirectoryName(paths[0]) });
+                LastFolder(paths[0]);
             }
             timer.Tick += Tick;
             timer.Start();
+        }
+
+        /// <summary>
+        /// Points Mono's file dialog at the folder of path, which exists, before it opens.
+        /// </summary>
+        internal static void LastFolder(string path)
+        {
+            Type config = typeof(Form).Assembly.GetType("System.Windows.Forms.MWFConfig");
+            if (config != null)
+            {
+                config.GetMethod("SetValue", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
+                    .Invoke(null, new object[] { "FileDialog", "LastFolder", Path.GetDirectoryName(path) });
+            }
         }
 
         private void Tick(object sender, EventArgs e)

@@ -686,6 +686,28 @@ namespace AudioManage.Tests
         }
 
         [Fact]
+        public void DsptEnvironmentPageEditsTheOfflineDevice()
+        {
+            using (DeviceSetup s = new DeviceSetup())
+            {
+                s.Store(DeviceSetup.DsptRows("DSPT 2IN-4OUT 2024.05.21", 2));
+                ProductDspt prod = Assert.IsType<ProductDspt>(s.Virtual(DspClass.DSPT));
+                FormDSP win = s.Open(prod);
+                FormPEQIntEnv page = s.OnUi(() =>
+                {
+                    Find<TabControl>(win).First().SelectedIndex = 0;
+                    Find<ButtonMode>(win).Last(b => b.Func == ButtonFuncCode.IntEnv).PerformClick();
+                    return Page<FormPEQIntEnv>(win);
+                });
+                EnvPara para = (EnvPara)Field(page, "chanPara");
+                Assert.Same(para, prod.paraArea.modePara.IntEnvPart[1]);
+                s.OnUi(() => Type((PanelBtnUion)Field(page, "panelAv__"), "-5"));
+                Assert.Equal(-5f, para.gain.gain);
+                Assert.Null(prod.io);
+            }
+        }
+
+        [Fact]
         public void MixerGainStopsAtItsLimits()
         {
             using (DeviceSetup s = new DeviceSetup(DeviceSetup.Dspp()))

@@ -686,24 +686,25 @@ namespace AudioManage.Tests
         }
 
         [Fact]
-        public void DsptEnvironmentPageEditsTheOfflineDevice()
+        public void DsptEnvironmentPageEditsTheScannedDevice()
         {
-            using (DeviceSetup s = new DeviceSetup())
+            using (DeviceSetup s = new DeviceSetup(DeviceSetup.Dspt()))
             {
-                s.Store(DeviceSetup.DsptRows("DSPT 2IN-4OUT 2024.05.21", 2));
-                ProductDspt prod = Assert.IsType<ProductDspt>(s.Virtual(DspClass.DSPT));
+                ProductDspt prod = s.Scan<ProductDspt>();
                 FormDSP win = s.Open(prod);
                 FormPEQIntEnv page = s.OnUi(() =>
                 {
-                    Find<TabControl>(win).First().SelectedIndex = 0;
-                    Find<ButtonMode>(win).Last(b => b.Func == ButtonFuncCode.IntEnv).PerformClick();
+                    Jump(win, ButtonFuncCode.IntEnv, 2);
                     return Page<FormPEQIntEnv>(win);
                 });
                 EnvPara para = (EnvPara)Field(page, "chanPara");
                 Assert.Same(para, prod.paraArea.modePara.IntEnvPart[1]);
                 s.OnUi(() => Type((PanelBtnUion)Field(page, "panelAv__"), "-5"));
                 Assert.Equal(-5f, para.gain.gain);
-                Assert.Null(prod.io);
+                // The gain of input 2 in the environment cell of the device's function space.
+                uint addr = PackDspt.AddrFuncs + (1u << 20) + ((uint)DestGrop.IntEnv << 16) + ((uint)DestFunc.Gain << 12);
+                byte[] gain = para.gain.GetBytes();
+                Assert.True(DeviceSetup.WaitFor(() => s.Device.Read(addr, gain.Length).SequenceEqual(gain)));
             }
         }
 

@@ -17,8 +17,8 @@ namespace AudioManage.Tests
     /// thread, a device stand-in on 127.0.0.1 and a loopback adapter that scans it (the scan sees
     /// the device, MainForm adds its tile and reads it with PROD_INIT), or a virtual device made
     /// as the menu makes one from the preset store (Store). Open then opens the device window as a
-    /// double-click on the tile does. A stand-in device only holds its identity, so Dspp and Dspd
-    /// below also put a scheme and preset 0 into its store, and DsptRows makes the store rows of
+    /// double-click on the tile does. A stand-in device only holds its identity, so Dspp, Dspd and
+    /// Dspt below also put a scheme and preset 0 into its store, and DsptRows makes the store rows of
     /// an offline DSP-T: the images are built by the program's own area classes (a function list
     /// naming the input and output cells, serialised by UpDataToArry), with the device state the
     /// read needs (status with the preset count, additional parameters, the edit cache holding
@@ -235,6 +235,37 @@ namespace AudioManage.Tests
                 new KeyValuePair<string, byte[]>(name + ".preset", para.arry),
                 new KeyValuePair<string, byte[]>(name + ".envr", envr.arry)
             };
+        }
+
+        /// <summary>
+        /// A DSP-T DigiMod3004 holding the 2-input design of DsptRows where PackDspt reads it:
+        /// the scheme, preset 0 (the running one, its body in the edit cache, slot
+        /// can_use_para_num + 1, from offset 0) and the environment in slot 0 and in the running
+        /// slot can_use_envr_num + 1; two presets and two environments usable.
+        /// </summary>
+        public static Stubs.Device Dspt()
+        {
+            uint sn = NewSn();
+            Stubs.Device device = new Stubs.Device("Dspt", 2, "DSPT DigiMod3004", "|DSPT|DigiMod3004PFC4 DSP-T|" + sn, sn,
+                "1.0.0|0123456789ABCDEF2468ABCD|||HAL version: 1.1.3.0|20200717 19:00:00|target: ARM-F413");
+            KeyValuePair<string, byte[]>[] rows = DsptRows("DSPT 2IN-4OUT", 2);
+            byte[] para = rows[1].Value;
+            byte[] envr = rows[2].Value;
+            StateDspt state = new StateDspt();
+            state.preset = 0;
+            state.can_use_para_num = 2;
+            state.can_use_envr_num = 2;
+            state.envrno = 0;
+            Write(device, PackDspt.AddrSchme, rows[0].Value);
+            Write(device, PackDspt.AddrPara_, para);
+            Write(device, PackDspt.AddrPara_ + (uint)DsptParaArea.Size * (state.can_use_para_num + 1u), para.Skip(DsppParaTable.para.addres).ToArray());
+            Write(device, PackDspt.AddrEnvr_, envr);
+            Write(device, PackDspt.AddrEnvr_ + (uint)DsptEnvrArea.Size * (state.can_use_envr_num + 1u), envr);
+            Write(device, PackDspBase.AddrStatus, Converter.StructToBytes(state));
+            AdditionalParameters additional = new AdditionalParameters();
+            additional.UpDataToArry();
+            Write(device, PackDspt.AddrAddit, additional.array);
+            return device;
         }
 
         /// <summary>

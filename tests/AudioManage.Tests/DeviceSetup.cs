@@ -524,8 +524,7 @@ namespace AudioManage.Tests
             Main.BeginInvoke(open);
             Assert(WaitFor(() => (dialog = OnUi(() => Application.OpenForms.Cast<Form>()
                 .FirstOrDefault(f => f.Visible && f.GetType().FullName.Contains("CommonDialog")))) != null), "no file dialog");
-            // The dialog is answered once it has listed its folder, as a user would.
-            Thread.Sleep(1000);
+            Assert(WaitFor(() => OnUi(() => Modals.Listed(dialog))), "the file dialog lists its folder");
             Main.BeginInvoke(new Action(() =>
             {
                 dialog.Controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;

@@ -47,6 +47,18 @@ namespace AudioManage.Tests
         }
 
         /// <summary>
+        /// A file dialog is answered once it has listed its folder, as a user would: Mono's can
+        /// hang when it closes while the thread that lists the folder still runs.
+        /// </summary>
+        internal static bool Listed(Form dialog)
+        {
+            Control view = dialog.Controls.Cast<Control>().FirstOrDefault(c => c.GetType().Name == "MWFFileView");
+            object vfs = view?.GetType().GetField("vfs", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view);
+            Thread worker = (Thread)vfs?.GetType().GetField("worker", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(vfs);
+            return worker == null || !worker.IsAlive;
+        }
+
+        /// <summary>
         /// Points Mono's file dialog at the folder of path, which exists, before it opens.
         /// </summary>
         internal static void LastFolder(string path)
@@ -64,8 +76,9 @@ namespace AudioManage.Tests
             foreach (Form form in Application.OpenForms.Cast<Form>().ToArray())
             {
                 if (!form.Modal || !form.Visible || seen.Contains(form)) continue;
-                seen.Add(form);
                 string kind = form.GetType().FullName;
+                if (kind.Contains("CommonDialog") && !Listed(form)) continue;
+                seen.Add(form);
                 if (kind.Contains("CommonDialog"))
                 {
                     string path = files.Count == 0 ? null : files.Dequeue();

@@ -109,7 +109,20 @@ namespace AudioManage.Tests
             {
                 WaitFor(() => (PublicVar.devices.FindPack(prod.io, prod as ProductDspBase)?.Count ?? 0) == 0, 10000);
             }
-            ui.Join(10000);
+            // A window that stays open would keep its UI thread reading the display, which the
+            // next test's windows share: its loop is ended.
+            if (!ui.Join(10000))
+            {
+                try
+                {
+                    Main.BeginInvoke(new Action(Application.ExitThread));
+                }
+                catch (Exception)
+                {
+                    // The window's handle is gone.
+                }
+                ui.Join(10000);
+            }
             if (loop != null)
             {
                 loop.Stop();
@@ -527,7 +540,10 @@ namespace AudioManage.Tests
             Assert(WaitFor(() => OnUi(() => Modals.Listed(dialog))), "the file dialog lists its folder");
             Main.BeginInvoke(new Action(() =>
             {
-                dialog.Controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
+                // The dialog is in the file's folder: its name alone is typed, which fits the box
+                // (a longer text scrolls it, and Mono's scroll waits for an X event that another
+                // UI thread of the tests may take).
+                dialog.Controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = Path.GetFileName(path);
                 ((Button)dialog.AcceptButton).PerformClick();
             }));
             Assert(WaitFor(() => OnUi(() => !Application.OpenForms.Cast<Form>().Contains(dialog))), "the file dialog stays");

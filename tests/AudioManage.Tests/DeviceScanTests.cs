@@ -40,20 +40,6 @@ namespace AudioManage.Tests
             }
         }
 
-        static bool Until(Func<bool> done, int ms = 5000)
-        {
-            DateTime end = DateTime.Now.AddMilliseconds(ms);
-            while (!done())
-            {
-                if (DateTime.Now > end)
-                {
-                    return false;
-                }
-                Thread.Sleep(20);
-            }
-            return true;
-        }
-
         /// <summary>
         /// Other stand-ins on this machine may hold 8002/21536 for a while: wait for them.
         /// </summary>
@@ -105,7 +91,7 @@ namespace AudioManage.Tests
                     return found.FindAll(a => sns.Contains(a.sn));
                 }
             };
-            Until(() => sns.All(sn => mine().Exists(a => a.sn == sn)));
+            DeviceSetup.WaitFor(() => sns.All(sn => mine().Exists(a => a.sn == sn)), 5000);
             // Late answers (a second port, a second adapter) would come within the scan's wait.
             Thread.Sleep(1500);
             return mine();
@@ -184,13 +170,13 @@ namespace AudioManage.Tests
                 grid.Rows[2].Cells[1].Value = sn2.ToString();
                 Click(setting, "btnApply_Click", null);
 
-                Assert.True(Until(() => BitConverter.ToUInt32(device.Read(Device.AddrSerial, 16), 5) == sn2));
-                Assert.True(Until(() => Encoding.ASCII.GetString(device.Read(PackDspd.AddrAlias, 5)) == "Stage"));
+                Assert.True(DeviceSetup.WaitFor(() => BitConverter.ToUInt32(device.Read(Device.AddrSerial, 16), 5) == sn2, 5000));
+                Assert.True(DeviceSetup.WaitFor(() => Encoding.ASCII.GetString(device.Read(PackDspd.AddrAlias, 5)) == "Stage", 5000));
                 Assert.Equal("Stage", prod.Alias);
                 Assert.Equal(prod.Ident1, Encoding.ASCII.GetString(device.Read(Device.AddrIdent1, 50)).TrimEnd('\0'));
 
                 ((ProductInterface)prod).Identify();
-                Assert.True(Until(() => log.ToString().Contains($"W 0x{PackDspd.AddrIdify:X8} 2")));
+                Assert.True(DeviceSetup.WaitFor(() => log.ToString().Contains($"W 0x{PackDspd.AddrIdify:X8} 2"), 5000));
             }
             finally
             {
@@ -212,7 +198,7 @@ namespace AudioManage.Tests
                 device.Write(PackDspBase.AddrMute__, new byte[] { 1 });
                 // The read the device window makes every second.
                 List<Pack> status = PackDspd.NewPackStatus(ref dspd);
-                Assert.True(Until(() => status[0].Status == PackStatus.EndResponse));
+                Assert.True(DeviceSetup.WaitFor(() => status[0].Status == PackStatus.EndResponse, 5000));
 
                 ProductDspBase dsp = dspd;
                 using FormInfo info = new FormInfo(ref dsp);
@@ -222,7 +208,7 @@ namespace AudioManage.Tests
                 Assert.Equal("12.3V", Field<List<Student2>>(info, "chs2")[1].Text1);
 
                 Click(info, "buttonStandby_Click", standby);
-                Assert.True(Until(() => device.Read(PackDspBase.AddrMute__, 1)[0] == 0));
+                Assert.True(DeviceSetup.WaitFor(() => device.Read(PackDspBase.AddrMute__, 1)[0] == 0, 5000));
             }
             finally
             {
@@ -245,7 +231,7 @@ namespace AudioManage.Tests
                 standIn.Stop();
             }
             List<Pack> status = PackDspd.NewPackStatus(ref dspd);
-            Assert.True(Until(() => status[0].Status == PackStatus.EndResponse));
+            Assert.True(DeviceSetup.WaitFor(() => status[0].Status == PackStatus.EndResponse, 5000));
             Assert.Equal(PackError.ErrorNoRes, status[0].Error);
             Assert.True(dspd.Leave);
         }

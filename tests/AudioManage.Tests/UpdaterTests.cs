@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
@@ -92,9 +93,9 @@ namespace AudioManage.Tests
             public override void Post(SendOrPostCallback d, object state) => owner.BeginInvoke(d, state);
         }
 
-        FormUpdate Open(string version)
+        FormUpdate Open(string version, string oper = "Manual")
         {
-            form = new FormUpdate(new[] { "Manual", "AppX", "AudioManageX", version });
+            form = new FormUpdate(new[] { oper, "AppX", "AudioManageX", version });
             SynchronizationContext.SetSynchronizationContext(new FormContext(form));
             form.Show();
             return form;
@@ -135,6 +136,17 @@ namespace AudioManage.Tests
             Assert.Equal("发现新版本 1.0.1.0", Text(f, "label1"));
             Assert.Equal("Ver 1.0.1.0\nnew export\n", Text(f, "label2"));
             Assert.Equal("下载文件", Text(f, "buttonNext"));
+        }
+
+        [Fact]
+        public void AutoShowsTheNewerVersionWhenThePointerEntersTheWindow()
+        {
+            var f = Open("1.0.0.0", "Auto");
+            // Mono's own 0x401, its mouse-enter message, carries the pointer position as lParam
+            var enter = Message.Create(f.Handle, 0x401, IntPtr.Zero, (IntPtr)((300 << 16) | 200));
+            typeof(FormUpdate).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(f, new object[] { enter });
+            Until(() => Text(f, "label1") != "检查更新...");
+            Assert.Equal("发现新版本 1.0.1.0", Text(f, "label1"));
         }
 
         [Fact]

@@ -106,8 +106,8 @@ namespace AudioManageUpdate
                     MessageBox.Show(Encoding.UTF8.GetString(data));
                     break;
                 case 0x401:
-                    // Mono's WinForms uses 0x401 itself (lParam 0): it goes on to the base.
-                    if (m.LParam == IntPtr.Zero) goto default;
+                    // Mono's WinForms uses 0x401 itself (its mouse-enter message, lParam the pointer position): under Mono it goes on to the base.
+                    if (Type.GetType("Mono.Runtime") != null) goto default;
                     MessageUser.CopyDataStruct cpst = (MessageUser.CopyDataStruct)m.GetLParam(typeof(MessageUser.CopyDataStruct));
                     int str_len = cpst.cbData;
                     break;

@@ -348,8 +348,9 @@ namespace WindowsFormsDSP
             float[] frefArry = {32, 50, 80, 125, 200, 320, 500, 800 };
             for (int chan = 0; chan < 4; chan++)
             {
-                // CountFt must not exceed 8, or frefArry[fid] is out of range.
-                for (int fid = 0; fid < chanPara[chan].CountFt; fid++)
+                // Only the filters that frefArry has a frequency for are set; the rest of a longer
+                // channel (CountFt 10 in a DSP-X design) keeps its values.
+                for (int fid = 0; fid < Math.Min(chanPara[chan].CountFt, frefArry.Length); fid++)
                 {
                     var filter = chanPara[chan].FtArry[fid];
                     // Channel n enables filters n and n+4 at +6 dB. For example, channel 0 gets 32

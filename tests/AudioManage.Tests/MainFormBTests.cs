@@ -123,8 +123,9 @@ namespace AudioManage.Tests
 
         /// <summary>
         /// A 4-output DSP-X scheme and its parameter set, written as FormPresetDspx exports them
-        /// (base.schme, base.preset): the scheme's function list as an ADSP design gives it, the
-        /// parameter area laid out from it and tied to the scheme by its CRC.
+        /// (base.schme, base.preset): the scheme's function list as an ADSP design gives it (10 PEQ
+        /// filters a channel, as in the README's design DSP-X 4IN-4OUT.xml), the parameter area
+        /// laid out from it and tied to the scheme by its CRC.
         /// </summary>
         static string MakeDspx(string dir)
         {
@@ -135,11 +136,11 @@ namespace AudioManage.Tests
             {
                 schme.funcList.list.Add(new FuncRecord(FuncName.OutPreGain, ch, addr++));
                 schme.funcList.list.Add(new FuncRecord(FuncName.OutPreDelay, ch, addr++, 4800));
-                schme.funcList.list.Add(new FuncRecord(FuncName.OutPrePEQ, ch, addr++, 8));
+                schme.funcList.list.Add(new FuncRecord(FuncName.OutPrePEQ, ch, addr++, 10));
                 schme.funcList.list.Add(new FuncRecord(FuncName.OutPreFIR, ch, addr++, 512));
                 schme.funcList.list.Add(new FuncRecord(FuncName.OutputGain, ch, addr++));
                 schme.funcList.list.Add(new FuncRecord(FuncName.OutputDelay, ch, addr++, 4800));
-                schme.funcList.list.Add(new FuncRecord(FuncName.OutputPEQ, ch, addr++, 8));
+                schme.funcList.list.Add(new FuncRecord(FuncName.OutputPEQ, ch, addr++, 10));
                 schme.funcList.list.Add(new FuncRecord(FuncName.OutputPEQCut, ch, addr++, 2));
             }
             schme.SetIdent();

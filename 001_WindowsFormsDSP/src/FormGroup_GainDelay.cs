@@ -566,6 +566,7 @@ namespace WindowsFormsDSP
         if ((double) this.chanPara.gain.gain == (double) val)
           return;
         this.chanPara.gain.gain = val;
+        this.group.UpdataGain(DestGrop.OutPre, 0, 0, GainOp.OpGain_);
         if (es != EventSource.First_)
           this.TextBoxGain_.Value = val;
         if (es == EventSource.Second)
@@ -586,6 +587,7 @@ namespace WindowsFormsDSP
         if ((double) this.chanPara.gain.delay == (double) val)
           return;
         this.chanPara.gain.delay = val;
+        this.group.UpdataGain(DestGrop.OutPre, 0, 0, GainOp.OpDelay);
         if (es != EventSource.First_)
           this.TextBoxDelay.Value = val;
         if (es == EventSource.Second)

@@ -434,27 +434,37 @@ namespace AudioManage.Tests
         /// <summary>The centre of channel box chan (0-3) on a tile, as DrawEntity places them.</summary>
         static Point ChanBox(DeviceEntity tile, int chan) => new Point(tile.Rect.X + 6 + 28 * chan + 10, tile.Rect.Bottom - 10);
 
+        /// <summary>
+        /// Two amps and a group that joins channels 1 and 2 of the first and 1 and 3 of the second,
+        /// opened in Tuning.
+        /// </summary>
+        static FormDSPX Grouped(MainFormB main, out ProductDspx a, out ProductDspx b, out GroupPre_and_Out group)
+        {
+            PictureBoxWorkB work = Work(main);
+            a = AddAmp(main);
+            b = AddAmp(main);
+            Click(Get<Control>(main, "toolAddGrp"));
+            DeviceEntity[] tiles = work.ListBtn.ToArray();
+            group = Assert.IsType<GroupPre_and_Out>(tiles[2].Target);
+            Press(work, new Point(tiles[2].Rect.X + 60, tiles[2].Rect.Y + 5));
+            Press(work, ChanBox(tiles[0], 0));
+            Press(work, ChanBox(tiles[0], 1));
+            Press(work, ChanBox(tiles[1], 0));
+            Press(work, ChanBox(tiles[1], 2));
+            Assert.Equal(new uint[] { 3, 5 }, group.link.Select(l => l.chanFlag));
+
+            Click(Get<Control>(main, "toolTuning"));
+            Press(work, new Point(tiles[2].Rect.X + 60, tiles[2].Rect.Y + 5));
+            return Get<FormDSPX>(main, "form");
+        }
+
         [Fact]
         public void AGroupEqEditReachesEachJoinedChannelOfEachMember()
         {
             PublicVar.Path_Dspx__ = MakeDspx(Path.Combine(scratch, "group"));
             WithMain(main =>
             {
-                PictureBoxWorkB work = Work(main);
-                ProductDspx a = AddAmp(main);
-                ProductDspx b = AddAmp(main);
-                Click(Get<Control>(main, "toolAddGrp"));
-                DeviceEntity[] tiles = work.ListBtn.ToArray();
-                var group = Assert.IsType<GroupPre_and_Out>(tiles[2].Target);
-                Press(work, new Point(tiles[2].Rect.X + 60, tiles[2].Rect.Y + 5));
-                Press(work, ChanBox(tiles[0], 0));
-                Press(work, ChanBox(tiles[1], 0));
-                Press(work, ChanBox(tiles[1], 2));
-                Assert.Equal(new uint[] { 1, 5 }, group.link.Select(l => l.chanFlag));
-
-                Click(Get<Control>(main, "toolTuning"));
-                Press(work, new Point(tiles[2].Rect.X + 60, tiles[2].Rect.Y + 5));
-                FormDSPX dspx = Get<FormDSPX>(main, "form");
+                FormDSPX dspx = Grouped(main, out ProductDspx a, out ProductDspx b, out GroupPre_and_Out group);
                 Click(Get<List<PanelBtn>>(dspx, "buttons")[1]);
                 var morphing = Assert.IsType<FormGroup_Morphing>(Get<Form[]>(dspx, "pages")[1]);
                 DataGridView contour = Get<DataGridView>(morphing, "dgvFilter");
@@ -475,6 +485,21 @@ namespace AudioManage.Tests
                 Assert.Equal(6f, b.paraArea.modePara.OutPrePart[0].FtArry[0].gain);
                 Assert.Equal(6f, b.paraArea.modePara.OutPrePart[2].FtArry[0].gain);
                 Assert.Equal(0f, b.paraArea.modePara.OutPrePart[1].FtArry[0].gain);
+            });
+        }
+
+        [Fact]
+        public void AGroupGainEditReachesTheJoinedChannelsOnly()
+        {
+            PublicVar.Path_Dspx__ = MakeDspx(Path.Combine(scratch, "groupgain"));
+            WithMain(main =>
+            {
+                FormDSPX dspx = Grouped(main, out ProductDspx a, out ProductDspx b, out GroupPre_and_Out group);
+                var page = Assert.IsType<FormGroup_GainDelay>(Get<Form[]>(dspx, "pages")[0]);
+                Type(Get<TextBoxX>(page, "TextBoxGain_"), "-4");
+                Assert.Equal(-4f, group.prePara.gain.gain);
+                Assert.Equal(new[] { -4f, -4f, 0f, 0f, -4f, 0f, -4f, 0f },
+                    new[] { a, b }.SelectMany(amp => amp.paraArea.modePara.OutPrePart.Select(p => p.gain.gain)));
             });
         }
     }

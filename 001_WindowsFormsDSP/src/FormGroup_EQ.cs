@@ -235,9 +235,10 @@ namespace WindowsFormsDSP
                 TimeIndex = t;
                 Filter f = chanPara.FtArry[t];
                 f.Reset();
-                f.f0 = org_Freq[t];
+                if (t < org_Freq.Length) f.f0 = org_Freq[t];
                 // Every IIR band resets to the same Q together with its own frequency from
-                // org_Freq.
+                // org_Freq; a band past its eight entries (CountFt 10 in a DSP-X design) keeps
+                // the 1000 Hz of Reset.
                 f.q = 1.732f;            //某某原版的设置，响应均匀；
                 ChangeDelIIR();
                 DspAlgorithm.CalcAB(f, SampleRate);

@@ -485,6 +485,10 @@ namespace AudioManage.Tests
                 Assert.Equal(6f, b.paraArea.modePara.OutPrePart[0].FtArry[0].gain);
                 Assert.Equal(6f, b.paraArea.modePara.OutPrePart[2].FtArry[0].gain);
                 Assert.Equal(0f, b.paraArea.modePara.OutPrePart[1].FtArry[0].gain);
+
+                // Reset (R) runs through all 10 bands of the design and reaches the joined channels
+                Click(Get<PanelBtn>(eq, "btnReset"));
+                Assert.Equal(0f, a.paraArea.modePara.OutPrePart[0].FtArry[0].gain);
             });
         }
 

@@ -1063,19 +1063,21 @@ namespace WindowsFormsDSP
         }
 
         /// <summary>
-        /// Clears the channel bit in the first group that links this device and stops there. Once
-        /// the mask reaches zero, the link itself is removed.
+        /// Clears the channel bit in the group of the selected group's kind that holds it (the
+        /// selected group on an unbind, the other group when the channel moves) and stops there.
+        /// Once the mask reaches zero, the link itself is removed.
         /// </summary>
         private void QuitGroup(DeviceEntity entity, int chan)
         {
             ProductDspBase prod = (ProductDspBase)entity.Target;
+            Type kind = listBtn.Find(a => (a.Target is GroupBass && a.Select)).Target.GetType();
             foreach (DeviceEntity groupentity in listBtn)
             {
                 var group = groupentity.Target as GroupBass;
-                if (group != null)
+                if (group != null && group.GetType() == kind)
                 {
                     LinkDevice linkdevice = group.link.Find(a => (object)a.prod == (object)prod);
-                    if (linkdevice != null)
+                    if (linkdevice != null && (linkdevice.chanFlag & (1u << chan)) != 0)
                     {
                         linkdevice.chanFlag &= ~(1u << chan);
                         if (linkdevice.chanFlag == 0)

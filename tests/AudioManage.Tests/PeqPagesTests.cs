@@ -641,6 +641,48 @@ namespace AudioManage.Tests
         }
 
         /// <summary>
+        /// An input group holding input 1 of device A and two output groups: a click on A's output 1
+        /// with the second output group selected moves it there from the first, a further click
+        /// takes it out of that group; the input group keeps A's input 1 throughout, and the second
+        /// group's next edit reaches B only.
+        /// </summary>
+        [Fact]
+        public void UnbindLeavesTheSelectedGroupOnly()
+        {
+            PeqSetup.RunUi(() =>
+            {
+                using (PeqSetup.Session s = PeqSetup.Scan(PeqSetup.Dspp(3), PeqSetup.Dspp(4)))
+                {
+                    ProductDspp a = (ProductDspp)s.Found[0];
+                    ProductDspp b = (ProductDspp)s.Found[1];
+                    MainForm main = new MainForm();
+                    main.Show();
+                    PictureBoxWork work = PeqSetup.Work(main);
+                    DeviceEntity tileA = PeqSetup.Tile(main, a);
+                    DeviceEntity tileB = PeqSetup.Tile(main, b);
+                    GroupBass[] groups = { new GroupInt(), new GroupOut(), new GroupOut() };
+                    foreach (GroupBass group in groups)
+                    {
+                        PeqSetup.Call(main, "AddGroup", group);
+                        PeqSetup.ClickWork(work, PeqSetup.Middle(work.ListBtn.Last()));
+                        PeqSetup.ClickWork(work, PeqSetup.ChanMark(work, tileA, 0));
+                    }
+                    PeqSetup.ClickWork(work, PeqSetup.ChanMark(work, tileB, 0));
+                    Assert.Equal(new[] { 1, 0, 2 }, groups.Select(g => g.link.Count));
+                    PeqSetup.ClickWork(work, PeqSetup.ChanMark(work, tileA, 0));
+                    Assert.Equal(new ProductDspBase[] { a }, groups[0].link.Select(l => l.prod));
+                    Assert.Equal(new ProductDspBase[] { b }, groups[2].link.Select(l => l.prod));
+
+                    PeqSetup.Call(main, "OpenEntity", work.ListBtn.Last());
+                    PeqSetup.Type(PeqSetup.Ctl<SyveTro.PanelBtnUion>(groups[2].form, "panelAv__"), "-4");
+                    Assert.Equal(-4f, b.paraArea.modePara.OutPutPart[0].gain.gain);
+                    Assert.Equal(0f, a.paraArea.modePara.OutPutPart[0].gain.gain);
+                    main.Dispose();
+                }
+            });
+        }
+
+        /// <summary>
         /// The coefficient words a DSP-D gets for a peaking filter of 1 kHz, Q 1.41, +6 dB at 48
         /// kHz: the cookbook biquad b0 b1 b2 -a1 -a2 (a0 = 1), each as 5.23 fixed point in 28
         /// bits, at the filter's registers (the unit's address plus 5 per filter).

@@ -1044,10 +1044,10 @@ namespace WindowsFormsDSP
                 GroupBass group = temp.Target as GroupBass;
                 if (group != null) 
                 {
-                    // Only the first group linking the device is updated, then the loop stops. A
-                    // link left with no channels is removed from the group.
+                    // Only the first group holding this channel of the device is updated, then the
+                    // loop stops. A link left with no channels is removed from the group.
                     var linkDevice = group.link.Find(a => a.prod == dspx); //把窗口从设备组中退出
-                    if (linkDevice != null)
+                    if (linkDevice != null && (linkDevice.chanFlag & (1u << chan)) != 0)
                     {
                         linkDevice.chanFlag &= ~(1u << chan);
                         if (linkDevice.chanFlag == 0)

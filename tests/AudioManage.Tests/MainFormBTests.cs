@@ -493,6 +493,28 @@ namespace AudioManage.Tests
         }
 
         [Fact]
+        public void UnbindingAChannelTakesItOutOfTheSelectedGroup()
+        {
+            PublicVar.Path_Dspx__ = MakeDspx(Path.Combine(scratch, "unbind"));
+            WithMain(main =>
+            {
+                PictureBoxWorkB work = Work(main);
+                AddAmp(main);
+                Click(Get<Control>(main, "toolAddGrp"));
+                Click(Get<Control>(main, "toolAddGrp"));
+                DeviceEntity[] tiles = work.ListBtn.ToArray();
+                var second = Assert.IsType<GroupPre_and_Out>(tiles[2].Target);
+                Press(work, new Point(tiles[1].Rect.X + 60, tiles[1].Rect.Y + 5));
+                Press(work, ChanBox(tiles[0], 0));
+                Press(work, new Point(tiles[2].Rect.X + 60, tiles[2].Rect.Y + 5));
+                Press(work, ChanBox(tiles[0], 1));
+                Press(work, ChanBox(tiles[0], 1));
+                Assert.Empty(second.link);
+                Assert.Equal(new uint[] { 1 }, ((GroupPre_and_Out)tiles[1].Target).link.Select(l => l.chanFlag));
+            });
+        }
+
+        [Fact]
         public void AGroupGainEditReachesTheJoinedChannelsOnly()
         {
             PublicVar.Path_Dspx__ = MakeDspx(Path.Combine(scratch, "groupgain"));

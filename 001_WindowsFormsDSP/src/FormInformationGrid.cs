@@ -57,9 +57,9 @@ namespace WindowsFormsDSP
 					// Swapping the cell objects changes the row between selectable buttons and
 					// inert text. That is why column 0 becomes "" when disabled, so select-all
 					// leaves it alone.
-					this.dataGridView.Rows[this.linMcu].Cells[0] = new DataGridViewCheckBoxCell();
-					this.dataGridView.Rows[this.linMcu].Cells[3] = new DataGridViewButtonCell();
-					this.dataGridView.Rows[this.linMcu].Cells[4] = new DataGridViewButtonCell();
+					this.SetCell(this.linMcu, 0, new DataGridViewCheckBoxCell());
+					this.SetCell(this.linMcu, 3, new DataGridViewButtonCell());
+					this.SetCell(this.linMcu, 4, new DataGridViewButtonCell());
 					this.dataGridView.Rows[this.linMcu].Cells[1].Value = "MCU";
 					this.dataGridView.Rows[this.linMcu].Cells[3].Value = read_nwrite ? "导出" : "导入";
 					this.dataGridView.Rows[this.linMcu].Cells[4].Value = "复位";
@@ -69,9 +69,9 @@ namespace WindowsFormsDSP
 				}
 				else
 				{
-					this.dataGridView.Rows[this.linMcu].Cells[0] = new DataGridViewTextBoxCell();
-					this.dataGridView.Rows[this.linMcu].Cells[3] = new DataGridViewTextBoxCell();
-					this.dataGridView.Rows[this.linMcu].Cells[4] = new DataGridViewTextBoxCell();
+					this.SetCell(this.linMcu, 0, new DataGridViewTextBoxCell());
+					this.SetCell(this.linMcu, 3, new DataGridViewTextBoxCell());
+					this.SetCell(this.linMcu, 4, new DataGridViewTextBoxCell());
 					this.dataGridView.Rows[this.linMcu].Cells[1].Value = "";
 					this.dataGridView.Rows[this.linMcu].Cells[3].Value = "";
 					this.dataGridView.Rows[this.linMcu].Cells[4].Value = "";
@@ -95,6 +95,21 @@ namespace WindowsFormsDSP
 			this.Location = new Point(0, 0);			
 		}
 
+		/// <summary>
+		/// Puts a new cell in place of a row's cell. Mono's cell collection inserts an assigned
+		/// cell before the old one instead of replacing it, so there the old one is taken out.
+		/// </summary>
+		private void SetCell(int row, int col, DataGridViewCell cell)
+		{
+			DataGridViewCellCollection cells = this.dataGridView.Rows[row].Cells;
+			DataGridViewCell old = cells[col];
+			cells[col] = cell;
+			if (cells.Count > this.dataGridView.Columns.Count)
+			{
+				cells.Remove(old);
+			}
+		}
+
 		public void Set(ProductDspBase product)
 		{
 			this.product = product;
@@ -104,8 +119,8 @@ namespace WindowsFormsDSP
 			this.dataGridView.Rows.Add(5);
 
 			this.dataGridView.Rows[0].Cells[1].Value = "别名";
-			this.dataGridView.Rows[0].Cells[3] = new DataGridViewTextBoxCell();
-			this.dataGridView.Rows[0].Cells[4] = new DataGridViewTextBoxCell();
+			this.SetCell(0, 3, new DataGridViewTextBoxCell());
+			this.SetCell(0, 4, new DataGridViewTextBoxCell());
 			this.dataGridView.Rows[0].Cells[3].ReadOnly = true;
 			this.dataGridView.Rows[0].Cells[4].ReadOnly = true;
 			this.dataGridView.Rows[0].Cells[3].Value = "";
@@ -113,9 +128,9 @@ namespace WindowsFormsDSP
 
 			this.dataGridView.Rows[1].Cells[1].Value = "标识1";
 			this.dataGridView.Rows[1].Cells[2].Value = product.Ident1;
-			this.dataGridView.Rows[1].Cells[0] = new DataGridViewTextBoxCell();
-			this.dataGridView.Rows[1].Cells[3] = new DataGridViewTextBoxCell();
-			this.dataGridView.Rows[1].Cells[4] = new DataGridViewTextBoxCell();
+			this.SetCell(1, 0, new DataGridViewTextBoxCell());
+			this.SetCell(1, 3, new DataGridViewTextBoxCell());
+			this.SetCell(1, 4, new DataGridViewTextBoxCell());
 			this.dataGridView.Rows[1].Cells[0].ReadOnly = true;
 			this.dataGridView.Rows[1].Cells[3].ReadOnly = true;
 			this.dataGridView.Rows[1].Cells[4].ReadOnly = true;
@@ -125,9 +140,9 @@ namespace WindowsFormsDSP
 
 			this.dataGridView.Rows[2].Cells[1].Value = "标识2";
 			this.dataGridView.Rows[2].Cells[2].Value = product.Ident2;
-			this.dataGridView.Rows[2].Cells[0] = new DataGridViewTextBoxCell();
-			this.dataGridView.Rows[2].Cells[3] = new DataGridViewTextBoxCell();
-			this.dataGridView.Rows[2].Cells[4] = new DataGridViewTextBoxCell();
+			this.SetCell(2, 0, new DataGridViewTextBoxCell());
+			this.SetCell(2, 3, new DataGridViewTextBoxCell());
+			this.SetCell(2, 4, new DataGridViewTextBoxCell());
 			this.dataGridView.Rows[2].Cells[0].ReadOnly = true;
 			this.dataGridView.Rows[2].Cells[3].ReadOnly = true;
 			this.dataGridView.Rows[2].Cells[4].ReadOnly = true;
@@ -141,14 +156,14 @@ namespace WindowsFormsDSP
 
 			this.dataGridView.Rows[3].Cells[1].Value = "开关";
 			this.dataGridView.Rows[3].Cells[3].Value = "切换";
-			this.dataGridView.Rows[3].Cells[4] = new DataGridViewTextBoxCell();
+			this.SetCell(3, 4, new DataGridViewTextBoxCell());
 			this.dataGridView.Rows[3].Cells[4].ReadOnly = true;
 			this.dataGridView.Rows[3].Cells[4].Value = "";
 
 			this.dataGridView.Rows[4].Cells[1].Value = "参数";
 			this.dataGridView.Rows[4].Cells[2].Value = "计算参数";
 			this.dataGridView.Rows[4].Cells[3].Value = "编辑";
-			this.dataGridView.Rows[4].Cells[4] = new DataGridViewTextBoxCell();
+			this.SetCell(4, 4, new DataGridViewTextBoxCell());
 			this.dataGridView.Rows[4].Cells[4].ReadOnly = true;
 			this.dataGridView.Rows[4].Cells[4].Value = "";
 			switch (product.DspClass)
@@ -234,10 +249,10 @@ namespace WindowsFormsDSP
 					break;
 
 				case DspClass.CCnD:
-					this.dataGridView.Rows[3].Cells[1] = new DataGridViewTextBoxCell();
-					this.dataGridView.Rows[3].Cells[2] = new DataGridViewTextBoxCell();
-					this.dataGridView.Rows[3].Cells[3] = new DataGridViewTextBoxCell();
-					this.dataGridView.Rows[3].Cells[4] = new DataGridViewTextBoxCell();
+					this.SetCell(3, 1, new DataGridViewTextBoxCell());
+					this.SetCell(3, 2, new DataGridViewTextBoxCell());
+					this.SetCell(3, 3, new DataGridViewTextBoxCell());
+					this.SetCell(3, 4, new DataGridViewTextBoxCell());
 
 					this.dataGridView.Rows[3].Cells[0].ReadOnly = true;
 					this.dataGridView.Rows[3].Cells[1].ReadOnly = true;
@@ -245,10 +260,10 @@ namespace WindowsFormsDSP
 					this.dataGridView.Rows[3].Cells[3].ReadOnly = true;
 					this.dataGridView.Rows[3].Cells[4].ReadOnly = true;
 
-					this.dataGridView.Rows[4].Cells[1] = new DataGridViewTextBoxCell();
-					this.dataGridView.Rows[4].Cells[2] = new DataGridViewTextBoxCell();
-					this.dataGridView.Rows[4].Cells[3] = new DataGridViewTextBoxCell();
-					this.dataGridView.Rows[4].Cells[4] = new DataGridViewTextBoxCell();
+					this.SetCell(4, 1, new DataGridViewTextBoxCell());
+					this.SetCell(4, 2, new DataGridViewTextBoxCell());
+					this.SetCell(4, 3, new DataGridViewTextBoxCell());
+					this.SetCell(4, 4, new DataGridViewTextBoxCell());
 
 					this.dataGridView.Rows[4].Cells[0].ReadOnly = true;
 					this.dataGridView.Rows[4].Cells[1].ReadOnly = true;
@@ -284,14 +299,14 @@ namespace WindowsFormsDSP
 					break;
 			}
 
-			if (this.area != null)
+			if (this.paraName != null)
 			{
-				for (int i = 0; i < this.area.Length && this.linStart + i < this.nums; i++)
+				for (int i = 0; i < this.paraName.Length && this.linStart + i < this.nums; i++)
 				{
 					this.dataGridView.Rows[this.linStart + i].Cells[1].Value = "预设" + (i + 1).ToString();
-					// Falls back to the preset's stored name when the area entry or its file is
-					// null.
-					this.dataGridView.Rows[this.linStart + i].Cells[2].Value = (this.area[i] == null || this.area.Length < i || this.area[i].file == null) ? this.paraName[i] : this.area[i].file;
+					// Falls back to the preset's stored name when the areas (none after a read),
+					// the area entry or its file is null.
+					this.dataGridView.Rows[this.linStart + i].Cells[2].Value = (this.area == null || this.area[i] == null || this.area.Length < i || this.area[i].file == null) ? this.paraName[i] : this.area[i].file;
 					this.dataGridView.Rows[this.linStart + i].Cells[3].Value = read_nwrite ? "导出" : "导入";
 					this.dataGridView.Rows[this.linStart + i].Cells[4].Value = "复位";
 				}

@@ -3,6 +3,7 @@ using SyveTro;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using WindowsFormsDSP.Communication;
 using WindowsFormsDSP.UserMessage;
@@ -883,6 +884,19 @@ namespace WindowsFormsDSP
 
         private void BtnImport_Click(object sender, EventArgs e)
         {
+            if (formGrid != null && tabControl.SelectedTab == formGrid.Parent)
+            {
+                // The factory page's write: GetIdent takes its identity and serial and addresses
+                // the device as the scan does (ID 0), then its ticked rows are written.
+                formGrid.GetIdent();
+                Param param = formGrid.GetRequestIdent();
+                GridRun(param, OpCode.Writ);
+                if (param.requestIdent)
+                {
+                    PageMessage(new P2P(MsgSource.DspMain), MSG_TYPE.M_PRODUCT_IDENT, new OneValueMessage<ProductBase>(product));
+                }
+                return;
+            }
             product.MessageProcess(new P2P(MsgSource.DspMain), MSG_TYPE.IMPORT, new OneValueMessage<int>(Preset));
             UpdataPreset();
         }
@@ -895,6 +909,10 @@ namespace WindowsFormsDSP
         private void BtnRead_Click(object sender, EventArgs e)
         {
             product.MessageProcess(new P2P(MsgSource.DspMain), MSG_TYPE.PROD_INIT, null);
+            if (formGrid != null)
+            {
+                GridRun(formGrid.GetRequestAll(), OpCode.Read);
+            }
         }
 
         private void BtnIdentify_Click(object sender, EventArgs e)
@@ -961,6 +979,92 @@ namespace WindowsFormsDSP
         {
             product.MessageProcess(new P2P(MsgSource.DspMain), MSG_TYPE.IMPORT, new OneValueMessage<int>(no));
             formGrid.Set(product);
+        }
+
+        /// <summary>
+        /// The factory page's ticked identity (Ident1, Ident2, serial, alias), key and calibration
+        /// rows, read from (Read) or written to (Writ) the device by the family's packets. As in
+        /// FormSetting the packs are waited for off the UI thread; a read shows them on the page.
+        /// </summary>
+        private void GridRun(Param param, OpCode op)
+        {
+            List<Pack> list = new List<Pack>();
+            switch (product)
+            {
+                case ProductDspd dspd:
+                    if (param.requestIdent)
+                    {
+                        list.AddRange(op == OpCode.Read ? PackDspd.NewPackReadIdent(ref dspd)
+                            : PackDspd.NewPackWriteIdent1(ref dspd).Concat(PackDspd.NewPackWriteIdent2(ref dspd)).Concat(PackDspd.NewPackWriteSn(ref dspd)).Concat(PackDspd.NewPackAlias1(ref dspd, op)));
+                    }
+                    if (param.requestKey)
+                    {
+                        list.AddRange(PackDspd.NewPackKey(ref dspd, op));
+                    }
+                    if (param.requestCalc)
+                    {
+                        list.AddRange(PackDspd.NewPackCalc(ref dspd, op));
+                    }
+                    break;
+                case ProductDspp dspp:
+                    if (param.requestIdent)
+                    {
+                        list.AddRange(op == OpCode.Read ? PackDspp.NewPackReadIdent(ref dspp)
+                            : PackDspp.NewPackWriteIdent1(ref dspp).Concat(PackDspp.NewPackWriteIdent2(ref dspp)).Concat(PackDspp.NewPackWriteSn(ref dspp)).Concat(PackDspp.NewPackAlias1(ref dspp, op)));
+                    }
+                    if (param.requestKey)
+                    {
+                        list.AddRange(PackDspp.NewPackKey(ref dspp, op));
+                    }
+                    if (param.requestCalc)
+                    {
+                        list.AddRange(PackDspp.NewPackCalc(ref dspp, op));
+                    }
+                    break;
+                case ProductDspt dspt:
+                    if (param.requestIdent)
+                    {
+                        list.AddRange(op == OpCode.Read ? PackDspt.NewPackReadIdent(ref dspt)
+                            : PackDspt.NewPackWriteIdent1(ref dspt).Concat(PackDspt.NewPackWriteIdent2(ref dspt)).Concat(PackDspt.NewPackWriteSn(ref dspt)).Concat(PackDspt.NewPackAlias1(ref dspt, op)));
+                    }
+                    if (param.requestKey)
+                    {
+                        list.AddRange(PackDspt.NewPackKey(ref dspt, op));
+                    }
+                    if (param.requestCalc)
+                    {
+                        list.AddRange(PackDspt.NewPackCalc(ref dspt, op));
+                    }
+                    break;
+            }
+            WaitEnd wait = new WaitEnd();
+            wait.list = list;
+            wait.showMsg = GridDone;
+            // WaitEnd reports the success of a thread named "Fresh" only.
+            System.Threading.Thread thread = new System.Threading.Thread(wait.Wait);
+            thread.Name = op == OpCode.Read ? "Fresh" : "GridWrite";
+            thread.Start();
+        }
+
+        private void GridDone(string msg)
+        {
+            if (IsDisposed || !IsHandleCreated)
+            {
+                return;
+            }
+            if (InvokeRequired)
+            {
+                BeginInvoke(new ShowMsg(GridDone), msg);
+                return;
+            }
+            if (msg == "Fresh is Suc.")
+            {
+                formGrid.Set(product);
+            }
+            else
+            {
+                MessageBoxEx.Show(msg);
+            }
         }
         #endregion
 

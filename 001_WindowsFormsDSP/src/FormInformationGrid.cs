@@ -386,8 +386,9 @@ namespace WindowsFormsDSP
 		public void GetIdent()
 		{
 			this.product.id = 0;
-			// Clears the id and points the address at the limited broadcast address on port 8002.
-			this.product.ip = "255.255.255.255:8002";
+			// Clears the id and points the address at the scan's target (the limited broadcast
+			// address unless the ScanAddress setting names one) on port 8002.
+			this.product.ip = PublicVar.ScanTarget + ":8002";
 			this.product.SnSet((uint)this.numSn.Value);
 			// `EditedFormattedValue` picks up text still being typed in the cell, not only
 			// committed values.

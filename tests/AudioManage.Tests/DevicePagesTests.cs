@@ -753,7 +753,7 @@ namespace AudioManage.Tests
         }
 
         [Fact]
-        public void FactoryGridWritesAPresetIntoItsSlotAndEditsSerialAndCalcParameters()
+        public void FactoryGridWritesAPresetIntoItsSlotAndItsTickedRowsIntoTheDevice()
         {
             string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "DevicePagesTests");
             System.IO.Directory.CreateDirectory(dir);
@@ -774,28 +774,43 @@ namespace AudioManage.Tests
                     FormDSP win = s.Open(prod);
                     FormInformationGrid grid = s.OnUi(() => Page<FormInformationGrid>(win));
                     DataGridView rows = (DataGridView)Field(grid, "dataGridView");
+                    // Labels and names in their own cells, the presets named as the device holds them.
+                    Assert.Equal(new object[] { "标识1", prod.Ident1, "预设1", prod.paraName[0] },
+                        s.OnUi(() => new[] { rows.Rows[1].Cells[1].Value, rows.Rows[1].Cells[2].Value, rows.Rows[7].Cells[1].Value, rows.Rows[7].Cells[2].Value }));
                     // Preset 2's import: the file goes into the device's slot 2, which then runs.
                     s.FileDialog(() => Raise(rows, "OnCellContentClick", new DataGridViewCellEventArgs(3, 7 + 1)), paraFile);
                     Assert.True(DeviceSetup.WaitFor(() => s.Device.Read(PackDspp.AddrPara_ + 0x5000, DsppParaArea.Size).SequenceEqual(para.arry)));
                     Assert.True(DeviceSetup.WaitFor(() => prod.state.preset == 1 && prod.paraArea.name3 == "GRID"));
-                    // The import's end refreshes the grid (posted to the window) before the edit.
+                    // The import's end rebuilds the page (posted to the window) before the edit.
                     Assert.True(DeviceSetup.WaitFor(() => !((System.Threading.Thread)Field(prod, "thread")).IsAlive));
                     s.OnUi(() => { });
-                    // The serial and the calibration block are edited on the product.
+                    // The serial and the calibration (FormCalcEdit) are edited, the identity and
+                    // calibration rows ticked, and Import on the page writes them.
                     s.OnUi(() => ((NumericUpDown)Field(grid, "numSn")).Value = 4242);
-                    Assert.Equal(4242u, prod.sn);
-                    Assert.EndsWith("|4242", s.OnUi(() => (string)rows.Rows[2].Cells[2].Value));
                     s.OnUi(() => Raise(rows, "OnCellContentClick", new DataGridViewCellEventArgs(3, 4)));
-                    FormCalcEdit calc = s.OnUi(() => Application.OpenForms.OfType<FormCalcEdit>().First());
+                    DataGridView cells = s.OnUi(() => Find<DataGridView>(Application.OpenForms.OfType<FormCalcEdit>().First()).First());
+                    Func<string, DataGridViewRow> calc = name => cells.Rows.Cast<DataGridViewRow>().First(r => (string)r.Cells[0].Value == name);
+                    Action<string, string> edit = (name, value) => s.OnUi(() =>
+                    {
+                        calc(name).Cells[1].Value = value;
+                        Raise(cells, "OnCellEndEdit", new DataGridViewCellEventArgs(1, calc(name).Index));
+                    });
+                    edit("vpeak_b", "2000");
+                    edit("z_b", "80");
                     s.OnUi(() =>
                     {
-                        DataGridView cells = Find<DataGridView>(calc).First();
-                        DataGridViewRow row = cells.Rows.Cast<DataGridViewRow>().First(r => (string)r.Cells[0].Value == "gain");
-                        row.Cells[1].Value = "1.5";
-                        Raise(cells, "OnCellEndEdit", new DataGridViewCellEventArgs(1, row.Index));
-                        calc.Close();
+                        rows.Rows[0].Cells[0].Value = true;
+                        rows.Rows[4].Cells[0].Value = true;
+                        Find<TabControl>(win).First().SelectedTab = (TabPage)grid.Parent;
+                        Click((Button)Field(win, "btnImport"));
                     });
-                    Assert.Equal(1.5f, prod.calcPara.gain);
+                    Assert.True(DeviceSetup.WaitFor(() => s.Device.Read(PackDspBase.AddrCalc__, 64).SequenceEqual(prod.calcPara.arry.Skip(6))
+                        && BitConverter.ToUInt32(s.Device.Read(PackDspBase.AddrSerial + 5, 4), 0) == 4242));
+                    Assert.Equal(new short[] { 2000, 80 }, new[] { BitConverter.ToInt16(s.Device.Read(PackDspBase.AddrCalc__ + 2, 2), 0), BitConverter.ToInt16(s.Device.Read(PackDspBase.AddrCalc__ + 22, 2), 0) });
+                    // An edit not written is undone by Read, which shows the device's block.
+                    edit("vpeak_b", "1");
+                    s.OnUi(() => Click((Button)Field(win, "btnRead")));
+                    Assert.True(DeviceSetup.WaitFor(() => s.OnUi(() => calc("vpeak_b").Cells[1].Value.Equals((short)2000))));
                 }
             }
             finally

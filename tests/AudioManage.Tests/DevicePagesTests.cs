@@ -152,10 +152,10 @@ namespace AudioManage.Tests
         }
 
         /// <summary>
-        /// Opens the preset manager as its menu does, on the series of the DSP-PRO LA4X, with only
-        /// prod chosen among the devices.
+        /// Opens the preset manager as its menu does, on a series (the DSP-PRO LA4X unless another
+        /// is named), with only prod chosen among the devices.
         /// </summary>
-        private static FormPresetManger Manager(DeviceSetup s, ProductDspBase prod)
+        private static FormPresetManger Manager(DeviceSetup s, ProductDspBase prod, int series = 7)
         {
             FormPresetManger manager = s.OnUi(() =>
             {
@@ -163,7 +163,7 @@ namespace AudioManage.Tests
                 return (FormPresetManger)Field(s.Main, "formPresetManger");
             });
             DataGridView devices = (DataGridView)Field(manager, "dataGridViewDevice");
-            s.OnUi(() => ((ComboBox)Field(manager, "cbDevice")).SelectedIndex = 7);
+            s.OnUi(() => ((ComboBox)Field(manager, "cbDevice")).SelectedIndex = series);
             // Other devices of the series may be listed too: only this one is selected.
             Assert.Equal(1, s.OnUi(() =>
             {
@@ -567,6 +567,39 @@ namespace AudioManage.Tests
                 s.Open(prod);
                 Assert.True(DeviceSetup.WaitFor(() => prod.IsInited));
                 Assert.Equal(4, prod.paraArea.modePara.CountOutPut);
+            }
+            System.IO.Directory.Delete(dir, true);
+        }
+
+        [Fact]
+        public void PresetManagerWritesASchemePresetAndEnvironmentIntoABlankDspt()
+        {
+            string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "DevicePagesTests.Dspt");
+            System.IO.Directory.CreateDirectory(dir);
+            KeyValuePair<string, byte[]>[] rows = DeviceSetup.DsptRows("DSPT 2IN-4OUT", 2);
+            foreach (KeyValuePair<string, byte[]> row in rows)
+            {
+                System.IO.File.WriteAllBytes(System.IO.Path.Combine(dir, row.Key), row.Value);
+            }
+            using (DeviceSetup s = new DeviceSetup(DeviceSetup.Dspt(false)))
+            {
+                ProductDspt prod = s.Found<ProductDspt>();
+                Assert.Contains("方案存储区起始标识错误", s.Answer(DialogResult.OK));
+                // DSP-T All Series: scheme, preset 1 and environment 1 (the row after the 32 presets).
+                FormPresetManger manager = Manager(s, prod, 9);
+                DataGridView grid = (DataGridView)Field(manager, "dataGridView");
+                ManagerImport(s, manager, 1, System.IO.Path.Combine(dir, rows[0].Key));
+                ManagerImport(s, manager, 2, System.IO.Path.Combine(dir, rows[1].Key));
+                ManagerImport(s, manager, 34, System.IO.Path.Combine(dir, rows[2].Key));
+                Assert.True(DeviceSetup.WaitFor(() => s.OnUi(() => (string)grid.Rows[34].Cells[3].Value) == rows[2].Key));
+                s.OnUi(() => ((Button)Field(manager, "btnApplySelected")).PerformClick());
+                Assert.True(DeviceSetup.WaitFor(() => prod.PresetManagerState == Resource.WriteSuccess, 120000), prod.PresetManagerState);
+                // Saved into slot 0 of each, and called: preset 0's body in the edit cache, environment 0 running.
+                StateDspt state = DeviceSetup.DsptState(s.Device);
+                Assert.Equal(rows[1].Value, s.Device.Read(PackDspt.AddrPara_, DsptParaArea.Size));
+                Assert.Equal(rows[2].Value, s.Device.Read(PackDspt.AddrEnvr_, DsptEnvrArea.Size));
+                Assert.Equal(rows[1].Value.Skip(DsppParaTable.para.addres), s.Device.Read(PackDspt.AddrPara_ + (uint)DsptParaArea.Size * (state.can_use_para_num + 1u), DsptParaArea.Size - DsppParaTable.para.addres));
+                Assert.Equal(rows[2].Value, s.Device.Read(PackDspt.AddrEnvr_ + (uint)DsptEnvrArea.Size * (state.can_use_envr_num + 1u), DsptEnvrArea.Size));
             }
             System.IO.Directory.Delete(dir, true);
         }

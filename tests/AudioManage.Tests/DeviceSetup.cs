@@ -21,8 +21,8 @@ namespace AudioManage.Tests
     /// Dspt below also put a scheme and preset 0 into its store, and DsptRows makes the store rows of
     /// an offline DSP-T: the images are built by the program's own area classes (a function list
     /// naming the input and output cells, serialised by UpDataToArry), with the device state the
-    /// read needs (status with the preset count, additional parameters, the edit cache holding
-    /// the running preset).
+    /// read needs (additional parameters, the edit cache holding the running preset; the status
+    /// with the slot counts is the stand-in's own).
     /// </summary>
     public sealed class DeviceSetup : IDisposable
     {
@@ -166,7 +166,7 @@ namespace AudioManage.Tests
         /// with its identity and state alone, unless scheme) with a 4-in 4-out scheme: input select and noise threshold, input
         /// calibration, four inputs (5 PEQ, delay), an NxM router, four outputs (8 PEQ, delay,
         /// RMS limiter with its two filters, peak limiter, damping); preset 0 made on it is the
-        /// running preset, two presets usable.
+        /// running preset (the stand-in's default two presets usable).
         /// </summary>
         public static Stubs.Device Dspp(bool scheme = true, string model = "LA4X", string version = "1.0.0")
         {
@@ -180,10 +180,6 @@ namespace AudioManage.Tests
                 Write(device, PackDspp.AddrPara_, para.arry);
                 Write(device, PackDspp.AddrCache, para.arry.Skip(DsppParaTable.para.addres).ToArray());
             }
-            StateDspp state = new StateDspp();
-            state.preset = 0;
-            state.can_use_para_num = 2;
-            Write(device, PackDspBase.AddrStatus, Converter.StructToBytes(state));
             AdditionalParameters additional = new AdditionalParameters();
             additional.UpDataToArry();
             Write(device, PackDspp.AddrAddit, additional.array);
@@ -251,34 +247,42 @@ namespace AudioManage.Tests
         }
 
         /// <summary>
-        /// A DSP-T DigiMod3004 holding the 2-input design of DsptRows where PackDspt reads it:
-        /// the scheme, preset 0 (the running one, its body in the edit cache, slot
-        /// can_use_para_num + 1, from offset 0) and the environment in slot 0 and in the running
-        /// slot can_use_envr_num + 1; two presets and two environments usable.
+        /// A DSP-T DigiMod3004 (blank, with its identity and state alone, unless scheme) holding the
+        /// 2-input design of DsptRows where PackDspt reads it: the scheme, preset 0 (the running one,
+        /// its body in the edit cache, slot can_use_para_num + 1, from offset 0) and the environment
+        /// in slot 0 and in the running slot can_use_envr_num + 1, by the slot counts of the
+        /// stand-in's status block.
         /// </summary>
-        public static Stubs.Device Dspt()
+        public static Stubs.Device Dspt(bool scheme = true)
         {
             uint sn = NewSn();
             Stubs.Device device = new Stubs.Device("Dspt", 2, "DSPT DigiMod3004", "|DSPT|DigiMod3004PFC4 DSP-T|" + sn, sn,
                 "1.0.0|0123456789ABCDEF2468ABCD|||HAL version: 1.1.3.0|20200717 19:00:00|target: ARM-F413");
-            KeyValuePair<string, byte[]>[] rows = DsptRows("DSPT 2IN-4OUT", 2);
-            byte[] para = rows[1].Value;
-            byte[] envr = rows[2].Value;
-            StateDspt state = new StateDspt();
-            state.preset = 0;
-            state.can_use_para_num = 2;
-            state.can_use_envr_num = 2;
-            state.envrno = 0;
-            Write(device, PackDspt.AddrSchme, rows[0].Value);
-            Write(device, PackDspt.AddrPara_, para);
-            Write(device, PackDspt.AddrPara_ + (uint)DsptParaArea.Size * (state.can_use_para_num + 1u), para.Skip(DsppParaTable.para.addres).ToArray());
-            Write(device, PackDspt.AddrEnvr_, envr);
-            Write(device, PackDspt.AddrEnvr_ + (uint)DsptEnvrArea.Size * (state.can_use_envr_num + 1u), envr);
-            Write(device, PackDspBase.AddrStatus, Converter.StructToBytes(state));
+            if (scheme)
+            {
+                KeyValuePair<string, byte[]>[] rows = DsptRows("DSPT 2IN-4OUT", 2);
+                byte[] para = rows[1].Value;
+                byte[] envr = rows[2].Value;
+                StateDspt state = DsptState(device);
+                Write(device, PackDspt.AddrSchme, rows[0].Value);
+                Write(device, PackDspt.AddrPara_, para);
+                Write(device, PackDspt.AddrPara_ + (uint)DsptParaArea.Size * (state.can_use_para_num + 1u), para.Skip(DsppParaTable.para.addres).ToArray());
+                Write(device, PackDspt.AddrEnvr_, envr);
+                Write(device, PackDspt.AddrEnvr_ + (uint)DsptEnvrArea.Size * (state.can_use_envr_num + 1u), envr);
+            }
             AdditionalParameters additional = new AdditionalParameters();
             additional.UpDataToArry();
             Write(device, PackDspt.AddrAddit, additional.array);
             return device;
+        }
+
+        /// <summary>
+        /// A DSP-T's status block in its store, as the program reads it.
+        /// </summary>
+        public static StateDspt DsptState(Stubs.Device device)
+        {
+            int size = System.Runtime.InteropServices.Marshal.SizeOf(typeof(StateDspt));
+            return (StateDspt)Converter.BytesToStruct(device.Read(PackDspBase.AddrStatus, size), size, typeof(StateDspt));
         }
 
         /// <summary>

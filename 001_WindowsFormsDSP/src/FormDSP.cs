@@ -69,14 +69,7 @@ namespace WindowsFormsDSP
             Text = product.TextTwo;
 
             AddSchme();
-            // The output page scales its meters by the device's limits, which come with its mode;
-            // a device without a scheme (no outputs) has none.
-            if (product.limits != null && product.ParaArea()?.modePara?.OutPutPart?.Length > 0)
-            {
-                formGeneral = new FormGeneral(ref product);
-                formGeneral.MessageEvent = PageMessage;
-                AddPage(ButtonFuncCode.None, 0, formGeneral, formGeneral.MessageProcess);
-            }
+            AddGeneral();
             formInfo = new FormInfo(ref product);
             AddPage(ButtonFuncCode.None, 0, formInfo, formInfo.MessageProcess);
             if (PublicVar.FactoryMode)
@@ -182,6 +175,22 @@ namespace WindowsFormsDSP
             formSchme.jumpPage = JumpTo;
             formSchme.MessageEvent = PageMessage;
             AddPage(ButtonFuncCode.None, 0, formSchme, formSchme.MessageProcess, 0);
+        }
+
+        /// <summary>
+        /// The output page, after the scheme page. It scales its meters by the device's limits,
+        /// which come with its mode; a device without a scheme (no outputs) has none until a read
+        /// brings one.
+        /// </summary>
+        private void AddGeneral()
+        {
+            if (formGeneral != null || product.limits == null || !(product.ParaArea()?.modePara?.OutPutPart?.Length > 0))
+            {
+                return;
+            }
+            formGeneral = new FormGeneral(ref product);
+            formGeneral.MessageEvent = PageMessage;
+            AddPage(ButtonFuncCode.None, 0, formGeneral, formGeneral.MessageProcess, formSchme == null ? 0 : 1);
         }
 
         private void ClosePage(Page page)
@@ -709,6 +718,7 @@ namespace WindowsFormsDSP
             }
             ModePara mode = product.ParaArea()?.modePara;
             AddSchme();
+            AddGeneral();
             foreach (Page page in pages.ToArray())
             {
                 if (page.Func != ButtonFuncCode.None && (page.Mode != mode || !Fits(page.Func, page.Chan, mode)))

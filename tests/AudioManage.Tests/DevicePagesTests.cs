@@ -552,7 +552,9 @@ namespace AudioManage.Tests
             using (DeviceSetup s = new DeviceSetup(DeviceSetup.Dspp(false)))
             {
                 ProductDspp prod = s.Found<ProductDspp>();
-                // A blank device: its read stops at the scheme.
+                // A blank device: its read stops at the scheme, and so does the one its window opens with.
+                Assert.Contains("方案存储区起始标识错误", s.Answer(DialogResult.OK));
+                FormDSP win = s.Open(prod);
                 Assert.Contains("方案存储区起始标识错误", s.Answer(DialogResult.OK));
                 FormPresetManger manager = Manager(s, prod);
                 DataGridView grid = (DataGridView)Field(manager, "dataGridView");
@@ -563,10 +565,15 @@ namespace AudioManage.Tests
                 Assert.True(DeviceSetup.WaitFor(() => prod.PresetManagerState == Resource.WriteSuccess));
                 Assert.Equal(sch.arry, s.Device.Read(PackDspp.AddrSchme, DsppSchmeArea.Size));
                 Assert.Equal(para.arry, s.Device.Read(PackDspp.AddrPara_, DsppParaArea.Size));
-                // Read again, the device has its scheme and its window its pages.
-                s.Open(prod);
+                // Read in the open window (its tab brought up again): the device has its scheme, the
+                // window the pages a new one has.
+                Assert.Same(win, s.Open(prod));
+                Button read = s.OnUi(() => (Button)Field(win, "btnRead"));
+                Assert.True(DeviceSetup.WaitFor(() => s.OnUi(() => read.CanSelect)));
+                s.OnUi(() => read.PerformClick());
                 Assert.True(DeviceSetup.WaitFor(() => prod.IsInited));
                 Assert.Equal(4, prod.paraArea.modePara.CountOutPut);
+                Assert.True(DeviceSetup.WaitFor(() => s.OnUi(() => Page<FormSchme>(win) != null && Page<FormGeneral>(win) != null)));
             }
             System.IO.Directory.Delete(dir, true);
         }

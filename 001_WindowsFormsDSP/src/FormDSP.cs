@@ -999,52 +999,38 @@ namespace WindowsFormsDSP
         private void GridRun(Param param, OpCode op)
         {
             List<Pack> list = new List<Pack>();
+            // The family's packs: the identity read, its write (Ident1, Ident2, serial, alias), key, calibration.
+            void Add(Func<List<Pack>> readIdent, Func<IEnumerable<Pack>> writeIdent, Func<List<Pack>> key, Func<List<Pack>> calc)
+            {
+                if (param.requestIdent)
+                {
+                    list.AddRange(op == OpCode.Read ? readIdent() : writeIdent());
+                }
+                if (param.requestKey)
+                {
+                    list.AddRange(key());
+                }
+                if (param.requestCalc)
+                {
+                    list.AddRange(calc());
+                }
+            }
             switch (product)
             {
                 case ProductDspd dspd:
-                    if (param.requestIdent)
-                    {
-                        list.AddRange(op == OpCode.Read ? PackDspd.NewPackReadIdent(ref dspd)
-                            : PackDspd.NewPackWriteIdent1(ref dspd).Concat(PackDspd.NewPackWriteIdent2(ref dspd)).Concat(PackDspd.NewPackWriteSn(ref dspd)).Concat(PackDspd.NewPackAlias1(ref dspd, op)));
-                    }
-                    if (param.requestKey)
-                    {
-                        list.AddRange(PackDspd.NewPackKey(ref dspd, op));
-                    }
-                    if (param.requestCalc)
-                    {
-                        list.AddRange(PackDspd.NewPackCalc(ref dspd, op));
-                    }
+                    Add(() => PackDspd.NewPackReadIdent(ref dspd),
+                        () => PackDspd.NewPackWriteIdent1(ref dspd).Concat(PackDspd.NewPackWriteIdent2(ref dspd)).Concat(PackDspd.NewPackWriteSn(ref dspd)).Concat(PackDspd.NewPackAlias1(ref dspd, op)),
+                        () => PackDspd.NewPackKey(ref dspd, op), () => PackDspd.NewPackCalc(ref dspd, op));
                     break;
                 case ProductDspp dspp:
-                    if (param.requestIdent)
-                    {
-                        list.AddRange(op == OpCode.Read ? PackDspp.NewPackReadIdent(ref dspp)
-                            : PackDspp.NewPackWriteIdent1(ref dspp).Concat(PackDspp.NewPackWriteIdent2(ref dspp)).Concat(PackDspp.NewPackWriteSn(ref dspp)).Concat(PackDspp.NewPackAlias1(ref dspp, op)));
-                    }
-                    if (param.requestKey)
-                    {
-                        list.AddRange(PackDspp.NewPackKey(ref dspp, op));
-                    }
-                    if (param.requestCalc)
-                    {
-                        list.AddRange(PackDspp.NewPackCalc(ref dspp, op));
-                    }
+                    Add(() => PackDspp.NewPackReadIdent(ref dspp),
+                        () => PackDspp.NewPackWriteIdent1(ref dspp).Concat(PackDspp.NewPackWriteIdent2(ref dspp)).Concat(PackDspp.NewPackWriteSn(ref dspp)).Concat(PackDspp.NewPackAlias1(ref dspp, op)),
+                        () => PackDspp.NewPackKey(ref dspp, op), () => PackDspp.NewPackCalc(ref dspp, op));
                     break;
                 case ProductDspt dspt:
-                    if (param.requestIdent)
-                    {
-                        list.AddRange(op == OpCode.Read ? PackDspt.NewPackReadIdent(ref dspt)
-                            : PackDspt.NewPackWriteIdent1(ref dspt).Concat(PackDspt.NewPackWriteIdent2(ref dspt)).Concat(PackDspt.NewPackWriteSn(ref dspt)).Concat(PackDspt.NewPackAlias1(ref dspt, op)));
-                    }
-                    if (param.requestKey)
-                    {
-                        list.AddRange(PackDspt.NewPackKey(ref dspt, op));
-                    }
-                    if (param.requestCalc)
-                    {
-                        list.AddRange(PackDspt.NewPackCalc(ref dspt, op));
-                    }
+                    Add(() => PackDspt.NewPackReadIdent(ref dspt),
+                        () => PackDspt.NewPackWriteIdent1(ref dspt).Concat(PackDspt.NewPackWriteIdent2(ref dspt)).Concat(PackDspt.NewPackWriteSn(ref dspt)).Concat(PackDspt.NewPackAlias1(ref dspt, op)),
+                        () => PackDspt.NewPackKey(ref dspt, op), () => PackDspt.NewPackCalc(ref dspt, op));
                     break;
             }
             WaitEnd wait = new WaitEnd();

@@ -589,6 +589,21 @@ namespace AudioManage.Tests
             });
         }
 
+        /// <summary>Two scanned DSP-PROs on the main window's workspace.</summary>
+        static void OnWorkspace(Action<PeqSetup.Session, MainForm, PictureBoxWork, ProductDspp, ProductDspp> body)
+        {
+            PeqSetup.RunUi(() =>
+            {
+                using (PeqSetup.Session s = PeqSetup.Scan(PeqSetup.Dspp(3), PeqSetup.Dspp(4)))
+                {
+                    MainForm main = new MainForm();
+                    main.Show();
+                    body(s, main, PeqSetup.Work(main), (ProductDspp)s.Found[0], (ProductDspp)s.Found[1]);
+                    main.Dispose();
+                }
+            });
+        }
+
         /// <summary>
         /// An output group on the workspace: the group tile selected, output 1 of one device and
         /// output 2 of another clicked into it, the group window opened; an edit typed there is
@@ -597,46 +612,37 @@ namespace AudioManage.Tests
         [Fact]
         public void GroupEditReachesEachLinkedDevice()
         {
-            PeqSetup.RunUi(() =>
+            OnWorkspace((s, main, work, a, b) =>
             {
-                using (PeqSetup.Session s = PeqSetup.Scan(PeqSetup.Dspp(3), PeqSetup.Dspp(4)))
+                DeviceEntity tileA = PeqSetup.Tile(main, a);
+                DeviceEntity tileB = PeqSetup.Tile(main, b);
+                GroupOut group = new GroupOut();
+                PeqSetup.Call(main, "AddGroup", group);
+                DeviceEntity tileG = work.ListBtn.Last();
+
+                PeqSetup.ClickWork(work, PeqSetup.Middle(tileG));
+                Assert.True(work.GroupSelectChan);
+                PeqSetup.ClickWork(work, PeqSetup.ChanMark(work, tileA, 0));
+                PeqSetup.ClickWork(work, PeqSetup.ChanMark(work, tileB, 1));
+                Assert.Equal(new[] { 1u, 2u }, group.link.Select(l => l.chanFlag));
+                Assert.Equal(new ProductDspBase[] { a, b }, group.link.Select(l => l.prod));
+
+                PeqSetup.Call(main, "OpenEntity", tileG);
+                FormGroupOutPut page = (FormGroupOutPut)group.form;
+                PeqSetup.Type(PeqSetup.Ctl<SyveTro.PanelBtnUion>(page, "panelAv__"), "-4");
+                PeqSetup.Call(page, "ButtonFilter_Click", 1);
+                PeqSetup.Type(PeqSetup.Ctl<SyveTro.PanelBtnUion>(page, "panelFreq"), "250");
+                PeqSetup.Type(PeqSetup.Ctl<SyveTro.PanelBtnUion>(page, "panelGain"), "3");
+                foreach ((ProductDspp prod, int chan) in new[] { (a, 0), (b, 1) })
                 {
-                    ProductDspp a = (ProductDspp)s.Found[0];
-                    ProductDspp b = (ProductDspp)s.Found[1];
-                    MainForm main = new MainForm();
-                    main.Show();
-                    PictureBoxWork work = PeqSetup.Work(main);
-                    DeviceEntity tileA = PeqSetup.Tile(main, a);
-                    DeviceEntity tileB = PeqSetup.Tile(main, b);
-                    GroupOut group = new GroupOut();
-                    PeqSetup.Call(main, "AddGroup", group);
-                    DeviceEntity tileG = work.ListBtn.Last();
-
-                    PeqSetup.ClickWork(work, PeqSetup.Middle(tileG));
-                    Assert.True(work.GroupSelectChan);
-                    PeqSetup.ClickWork(work, PeqSetup.ChanMark(work, tileA, 0));
-                    PeqSetup.ClickWork(work, PeqSetup.ChanMark(work, tileB, 1));
-                    Assert.Equal(new[] { 1u, 2u }, group.link.Select(l => l.chanFlag));
-                    Assert.Equal(new ProductDspBase[] { a, b }, group.link.Select(l => l.prod));
-
-                    PeqSetup.Call(main, "OpenEntity", tileG);
-                    FormGroupOutPut page = (FormGroupOutPut)group.form;
-                    PeqSetup.Type(PeqSetup.Ctl<SyveTro.PanelBtnUion>(page, "panelAv__"), "-4");
-                    PeqSetup.Call(page, "ButtonFilter_Click", 1);
-                    PeqSetup.Type(PeqSetup.Ctl<SyveTro.PanelBtnUion>(page, "panelFreq"), "250");
-                    PeqSetup.Type(PeqSetup.Ctl<SyveTro.PanelBtnUion>(page, "panelGain"), "3");
-                    foreach ((ProductDspp prod, int chan) in new[] { (a, 0), (b, 1) })
-                    {
-                        OutPutPara para = prod.paraArea.modePara.OutPutPart[chan];
-                        Assert.Equal(-4f, para.gain.gain);
-                        Assert.Equal(new float[] { 250, 3 }, new[] { para.FtArry[1].f0, para.FtArry[1].gain });
-                        PeqSetup.AssertCache(s.Device(prod), para.gain.Addr, para.gain.GetBytes());
-                        PeqSetup.AssertCache(s.Device(prod), para.FtArry[1].Addr, para.FtArry[1].GetBytes());
-                    }
-                    Assert.Equal(0f, a.paraArea.modePara.OutPutPart[1].gain.gain);
-                    Assert.Equal(0f, b.paraArea.modePara.OutPutPart[0].gain.gain);
-                    main.Dispose();
+                    OutPutPara para = prod.paraArea.modePara.OutPutPart[chan];
+                    Assert.Equal(-4f, para.gain.gain);
+                    Assert.Equal(new float[] { 250, 3 }, new[] { para.FtArry[1].f0, para.FtArry[1].gain });
+                    PeqSetup.AssertCache(s.Device(prod), para.gain.Addr, para.gain.GetBytes());
+                    PeqSetup.AssertCache(s.Device(prod), para.FtArry[1].Addr, para.FtArry[1].GetBytes());
                 }
+                Assert.Equal(0f, a.paraArea.modePara.OutPutPart[1].gain.gain);
+                Assert.Equal(0f, b.paraArea.modePara.OutPutPart[0].gain.gain);
             });
         }
 
@@ -649,36 +655,27 @@ namespace AudioManage.Tests
         [Fact]
         public void UnbindLeavesTheSelectedGroupOnly()
         {
-            PeqSetup.RunUi(() =>
+            OnWorkspace((s, main, work, a, b) =>
             {
-                using (PeqSetup.Session s = PeqSetup.Scan(PeqSetup.Dspp(3), PeqSetup.Dspp(4)))
+                DeviceEntity tileA = PeqSetup.Tile(main, a);
+                DeviceEntity tileB = PeqSetup.Tile(main, b);
+                GroupBass[] groups = { new GroupInt(), new GroupOut(), new GroupOut() };
+                foreach (GroupBass group in groups)
                 {
-                    ProductDspp a = (ProductDspp)s.Found[0];
-                    ProductDspp b = (ProductDspp)s.Found[1];
-                    MainForm main = new MainForm();
-                    main.Show();
-                    PictureBoxWork work = PeqSetup.Work(main);
-                    DeviceEntity tileA = PeqSetup.Tile(main, a);
-                    DeviceEntity tileB = PeqSetup.Tile(main, b);
-                    GroupBass[] groups = { new GroupInt(), new GroupOut(), new GroupOut() };
-                    foreach (GroupBass group in groups)
-                    {
-                        PeqSetup.Call(main, "AddGroup", group);
-                        PeqSetup.ClickWork(work, PeqSetup.Middle(work.ListBtn.Last()));
-                        PeqSetup.ClickWork(work, PeqSetup.ChanMark(work, tileA, 0));
-                    }
-                    PeqSetup.ClickWork(work, PeqSetup.ChanMark(work, tileB, 0));
-                    Assert.Equal(new[] { 1, 0, 2 }, groups.Select(g => g.link.Count));
+                    PeqSetup.Call(main, "AddGroup", group);
+                    PeqSetup.ClickWork(work, PeqSetup.Middle(work.ListBtn.Last()));
                     PeqSetup.ClickWork(work, PeqSetup.ChanMark(work, tileA, 0));
-                    Assert.Equal(new ProductDspBase[] { a }, groups[0].link.Select(l => l.prod));
-                    Assert.Equal(new ProductDspBase[] { b }, groups[2].link.Select(l => l.prod));
-
-                    PeqSetup.Call(main, "OpenEntity", work.ListBtn.Last());
-                    PeqSetup.Type(PeqSetup.Ctl<SyveTro.PanelBtnUion>(groups[2].form, "panelAv__"), "-4");
-                    Assert.Equal(-4f, b.paraArea.modePara.OutPutPart[0].gain.gain);
-                    Assert.Equal(0f, a.paraArea.modePara.OutPutPart[0].gain.gain);
-                    main.Dispose();
                 }
+                PeqSetup.ClickWork(work, PeqSetup.ChanMark(work, tileB, 0));
+                Assert.Equal(new[] { 1, 0, 2 }, groups.Select(g => g.link.Count));
+                PeqSetup.ClickWork(work, PeqSetup.ChanMark(work, tileA, 0));
+                Assert.Equal(new ProductDspBase[] { a }, groups[0].link.Select(l => l.prod));
+                Assert.Equal(new ProductDspBase[] { b }, groups[2].link.Select(l => l.prod));
+
+                PeqSetup.Call(main, "OpenEntity", work.ListBtn.Last());
+                PeqSetup.Type(PeqSetup.Ctl<SyveTro.PanelBtnUion>(groups[2].form, "panelAv__"), "-4");
+                Assert.Equal(-4f, b.paraArea.modePara.OutPutPart[0].gain.gain);
+                Assert.Equal(0f, a.paraArea.modePara.OutPutPart[0].gain.gain);
             });
         }
 

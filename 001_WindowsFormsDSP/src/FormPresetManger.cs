@@ -1163,7 +1163,22 @@ namespace WindowsFormsDSP
         }
         void SchmExport()
         {
+            DsppSchmeArea schmArea = null;
+            ProductDspp dspp = productSource as ProductDspp;
+            if (dspp != null)
+            {
+                schmArea = dspp.schmeArea;
+            }
+            ProductDspt dspt = productSource as ProductDspt;
+            if (dspt != null)
+            {
+                schmArea = dspt.schmeArea;
+            }
+            if (schmArea == null) return;
 
+            ImExportBinary export_xml = new ImExportBinary();
+            export_xml.tag = schmArea.arry;
+            export_xml.ExportSchme();
         }
         void ParaImport(int no)
         {

@@ -439,6 +439,12 @@ namespace AudioManage.Tests
             }
             Assert.Equal(File.ReadAllText(dir + "device.xml"), File.ReadAllText(dir + "again.xml"));
             Assert.Equal(dir.TrimEnd(Path.DirectorySeparatorChar), WindowsFormsDSP.PublicVar.Path_DeInfo);
+            // The scheme row's Export writes the imported device's scheme.
+            using (new Modals(dir + "device.schme"))
+            {
+                Call(manager, "dataGridView_CellClick", null, new DataGridViewCellEventArgs(6, (int)Field(manager, "linSchm")));
+            }
+            Assert.Equal(pd.schmeArea.arry, File.ReadAllBytes(dir + "device.schme"));
 
             // A file that is no device file: nothing is taken.
             File.WriteAllText(dir + "other.xml", "<?xml version=\"1.0\"?><AudioManage><Device><DeviceType>Toaster</DeviceType></Device></AudioManage>");

@@ -34,6 +34,7 @@ namespace AudioManage.Tests
         private readonly StreamWriter log;
         private readonly HelperUdp loop;
         private readonly Thread ui;
+        private Control keeper;
         private readonly string xml = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "AudioManage.xml");
         private readonly bool xmlThere;
         private string storeDir;
@@ -60,6 +61,9 @@ namespace AudioManage.Tests
                 ui = new Thread(() =>
                 {
                     Main = new MainForm();
+                    // A handle of this thread's own outlives the window: Dispose ends the loop through it.
+                    keeper = new Control();
+                    IntPtr handle = keeper.Handle;
                     ready.Set();
                     Application.Run(Main);
                 });
@@ -113,14 +117,12 @@ namespace AudioManage.Tests
             // next test's windows share: its loop is ended.
             if (!ui.Join(10000))
             {
-                try
-                {
-                    Main.BeginInvoke(new Action(Application.ExitThread));
-                }
-                catch (Exception)
-                {
-                    // The window's handle is gone.
-                }
+                // Mono posts a loop's quit message to its window, and drops it once that window is
+                // gone (as after a dialog shown from a posted call): it is posted to the keeper.
+                Type msg = typeof(Control).Assembly.GetType("System.Windows.Forms.Msg");
+                typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUI")
+                    .GetMethod("PostMessage", BindingFlags.Static | BindingFlags.NonPublic, null, new[] { typeof(IntPtr), msg, typeof(IntPtr), typeof(IntPtr) }, null)
+                    .Invoke(null, new object[] { keeper.Handle, Enum.ToObject(msg, 0x12), IntPtr.Zero, IntPtr.Zero });
                 ui.Join(10000);
             }
             if (loop != null)

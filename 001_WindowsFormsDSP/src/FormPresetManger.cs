@@ -1128,10 +1128,11 @@ namespace WindowsFormsDSP
         {
 
         }
-        void SchmImport()
+        /// <summary>
+        /// The scheme area of the held DSP-PRO or DSP-T; null for other kinds.
+        /// </summary>
+        DsppSchmeArea SchmArea()
         {
-            ProductDspd prod = productSource as ProductDspd;
-            if (prod != null) return;
             DsppSchmeArea schmArea = null;
             ProductDspp dspp = productSource as ProductDspp;
             if (dspp != null)
@@ -1143,6 +1144,13 @@ namespace WindowsFormsDSP
             {
                 schmArea = dspt.schmeArea;
             }
+            return schmArea;
+        }
+        void SchmImport()
+        {
+            ProductDspd prod = productSource as ProductDspd;
+            if (prod != null) return;
+            DsppSchmeArea schmArea = SchmArea();
             if (schmArea == null) return;
 
             ImExportBinary binary_xml = new ImExportBinary();
@@ -1163,17 +1171,7 @@ namespace WindowsFormsDSP
         }
         void SchmExport()
         {
-            DsppSchmeArea schmArea = null;
-            ProductDspp dspp = productSource as ProductDspp;
-            if (dspp != null)
-            {
-                schmArea = dspp.schmeArea;
-            }
-            ProductDspt dspt = productSource as ProductDspt;
-            if (dspt != null)
-            {
-                schmArea = dspt.schmeArea;
-            }
+            DsppSchmeArea schmArea = SchmArea();
             if (schmArea == null) return;
 
             ImExportBinary export_xml = new ImExportBinary();

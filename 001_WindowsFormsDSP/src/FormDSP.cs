@@ -85,6 +85,8 @@ namespace WindowsFormsDSP
             UpdataPreset();
             ChangeLanguage();
             FormClosing += FormDSP_FormClosing;
+            // A window disposed without Close (the group-open prompt) stops its reads too.
+            Disposed += (s, e) => { timerStatus.Stop(); product.Work = false; };
             // While the window is open the product works: its status is read every second and
             // shown (UpStatus); a device that stops answering is marked gone (Leave).
             product.Work = true;

@@ -647,6 +647,60 @@ namespace AudioManage.Tests
         }
 
         /// <summary>
+        /// A group opened by a double click while a joined device's window is open asks first;
+        /// answered Yes, that window goes and makes no more status reads.
+        /// </summary>
+        [Fact]
+        public void OpeningAGroupEndsTheStatusReadsOfTheDeviceWindowsItCloses()
+        {
+            OnWorkspace((s, main, work, a, b) =>
+            {
+                DeviceEntity tileA = PeqSetup.Tile(main, a);
+                PeqSetup.Call(main, "AddGroup", new GroupOut());
+                DeviceEntity tileG = work.ListBtn.Last();
+                PeqSetup.ClickWork(work, PeqSetup.Middle(tileG));
+                PeqSetup.ClickWork(work, PeqSetup.ChanMark(work, tileA, 0));
+                PeqSetup.Call(main, "OpenEntity", tileA);
+                FormDSP form = (FormDSP)a.form;
+                Assert.True(PeqSetup.Pump(() => PeqSetup.Field(form, "statusPacks") != null, 5000));
+
+                MouseEventArgs e = new MouseEventArgs(MouseButtons.Left, 2, PeqSetup.Middle(tileG).X, PeqSetup.Middle(tileG).Y, 0);
+                using (Modals modals = new Modals())
+                {
+                    PeqSetup.Call(work, "OnMouseDown", e);
+                    PeqSetup.Call(work, "OnMouseDoubleClick", e);
+                    Assert.Single(modals.Boxes);
+                }
+                Assert.True(form.IsDisposed);
+                object reads = PeqSetup.Field(form, "statusPacks");
+                PeqSetup.Pump(() => false, 2500);
+                Assert.Same(reads, PeqSetup.Field(form, "statusPacks"));
+            });
+        }
+
+        /// <summary>
+        /// A device taken offline and removed from its tile's menu is no longer a target of a
+        /// preset manager opened afterwards; the other device of its series still is.
+        /// </summary>
+        [Fact]
+        public void ARemovedDeviceIsNoPresetManagerTarget()
+        {
+            OnWorkspace((s, main, work, a, b) =>
+            {
+                DeviceEntity tileA = PeqSetup.Tile(main, a);
+                PeqSetup.Call(main, "ToVirtual", tileA);
+                PeqSetup.Call(main, "RemoveEntity", tileA);
+                PeqSetup.Call(main, "MenuPresetManager_Click", null, EventArgs.Empty);
+                object manager = PeqSetup.Field(main, "formPresetManger");
+                PeqSetup.Ctl<ComboBox>(manager, "cbDevice").SelectedIndex = 7;
+                List<string> targets = PeqSetup.Ctl<DataGridView>(manager, "dataGridViewDevice").Rows
+                    .Cast<DataGridViewRow>().Select(r => (string)r.Cells[3].Value).ToList();
+                Assert.DoesNotContain(a.SID.ToString(), targets);
+                Assert.Contains(b.SID.ToString(), targets);
+            });
+        }
+
+        /// <summary>
         /// An input group holding input 1 of device A and two output groups: a click on A's output 1
         /// with the second output group selected moves it there from the first, a further click
         /// takes it out of that group; the input group keeps A's input 1 throughout, and the second

@@ -86,7 +86,7 @@ namespace WindowsFormsDSP
             ChangeLanguage();
             FormClosing += FormDSP_FormClosing;
             // A window disposed without Close (the group-open prompt) stops its reads too.
-            Disposed += (s, e) => { timerStatus.Stop(); product.Work = false; };
+            Disposed += (s, e) => StopWork();
             // While the window is open the product works: its status is read every second and
             // shown (UpStatus); a device that stops answering is marked gone (Leave).
             product.Work = true;
@@ -1083,10 +1083,18 @@ namespace WindowsFormsDSP
             }
         }
 
-        private void FormDSP_FormClosing(object sender, FormClosingEventArgs e)
+        /// <summary>
+        /// Ends the status reads: the product no longer works for this window.
+        /// </summary>
+        private void StopWork()
         {
             timerStatus.Stop();
             product.Work = false;
+        }
+
+        private void FormDSP_FormClosing(object sender, FormClosingEventArgs e)
+        {
+            StopWork();
             // The pages are child forms: they get their own closing (FormSchme closes its dialog).
             foreach (Page page in pages.ToArray())
             {

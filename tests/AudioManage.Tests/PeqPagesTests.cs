@@ -679,24 +679,32 @@ namespace AudioManage.Tests
         }
 
         /// <summary>
-        /// A device taken offline and removed from its tile's menu is no longer a target of a
-        /// preset manager opened afterwards; the other device of its series still is.
+        /// A preset manager opened after one device was taken offline and the other has gone (its
+        /// window's status reads get no answer) lists neither; a scan that finds the offline one
+        /// again lists it again.
         /// </summary>
         [Fact]
-        public void ARemovedDeviceIsNoPresetManagerTarget()
+        public void OnlyOnlineDevicesArePresetManagerTargets()
         {
             OnWorkspace((s, main, work, a, b) =>
             {
-                DeviceEntity tileA = PeqSetup.Tile(main, a);
-                PeqSetup.Call(main, "ToVirtual", tileA);
-                PeqSetup.Call(main, "RemoveEntity", tileA);
+                uint sn = a.sn;
+                PeqSetup.Call(main, "ToVirtual", PeqSetup.Tile(main, a));
+                new HelperScan(s.Loop, null);
+                ProductBase again = null;
+                Assert.True(PeqSetup.Pump(() => (again = work.ListBtn.Select(t => t.Target as ProductBase).FirstOrDefault(p => p?.sn == sn)) != null),
+                    "the scan did not find A again");
+                Assert.True(PeqSetup.Pump(() => again.IsInited), "A was not read again");
+                PeqSetup.Call(main, "OpenEntity", PeqSetup.Tile(main, b));
+                s.StandIn.Stop();
+                Assert.True(PeqSetup.Pump(() => b.Leave), "B did not leave");
                 PeqSetup.Call(main, "MenuPresetManager_Click", null, EventArgs.Empty);
                 object manager = PeqSetup.Field(main, "formPresetManger");
                 PeqSetup.Ctl<ComboBox>(manager, "cbDevice").SelectedIndex = 7;
                 List<string> targets = PeqSetup.Ctl<DataGridView>(manager, "dataGridViewDevice").Rows
                     .Cast<DataGridViewRow>().Select(r => (string)r.Cells[3].Value).ToList();
-                Assert.DoesNotContain(a.SID.ToString(), targets);
-                Assert.Contains(b.SID.ToString(), targets);
+                Assert.Equal(new[] { again.SID.ToString() },
+                    new[] { a, b, again }.Select(p => p.SID.ToString()).Intersect(targets));
             });
         }
 

@@ -53,13 +53,14 @@ namespace WindowsFormsDSP.Communication
         }
 
         /// <summary>
-        /// The devices whose Ident2 holds key, e.g. "|DSPPRO|LA4X".
+        /// The online devices (found by a scan, not offline and not gone) whose Ident2 holds key,
+        /// e.g. "|DSPPRO|LA4X".
         /// </summary>
         public List<ProductBase> GetSerial(string key)
         {
             lock (list)
             {
-                return list.FindAll(p => p.Ident2 != null && p.Ident2.Contains(key));
+                return list.FindAll(p => p.EntityState == EntityState.Remote && !p.Leave && p.Ident2 != null && p.Ident2.Contains(key));
             }
         }
     }

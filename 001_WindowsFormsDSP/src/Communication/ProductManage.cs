@@ -28,14 +28,6 @@ namespace WindowsFormsDSP.Communication
             }
         }
 
-        public void Remove(ProductBase prod)
-        {
-            lock (list)
-            {
-                list.Remove(prod);
-            }
-        }
-
         public ProductBase FindIP(string ip)
         {
             lock (list)

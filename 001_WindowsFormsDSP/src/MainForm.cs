@@ -256,6 +256,7 @@ namespace WindowsFormsDSP
                 {
                     (other.Target as GroupBass)?.link.RemoveAll(l => (object)l.prod == prod);
                 }
+                PublicVar.products.Remove(prod);
                 formPresetManger?.MessageProcess(new P2P(MsgSource.Main), MSG_TYPE.M_SCAN_DELING, new OneValueMessage<ProductBase>(prod));
             }
             pictureBox.EntityDel(entity);

@@ -28,6 +28,14 @@ namespace WindowsFormsDSP.Communication
             }
         }
 
+        public void Remove(ProductBase prod)
+        {
+            lock (list)
+            {
+                list.Remove(prod);
+            }
+        }
+
         public ProductBase FindIP(string ip)
         {
             lock (list)

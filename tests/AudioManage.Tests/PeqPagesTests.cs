@@ -681,7 +681,8 @@ namespace AudioManage.Tests
         /// <summary>
         /// A preset manager opened after one device was taken offline and the other has gone (its
         /// window's status reads get no answer) lists neither; a scan that finds the offline one
-        /// again lists it again.
+        /// again lists it again, and once the gone one's tile is removed and it answers again, a
+        /// scan gives it a new tile that is read and listed.
         /// </summary>
         [Fact]
         public void OnlyOnlineDevicesArePresetManagerTargets()
@@ -695,7 +696,8 @@ namespace AudioManage.Tests
                 Assert.True(PeqSetup.Pump(() => (again = work.ListBtn.Select(t => t.Target as ProductBase).FirstOrDefault(p => p?.sn == sn)) != null),
                     "the scan did not find A again");
                 Assert.True(PeqSetup.Pump(() => again.IsInited), "A was not read again");
-                PeqSetup.Call(main, "OpenEntity", PeqSetup.Tile(main, b));
+                DeviceEntity tileB = PeqSetup.Tile(main, b);
+                PeqSetup.Call(main, "OpenEntity", tileB);
                 s.StandIn.Stop();
                 Assert.True(PeqSetup.Pump(() => b.Leave), "B did not leave");
                 PeqSetup.Call(main, "MenuPresetManager_Click", null, EventArgs.Empty);
@@ -705,6 +707,16 @@ namespace AudioManage.Tests
                     .Cast<DataGridViewRow>().Select(r => (string)r.Cells[3].Value).ToList();
                 Assert.Equal(new[] { again.SID.ToString() },
                     new[] { a, b, again }.Select(p => p.SID.ToString()).Intersect(targets));
+
+                PeqSetup.Call(main, "RemoveEntity", tileB);
+                s.StandIn.Start();
+                new HelperScan(s.Loop, null);
+                ProductBase back = null;
+                Assert.True(PeqSetup.Pump(() => (back = work.ListBtn.Select(t => t.Target as ProductBase).FirstOrDefault(p => p?.sn == b.sn)) != null),
+                    "the scan did not find the removed B again");
+                Assert.True(PeqSetup.Pump(() => back.IsInited), "B was not read again");
+                Assert.Contains(back.SID.ToString(), PeqSetup.Ctl<DataGridView>(manager, "dataGridViewDevice").Rows
+                    .Cast<DataGridViewRow>().Select(r => (string)r.Cells[3].Value));
             });
         }
 

@@ -689,13 +689,19 @@ namespace AudioManage.Tests
         {
             OnWorkspace((s, main, work, a, b) =>
             {
+                // A scan finds the device of a serial as a new tile, which is then read.
+                ProductBase ScanFinds(uint serial, string who)
+                {
+                    new HelperScan(s.Loop, null);
+                    ProductBase found = null;
+                    Assert.True(PeqSetup.Pump(() => (found = work.ListBtn.Select(t => t.Target as ProductBase).FirstOrDefault(p => p?.sn == serial)) != null),
+                        "the scan did not find " + who + " again");
+                    Assert.True(PeqSetup.Pump(() => found.IsInited), who + " was not read again");
+                    return found;
+                }
                 uint sn = a.sn;
                 PeqSetup.Call(main, "ToVirtual", PeqSetup.Tile(main, a));
-                new HelperScan(s.Loop, null);
-                ProductBase again = null;
-                Assert.True(PeqSetup.Pump(() => (again = work.ListBtn.Select(t => t.Target as ProductBase).FirstOrDefault(p => p?.sn == sn)) != null),
-                    "the scan did not find A again");
-                Assert.True(PeqSetup.Pump(() => again.IsInited), "A was not read again");
+                ProductBase again = ScanFinds(sn, "A");
                 DeviceEntity tileB = PeqSetup.Tile(main, b);
                 PeqSetup.Call(main, "OpenEntity", tileB);
                 s.StandIn.Stop();
@@ -703,20 +709,14 @@ namespace AudioManage.Tests
                 PeqSetup.Call(main, "MenuPresetManager_Click", null, EventArgs.Empty);
                 object manager = PeqSetup.Field(main, "formPresetManger");
                 PeqSetup.Ctl<ComboBox>(manager, "cbDevice").SelectedIndex = 7;
-                List<string> targets = PeqSetup.Ctl<DataGridView>(manager, "dataGridViewDevice").Rows
-                    .Cast<DataGridViewRow>().Select(r => (string)r.Cells[3].Value).ToList();
+                IEnumerable<string> Targets() => PeqSetup.Ctl<DataGridView>(manager, "dataGridViewDevice").Rows
+                    .Cast<DataGridViewRow>().Select(r => (string)r.Cells[3].Value);
                 Assert.Equal(new[] { again.SID.ToString() },
-                    new[] { a, b, again }.Select(p => p.SID.ToString()).Intersect(targets));
+                    new[] { a, b, again }.Select(p => p.SID.ToString()).Intersect(Targets()));
 
                 PeqSetup.Call(main, "RemoveEntity", tileB);
                 s.StandIn.Start();
-                new HelperScan(s.Loop, null);
-                ProductBase back = null;
-                Assert.True(PeqSetup.Pump(() => (back = work.ListBtn.Select(t => t.Target as ProductBase).FirstOrDefault(p => p?.sn == b.sn)) != null),
-                    "the scan did not find the removed B again");
-                Assert.True(PeqSetup.Pump(() => back.IsInited), "B was not read again");
-                Assert.Contains(back.SID.ToString(), PeqSetup.Ctl<DataGridView>(manager, "dataGridViewDevice").Rows
-                    .Cast<DataGridViewRow>().Select(r => (string)r.Cells[3].Value));
+                Assert.Contains(ScanFinds(b.sn, "the removed B").SID.ToString(), Targets());
             });
         }
 

@@ -67,10 +67,6 @@ namespace WindowsFormsDSP
         }
         public void ArryToData()
         {
-            for (int i = 0; i < Size; i++)
-            {
-                arry[i] = 0;
-            }
             var table = AlisAreaDspdTable.alias1;
             int length = table.length;
             byte[] str_arry = new byte[length];

@@ -34,7 +34,7 @@ namespace WindowsFormsDSP
             : base()
         {
             //建立与表的数据大小一致的数组
-            arry = new byte[AlisAreaDspp.Size];
+            arry = new byte[Size];
         }
 
         //-------------------表数据读写的操作---------------------///
@@ -54,7 +54,7 @@ namespace WindowsFormsDSP
                 }
                 alias1 = value;
 
-                TableRecord table = AlisAreaDsppTable.alias1;
+                TableRecord table = AlisAreaDspxTable.alias1;
                 byte[] srcArry = System.Text.Encoding.UTF8.GetBytes(alias1);
                 // Truncates to the field length. A UTF-8 string is cut at byte 15 even if that
                 // splits a multi-byte character.
@@ -80,29 +80,29 @@ namespace WindowsFormsDSP
             int i;
             // Clears the whole table first, so reserved bytes and any tail after the alias end up
             // zero.
-            for (i = 0; i < AlisAreaDspp.Size; i++)    //将所有数据置0
+            for (i = 0; i < Size; i++)    //将所有数据置0
             {
                 arry[i] = 0;
             }
 
-            TableRecord table = AlisAreaDsppTable.alias1;
+            TableRecord table = AlisAreaDspxTable.alias1;
             byte[] srcArry = System.Text.Encoding.UTF8.GetBytes(alias1);
             byte lenValid = (byte)((table.length < srcArry.Length) ? table.length : srcArry.Length);  //计算有效长度
             Buffer.BlockCopy(srcArry, 0, arry, table.addres, lenValid);  //有效长度赋值
 
-            arry[AlisAreaDsppTable.keydir.addres] = (byte)((keyDir & 0x01));  //开机是否进入开发模式
+            arry[AlisAreaDspxTable.keydir.addres] = (byte)((keyDir & 0x01));  //开机是否进入开发模式
         }
 
         public void ArryToData()
         {
-            TableRecord table = AlisAreaDsppTable.alias1;
-            int len = AlisAreaDsppTable.alias1.length;
+            TableRecord table = AlisAreaDspxTable.alias1;
+            int len = AlisAreaDspxTable.alias1.length;
             byte[] srcArry = new byte[len];
             Buffer.BlockCopy(arry, table.addres, srcArry, 0, len);  //有效长度赋值
             // Removes the zero padding; any zero byte inside the field is removed too.
             alias1 = System.Text.Encoding.UTF8.GetString(srcArry).Replace("\0", "");
 
-            keyDir = (byte)((arry[AlisAreaDsppTable.keydir.addres]) & 0x01);  //开机是否进入开发模式
+            keyDir = (byte)((arry[AlisAreaDspxTable.keydir.addres]) & 0x01);  //开机是否进入开发模式
         }
     }
 }

@@ -309,7 +309,7 @@ namespace WindowsFormsDSP
         }
         public override int GetHashCode()
         {
-            return GetBytes().GetHashCode();
+            return f0.GetHashCode() ^ (gain.GetHashCode() * 31) ^ enable.GetHashCode();
         }
     }
     /// <summary>

@@ -420,7 +420,18 @@ namespace WindowsFormsDSP
         }
         public override int GetHashCode()
         {
-            return GetBytes().GetHashCode();
+            unchecked
+            {
+                int h = enable.GetHashCode();
+                h = h * 31 + code.GetHashCode();
+                h = h * 31 + (f0 == 0 ? 0 : f0.GetHashCode());
+                h = h * 31 + (slope == 0 ? 0 : slope.GetHashCode());
+                h = h * 31 + occupy1;
+                h = h * 31 + occupy2;
+                h = h * 31 + occupy3;
+                h = h * 31 + occupy4;
+                return h;
+            }
         }
     }
     /// <summary>
@@ -693,7 +704,14 @@ namespace WindowsFormsDSP
         }
         public override int GetHashCode()
         {
-            return GetBytes().GetHashCode();
+            unchecked
+            {
+                int h = enable.GetHashCode();
+                h = h * 31 + code.GetHashCode();
+                h = h * 31 + (f0 == 0 ? 0 : f0.GetHashCode());
+                h = h * 31 + (slope == 0 ? 0 : slope.GetHashCode());
+                return h;
+            }
         }
     }
 }

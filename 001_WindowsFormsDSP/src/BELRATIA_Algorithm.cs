@@ -306,7 +306,7 @@ namespace WindowsFormsDSP
                         double k1 = beta * beta * t * t;
                         cb[0] = ca[0] + (t + Cos) * k + 1 * k1;
                         cb[1] = ca[1] + (t + t) * k + 2 * k1;
-                        cb[2] = ca[2] + (t - Cos) + 1 * k1;
+                        cb[2] = ca[2] + (t - Cos) * k + 1 * k1;
                         ca[0] *= B0;
                         ca[1] *= B0;
                         ca[2] *= B0;
@@ -326,7 +326,7 @@ namespace WindowsFormsDSP
                         double B0 = Math.Pow(A0, -1);
                         ca[0] = 1;
                         ca[1] = (2.0 * t * t - 2.0) * B0;//B0*..放在这里还是后面算差距很大
-                        ca[2] = 1.0 - 2.0 * t * Cos + t * t * B0;
+                        ca[2] = (1.0 - 2.0 * t * Cos + t * t) * B0;
                         double k = beta * beta * t * t * B0;
                         cb[0] = ca[0] + 1 * k;
                         cb[1] = ca[1] + 2 * k;

@@ -276,7 +276,7 @@ namespace WindowsFormsDSP.Communication {
                                     // of any other length is skipped, and its flag bit stays
                                     // clear.
                                     if (respPart.Orders[a].data.Length != 50) { continue; }
-                                    Ident1 = System.Text.Encoding.ASCII.GetString(respPart.Orders[a].data).Replace("\0", "");
+                                    Ident1 = System.Text.Encoding.UTF8.GetString(respPart.Orders[a].data).Replace("\0", "");
                                     flg |= 1;
                                 }break;
                             case 0x100: {
@@ -289,7 +289,7 @@ namespace WindowsFormsDSP.Communication {
                                 }break;
                             case 0x200: {
                                     if (respPart.Orders[a].data.Length != 50) { continue; }
-                                    Ident2 = System.Text.Encoding.ASCII.GetString(respPart.Orders[a].data).Replace("\0", "");
+                                    Ident2 = System.Text.Encoding.UTF8.GetString(respPart.Orders[a].data).Replace("\0", "");
                                     flg |= 4;
                                 }break;
                             case 0x300: {

@@ -549,7 +549,7 @@ namespace WindowsFormsDSP.Communication
             {
                 return;
             }
-            String strName = System.Text.Encoding.ASCII.GetString(order.data).Replace("\0", "");
+            String strName = System.Text.Encoding.UTF8.GetString(order.data).Replace("\0", "");
             if (product.Ident1 != strName)
             {
                 product.Ident1 = strName;
@@ -571,7 +571,7 @@ namespace WindowsFormsDSP.Communication
             {
                 return;
             }
-            String strName = System.Text.Encoding.ASCII.GetString(order.data).Replace("\0", "");
+            String strName = System.Text.Encoding.UTF8.GetString(order.data).Replace("\0", "");
             if (product.Ident2 != strName)
             {
                 product.Ident2 = strName;
@@ -776,7 +776,7 @@ namespace WindowsFormsDSP.Communication
                     if (order.nums == (50))
                     {
                         retOrder.nums = order.nums;
-                        product.Ident1 = System.Text.Encoding.ASCII.GetString(order.data).Replace("\0", "");
+                        product.Ident1 = System.Text.Encoding.UTF8.GetString(order.data).Replace("\0", "");
                     }
                     break;
                 default:
@@ -844,7 +844,7 @@ namespace WindowsFormsDSP.Communication
                     if (order.nums == (50))
                     {
                         retOrder.nums = order.nums;
-                        product.Ident2 = System.Text.Encoding.ASCII.GetString(order.data).Replace("\0", "");
+                        product.Ident2 = System.Text.Encoding.UTF8.GetString(order.data).Replace("\0", "");
                     }
                     break;
                 default:
@@ -1046,7 +1046,7 @@ namespace WindowsFormsDSP.Communication
                     }
                 break;
                 case (byte)OpCode.Writ:
-                    if ((order.nums <= 0x100) && ((order.nums + offset) <= 0x1C000))
+                    if ((order.nums <= 0x400) && ((order.nums + offset) <= 0x1C000))
                     {
                         retOrder.nums = order.nums;
                         Buffer.BlockCopy(order.data, 0, product.mcu.arry_mcu, (int)offset, (int)order.nums);

@@ -1085,7 +1085,7 @@ namespace WindowsFormsDSP.Communication {
             if (order.opCode != (byte)OpCode.Read) {
                 return;
             }
-            String str = System.Text.Encoding.ASCII.GetString(order.data).Replace("\0", "");
+            String str = System.Text.Encoding.UTF8.GetString(order.data).Replace("\0", "");
             if (product.Ident1 != str) {
                 product.Ident1 = str;
             }
@@ -1100,7 +1100,7 @@ namespace WindowsFormsDSP.Communication {
             if (order.opCode != (byte)OpCode.Read) {
                 return;
             }
-            String str = System.Text.Encoding.ASCII.GetString(order.data).Replace("\0", "");
+            String str = System.Text.Encoding.UTF8.GetString(order.data).Replace("\0", "");
             if (product.Ident2 != str) {
                 product.Ident2 = str;
             }
@@ -1279,7 +1279,7 @@ namespace WindowsFormsDSP.Communication {
                 case (Byte)OpCode.Writ:
                     if (order.nums == 50) {
                         response.nums = order.nums;
-                        product.Ident1 = System.Text.Encoding.ASCII.GetString(order.data).Replace("\0", "");
+                        product.Ident1 = System.Text.Encoding.UTF8.GetString(order.data).Replace("\0", "");
                     }
                     break;
                 default:
@@ -1336,7 +1336,7 @@ namespace WindowsFormsDSP.Communication {
                 case (Byte)OpCode.Writ:
                     if (order.nums == 50) {
                         response.nums = order.nums;
-                        product.Ident2 = System.Text.Encoding.ASCII.GetString(order.data).Replace("\0", "");
+                        product.Ident2 = System.Text.Encoding.UTF8.GetString(order.data).Replace("\0", "");
                     }
                     break;
                 default:

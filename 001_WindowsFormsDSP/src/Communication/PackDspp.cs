@@ -1475,7 +1475,7 @@ namespace WindowsFormsDSP.Communication
         {
             if (order.opCode != 0x52)
                 return;
-            string ss = Encoding.ASCII.GetString(order.data);
+            string ss = Encoding.UTF8.GetString(order.data);
             ss = ss.Replace("\0", "");
             if (product.Ident1 != ss)
             {
@@ -1492,7 +1492,7 @@ namespace WindowsFormsDSP.Communication
         {
             if (order.opCode != 0x52)
                 return;
-            string ss = Encoding.ASCII.GetString(order.data);
+            string ss = Encoding.UTF8.GetString(order.data);
             ss = ss.Replace("\0", "");
             if (product.Ident2 != ss)
             {
@@ -1789,7 +1789,7 @@ namespace WindowsFormsDSP.Communication
                     if (order.nums == 50)
                     {
                         ret.nums = order.nums;
-                        product.Ident1 = Encoding.ASCII.GetString(order.data).Replace("\0", "");
+                        product.Ident1 = Encoding.UTF8.GetString(order.data).Replace("\0", "");
                     }
                     break;
                 default:
@@ -1865,7 +1865,7 @@ namespace WindowsFormsDSP.Communication
                     if (order.nums == 50)
                     {
                         ret.nums = order.nums;
-                        product.Ident2 = Encoding.ASCII.GetString(order.data).Replace("\0", "");
+                        product.Ident2 = Encoding.UTF8.GetString(order.data).Replace("\0", "");
                     }
                     break;
                 default:

@@ -24,7 +24,7 @@ namespace WindowsFormsDSP.Communication {
                 case OpCode.Writ:
                     if (order.nums == 50) {
                         reOrder.nums = order.nums;
-                        product.Ident1 = Encoding.ASCII.GetString(order.data).Replace("\0", "");
+                        product.Ident1 = Encoding.UTF8.GetString(order.data).Replace("\0", "");
                     }
                     break;
                 default:
@@ -54,7 +54,7 @@ namespace WindowsFormsDSP.Communication {
                 case OpCode.Writ:
                     if (order.nums == 50) {
                         reOrder.nums = order.nums;
-                        product.Ident2 = Encoding.ASCII.GetString(order.data).Replace("\0", "");
+                        product.Ident2 = Encoding.UTF8.GetString(order.data).Replace("\0", "");
                     }
                     break;
                 default:

@@ -10,7 +10,7 @@ namespace WindowsFormsDSP.Communication {
             if (order.opCode != (byte)OpCode.Read) {
                 return;
             }
-            string ss = System.Text.Encoding.ASCII.GetString(order.data).Replace("\0", "");
+            string ss = System.Text.Encoding.UTF8.GetString(order.data).Replace("\0", "");
             if (product.Ident1 != ss) {
                 product.Ident1 = ss;
             }
@@ -19,7 +19,7 @@ namespace WindowsFormsDSP.Communication {
             if (order.opCode != (byte)OpCode.Read) {
                 return;
             }
-            string ss = System.Text.Encoding.ASCII.GetString(order.data).Replace("\0", "");
+            string ss = System.Text.Encoding.UTF8.GetString(order.data).Replace("\0", "");
             if (product.Ident2 != ss) {
                 product.Ident2 = ss;
             }

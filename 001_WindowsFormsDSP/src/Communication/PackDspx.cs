@@ -1103,7 +1103,7 @@ namespace WindowsFormsDSP.Communication
 		{
 			if (order.opCode != (byte)OpCode.Read)
 				return;
-			var ss = System.Text.Encoding.ASCII.GetString(order.data).Replace("\0", "");
+			var ss = System.Text.Encoding.UTF8.GetString(order.data).Replace("\0", "");
             if (product.Ident1 != ss)
             {
                 product.Ident1 = ss;
@@ -1119,7 +1119,7 @@ namespace WindowsFormsDSP.Communication
 		{
 			if (order.opCode != (byte)OpCode.Read)
 				return;
-			var ss = System.Text.Encoding.ASCII.GetString(order.data).Replace("\0", "");
+			var ss = System.Text.Encoding.UTF8.GetString(order.data).Replace("\0", "");
 
             if (product.Ident2 != ss)
             {
@@ -1421,7 +1421,7 @@ namespace WindowsFormsDSP.Communication
 					if (order.nums == 50)
 					{
 						base_or.nums = order.nums;
-                        product.Ident1 = System.Text.Encoding.ASCII.GetString(order.data).Replace("\0", "");
+                        product.Ident1 = System.Text.Encoding.UTF8.GetString(order.data).Replace("\0", "");
 					}
 					break;
 				default:
@@ -1512,7 +1512,7 @@ namespace WindowsFormsDSP.Communication
 					if (order.nums == 50)
 					{
 						base_or.nums = order.nums;
-						product.Ident2 = System.Text.Encoding.ASCII.GetString(order.data).Replace("\0", "");
+						product.Ident2 = System.Text.Encoding.UTF8.GetString(order.data).Replace("\0", "");
 					}
 					break;
 				default:

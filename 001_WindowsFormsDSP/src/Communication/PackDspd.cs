@@ -485,7 +485,7 @@ namespace WindowsFormsDSP.Communication {
                 list.AddRange(BitConverter.GetBytes(num));
                 if (op == OpCode.Writ) {
                     Byte[] array = new byte[num];
-                    Array.Copy(prod.paraArea.arry, offset + sum, array, 0, num);
+                    Array.Copy(prod.paraArea.cache, offset + sum, array, 0, num);
                     list.AddRange(array);
                 }
                 sum += num;
@@ -1813,8 +1813,8 @@ namespace WindowsFormsDSP.Communication {
                         else if (order.data[1] == 1) {
                             response.nums = order.nums;
                             strOp = string.Format("COPY {0} =>{1}", 4, no);
-                            byte[] src = product.paraArry[no].arry;
-                            byte[] des = product.paraArry[ProductDspd.ParaMaxSize].arry;
+                            byte[] src = product.paraArry[ProductDspd.ParaMaxSize].arry;
+                            byte[] des = product.paraArry[no].arry;
                             Array.Copy(src, des, DspdParaArea.Size);
                         }
                         else {

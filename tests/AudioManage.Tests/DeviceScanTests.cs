@@ -174,6 +174,11 @@ namespace AudioManage.Tests
                 Assert.True(DeviceSetup.WaitFor(() => Encoding.ASCII.GetString(device.Read(PackDspd.AddrAlias, 5)) == "Stage", 5000));
                 Assert.Equal("Stage", prod.Alias);
                 Assert.Equal(prod.Ident1, Encoding.ASCII.GetString(device.Read(Device.AddrIdent1, 50)).TrimEnd('\0'));
+                // A name in other than ASCII reaches the device whole, as the factory grid writes it.
+                ProductDspd dspd = (ProductDspd)prod;
+                dspd.Ident2 = "|DSPD|Bühne Süd|" + sn;
+                PackDspd.NewPackWriteIdent2(ref dspd);
+                Assert.True(DeviceSetup.WaitFor(() => Encoding.UTF8.GetString(device.Read(Device.AddrIdent2, 50)).TrimEnd('\0') == dspd.Ident2, 5000));
 
                 ((ProductInterface)prod).Identify();
                 Assert.True(DeviceSetup.WaitFor(() => log.ToString().Contains($"W 0x{PackDspd.AddrIdify:X8} 2"), 5000));

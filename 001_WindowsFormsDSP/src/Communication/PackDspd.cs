@@ -236,8 +236,9 @@ namespace WindowsFormsDSP.Communication {
             list.AddRange(BitConverter.GetBytes(addr));
             list.AddRange(BitConverter.GetBytes(num));
             Byte[] array = new byte[num];
-            int len = prod.Ident1.Length < num ? prod.Ident1.Length : num;
-            Array.Copy(Encoding.UTF8.GetBytes(prod.Ident1), 0, array, 0, len);
+            byte[] bytes = Encoding.UTF8.GetBytes(prod.Ident1);
+            int len = bytes.Length < num ? bytes.Length : num;
+            Array.Copy(bytes, 0, array, 0, len);
             list.AddRange(array);
             list.Add(Cacl.Eor(list, list.Count));
             list.Add((byte)ETX);
@@ -260,8 +261,9 @@ namespace WindowsFormsDSP.Communication {
             list.AddRange(BitConverter.GetBytes(addr));
             list.AddRange(BitConverter.GetBytes(num));
             Byte[] array = new byte[num];
-            int len = prod.Ident2.Length < num ? prod.Ident2.Length : num;
-            Array.Copy(Encoding.UTF8.GetBytes(prod.Ident2), 0, array, 0, len);
+            byte[] bytes = Encoding.UTF8.GetBytes(prod.Ident2);
+            int len = bytes.Length < num ? bytes.Length : num;
+            Array.Copy(bytes, 0, array, 0, len);
             list.AddRange(array);
             list.Add(Cacl.Eor(list, list.Count));
             list.Add((byte)ETX);

@@ -418,8 +418,9 @@ namespace WindowsFormsDSP.Communication
 
             ///////////////////////////////////////
             byte[] bs = new byte[opNum];
-            int len = prod.Ident1.Length < opNum ? prod.Ident1.Length : opNum;
-            System.Array.Copy(Encoding.UTF8.GetBytes(prod.Ident1), bs, len);
+            byte[] nameArray = Encoding.UTF8.GetBytes(prod.Ident1);
+            int len = nameArray.Length < opNum ? nameArray.Length : opNum;
+            System.Array.Copy(nameArray, bs, len);
             bsList.AddRange(bs);
             ///////////////////////////////////////
 
@@ -459,8 +460,9 @@ namespace WindowsFormsDSP.Communication
 
             ///////////////////////////////////////
             byte[] bs = new byte[opNum];
-            int len = prod.Ident2.Length < opNum ? prod.Ident2.Length : opNum;
-            System.Array.Copy(Encoding.UTF8.GetBytes(prod.Ident2), bs, len);
+            byte[] nameArray = Encoding.UTF8.GetBytes(prod.Ident2);
+            int len = nameArray.Length < opNum ? nameArray.Length : opNum;
+            System.Array.Copy(nameArray, bs, len);
             bsList.AddRange(bs);
             ///////////////////////////////////////
 

@@ -346,8 +346,9 @@ namespace WindowsFormsDSP.Communication {
             datas.AddRange(System.BitConverter.GetBytes(opAddr1));
             datas.AddRange(System.BitConverter.GetBytes(num1));
             byte[] bytes = new byte[num1];
-            int len = prod.Ident1.Length < num1 ? prod.Ident1.Length : num1;
-            System.Array.Copy(System.Text.Encoding.UTF8.GetBytes(prod.Ident1), 0, bytes, 0, len);
+            byte[] src = System.Text.Encoding.UTF8.GetBytes(prod.Ident1);
+            int len = src.Length < num1 ? src.Length : num1;
+            System.Array.Copy(src, 0, bytes, 0, len);
             datas.AddRange(bytes);
 
             datas.Add(Cacl.Eor(datas, datas.Count));
@@ -374,8 +375,9 @@ namespace WindowsFormsDSP.Communication {
             datas.AddRange(System.BitConverter.GetBytes(opAddr1));
             datas.AddRange(System.BitConverter.GetBytes(num1));
             byte[] bytes = new byte[num1];
-            int len = prod.Ident2.Length < num1 ? prod.Ident2.Length : num1;
-            System.Array.Copy(System.Text.Encoding.UTF8.GetBytes(prod.Ident2), 0, bytes, 0, len);
+            byte[] src = System.Text.Encoding.UTF8.GetBytes(prod.Ident2);
+            int len = src.Length < num1 ? src.Length : num1;
+            System.Array.Copy(src, 0, bytes, 0, len);
             datas.AddRange(bytes);
 
             datas.Add(Cacl.Eor(datas, datas.Count));

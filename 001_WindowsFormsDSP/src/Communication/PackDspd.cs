@@ -1800,8 +1800,8 @@ namespace WindowsFormsDSP.Communication {
             response.opCode = order.opCode; response.opAddr = order.opAddr;
             if (order.nums != 2) { strPort = "Error:" + string.Format("num=0x{0:X4} ", order.nums); }
             if (order.opCode == (byte)OpCode.Writ) {
-                int no = order.data[0];
                 if (order.nums == 2) {
+                    int no = order.data[0];
                     if (no >= 4) { strPort += "Error: " + string.Format("preset={0} ", order.data[0]); }
                     else {
                         if (order.data[1] == 0) {

@@ -2135,11 +2135,11 @@ namespace WindowsFormsDSP.Communication
             {
                 case 0x57:
                     {
-                        byte block = order.data[0];
                         if (order.nums != 2)
                         {
                             break;
                         }
+                        byte block = order.data[0];
                         if (block >= product.state.can_use_para_num)
                         {
                             error += $"Error: preset={block} ";
@@ -2164,7 +2164,7 @@ namespace WindowsFormsDSP.Communication
                     error += $"Error:opCode=0x{order.opCode:X2} ";
                     break;
             }
-            message += $"{(OpCode)order.opCode}.Preset={order.data[0]} {rec} {error}\n";
+            message += $"{(OpCode)order.opCode}.Preset={(order.data.Length > 0 ? order.data[0] : 0)} {rec} {error}\n";
             return ret;
         }
         private static Order AskOrder_Save__(ref ProductDspp product, Order order, ref string message)
@@ -2185,11 +2185,11 @@ namespace WindowsFormsDSP.Communication
             {
                 case 0x57:
                     {
-                        byte block = order.data[0];
                         if (order.nums != 2)
                         {
                             break;
                         }
+                        byte block = order.data[0];
                         if (block >= product.state.can_use_para_num)
                         {
                             message += ": preset Error";

@@ -276,8 +276,8 @@ namespace WindowsFormsDSP.Communication {
             }
             switch ((OpCode)order.opCode) {
                 case OpCode.Writ:
-                    byte preset = order.data[0];
                     if (order.nums == 2) {
+                        byte preset = order.data[0];
                         if (preset >= product.state.can_use_para_num) {
                             msg2 += string.Format("Error: preset={0} ", preset);
                         }
@@ -299,7 +299,7 @@ namespace WindowsFormsDSP.Communication {
                     msg2 += string.Format("Error:opCode=0x{0:X2} ", order.opCode);
                     break;
             }
-            message += string.Format("{0}.Preset={1} {2} {3}\n", (OpCode)order.opCode, order.data[0], msg1, msg2);
+            message += string.Format("{0}.Preset={1} {2} {3}\n", (OpCode)order.opCode, (order.data.Length > 0 ? order.data[0] : 0), msg1, msg2);
             return reOrder;
         }
         static Order AskOrder_SaveP(ref ProductDspt product, Order order, ref string message) {
@@ -311,9 +311,9 @@ namespace WindowsFormsDSP.Communication {
             }
             switch ((OpCode)order.opCode) {
                 case OpCode.Writ:
-                    byte preset = order.data[0];
                     byte canUse = product.state.can_use_para_num;
                     if (order.nums == 2) {
+                        byte preset = order.data[0];
                         if (preset >= canUse) {
                             message += ": preset Error";
                         }
@@ -423,7 +423,7 @@ namespace WindowsFormsDSP.Communication {
                     msg2 += string.Format("Error:opCode=0x{0:X2} ", order.opCode);
                     break;
             }
-            message += string.Format("{0}.Envr={1} {2} {3}\n", (OpCode)order.opCode, order.data[0], msg1, msg2);
+            message += string.Format("{0}.Envr={1} {2} {3}\n", (OpCode)order.opCode, (order.data.Length > 0 ? order.data[0] : 0), msg1, msg2);
             return reOrder;
         }
         static Order AskOrder_SaveE(ref ProductDspt product, Order order, ref string message) {
@@ -436,9 +436,9 @@ namespace WindowsFormsDSP.Communication {
             switch ((OpCode)order.opCode) {
                 case OpCode.Writ:
                     int size = DsptEnvrArea.Size;
-                    byte envrno = order.data[0];
                     byte canUse = product.state.can_use_envr_num;
                     if (order.nums == 2) {
+                        byte envrno = order.data[0];
                         if (envrno >= canUse) {
                             message += ": envrno Error";
                         }
@@ -1031,6 +1031,11 @@ namespace WindowsFormsDSP.Communication {
                                 message += string.Format("{0}.Cache.calibration[{1}] Error: indx \n", (OpCode)order.opCode, indx);
                                 break;
                             }
+                            if (order.opCode == (byte)OpCode.Writ && order.nums < 4) {
+                                message += string.Format("{0}.Cache.calibration[{1}] Error: nums = {2}\n", (OpCode)order.opCode, indx, order.nums);
+                                break;
+                            }
+                            reOrder.nums = order.nums;
                             if (order.opCode == (byte)OpCode.Read) {
                                 reOrder.data = BitConverter.GetBytes(calcValue.value);
                             }

@@ -1837,9 +1837,9 @@ namespace WindowsFormsDSP.Communication
 			}
 			if (order.opCode == 0x57)
 			{
-				byte pp = order.data[0];
 				if (order.nums == 2)
 				{
+					byte pp = order.data[0];
 					if (pp >= product.state.can_use_para_num)
 					{
 						err += $"Error: preset={pp} ";
@@ -1866,7 +1866,7 @@ namespace WindowsFormsDSP.Communication
 				err += $"Error:opCode=0x{order.opCode:X2} ";
 			}
 
-			message += $"{(OpCode)order.opCode}.Preset={order.data[0]} {prestr} {err}\n";
+			message += $"{(OpCode)order.opCode}.Preset={(order.data.Length > 0 ? order.data[0] : 0)} {prestr} {err}\n";
 			return base_or;
 		}
 		/// <summary>
@@ -1890,9 +1890,9 @@ namespace WindowsFormsDSP.Communication
 
 			if (order.opCode == 0x57)
 			{
-				byte pp = order.data[0];
 				if (order.nums == 2)
 				{
+					byte pp = order.data[0];
 					if (pp >= product.state.can_use_para_num)
 					{
 						message += ": preset Error";

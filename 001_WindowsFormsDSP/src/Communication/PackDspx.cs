@@ -309,7 +309,7 @@ namespace WindowsFormsDSP.Communication
 			list.AddRange(BitConverter.GetBytes(addr));
 			list.AddRange(BitConverter.GetBytes(nums));
 			byte[] ident = new byte[(int)nums];
-			int len = prod.Ident1.Length < nums ? prod.Ident1.Length : nums;
+			int len = Encoding.UTF8.GetByteCount(prod.Ident1) < nums ? Encoding.UTF8.GetByteCount(prod.Ident1) : nums;
 			Array.Copy(Encoding.UTF8.GetBytes(prod.Ident1), 0, ident, 0, len);
 			list.AddRange(ident);
 			list.Add(Cacl.Eor(list, list.Count));
@@ -336,7 +336,7 @@ namespace WindowsFormsDSP.Communication
 			list.AddRange(BitConverter.GetBytes(addr));
 			list.AddRange(BitConverter.GetBytes(nums));
 			byte[] ident = new byte[(int)nums];
-			int len = prod.Ident2.Length < nums ? prod.Ident2.Length : nums;
+			int len = Encoding.UTF8.GetByteCount(prod.Ident2) < nums ? Encoding.UTF8.GetByteCount(prod.Ident2) : nums;
 			Array.Copy(Encoding.UTF8.GetBytes(prod.Ident2), 0, ident, 0, len);
 			list.AddRange(ident);
 			list.Add(Cacl.Eor(list, list.Count));
@@ -913,8 +913,8 @@ namespace WindowsFormsDSP.Communication
 			{
 				list.Clear();
 				list.Add((byte)0x2);
-				list.Add((byte)('0' + (id / 10)));
-				list.Add((byte)('0' + (id % 10)));
+				list.Add((byte)((id == 0) ? 'F' : (id / 10 + '0')));
+				list.Add((byte)((id == 0) ? 'F' : (id % 10 + '0')));
 				list.Add(Fixed);
 				list.AddRange(BitConverter.GetBytes(UID));
 				onec = (ushort)(nums - nsed);

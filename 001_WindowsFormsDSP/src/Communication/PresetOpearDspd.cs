@@ -291,13 +291,12 @@ namespace WindowsFormsDSP.Communication
                 }
             }
 
-            // This wait polls the last pack until its end response arrives, with no time limit, so
-            // a device that never answers blocks this thread.
+            // Waits through the common Wait, like the other steps here.
             listp = PackDspd.NewPackSavePreset(ref pd, parano, 0);
             //等待响应结束包
-            while (listp[listp.Count - 1].Status != PackStatus.EndResponse)
+            if (Wait(listp))
             {
-                Thread.Sleep(10);
+                return back_yes;
             }
 
             // The target slot is checked once more after the commit. A mismatch is added to error

@@ -607,6 +607,26 @@ namespace AudioManage.Tests
                 Assert.Equal(rows[2].Value, s.Device.Read(PackDspt.AddrEnvr_, DsptEnvrArea.Size));
                 Assert.Equal(rows[1].Value.Skip(DsppParaTable.para.addres), s.Device.Read(PackDspt.AddrPara_ + (uint)DsptParaArea.Size * (state.can_use_para_num + 1u), DsptParaArea.Size - DsppParaTable.para.addres));
                 Assert.Equal(rows[2].Value, s.Device.Read(PackDspt.AddrEnvr_ + (uint)DsptEnvrArea.Size * (state.can_use_envr_num + 1u), DsptEnvrArea.Size));
+
+                // Read back, the device's slots pass their checks; a preset changed on the device
+                // fails its CRC.
+                string Read()
+                {
+                    prod.PresetManagerState = null;
+                    s.OnUi(() =>
+                    {
+                        ((RadioButton)Field(manager, "rbRead")).Checked = true;
+                        ((Label)Field(manager, "labelFolder")).Text = dir;
+                        ((Button)Field(manager, "btnApplySelected")).PerformClick();
+                    });
+                    Assert.True(DeviceSetup.WaitFor(() => prod.PresetManagerState == Resource.ReadSuccess || (prod.PresetManagerState ?? "").Contains("错误"), 120000), prod.PresetManagerState);
+                    return prod.PresetManagerState;
+                }
+                Assert.Equal(Resource.ReadSuccess, Read());
+                byte[] changed = s.Device.Read(PackDspt.AddrPara_ + 1000, 1);
+                changed[0] ^= 0xFF;
+                s.Device.Write(PackDspt.AddrPara_ + 1000, changed);
+                Assert.Contains("CRC校验错误", Read());
             }
             System.IO.Directory.Delete(dir, true);
         }

@@ -1541,6 +1541,8 @@ namespace WindowsFormsDSP.Communication
                     s = Resource.Schme + " CRC校验错误";
                 else
                     s = Resource.Schme + " 读出校验正确" + dsp.schmeArea.ArryToData();
+                if ((DsppSchmeArea.StartBlock != blocks || crcAry != crcRcrc) && string.IsNullOrEmpty(buildMsg))
+                    buildMsg = s;
 
                 for (byte i = 0; i < preNums; i++)
                 {
@@ -1565,6 +1567,8 @@ namespace WindowsFormsDSP.Communication
                         dsp.paraName[i] = System.Text.Encoding.UTF8.GetString(name3).Replace("\0", "");
                         s += " 读出校验正确";
                     }
+                    if (DsptParaArea.StartBlock == blocks && crcAry != crcRcrc && string.IsNullOrEmpty(buildMsg))
+                        buildMsg = s;
                 }
 
                 for (byte i = 0; i < evnNums; i++)
@@ -1574,7 +1578,7 @@ namespace WindowsFormsDSP.Communication
                     para?.delegateProgress?.Invoke(dsp.SID, s + "...");
                     // The environment CRC covers bytes from offset 4, after the marker and stored
                     // CRC; presets and the scheme start at offset 6.
-                    crcAry = CRC.CRC16_1021(0, dsp.envrAreaArray[i].arry, 4, (ushort)(DsptEnvrArea.Size - 4));
+                    crcAry = CRC.CRC16_1021(0xffff, dsp.envrAreaArray[i].arry, 4, (ushort)(DsptEnvrArea.Size - 4));
                     crcRcrc = BitConverter.ToUInt16(dsp.envrAreaArray[i].arry, 2);
                     ushort blocks2 = BitConverter.ToUInt16(dsp.envrAreaArray[i].arry, 0);
                     if (DsptEnvrArea.StartBlock != blocks2)
@@ -1590,6 +1594,8 @@ namespace WindowsFormsDSP.Communication
                         dsp.envrName[i] = System.Text.Encoding.UTF8.GetString(name2).Replace("\0", "");
                         s += " 读出校验正确";
                     }
+                    if (DsptEnvrArea.StartBlock == blocks2 && crcAry != crcRcrc && string.IsNullOrEmpty(buildMsg))
+                        buildMsg = s;
                 }
 
                 para?.delegateProgress?.Invoke(dsp.SID, Resource.FileSave + "...");

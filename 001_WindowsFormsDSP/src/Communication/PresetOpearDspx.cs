@@ -1063,6 +1063,10 @@ namespace WindowsFormsDSP.Communication
                         str = Resource.Schme + " 读出校验正确" + product.schmeArea.ArryToData();
                     }
                 }
+                if (DsppSchmeArea.StartBlock != ranid || re0 != re1)
+                {
+                    str2 = str;
+                }
                 for (byte i = 0; i < loop; i++)
                 {
                     str = string.Format("{0}{1}",Resource.PresetVerify, i + 1);
@@ -1080,6 +1084,10 @@ namespace WindowsFormsDSP.Communication
                         if (re0 != re1)
                         {
                             str = str + "  CRC校验错误";
+                            if (string.IsNullOrEmpty(str2))
+                            {
+                                str2 = str;
+                            }
                         }
                         else
                         {

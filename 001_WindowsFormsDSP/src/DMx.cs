@@ -105,6 +105,7 @@ namespace WindowsFormsDSP
                     D[i + 2] = 0;
                     if (addrInv == -1)
                         addrInv = i;
+                    size = (ushort)(i + 5 - addrInv);
                     // Together with the loop's i++, this moves on one whole 5-word group.
                     i = i + 4;
                 }
@@ -120,6 +121,8 @@ namespace WindowsFormsDSP
             }
 
             //全0记录压缩  
+            if (addrInv != -1)
+                R.Add(new DM0Record(0, 1, (ushort)addrInv, size));
             addrEnv = 0;
             size = 0;
             addrInv = -1;
@@ -131,6 +134,11 @@ namespace WindowsFormsDSP
                     if (D[i] != 0)
                     {
                         addrInv = i;
+                        if (i == (D.Length - 1))
+                        {
+                            R.Add(new DM0Record(addrEnv, 0xFFFF, (ushort)addrInv, 1));
+                            addrEnv += 1;
+                        }
                     }
                 }
                 else

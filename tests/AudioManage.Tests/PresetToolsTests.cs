@@ -177,6 +177,10 @@ namespace AudioManage.Tests
             Assert.Equal(4, para.modePara.CountOutPut);
             Assert.Equal("DSP-PRO 2IN-4OUTM", schme.name3);
             Assert.Equal(schme.crcData, para.crcSche);
+            // The compressed data memory expands back to the design's words.
+            DsppSchmeArea back = new DsppSchmeArea { arry = schme.arry };
+            Assert.Null(back.ArryToData());
+            Assert.Equal(schme.DM0L.InvArry, back.DM0L.InvArry);
 
             // What BtnExportSchmeAndPara writes for the base name chosen in its dialog.
             File.WriteAllBytes(dir + "DSP-PRO 2IN-4OUT.schme", schme.arry);

@@ -159,10 +159,8 @@ namespace WindowsFormsDSP {
         /// 重写
         /// </summary>
         public override int GetHashCode() {
-            // Like the limiters, the hash comes from the new array's reference, not from the
-            // values compared in Equals.
-            byte[] bts = GetBytes();
-            return bts.GetHashCode();
+            // The hash comes from the values compared in Equals.
+            return this.enable.GetHashCode() * 31 + (this.rstc == 0.0f ? 0 : this.rstc.GetHashCode());
         }
     }
 }

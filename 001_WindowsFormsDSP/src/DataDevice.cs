@@ -370,9 +370,9 @@ namespace WindowsFormsDSP
                     error += string.Format("{0:X2} ", data[index + i]);
                 }
             }
-            // This overload returns true even when a field check fails. Callers have to read Error
-            // to find out whether the block was bad.
-            return true;
+            // This overload returns false when a field check fails. Error then holds the block's
+            // raw bytes.
+            return flag;
         }
         public override bool ArryToData(byte[] data)
         {

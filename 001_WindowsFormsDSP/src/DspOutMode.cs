@@ -22,12 +22,12 @@ namespace WindowsFormsDSP
 			}
 		}
 		/// <summary>
-		/// This overload does not check the code, so ToString or Name can throw on a value outside
-		/// the enum.
+		/// This overload reads the code from the start of the array, with the same fallback for
+		/// values outside the enum.
 		/// </summary>
 		public void ArryToData(byte[] data)
 		{
-			Code = (OutMode.Code)BitConverter.ToUInt16(data, 0);
+			ArryToData(data, 0);
 		}
 
 		public byte[] GetBytes()

@@ -122,7 +122,7 @@ namespace WindowsFormsDSP
             regaddr *= 4;
             // Fixed point with 23 fraction bits, masked to 28 bits. Example: 0.5 gives 0x00400000;
             // -1.0 gives 0x0F800000 after the mask, and bit 27 then marks it as negative on read.
-            Byte[] arry = BitConverter.GetBytes((uint)(((double)data) * Math.Pow(2, 23)) & 0x0FFFFFFF);
+            Byte[] arry = BitConverter.GetBytes(unchecked((uint)(long)(((double)data) * Math.Pow(2, 23))) & 0x0FFFFFFF);
             parameter[regaddr + 0] = arry[3];
             parameter[regaddr + 1] = arry[2];
             parameter[regaddr + 2] = arry[1];
@@ -134,7 +134,7 @@ namespace WindowsFormsDSP
         public void SetParameter(int regaddr, double data)
         {
             regaddr *= 4;
-            Byte[] arry = BitConverter.GetBytes((uint)(data * Math.Pow(2, 23)) & 0x0FFFFFFF);
+            Byte[] arry = BitConverter.GetBytes(unchecked((uint)(long)(data * Math.Pow(2, 23))) & 0x0FFFFFFF);
             parameter[regaddr + 0] = arry[3];
             parameter[regaddr + 1] = arry[2];
             parameter[regaddr + 2] = arry[1];
@@ -445,7 +445,7 @@ namespace WindowsFormsDSP
                         delay[0] = (ushort)(modePara.IntPutPart[i].gain.delay / 2.0f * 48000 + 1.5);
                         delay[1] = (ushort)(modePara.IntPutPart[i].gain.delay / 2.0f * 48000 + 1.5);
                     }
-                    else
+                    else if (i < delay.Length)
                     {
                         delay[i] = (ushort)(modePara.IntPutPart[i].gain.delay * 48000 + 1.5);
                     }

@@ -12,5 +12,9 @@ namespace WindowsFormsDSP
         public DspdLocked(Locked source) : base(source)
         {
         }
+        public override Locked Clone()
+        {
+            return new DspdLocked(this);
+        }
     }
 }

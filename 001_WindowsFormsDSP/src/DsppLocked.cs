@@ -109,11 +109,11 @@ namespace WindowsFormsDSP
             return (!shortUnLock && ((lockValue & bit) != 0));
         }
         /// <summary>
-        /// Returns a DspdLocked built from this object, not a DsppLocked.
+        /// Returns a DsppLocked built from this object.
         /// </summary>
         public override Locked Clone()
         {
-            return new DspdLocked(this);
+            return new DsppLocked(this);
         }
     }
 }

@@ -570,8 +570,20 @@ namespace WindowsFormsDSP
 
             obj.name2 = source.name2.Clone() as string;
             obj.name3 = source.name3.Clone() as string;
-            obj.locked?.Set(source.locked);
-            obj.modePara?.Set(source.modePara, out text, out key);
+            if (obj.locked == null)
+            {
+                obj.locked = new DsppLocked();
+            }
+            if (obj.Link == null)
+            {
+                obj.Link = new LinkTurn(4, 4);
+            }
+            if (obj.modePara == null)
+            {
+                obj.modePara = new ModePara();
+            }
+            obj.locked.Set(source.locked);
+            obj.modePara.Set(source.modePara, out text, out key);
             tips += text;
             errr += key;
         }

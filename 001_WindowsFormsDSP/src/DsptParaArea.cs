@@ -524,9 +524,12 @@ namespace WindowsFormsDSP
 
             dest.name2 = source.name2.Clone() as string;
             dest.name3 = source.name3.Clone() as string;
-            dest.locked?.Set(source.locked);
+            if (dest.locked == null) dest.locked = new DsppLocked();
+            if (dest.Link == null) dest.Link = new LinkTurn(2, 4);
+            if (dest.modePara == null) dest.modePara = new ModePara();
+            dest.locked.Set(source.locked);
 
-            dest.modePara?.Set(source.modePara, out tipsTemp, out errrTemp);
+            dest.modePara.Set(source.modePara, out tipsTemp, out errrTemp);
             tips = tips +tipsTemp;
             errr = errr + errrTemp;
         }

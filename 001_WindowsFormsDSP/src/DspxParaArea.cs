@@ -351,8 +351,11 @@ public class DspxParaArea : ParaAreaBass
 		string errr2 = null;
 		dspxParaArea2.name2 = dspxParaArea.name2.Clone() as string;
 		dspxParaArea2.name3 = dspxParaArea.name3.Clone() as string;
-		dspxParaArea2.locked?.Set(dspxParaArea.locked);
-		dspxParaArea2.modePara?.Set(dspxParaArea.modePara, out tips2, out errr2);
+		if (dspxParaArea2.locked == null) dspxParaArea2.locked = new DsppLocked();
+		if (dspxParaArea2.Link == null) dspxParaArea2.Link = new LinkTurn(4, 4);
+		if (dspxParaArea2.modePara == null) dspxParaArea2.modePara = new ModePara();
+		dspxParaArea2.locked.Set(dspxParaArea.locked);
+		dspxParaArea2.modePara.Set(dspxParaArea.modePara, out tips2, out errr2);
 		tips = tips + tips2;
 		errr = errr + errr2;
 	}

@@ -24,7 +24,7 @@ namespace WindowsFormsDSP
 
         public EnvPara() { }
         /// <summary>
-        /// Deep copy. The source must have a LowCut, while fir may be null.
+        /// Deep copy. LowCut and fir may be null.
         /// </summary>
         public EnvPara(EnvPara para)
         {
@@ -41,7 +41,7 @@ namespace WindowsFormsDSP
             {
                 FdArry[i] = para.FdArry[i].Clone() as FirDescribe;
             }
-            LowCut = para.LowCut.Clone() as FilterHLC2;
+            LowCut = para.LowCut == null ? null : para.LowCut.Clone() as FilterHLC2;
             fir = para.fir == null ? null : para.fir.Clone() as Fir;
         }
 
@@ -52,9 +52,8 @@ namespace WindowsFormsDSP
         public override int Length
         {
             // Size order follows GetBytes: gain, 20 per filter, 10 per FIR descriptor, LowCut,
-            // then fir. fir is read here without a null check, so it must be set before Length is
-            // used.
-            get { return gain.Length + 20 * CountFt + 10 * CountFD + (LowCut == null ? 0 : LowCut.Length) + fir.Length; }
+            // then fir. A missing fir adds nothing to the length.
+            get { return gain.Length + 20 * CountFt + 10 * CountFD + (LowCut == null ? 0 : LowCut.Length) + (fir == null ? 0 : fir.Length); }
         }
         /// <summary>
         /// 生成传输串口数据
@@ -197,10 +196,10 @@ namespace WindowsFormsDSP
             {
                 oPara.FdArry[i].Set(i < iPara.CountFD ? iPara.FdArry[i] : null);
             }
-            // LowCut and fir are called without null checks, so both must exist on this channel.
-            LowCut.Set(iPara.LowCut);
+            //LowCut
+            if (LowCut != null) LowCut.Set(iPara.LowCut);
             //Fir
-            fir.Set(iPara.fir);
+            if (fir != null) fir.Set(iPara.fir);
         }
         /// <summary>
         /// Results of both steps are appended. With a wrong source type, each step adds the same

@@ -788,6 +788,34 @@ namespace AudioManage.Tests
         }
 
         /// <summary>
+        /// A DSP-PRO environment channel has no low cut and an output pre channel without FIR no
+        /// contour or factor: a paste into them still sets the filters.
+        /// </summary>
+        [Fact]
+        public void PasteIntoChannelsWithoutOptionalPartsSetsTheFilters()
+        {
+            DsppParaArea a = new DsppParaArea { funcList = new FuncList() };
+            a.funcList.list.Add(new FuncRecord(FuncName.IntEnvGain, 1, (ushort)0x10, (ushort)1));
+            a.funcList.list.Add(new FuncRecord(FuncName.IntEnvPEQ, 1, (ushort)0x20, (ushort)4));
+            a.funcList.list.Add(new FuncRecord(FuncName.IntEnvFIR, 1, (ushort)0x40, (ushort)16));
+            a.funcList.list.Add(new FuncRecord(FuncName.OutPreGain, 1, (ushort)0x60, (ushort)1));
+            a.funcList.list.Add(new FuncRecord(FuncName.OutPrePEQ, 1, (ushort)0x70, (ushort)4));
+            a.funcList.list.Add(new FuncRecord(FuncName.OutputGain, 1, (ushort)0x90, (ushort)1));
+            a.InitFromAddrList();
+            EnvPara env = a.modePara.IntEnvPart[0];
+            EnvPara file = new EnvPara { GainType = GainType.GainBypass, CountFt = 4, FdArry = FirDescribe.Default_x5(), LowCut = new FilterHLC2(0), fir = new Fir(16) };
+            file.FtArry[0].f0 = 250;
+            env.SetGainAndPEQ(file, out string tips, out string errr);
+            Assert.Equal(250f, env.FtArry[0].f0);
+            Assert.NotNull(env.Clone());
+            OutPrePara pre = a.modePara.OutPrePart[0];
+            OutPrePara copy = (OutPrePara)pre.Clone();
+            copy.FtArry[0].f0 = 250;
+            pre.SetPEQ(copy, out tips, out errr);
+            Assert.Equal(250f, pre.FtArry[0].f0);
+        }
+
+        /// <summary>
         /// A device taken offline from its tile's menu is a virtual device (no io): its pages
         /// still edit it, and nothing reaches the device.
         /// </summary>

@@ -77,6 +77,10 @@ namespace WindowsFormsDSP
         public void Reset()
         {
             enable = 0x0;
+            if (Count == 0)
+            {
+                return;
+            }
             for (int i = 0; i < Count; i++)
             {
                 HnDsp[i] = 0;
@@ -496,7 +500,15 @@ namespace WindowsFormsDSP
         }
         public override int GetHashCode()
         {
-            return GetBytes().GetHashCode();
+            unchecked
+            {
+                int hash = enable * 31 + Count;
+                for (int i = 0; i < Count; i++)
+                {
+                    hash = hash * 31 + HnDsp[i].GetHashCode();
+                }
+                return hash;
+            }
         }
     }
 }

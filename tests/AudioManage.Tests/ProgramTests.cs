@@ -141,6 +141,14 @@ namespace AudioManage.Tests
         }
 
         [Fact]
+        public void ResetOfAFirWithoutTapsOnlyClearsEnable()
+        {
+            Fir fir = new Fir(0) { enable = 1 };
+            fir.Reset();
+            Assert.Equal(0, fir.enable);
+        }
+
+        [Fact]
         public void LinkTurnBytesRoundTrip()
         {
             LinkTurn link = new LinkTurn(4, 4);

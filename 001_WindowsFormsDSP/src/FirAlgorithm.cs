@@ -62,13 +62,13 @@ namespace WindowsFormsDSP
                     }
                     break;
                 case WindowsName.Triangular:
-                    result = 1 - Math.Abs(1.0 - 2 * i / (N - 1));
+                    result = 1 - Math.Abs(1.0 - 2.0 * i / (N - 1));
                     break;
                 case WindowsName.Hanning:
                     result = 0.5 * (1.0 - Math.Cos(2 * i * PI / (N - 1)));
                     break;
                 case WindowsName.Hamming:
-                    result = 0.54 + 0.46 * Math.Cos(2 * i * PI / (N - 1));
+                    result = 0.54 - 0.46 * Math.Cos(2 * i * PI / (N - 1));
                     break;
                 case WindowsName.Blackman:
                     result = 0.42 - 0.5 * Math.Cos(2 * i * PI / (N - 1)) + 0.08 * Math.Cos(4 * i * PI / (N - 1));
@@ -106,7 +106,7 @@ namespace WindowsFormsDSP
                     {
                         alpha = i2 - alph;
                         h[i2] = Math.Sin(wch * alpha) / (PI * (alpha));  //计算低通滤波情况下的h（n）值
-                        h[i2] *= window(wn, N, (int)alpha, beta);
+                        h[i2] *= window(wn, N, i2, beta);
                         h[N - 1 - i2] = h[i2];     //根据奇对称条件写出另一部分的h（n）值
                     }
                     //当N为奇数时计算中间项的值
@@ -120,7 +120,7 @@ namespace WindowsFormsDSP
                         alpha = i2 - alph;
                         // Highpass is allpass (sin πα) minus lowpass at wcl.
                         h[i2] = (Math.Sin(PI * alpha) - Math.Sin(wcl * alpha)) / (PI * (alpha));	//计算高通滤波情况下的h（n）值
-                        h[i2] = h[i2] * window(wn, N, (int)alpha, beta);
+                        h[i2] = h[i2] * window(wn, N, i2, beta);
                         h[N - 1 - i2] = h[i2];		          //根据h_n-1-i=h_i，写出另一部分的h（n）值
                     }
                     //当N为奇数时计算中间项的值
@@ -133,7 +133,7 @@ namespace WindowsFormsDSP
                     {
                         alpha = i2 - alph;
                         h[i2] = (Math.Sin(wch * alpha) - Math.Sin(wcl * alpha)) / (PI * (alpha));	//计算带通滤波情况下的h（n）值
-                        h[i2] = h[i2] * window(wn, N, (int)alpha, beta);
+                        h[i2] = h[i2] * window(wn, N, i2, beta);
                         h[N - 1 - i2] = h[i2];		            //根据h_n-1-i=h_i，写出另一部分的h（n）值
                     }
                     //当N为奇数时计算中间项的值
@@ -147,7 +147,7 @@ namespace WindowsFormsDSP
                         alpha = i2 - alph;
                         // Bandstop is lowpass at wcl plus the highpass above wch.
                         h[i2] = (Math.Sin(wcl * alpha) + Math.Sin(PI * alpha) - Math.Sin(wch * alpha)) / (PI * (alpha));	//计算滤波情况下的h（n）值
-                        h[i2] = h[i2] * window(wn, N, (int)alpha, beta);
+                        h[i2] = h[i2] * window(wn, N, i2, beta);
                         h[N - 1 - i2] = h[i2];		            //根据h_n-1-i=h_i，写出另一部分的h（n）值
                     }
                     //当N为奇数时计算中间项的值

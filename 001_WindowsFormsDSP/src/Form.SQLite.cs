@@ -144,8 +144,14 @@ namespace WindowsFormsDSP
             {
                 PresetRecordDspp presetRecord = PresetFilesDspp.GetPresetData("ID", pid.ToString());
 
+                byte[] bin = ZipHelper.Decompress(presetRecord.FileContent);
+                if (bin.Length != DspdParaArea.Size)
+                {
+                    continue;
+                }
+
                 DspdParaArea para = new DspdParaArea();
-                Buffer.BlockCopy(presetRecord.FileContent, 0, para.arry, 0, DspdParaArea.Size);
+                Buffer.BlockCopy(bin, 0, para.arry, 0, DspdParaArea.Size);
                 string str = para.ArryToData();
 
                 // A non-empty result from ArryToData marks a parse error, so that record keeps its
@@ -309,6 +315,10 @@ namespace WindowsFormsDSP
                 record.CRCD = envr.crcData;
                 // Environment files carry no third CRC, so CRCS is stored as 0.
                 record.CRCS = 0;
+            }
+            else
+            {
+                str = "文件长度不符!";
             }
 
             // Here any non-null result, even an empty string, counts as a parse failure.

@@ -196,6 +196,10 @@ namespace AudioManage.Tests
             Assert.Equal("文件导入成功! DSP-PRO 2IN-4OUT.schme", Text(sqlite, "textBoxLog"));
             Call(sqlite, "AddOneFile", dir, "DSP-PRO 2IN-4OUT.preset");
             Assert.Equal("文件导入成功! DSP-PRO 2IN-4OUT.preset", Text(sqlite, "textBoxLog"));
+            // A file of no known length is refused.
+            File.WriteAllBytes(dir + "odd.bin", new byte[100]);
+            Call(sqlite, "AddOneFile", dir, "odd.bin");
+            Assert.Equal("文件解析错误!", Text(sqlite, "textBoxLog"));
 
             Assert.Equal(schme.arry, PresetOpearDspp.FindSchme(schme.crcData, null));
             byte[] sche = null, pre = null;

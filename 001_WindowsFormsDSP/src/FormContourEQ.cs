@@ -258,7 +258,7 @@ namespace WindowsFormsDSP
                     if (
                         i < para.CountFt)
                     {
-                        DspAlgorithm.CalcAB(para.FtArry[i], product.SampleRate);
+                        if (product != null) DspAlgorithm.CalcAB(para.FtArry[i], product.SampleRate);
                         sumWave_filt2.WaveFt[i].CalcGain(para.FtArry[i]);
                     }
                     else

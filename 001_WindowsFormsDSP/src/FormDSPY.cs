@@ -578,6 +578,11 @@ namespace WindowsFormsDSP
                 case MSG_TYPE.PEQ_WAVE:
                     if (msg is ThreeValueMessage<int, int, WaveChan>)
                     {
+                        if (InvokeRequired)
+                        {
+                            Invoke(new Action(() => MessageProcess(p, cmd, msg)));
+                            break;
+                        }
                         ThreeValueMessage<int, int, WaveChan> m = (ThreeValueMessage<int, int, WaveChan>) (msg);
                         // Updates for this panel's own channel are skipped; its own curve data is
                         // already current.
@@ -1646,7 +1651,7 @@ namespace WindowsFormsDSP
             {
                 panelGain.Value = filter.gain;
                 //2 -- > Gain
-                int index = TimeIndex;
+                int index = TimeIndex < chanPara.CountFt ? TimeIndex : (-TimeIndex - 1 + chanPara.CountFt);
                 P2P p2p = new P2P(MsgSource);
                 ThreeValueMessage<int, int, float> value = new ThreeValueMessage<int, int, float>(chan, index, filter.gain);
                 if (MessageEvent != null)
@@ -1664,8 +1669,11 @@ namespace WindowsFormsDSP
                 panelFreq.Value = filter.f0;
                 panelGain.Value = filter.gain;
                 //2 -- > Gain
-                int index = TimeIndex;
+                int index = TimeIndex < chanPara.CountFt ? TimeIndex : (-TimeIndex - 1 + chanPara.CountFt);
                 P2P p2p = new P2P(MsgSource);
+                ThreeValueMessage<int, int, float> valueF0 = new ThreeValueMessage<int, int, float>(chan, index, filter.f0);
+                if (MessageEvent != null)
+                    MessageEvent.BeginInvoke(p2p, MSG_TYPE.PEQ_FTF0, valueF0, null, null);
                 ThreeValueMessage<int, int, float> value = new ThreeValueMessage<int, int, float>(chan, index, filter.gain);
                 if (MessageEvent != null)
                     MessageEvent.BeginInvoke(p2p, MSG_TYPE.PEQ_FTGA, value, null, null);
@@ -1681,7 +1689,7 @@ namespace WindowsFormsDSP
             {
                 panelGain.Value = filter.gain;
                 //2 -- > Gain
-                int index = TimeIndex;
+                int index = TimeIndex < chanPara.CountFt ? TimeIndex : (-TimeIndex - 1 + chanPara.CountFt);
                 P2P p2p = new P2P(MsgSource);
                 ThreeValueMessage<int, int, float> value = new ThreeValueMessage<int, int, float>(chan, index, filter.gain);
                 if (MessageEvent != null)

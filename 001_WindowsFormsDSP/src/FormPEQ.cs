@@ -1722,6 +1722,7 @@ namespace WindowsFormsDSP
                 int index = this.TimeIndex;
 
                 P2P p = new P2P(this.MsgSource);
+                this.MessageEvent?.Invoke(p, MSG_TYPE.PEQ_FTF0, new ThreeValueMessage<int, int, float>(this.chan, index, filter.f0));
                 ThreeValueMessage<int, int, float> msg = new ThreeValueMessage<int, int, float>(this.chan, index, filter.gain);
                 this.MessageEvent?.BeginInvoke(p, MSG_TYPE.PEQ_FTGA, msg, null, null);
             }

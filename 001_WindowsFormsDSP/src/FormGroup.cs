@@ -1300,14 +1300,12 @@ namespace WindowsFormsDSP
 				int index = TimeIndex < fn.CountFt ? TimeIndex : -TimeIndex - 1 + fn.CountFt;
 				P2P p2p = new P2P(MsgSource);
 				ThreeValueMessage<int, int, float> message = new ThreeValueMessage<int, int, float>(chan, index, filter.f0);
-				// BeginInvoke on a delegate runs the handler on a thread-pool thread, so the three
-				// messages may be handled in any order and off the UI thread. It also throws
-				// unless MessageEvent has exactly one target.
-				MessageEvent?.BeginInvoke(p2p, MSG_TYPE.PEQ_FTF0, message, null, null);
+				// The three messages are handled synchronously, in order, on the calling thread.
+				MessageEvent?.Invoke(p2p, MSG_TYPE.PEQ_FTF0, message);
 				message = new ThreeValueMessage<int, int, float>(chan, index, filter.gain);
-				MessageEvent?.BeginInvoke(p2p, MSG_TYPE.PEQ_FTGA, message, null, null);
+				MessageEvent?.Invoke(p2p, MSG_TYPE.PEQ_FTGA, message);
 				message = new ThreeValueMessage<int, int, float>(chan, index, filter.SlopeOrQ);
-				MessageEvent?.BeginInvoke(p2p, MSG_TYPE.PEQ_FTQS, message, null, null);
+				MessageEvent?.Invoke(p2p, MSG_TYPE.PEQ_FTQS, message);
 			}
 			return moved;
 		}
@@ -1322,7 +1320,7 @@ namespace WindowsFormsDSP
 				int index = TimeIndex < fn.CountFt ? TimeIndex : -TimeIndex - 1 + fn.CountFt;
 				ThreeValueMessage<int, int, float> message = new ThreeValueMessage<int, int, float>(chan, index, filter.f0);
 				P2P p2p = new P2P(MsgSource);
-				MessageEvent?.BeginInvoke(p2p, MSG_TYPE.PEQ_FTF0, message, null, null);
+				MessageEvent?.Invoke(p2p, MSG_TYPE.PEQ_FTF0, message);
 			}
 			return moved;
 		}
@@ -1335,7 +1333,7 @@ namespace WindowsFormsDSP
 				panelGain.Value = filter.gain;
 				P2P p2p = new P2P(MsgSource);
 				ThreeValueMessage<int, int, float> message = new ThreeValueMessage<int, int, float>(chan, TimeIndex, filter.gain);
-				MessageEvent?.BeginInvoke(p2p, MSG_TYPE.PEQ_FTGA, message, null, null);
+				MessageEvent?.Invoke(p2p, MSG_TYPE.PEQ_FTGA, message);
 			}
 			return moved;
 		}
@@ -1349,7 +1347,7 @@ namespace WindowsFormsDSP
 				panelGain.Value = filter.gain;
 				P2P p2p = new P2P(MsgSource);
 				ThreeValueMessage<int, int, float> message = new ThreeValueMessage<int, int, float>(chan, TimeIndex, filter.gain);
-				MessageEvent?.BeginInvoke(p2p, MSG_TYPE.PEQ_FTGA, message, null, null);
+				MessageEvent?.Invoke(p2p, MSG_TYPE.PEQ_FTGA, message);
 			}
 			return moved;
 		}
@@ -1362,7 +1360,7 @@ namespace WindowsFormsDSP
 				panelGain.Value = filter.gain;
 				P2P p2p = new P2P(MsgSource);
 				ThreeValueMessage<int, int, float> message = new ThreeValueMessage<int, int, float>(chan, TimeIndex, filter.gain);
-				MessageEvent?.BeginInvoke(p2p, MSG_TYPE.PEQ_FTGA, message, null, null);
+				MessageEvent?.Invoke(p2p, MSG_TYPE.PEQ_FTGA, message);
 			}
 			return moved;
 		}

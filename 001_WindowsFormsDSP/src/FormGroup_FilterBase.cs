@@ -681,11 +681,11 @@ namespace WindowsFormsDSP
 				int ftype = TimeIndex < chanPara.CountFt ? TimeIndex : -TimeIndex - 1 + chanPara.CountFt;
 				UserMessage.P2P p2p = new UserMessage.P2P(MsgSource);
 				UserMessage.ThreeValueMessage<int, int, float> msg = new UserMessage.ThreeValueMessage<int, int, float>(chan, ftype, filter.f0);
-				MessageEvent?.BeginInvoke(p2p, UserMessage.MSG_TYPE.PEQ_FTF0, msg, null, null);
+				MessageEvent?.Invoke(p2p, UserMessage.MSG_TYPE.PEQ_FTF0, msg);
 				msg = new UserMessage.ThreeValueMessage<int, int, float>(chan, ftype, filter.gain);
-				MessageEvent?.BeginInvoke(p2p, UserMessage.MSG_TYPE.PEQ_FTGA, msg, null, null);
+				MessageEvent?.Invoke(p2p, UserMessage.MSG_TYPE.PEQ_FTGA, msg);
 				msg = new UserMessage.ThreeValueMessage<int, int, float>(chan, ftype, filter.SlopeOrQ);
-				MessageEvent?.BeginInvoke(p2p, UserMessage.MSG_TYPE.PEQ_FTQS, msg, null, null);
+				MessageEvent?.Invoke(p2p, UserMessage.MSG_TYPE.PEQ_FTQS, msg);
 			}
 			return en;
 		}
@@ -698,7 +698,7 @@ namespace WindowsFormsDSP
 				int ftype = TimeIndex;
 				UserMessage.P2P p2p = new UserMessage.P2P(MsgSource);
 				UserMessage.ThreeValueMessage<int, int, float> msg = new UserMessage.ThreeValueMessage<int, int, float>(chan, ftype, filter.gain);
-				MessageEvent?.BeginInvoke(p2p, UserMessage.MSG_TYPE.PEQ_FTGA, msg, null, null);
+				MessageEvent?.Invoke(p2p, UserMessage.MSG_TYPE.PEQ_FTGA, msg);
 			}
 			return en;
 		}
@@ -712,7 +712,7 @@ namespace WindowsFormsDSP
 				int ftype = TimeIndex;
 				UserMessage.P2P p2p = new UserMessage.P2P(MsgSource);
 				var msg = new UserMessage.ThreeValueMessage<int, int, float>(chan, ftype, filter.gain);
-				MessageEvent?.BeginInvoke(p2p, UserMessage.MSG_TYPE.PEQ_FTGA, msg, null, null);
+				MessageEvent?.Invoke(p2p, UserMessage.MSG_TYPE.PEQ_FTGA, msg);
 			}
 			return en;
 		}
@@ -727,7 +727,7 @@ namespace WindowsFormsDSP
 				int ftype = TimeIndex;
 				UserMessage.P2P p2p = new UserMessage.P2P(MsgSource);
 				var msg = new UserMessage.ThreeValueMessage<int, int, float>(chan, ftype, filter.gain);
-				MessageEvent?.BeginInvoke(p2p, UserMessage.MSG_TYPE.PEQ_FTGA, msg, null, null);
+				MessageEvent?.Invoke(p2p, UserMessage.MSG_TYPE.PEQ_FTGA, msg);
 			}
 			return en;
 		}

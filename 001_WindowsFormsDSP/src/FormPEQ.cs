@@ -1663,13 +1663,13 @@ namespace WindowsFormsDSP
 
                 P2P p = new P2P(this.MsgSource);
                 ThreeValueMessage<int, int, float> msg = new ThreeValueMessage<int, int, float>(this.chan, index, filter.f0);
-                this.MessageEvent?.BeginInvoke(p, MSG_TYPE.PEQ_FTF0, msg, null, null);
+                this.MessageEvent?.Invoke(p, MSG_TYPE.PEQ_FTF0, msg);
 
                 msg = new ThreeValueMessage<int, int, float>(this.chan, index, filter.gain);
-                this.MessageEvent?.BeginInvoke(p, MSG_TYPE.PEQ_FTGA, msg, null, null);
+                this.MessageEvent?.Invoke(p, MSG_TYPE.PEQ_FTGA, msg);
 
                 msg = new ThreeValueMessage<int, int, float>(this.chan, index, filter.SlopeOrQ);
-                this.MessageEvent?.BeginInvoke(p, MSG_TYPE.PEQ_FTQS, msg, null, null);
+                this.MessageEvent?.Invoke(p, MSG_TYPE.PEQ_FTQS, msg);
             }
 
             return r;
@@ -1688,7 +1688,7 @@ namespace WindowsFormsDSP
                 msg = new ThreeValueMessage<int, int, float>(this.chan, index, filter.f0);
 
                 P2P p = new P2P(this.MsgSource);
-                this.MessageEvent?.BeginInvoke(p, MSG_TYPE.PEQ_FTF0, msg, null, null);
+                this.MessageEvent?.Invoke(p, MSG_TYPE.PEQ_FTF0, msg);
             }
 
             return r;
@@ -1705,7 +1705,7 @@ namespace WindowsFormsDSP
 
                 P2P p = new P2P(this.MsgSource);
                 ThreeValueMessage<int, int, float> msg = new ThreeValueMessage<int, int, float>(this.chan, index, filter.gain);
-                this.MessageEvent?.BeginInvoke(p, MSG_TYPE.PEQ_FTGA, msg, null, null);
+                this.MessageEvent?.Invoke(p, MSG_TYPE.PEQ_FTGA, msg);
             }
 
             return r;
@@ -1724,7 +1724,7 @@ namespace WindowsFormsDSP
                 P2P p = new P2P(this.MsgSource);
                 this.MessageEvent?.Invoke(p, MSG_TYPE.PEQ_FTF0, new ThreeValueMessage<int, int, float>(this.chan, index, filter.f0));
                 ThreeValueMessage<int, int, float> msg = new ThreeValueMessage<int, int, float>(this.chan, index, filter.gain);
-                this.MessageEvent?.BeginInvoke(p, MSG_TYPE.PEQ_FTGA, msg, null, null);
+                this.MessageEvent?.Invoke(p, MSG_TYPE.PEQ_FTGA, msg);
             }
 
             return r;
@@ -1741,7 +1741,7 @@ namespace WindowsFormsDSP
 
                 P2P p = new P2P(this.MsgSource);
                 ThreeValueMessage<int, int, float> msg = new ThreeValueMessage<int, int, float>(this.chan, index, filter.gain);
-                this.MessageEvent?.BeginInvoke(p, MSG_TYPE.PEQ_FTGA, msg, null, null);
+                this.MessageEvent?.Invoke(p, MSG_TYPE.PEQ_FTGA, msg);
             }
 
             return r;

@@ -178,7 +178,7 @@ namespace WindowsFormsDSP {
 
             TimeIndex = -1;
             int i = 0;
-            for (i = 0; i < this.chanPara.FtArry.Length; i++) {
+            for (i = 0; i < this.chanPara.CountFt; i++) {
                 Filter ft = this.chanPara.FtArry[i];
                 ft.Reset();
 

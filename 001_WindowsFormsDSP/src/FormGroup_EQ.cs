@@ -516,6 +516,10 @@ namespace WindowsFormsDSP
             if (!string.IsNullOrEmpty(str2)) { MessageBoxEx.Show(str2); }
             ParaUpdata();
             SentWaveChan(-1);
+            for (TimeIndex = 0; TimeIndex < chanPara.CountFt + chanPara.CountFD; TimeIndex++)
+            {
+                group.UpdataFilter(dest, 0, chan, TimeIndex);
+            }
             group.UpdataFir(dest, 0, chan, 1);
             TimeIndex = -1;
         }

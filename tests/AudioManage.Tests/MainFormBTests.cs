@@ -489,6 +489,15 @@ namespace AudioManage.Tests
                 // Reset (R) runs through all 10 bands of the design and reaches the joined channels
                 Click(Get<PanelBtn>(eq, "btnReset"));
                 Assert.Equal(0f, a.paraArea.modePara.OutPrePart[0].FtArry[0].gain);
+
+                // A PEQ paste reaches the joined channels as well.
+                var clip = (OutPrePara)group.prePara.Clone();
+                clip.FtArry[0].enable = 1;
+                clip.FtArry[0].gain = 5;
+                eq.MessageProcess(new WindowsFormsDSP.UserMessage.P2P(WindowsFormsDSP.UserMessage.MsgSource.Main),
+                    WindowsFormsDSP.UserMessage.MSG_TYPE.PAST_PEQ, new WindowsFormsDSP.UserMessage.OneValueMessage<object>(clip));
+                Assert.Equal(5f, a.paraArea.modePara.OutPrePart[0].FtArry[0].gain);
+                Assert.Equal(5f, b.paraArea.modePara.OutPrePart[2].FtArry[0].gain);
             });
         }
 

@@ -67,6 +67,7 @@ namespace WindowsFormsDSP
 		{
             // chanPara must be refreshed first, because every step below reads it.
             chanPara = group.prePara;
+            SampleRate = 96000;
             GetSame();
 			// An existing eo is kept, so a FormViewOption built from it keeps editing the same
 			// object.
@@ -259,6 +260,9 @@ namespace WindowsFormsDSP
 							// set in SentWaveChan). Only a form of the same kind applies it.
 							if (sMsg.value1 == 0 && this is FormGroup_Morphing)
 							{
+								// Messages can arrive through BeginInvoke on a pool thread, so
+								// the update and drawing are marshalled to the UI thread.
+								this.Invoke(new Action(() => {
 								sumWave.SetArray(sMsg.value2, sMsg.value3);
 								// A negative index means the whole channel was sent, so its bypass
 								// state is copied as well.
@@ -266,18 +270,19 @@ namespace WindowsFormsDSP
 								{
 									btnBypass.Checked = sMsg.value3.Bypass;
 								}
-								// Messages can arrive through BeginInvoke on a pool thread, so
-								// drawing is marshalled to the UI thread.
-								this.Invoke(new Action(() => { ReDraw(); }));
+								ReDraw();
+								}));
 							}
 							if (sMsg.value1 == 1 && this is FormGroup_EQ)
 							{
+								this.Invoke(new Action(() => {
 								sumWave.SetFiltr(sMsg.value2, sMsg.value3);
 								if (sMsg.value2 < 0)
 								{
 									btnBypass.Checked = sMsg.value3.Bypass;
 								}
-								this.Invoke(new Action(() => { ReDraw(); }));
+								ReDraw();
+								}));
 							}
 						}
 
@@ -362,9 +367,9 @@ namespace WindowsFormsDSP
 			sumWave.Bypass = !(val == 0f);
 			group.UpdataGain(dest, 0, chan, GainOp.OpBypass);
 			ReDraw();
-			// Only calls whose source is not First_ raise PEQ_PASS to other listeners.
+			// Only calls that did not come as a message raise PEQ_PASS to other listeners.
 			// SentWaveChan below runs either way.
-			if (es != EventSource.First_)
+			if (es != EventSource.Msg)
 			{
 				UserMessage.TwoValueMessage<int, float> msg = new UserMessage.TwoValueMessage<int, float>(chan, val);
                 UserMessage.P2P p2p = new UserMessage.P2P(MsgSource);
@@ -695,7 +700,7 @@ namespace WindowsFormsDSP
 			if (en)
 			{
 				ChangeDelFirDescribe();
-				int ftype = TimeIndex;
+				int ftype = TimeIndex < chanPara.CountFt ? TimeIndex : -TimeIndex - 1 + chanPara.CountFt;
 				UserMessage.P2P p2p = new UserMessage.P2P(MsgSource);
 				UserMessage.ThreeValueMessage<int, int, float> msg = new UserMessage.ThreeValueMessage<int, int, float>(chan, ftype, filter.gain);
 				MessageEvent?.Invoke(p2p, UserMessage.MSG_TYPE.PEQ_FTGA, msg);

@@ -496,19 +496,25 @@ namespace WindowsFormsDSP
           {
             if (threeValueMessage.value1 == 0)
             {
-              this.sumWaveArray.SetArray(threeValueMessage.value2, threeValueMessage.value3);
-              if (threeValueMessage.value2 < 0)
-                this.PanelCheckArray.Checked = threeValueMessage.value3.Bypass;
-              // Invoke blocks the sender until the redraw finishes on the UI thread, and it needs
-              // the form's handle to exist.
-              this.Invoke((Delegate) new Action(() => this.ReDrawArray()));
+              // Invoke blocks the sender until the update and redraw finish on the UI thread, and it
+              // needs the form's handle to exist.
+              this.Invoke((Delegate) new Action(() =>
+              {
+                this.sumWaveArray.SetArray(threeValueMessage.value2, threeValueMessage.value3);
+                if (threeValueMessage.value2 < 0)
+                  this.PanelCheckArray.Checked = threeValueMessage.value3.Bypass;
+                this.ReDrawArray();
+              }));
             }
             if (threeValueMessage.value1 == 1)
             {
-              this.sumWaveFiltr.SetFiltr(threeValueMessage.value2, threeValueMessage.value3);
-              if (threeValueMessage.value2 < 0)
-                this.PanelCheckFiltr.Checked = threeValueMessage.value3.Bypass;
-              this.Invoke((Delegate) new Action(() => this.ReDrawFiltr()));
+              this.Invoke((Delegate) new Action(() =>
+              {
+                this.sumWaveFiltr.SetFiltr(threeValueMessage.value2, threeValueMessage.value3);
+                if (threeValueMessage.value2 < 0)
+                  this.PanelCheckFiltr.Checked = threeValueMessage.value3.Bypass;
+                this.ReDrawFiltr();
+              }));
             }
           }
           break;
@@ -596,7 +602,7 @@ namespace WindowsFormsDSP
       }
     }
 
-    private void FormGainDelay_FormClosed(object sender, FormClosedEventArgs e) => Console.WriteLine("{0}:FormGainDelay Closed", (object) this.group.Ident);
+    private void FormGainDelay_FormClosed(object sender, FormClosedEventArgs e) => Console.WriteLine("{0}:FormGainDelay Closed", this.group != null ? (object) this.group.Ident : (object) null);
 
     private void FormGainDelay_Resize(object sender, EventArgs e)
     {

@@ -267,7 +267,7 @@ namespace WindowsFormsDSP
 
             // Resets coming from this page are forwarded to linked pages; resets that arrived from
             // elsewhere are not sent back, which prevents loops.
-            if (es != EventSource.First_)
+            if (es == EventSource.First_)
             {
                 var v = new UserMessage.TwoValueMessage<int, float>(chan, val);
                 var p = new UserMessage.P2P(this.MsgSource);
@@ -897,6 +897,8 @@ namespace WindowsFormsDSP
         /// </summary>
         protected override void GetCurve()
         {
+            // Only the Factor feeds the FIR design (FirAlgorithm.CalcHn).
+            if (TimeIndex == 1) this.AutoEvent.Set();
             sumWave.WaveFt[0].CalcGain(chanPara.Contour, chanPara.Factor);
             sumWave.CalcSum();
             ChangeCur();

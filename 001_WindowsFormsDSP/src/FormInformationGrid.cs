@@ -404,6 +404,16 @@ namespace WindowsFormsDSP
 			{
 				dspp.alisArea.Alias1 = this.dataGridView.Rows[0].Cells[2].EditedFormattedValue.ToString().Trim();
 			}
+			ProductDspt dspt = this.product as ProductDspt;
+			if (dspt != null)
+			{
+				dspt.alisArea.Alias1 = this.dataGridView.Rows[0].Cells[2].EditedFormattedValue.ToString().Trim();
+			}
+			ProductCCnD dspx = this.product as ProductCCnD;
+			if (dspx != null)
+			{
+				dspx.alisArea.Alias1 = this.dataGridView.Rows[0].Cells[2].EditedFormattedValue.ToString().Trim();
+			}
 		}
 		public void SetIdent()
 		{
@@ -773,6 +783,15 @@ namespace WindowsFormsDSP
 				dspp.mcu.file = null;
 				this.SetMcuName(null);
 				dspp.schmeArea.file = null;
+				this.SetSchName(null);
+				this.AllParaReset();
+			}
+			if (this.product is ProductDspt)
+			{
+				ProductDspt dspt = (ProductDspt)this.product;
+				dspt.mcu.file = null;
+				this.SetMcuName(null);
+				dspt.schmeArea.file = null;
 				this.SetSchName(null);
 				this.AllParaReset();
 			}

@@ -63,8 +63,9 @@ namespace WindowsFormsDSP
         }
         void _actived(object sender, EventArgs e)
         {
-            // Needs at least one group to have been built.
-            this.listUion[0].label[0].Focus();
+            // Focuses the first group when at least one has been built.
+            if (this.listUion.Count > 0)
+                this.listUion[0].label[0].Focus();
         }
         private void BuildingForm()
         {
@@ -154,7 +155,8 @@ namespace WindowsFormsDSP
             for (int i = 0; i < listUion.Count; i++)
             {
                 GroupButtonUion uion = listUion[i];
-                string tmpText = String.Format("{0} {1}", (i < countDgi) ? Resource.DigitalSignal : Resource.AnalogSignal, (i < countDgi) ? (i + 1) : (i - countDgi + 1));
+                int ch = uion.TabIndex - 100;
+                string tmpText = String.Format("{0} {1}", (ch < countDgi) ? Resource.DigitalSignal : Resource.AnalogSignal, (ch < countDgi) ? (ch + 1) : (ch - countDgi + 1));
                 uion.SetText(Resource.IntputAlign, tmpText);
             }
         }
@@ -210,7 +212,8 @@ namespace WindowsFormsDSP
 
         void FormInput_Click(object sender, EventArgs e)
         {
-            listUion[0].label[0].Focus();
+            if (listUion.Count > 0)
+                listUion[0].label[0].Focus();
         }
 
         private void FormInput_Load(object sender, EventArgs e)

@@ -1199,6 +1199,7 @@ namespace WindowsFormsDSP
 		protected void ListBox_fcode_SelectedIndexChanged(object sender, EventArgs e)
 		{
 			ListBox listBox = (ListBox)sender;
+			if (listBox.SelectedIndex < 0) return;
 			btn_fcode.Focus();
 			listBox.Hide();
 			listBox.Refresh();

@@ -272,7 +272,7 @@ namespace WindowsFormsDSP
                     listFade[2].SetMaxMin(tmpLim.MaxRmslHold, tmpLim.MinRmslHold, limitStep[2], $"{tmpLim.MaxRmslHold}S", $"{tmpLim.MinRmslHold * 1000}mS");
                     listFade[3].SetMaxMin(tmpLim.MaxRmslRele, tmpLim.MinRmslRele, limitStep[3], $"{tmpLim.MaxRmslRele}S", $"{tmpLim.MinRmslRele * 1000}mS");
 
-                    listUion[0].Value = listFade[0].Value = Rms.powr;
+                    listUion[0].Value = listFade[0].Value = Rms.powr / Rms_Av;
                     listUion[1].Value = listFade[1].Value = Rms.atck;
                     listUion[2].Value = listFade[2].Value = Rms.hold;
                     listUion[3].Value = listFade[3].Value = Rms.rels;
@@ -319,7 +319,7 @@ namespace WindowsFormsDSP
                     listFade[5].SetMaxMin(tmpLim.MaxPeakHold, tmpLim.MinPeakHold, limitStep[5], $"{tmpLim.MaxPeakHold}S", $"{tmpLim.MinPeakHold * 1000}mS");
                     listFade[6].SetMaxMin(tmpLim.MaxPeakRele, tmpLim.MinPeakRele, limitStep[6], $"{tmpLim.MaxPeakRele}S", $"{tmpLim.MinPeakRele * 1000}mS");
 
-                    listUion[4].Value = listFade[4].Value = Peak.volt;
+                    listUion[4].Value = listFade[4].Value = Peak.volt / PeakAv;
                     listUion[5].Value = listFade[5].Value = Peak.hold;
                     listUion[6].Value = listFade[6].Value = Peak.rels;
                     listFade[4].ReDraw();
@@ -1122,6 +1122,7 @@ namespace WindowsFormsDSP
         private void ListBox_fcode_SelectedIndexChanged(object sender, EventArgs e)
         {
             System.Windows.Forms.ListBox tmpLisBox = ((System.Windows.Forms.ListBox)sender);
+            if (tmpLisBox.SelectedIndex < 0) return;
             btn_fcode.Focus();
             tmpLisBox.Hide();//隐藏
             tmpLisBox.Refresh();

@@ -1550,6 +1550,7 @@ namespace WindowsFormsDSP
         protected void ListBox_fcode_SelectedIndexChanged(object sender, EventArgs e)
         {
             ListBox lb = (ListBox)sender;
+            if (lb.SelectedIndex < 0) return;
             this.btn_fcode.Focus();
             lb.Hide();
             lb.Refresh();

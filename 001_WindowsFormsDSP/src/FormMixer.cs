@@ -519,7 +519,10 @@ namespace WindowsFormsDSP
             int no = (tb.TabIndex - PanelGain.TabIndexStart) / PanelGain.TabIndexStep;
             float value = mixer.mixer[no].gain;
             // On a parse failure the stored gain is kept and nothing is sent.
-            bool success = float.TryParse(tb.Text, out value);
+            bool success = float.TryParse(tb.Text.Replace("dB", ""), out value);
+            if (!success) { value = mixer.mixer[no].gain; }
+            if (value > 6) { value = 6; }
+            if (value < -40) { value = -40; }
             tb.Text = value.ToString("0.0") + "dB";
             if (success)
             {

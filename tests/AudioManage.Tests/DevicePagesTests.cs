@@ -790,6 +790,14 @@ namespace AudioManage.Tests
                 s.OnUi(() => Type(panel.textbx, "x"));
                 Assert.Equal(0f, cell.gain);
                 Assert.True(CacheHolds(s, prod));
+                // Leaving the box after an arrow-key step shows the stored gain; a typed gain
+                // left in the box keeps to the limits too.
+                s.OnUi(() => Type(panel.textbx, "1"));
+                s.OnUi(() => Raise(panel.textbx, "OnKeyDown", new KeyEventArgs(Keys.Up)));
+                s.OnUi(() => Raise(panel.textbx, "OnLeave", EventArgs.Empty));
+                Assert.Equal("1.1dB", s.OnUi(() => panel.textbx.Text));
+                s.OnUi(() => { panel.textbx.Text = "20"; Raise(panel.textbx, "OnLeave", EventArgs.Empty); });
+                Assert.Equal(6f, cell.gain);
             }
         }
 

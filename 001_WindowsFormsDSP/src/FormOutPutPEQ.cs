@@ -98,6 +98,23 @@ namespace WindowsFormsDSP
                         swv.WaveFt[j].CalcGain(chp.FtArry[j]);
                     }
                 }
+                if (!(chp.FtArryHL is FilterHLC1[]))
+                {
+                    FilterHLC2[] filterHLC2 = chp.FtArryHL as FilterHLC2[];
+                    if (filterHLC2 != null)
+                    {
+                        int ftx = chp.CountFt;
+                        DspAlgorithm.CalcAB(filterHLC2[0], product.SampleRate);
+                        DspAlgorithm.CalcAB(filterHLC2[1], product.SampleRate);
+                        swv.WaveFt[ftx + 0].CalcHLCGain(filterHLC2[0]);
+                        swv.WaveFt[ftx + 1].CalcHLCGain(filterHLC2[1]);
+                    }
+                }
+                if (chp.fir != null)
+                {
+                    int ftx = chp.CountFt + 2;
+                    swv.WaveFt[ftx].CalcGain(ref chp.fir, product.SampleRate, 1);
+                }
 
                 swv.CalcSumGain();
                 // The single-channel sum becomes channel i of the combined chart; CalcSumChan must

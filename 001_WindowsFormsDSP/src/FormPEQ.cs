@@ -579,6 +579,10 @@ namespace WindowsFormsDSP
                     }
                     break;
                 case MSG_TYPE.PEQ_WAVE:
+                    if (this.InvokeRequired)
+                    {
+                        return (int)this.Invoke(new Func<P2P, MSG_TYPE, BaseMessage, int>(this.MessageProcess), p, cmd, msg);
+                    }
                     if (msg is ThreeValueMessage<int, int, WaveChan>)
                     {
                         ThreeValueMessage<int, int, WaveChan> m3 = (ThreeValueMessage<int, int, WaveChan>)msg;

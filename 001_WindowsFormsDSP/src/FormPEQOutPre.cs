@@ -232,10 +232,9 @@ namespace WindowsFormsDSP
             // The worker thread is woken once after all FIR descriptors are reset, so the
             // coefficients are rebuilt once rather than once per descriptor.
             AutoEvent.Set();
-            // Contour and Factor are reset without a null check, unlike InitSumWave, so this path
-            // assumes both exist on this channel.
-            chanPara.Contour.Reset();
-            chanPara.Factor.Reset();
+            // Contour and Factor are reset only when they exist on this channel, as in InitSumWave.
+            chanPara.Contour?.Reset();
+            chanPara.Factor?.Reset();
             CalcSumCurrent();
             TimeIndex = -1;
             panelFilter.FocusBtn(TimeIndex);
@@ -551,10 +550,13 @@ namespace WindowsFormsDSP
             // size is fixed by HnDsp.
             if (val.Length != fir.HnDsp.Length) { return; }
             Array.Copy(val, fir.HnDsp, val.Length);
-            // TimeIndex is used as the curve slot for the whole FIR response here, so it must
-            // point at a valid slot when received coefficients arrive.
-            sumWave.WaveFt[TimeIndex].CalcGain(ref chanPara.fir, SampleRate, 1);
-            sumWave.WaveFt[TimeIndex].CalcCurveMage();
+            // TimeIndex is used as the curve slot for the whole FIR response here. With no slot
+            // selected, the slot curve is left as it is.
+            if (TimeIndex >= 0)
+            {
+                sumWave.WaveFt[TimeIndex].CalcGain(ref chanPara.fir, SampleRate, 1);
+                sumWave.WaveFt[TimeIndex].CalcCurveMage();
+            }
             sumWave.CalcSum();
             product.UpdataFir(dest, 0, chan, 1);
             ReDraw();

@@ -98,7 +98,7 @@ namespace WindowsFormsDSP
                 Filter ft = chanPara.FtArry[index];
                 panelFilter.SetBtn(index, ft.GetBtnText(), (ft.enable == 1) ? true : false);
             }
-            else if (fir_index == 0)
+            else if (fir_index == 0 && chanPara.fir != null)
             {//最后一个保留给Fir
                 Fir fir = chanPara.fir;
                 panelFilter.SetBtn(index, fir.GetBtnText(), (fir.enable == 1) ? true : false);

@@ -80,9 +80,10 @@ namespace WindowsFormsDSP
             {
                 doc.Load(strFilePath + strFileName);
             }
-            catch
+            catch (Exception ex)
             {
-                // Returns with no message. storageArea stays the fresh, empty area created above.
+                // Reports the load error and returns. storageArea stays the fresh, empty area created above.
+                richTextBoxMessage.AppendText("文件读取失败:" + ex.Message + "\n");
                 return;
             }
             // Every later query is relative to this first IC element named 'IC 1'.
@@ -517,8 +518,10 @@ namespace WindowsFormsDSP
         #region 预设样式读取
         public void BtnExport_Click(object sender, EventArgs e)
         {
-            // Requires an earlier analysis or preset load, since storageArea is null until then.
+            // Does nothing before an earlier analysis or preset load, since storageArea is null until then.
             // Repacking first makes arry match the current fields.
+            if (storageArea == null)
+                return;
             storageArea.UpDataToArry();
             ImExportBinary ieb = new ImExportBinary();
             ieb.tag = storageArea.arry;
@@ -869,6 +872,8 @@ namespace WindowsFormsDSP
             int len = textBoxVer.Text.Length < DspdStorageTable.name0.length ? textBoxVer.Text.Length : DspdStorageTable.name0.length;
             string sub = textBoxVer.Text.Substring(0, len);
             textBoxVer.Text = sub;
+            if (storageArea == null)
+                return;
             storageArea.name0 = sub;
             storageArea.UpDataToArry();
             DisplayStorageArea();
@@ -878,6 +883,8 @@ namespace WindowsFormsDSP
             int len = textBoxName1.Text.Length < DspdStorageTable.name1.length ? textBoxName1.Text.Length : DspdStorageTable.name1.length;
             string sub = textBoxName1.Text.Substring(0, len);
             textBoxName1.Text = sub;
+            if (storageArea == null)
+                return;
             storageArea.name1 = sub;
             storageArea.UpDataToArry();
             DisplayStorageArea();
@@ -887,6 +894,8 @@ namespace WindowsFormsDSP
             int len = textBoxName2.Text.Length < DspdStorageTable.name2.length ? textBoxName2.Text.Length : DspdStorageTable.name2.length;
             string sub = textBoxName2.Text.Substring(0, len);
             textBoxName2.Text = sub;
+            if (storageArea == null)
+                return;
             storageArea.name2 = sub;
             storageArea.UpDataToArry();
             DisplayStorageArea();
@@ -896,6 +905,8 @@ namespace WindowsFormsDSP
             int len = textBoxName3.Text.Length < DspdStorageTable.name3.length ? textBoxName3.Text.Length : DspdStorageTable.name3.length;
             string sub = textBoxName3.Text.Substring(0, len);
             textBoxName3.Text = sub;
+            if (storageArea == null)
+                return;
             storageArea.name3 = sub;
             storageArea.UpDataToArry();
             DisplayStorageArea();

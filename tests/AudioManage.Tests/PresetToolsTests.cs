@@ -212,6 +212,8 @@ namespace AudioManage.Tests
         public void DspdDesignExportGivesAPresetThatImportsBack()
         {
             FormPresetDspd form = new FormPresetDspd();
+            // Before an analysis, Export has nothing to write.
+            Call(form, "BtnExport_Click", null, EventArgs.Empty);
             SetField(form, "strFilePath", DataDir);
             SetField(form, "strFileName", "DSP-D DM3004PFC4 2IN-3OUT.xml");
             ((ComboBox)Field(form, "cbDSP")).Text = "DSP-D";

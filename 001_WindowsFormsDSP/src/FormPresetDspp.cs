@@ -188,7 +188,7 @@ namespace WindowsFormsDSP
             try
             {
                 tmpNodes = "Module[CellName='EQIn.AllGain']/Algorithm/ModuleParameter/Address";
-                tmpFind = "SAFELOADMODULE_DATA_SAFELOAD0";
+                tmpFind = "EQIN_ALLGAIN_ALG0_TARGET";
 
                 if (AnalysisADAU.FindAddr(node, tmpNodes, out addr))
                 {
@@ -1005,6 +1005,7 @@ namespace WindowsFormsDSP
 
         private void BtnExportPara_Click(object sender, EventArgs e)
         {
+            if (this.paraArea == null) return;
             this.paraArea.UpDataToArry();
             ImExportBinary io = new ImExportBinary();
 

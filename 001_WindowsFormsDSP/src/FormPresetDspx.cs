@@ -1107,6 +1107,7 @@ namespace WindowsFormsDSP
         /// </summary>
         private void BtnExportPara_Click(object sender, EventArgs e)
         {
+            if (this.paraArea == null) return;
             this.paraArea.UpDataToArry();
 
             ImExportBinary imEx = new ImExportBinary();
@@ -1250,7 +1251,7 @@ namespace WindowsFormsDSP
             this.tbSchVer.Text = str;
 
             // Unchanged text returns before the array rebuild and the CRC update.
-            if (string.Equals(str, this.schmeArea.name0))
+            if (this.schmeArea == null || string.Equals(str, this.schmeArea.name0))
             {
                 return;
             }
@@ -1263,6 +1264,10 @@ namespace WindowsFormsDSP
             // A name change rebuilds the scheme array, so the parameter set takes the new dacrc
             // and rebuilds too. This keeps the parameter set pointing at the scheme that is
             // displayed.
+            if (this.paraArea == null)
+            {
+                return;
+            }
             this.paraArea.shcrc = this.schmeArea.dacrc;
             this.paraArea.UpDataToArry();
             this.rtbPara.Text = this.paraArea.ToString();
@@ -1275,7 +1280,7 @@ namespace WindowsFormsDSP
             string str = tb.Text.Substring(0, size);
             this.tbSchName1.Text = str;
 
-            if (string.Equals(str, this.schmeArea.name1))
+            if (this.schmeArea == null || string.Equals(str, this.schmeArea.name1))
             {
                 return;
             }
@@ -1285,6 +1290,10 @@ namespace WindowsFormsDSP
 
             this.rtbSch.Text = this.schmeArea.ToString();
 
+            if (this.paraArea == null)
+            {
+                return;
+            }
             this.paraArea.shcrc = this.schmeArea.dacrc;
             this.paraArea.UpDataToArry();
             this.rtbPara.Text = this.paraArea.ToString();
@@ -1297,7 +1306,7 @@ namespace WindowsFormsDSP
             string str = tb.Text.Substring(0, size);
             this.tbSchName2.Text = str;
 
-            if (string.Equals(str, this.schmeArea.name2))
+            if (this.schmeArea == null || string.Equals(str, this.schmeArea.name2))
             {
                 return;
             }
@@ -1307,6 +1316,10 @@ namespace WindowsFormsDSP
 
             this.rtbSch.Text = this.schmeArea.ToString();
 
+            if (this.paraArea == null)
+            {
+                return;
+            }
             this.paraArea.shcrc = this.schmeArea.dacrc;
             this.paraArea.UpDataToArry();
             this.rtbPara.Text = this.paraArea.ToString();
@@ -1319,7 +1332,7 @@ namespace WindowsFormsDSP
             string str = tb.Text.Substring(0, size);
             this.tbSchName3.Text = str;
 
-            if (string.Equals(str, this.schmeArea.name3))
+            if (this.schmeArea == null || string.Equals(str, this.schmeArea.name3))
             {
                 return;
             }
@@ -1329,6 +1342,10 @@ namespace WindowsFormsDSP
 
             this.rtbSch.Text = this.schmeArea.ToString();
 
+            if (this.paraArea == null)
+            {
+                return;
+            }
             this.paraArea.shcrc = this.schmeArea.dacrc;
             this.paraArea.UpDataToArry();
             this.rtbPara.Text = this.paraArea.ToString();
@@ -1342,7 +1359,7 @@ namespace WindowsFormsDSP
             string str = tb.Text.Substring(0, size);
             this.tbParaVer.Text = str;
 
-            if (string.Equals(str, this.paraArea.name0))
+            if (this.paraArea == null || string.Equals(str, this.paraArea.name0))
             {
                 return;
             }
@@ -1362,7 +1379,7 @@ namespace WindowsFormsDSP
             string str = tb.Text.Substring(0, size);
             this.tbParaName1.Text = str;
 
-            if (string.Equals(str, this.paraArea.name1))
+            if (this.paraArea == null || string.Equals(str, this.paraArea.name1))
             {
                 return;
             }
@@ -1380,7 +1397,7 @@ namespace WindowsFormsDSP
             string str = tb.Text.Substring(0, size);
             this.tbParaName2.Text = str;
 
-            if (string.Equals(str, this.paraArea.name2))
+            if (this.paraArea == null || string.Equals(str, this.paraArea.name2))
             {
                 return;
             }
@@ -1398,7 +1415,7 @@ namespace WindowsFormsDSP
             string str = tb.Text.Substring(0, size);
             this.tbParaName3.Text = str;
 
-            if (string.Equals(str, this.paraArea.name3))
+            if (this.paraArea == null || string.Equals(str, this.paraArea.name3))
             {
                 return;
             }

@@ -331,7 +331,7 @@ namespace WindowsFormsDSP
             UInt32 sn;
             // An empty, negative, non-numeric or over-4294967295 serial aborts Apply silently, and
             // nothing is queued or sent.
-            if (!UInt32.TryParse(sns, out sn))
+            if (!UInt32.TryParse(sns, out sn) || product == null)
                 return;
 
             List<Pack> list = new List<Pack>();

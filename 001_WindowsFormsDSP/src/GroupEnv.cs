@@ -50,7 +50,7 @@ namespace WindowsFormsDSP
 								a.mute = b.mute;
 								a.phase = b.phase;
 								// Bypass is only copied when the device gain is a GainBypass. The
-								// OpBypass case below casts both without checking.
+								// OpBypass case below checks in the same way.
 								if (a is GainBypass) ((GainBypass) a).bypass = ((GainBypass) b).bypass;
 								break;
 							case GainOp.OpGain_: a.gain = b.gain;
@@ -61,7 +61,7 @@ namespace WindowsFormsDSP
 								break;
 							case GainOp.OpMute_: a.mute = b.mute;
 								break;
-							case GainOp.OpBypass: ((GainBypass) a).bypass = ((GainBypass) b).bypass;
+							case GainOp.OpBypass: if (a is GainBypass) ((GainBypass) a).bypass = ((GainBypass) b).bypass;
 								break;
 							default: break;
 						}

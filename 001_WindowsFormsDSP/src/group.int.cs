@@ -141,10 +141,8 @@ namespace WindowsFormsDSP
                             case GainOp.OpMute_:
                                 dest_gain.mute = src_gain.mute;
                                 break;
-                            // Unlike OpAll__, this cast has no type check, so both gains must be
-                            // GainBypass here.
                             case GainOp.OpBypass:
-                                ((GainBypass) dest_gain).bypass = ((GainBypass) src_gain).bypass;
+                                if (dest_gain is GainBypass) ((GainBypass) dest_gain).bypass = ((GainBypass) src_gain).bypass;
                                 break;
                             default:
                                 break;

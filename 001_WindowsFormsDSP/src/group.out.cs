@@ -137,9 +137,8 @@ namespace WindowsFormsDSP
                             case GainOp.OpMute_:
                                 dest_gain.mute = src_gain.mute;
                                 break;
-                            // The cast is unchecked, so both gain objects must be GainBypass.
                             case GainOp.OpBypass:
-                                ((GainBypass) dest_gain).bypass = ((GainBypass) src_gain).bypass;
+                                if (dest_gain is GainBypass) ((GainBypass) dest_gain).bypass = ((GainBypass) src_gain).bypass;
                                 break;
                             default:
                                 break;

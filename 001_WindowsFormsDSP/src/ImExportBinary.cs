@@ -157,7 +157,7 @@ namespace WindowsFormsDSP
             // The readable text goes next to the binary, with ".preset" turned into " preset.txt".
             // For example, "a.preset" becomes "a preset.txt". ExportSchmeAndPara uses the same
             // suffixes.
-            filepath = filepath.Replace(".preset", " preset.txt");
+            filepath = filepath.Contains(".preset") ? filepath.Replace(".preset", " preset.txt") : filepath + " preset.txt";
             FileStream fst = new FileStream(filepath, FileMode.Create);
             StreamWriter swt = new StreamWriter(fst, Encoding.Default);
             swt.Write(txt);
@@ -296,7 +296,7 @@ namespace WindowsFormsDSP
                 return;
             }
 
-            filepath = filepath.Replace(".schme", " schme.txt");
+            filepath = filepath.Contains(".schme") ? filepath.Replace(".schme", " schme.txt") : filepath + " schme.txt";
             FileStream fst = new FileStream(filepath, FileMode.Create);
             StreamWriter swt = new StreamWriter(fst, Encoding.Default);
             swt.Write(txt);
@@ -438,7 +438,7 @@ namespace WindowsFormsDSP
                 return;
             }
 
-            filepath = filepath.Replace(".preset", " preset.txt");
+            filepath = filepath.Contains(".preset") ? filepath.Replace(".preset", " preset.txt") : filepath + " preset.txt";
             FileStream fst = new FileStream(filepath, FileMode.Create);
             StreamWriter swt = new StreamWriter(fst, Encoding.Default);
             swt.Write(txt);
@@ -635,7 +635,7 @@ namespace WindowsFormsDSP
                 return;
             }
 
-            filepath = filepath.Replace(".envr", " envr.txt");
+            filepath = filepath.Contains(".envr") ? filepath.Replace(".envr", " envr.txt") : filepath + " envr.txt";
             FileStream fst = new FileStream(filepath, FileMode.Create);
             StreamWriter swt = new StreamWriter(fst, Encoding.Default);
             swt.Write(txt);
@@ -942,11 +942,12 @@ namespace WindowsFormsDSP
                 return ImExResult.Error;
             }
 
-            // All line endings and commas become '\n', so a CSV row of several values yields one
-            // token per value. A two-column gain/phase row therefore adds both numbers.
+            // All line endings become '\n', and so do commas unless the current culture uses the
+            // comma as its decimal separator, so a CSV row of several values yields one token per
+            // value. A two-column gain/phase row therefore adds both numbers.
             str = str.Replace("\r\n", "\n");
             str = str.Replace("\n\r", "\n");
-            str = str.Replace(",", "\n");
+            if (System.Globalization.NumberFormatInfo.CurrentInfo.NumberDecimalSeparator != ",") str = str.Replace(",", "\n");
 
             int temp = rate;
             // A header such as "Sample rate:48" sets rate to 48000. Only the digits right after
@@ -1123,6 +1124,7 @@ namespace WindowsFormsDSP
             catch (System.Exception ex)
             {
                 message = ex.Message;
+                return false;
             }
             finally
             {
@@ -1139,8 +1141,7 @@ namespace WindowsFormsDSP
                 }
             }
 
-            // After a read error the success text replaces the error message, and true is still
-            // returned.
+            // Only a successful read reaches here; it sets the success text and returns true.
             message = "文件已导入：" + filepath + "\n";
             name = filepath.Substring(filepath.LastIndexOf(Path.DirectorySeparatorChar) + 1);
             path = filepath.Substring(0, filepath.LastIndexOf(Path.DirectorySeparatorChar));

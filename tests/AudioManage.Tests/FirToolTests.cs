@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using WindowsFormsDSP;
 using WindowsFormsDSP.UserMessage;
@@ -154,6 +155,9 @@ namespace AudioManage.Tests
                 Assert.Equal(6, Db(h, 10000, 96000), 0);
                 Assert.Equal(-12, Db(h, 200, 96000), 1);
 
+                // Exported and imported where the decimal separator is a comma.
+                System.Globalization.CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+                Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
                 using (new Modals(dir + "design.csv"))
                 {
                     PeqSetup.Ctl<Button>(tool.Form, "btnFirExport").PerformClick();
@@ -162,6 +166,7 @@ namespace AudioManage.Tests
                 ImExportBinary io = new ImExportBinary { path = dir + "design.csv" };
                 int count = 384, rate = 48000;
                 Assert.Equal(SOLLATIA.ImExResult.Successful, io.ImportFIR(ref count, ref rate));
+                Thread.CurrentThread.CurrentCulture = culture;
                 Assert.Equal(new[] { 256, 96000 }, new[] { count, rate });
                 double[] back = (double[])io.tag;
                 for (int i = 0; i < h.Length; i++)

@@ -201,10 +201,12 @@ namespace WindowsFormsDSP {
         /// 重写
         /// </summary>
         public override int GetHashCode() {
-            // This hashes the array reference rather than its bytes, so it does not agree with
-            // Equals.
-            byte[] bts = GetBytes();
-            return bts.GetHashCode();
+            // This hashes the same fields that Equals compares, so it agrees with Equals.
+            int hash = this.enable;
+            hash = hash * 31 + (this.volt + 0.0f).GetHashCode();
+            hash = hash * 31 + (this.rels + 0.0f).GetHashCode();
+            hash = hash * 31 + (this.hold + 0.0f).GetHashCode();
+            return hash;
         }
     }
 }

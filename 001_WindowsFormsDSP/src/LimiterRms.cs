@@ -226,10 +226,16 @@ namespace WindowsFormsDSP {
         /// 重写
         /// </summary>
         public override int GetHashCode() {
-            // This hashes the new array's reference, not its contents, so two Equals objects can
-            // get different hash codes. Hash-based collections will not match them.
-            byte[] bts = GetBytes();
-            return bts.GetHashCode();
+            // This hashes the same fields that Equals compares, so two Equals objects get the
+            // same hash code. Zero is normalised so that 0.0 and -0.0 hash alike.
+            unchecked {
+                int h = this.enable;
+                h = h * 31 + (this.powr == 0f ? 0f : this.powr).GetHashCode();
+                h = h * 31 + (this.atck == 0f ? 0f : this.atck).GetHashCode();
+                h = h * 31 + (this.rels == 0f ? 0f : this.rels).GetHashCode();
+                h = h * 31 + (this.hold == 0f ? 0f : this.hold).GetHashCode();
+                return h;
+            }
         }
     }
 }

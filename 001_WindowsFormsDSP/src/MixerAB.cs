@@ -68,12 +68,11 @@ namespace WindowsFormsDSP {
         public bool ArryToData(byte[] data) {
             bool ret = true;//格式是否有效
             this.error = null;
-            // A length mismatch returns ret, which is still true, so the caller sees success with
-            // only Error set.
+            // A length mismatch returns false with Error set.
             if(data.Length != Length) {//如果数组长度不够
                 this.error += string.Format("Array.Length({0})!={1}",
                     data.Length, Length);
-                return ret;
+                return false;
             }
 
             if(data[0] <= 0x01)
@@ -83,9 +82,9 @@ namespace WindowsFormsDSP {
             if(ret == false) {
                 this.error += string.Format("Array = {0}", data[0]);
             }
-            // This always returns true. An invalid byte is reported only through Error and leaves
+            // An invalid byte returns false, is reported through Error and leaves
             // enable unchanged.
-            return true;
+            return ret;
         }
         /// <summary>
         /// 把数据转换成数组

@@ -229,12 +229,29 @@ namespace WindowsFormsDSP
                 sumWave.WaveFt[TimeIndex].CalcCurveMage();
                 product.UpdataFilter(dest, 0, chan, TimeIndex);
             }
-            // The worker thread is woken once after all FIR descriptors are reset, so the
-            // coefficients are rebuilt once rather than once per descriptor.
-            AutoEvent.Set();
             // Contour and Factor are reset only when they exist on this channel, as in InitSumWave.
             chanPara.Contour?.Reset();
             chanPara.Factor?.Reset();
+            index = chanPara.CountFt + chanPara.CountFD;
+            if (chanPara.Contour != null)
+            {
+                TimeIndex = index;
+                ChangeBtnTextOrg(index);
+                sumWave.WaveFt[index].CalcGain(chanPara.Contour);
+                sumWave.WaveFt[index].CalcCurveMage();
+                product.UpdataFilter(dest, 0, chan, index);
+            }
+            if (chanPara.Factor != null)
+            {
+                TimeIndex = index + 1;
+                ChangeBtnTextOrg(index + 1);
+                sumWave.WaveFt[index + 1].CalcGain(chanPara.Factor);
+                sumWave.WaveFt[index + 1].CalcCurveMage();
+                product.UpdataFilter(dest, 0, chan, index + 1);
+            }
+            // The worker thread is woken once after all FIR descriptors, the contour and the
+            // factor are reset, so the coefficients are rebuilt once.
+            AutoEvent.Set();
             CalcSumCurrent();
             TimeIndex = -1;
             panelFilter.FocusBtn(TimeIndex);

@@ -28,6 +28,7 @@ namespace WindowsFormsDSP
         /// produce a single recomputation.
         /// </summary>
         protected AutoResetEvent AutoEvent = new AutoResetEvent(false);
+        private volatile bool firStop = false;
 
         #endregion
 
@@ -54,6 +55,8 @@ namespace WindowsFormsDSP
             // The worker is started only after the form is shown. CalcHn also runs during init
             // when fir is present.
             thread = new Thread(FirFunc);
+            thread.IsBackground = true;
+            FormClosed += (s, e) => { firStop = true; AutoEvent.Set(); };
             thread.Start();
         }
 
@@ -291,6 +294,23 @@ namespace WindowsFormsDSP
                 // Null-conditional calls, because a channel may have no Contour or Factor.
                 chanPara.Contour?.Reset();
                 chanPara.Factor?.Reset();
+                n = chanPara.CountFt + chanPara.CountFD;
+                if (chanPara.Contour != null)
+                {
+                    TimeIndex = n;
+                    ChangeBtnTextOrg(n);
+                    sumWave.WaveFt[n].CalcGain(chanPara.Contour);
+                    sumWave.WaveFt[n].CalcCurveMage();
+                    group.UpdataFilter(dest, 0, chan, n);
+                }
+                if (chanPara.Factor != null)
+                {
+                    TimeIndex = n + 1;
+                    ChangeBtnTextOrg(n + 1);
+                    sumWave.WaveFt[n + 1].CalcGain(chanPara.Factor);
+                    sumWave.WaveFt[n + 1].CalcCurveMage();
+                    group.UpdataFilter(dest, 0, chan, n + 1);
+                }
             }
 
 
@@ -498,9 +518,11 @@ namespace WindowsFormsDSP
         /// </summary>
         protected void FirFunc()
         {
-            while (true)
+            while (!firStop)
             {
                 AutoEvent.WaitOne();
+                if (firStop) break;
+                if (chanPara.fir == null) continue;
 
                 CalcHn();
                 group.UpdataFir(dest, 0, chan, 1);

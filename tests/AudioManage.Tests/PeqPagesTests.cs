@@ -647,6 +647,32 @@ namespace AudioManage.Tests
         }
 
         /// <summary>
+        /// An output pre group's Reset sets the contour of each linked channel back too.
+        /// </summary>
+        [Fact]
+        public void AGroupPreResetReachesTheContourOfEachLinkedDevice()
+        {
+            OnWorkspace((s, main, work, a, b) =>
+            {
+                DeviceEntity tileA = PeqSetup.Tile(main, a);
+                DeviceEntity tileB = PeqSetup.Tile(main, b);
+                GroupPre group = new GroupPre();
+                PeqSetup.Call(main, "AddGroup", group);
+                DeviceEntity tileG = work.ListBtn.Last();
+                PeqSetup.ClickWork(work, PeqSetup.Middle(tileG));
+                PeqSetup.ClickWork(work, PeqSetup.ChanMark(work, tileA, 1));
+                PeqSetup.ClickWork(work, PeqSetup.ChanMark(work, tileB, 1));
+                PeqSetup.Call(main, "OpenEntity", tileG);
+                FormGroupOutPre page = (FormGroupOutPre)group.form;
+                foreach (ProductDspp prod in new[] { a, b }) prod.paraArea.modePara.OutPrePart[1].Contour.gain = 3;
+                group.prePara.Contour.gain = 3;
+                PeqSetup.Call(page, "BtnReset_Click", null, EventArgs.Empty);
+                Assert.Equal(0f, a.paraArea.modePara.OutPrePart[1].Contour.gain);
+                Assert.Equal(0f, b.paraArea.modePara.OutPrePart[1].Contour.gain);
+            });
+        }
+
+        /// <summary>
         /// A group opened by a double click while a joined device's window is open asks first;
         /// answered Yes, that window goes and makes no more status reads.
         /// </summary>

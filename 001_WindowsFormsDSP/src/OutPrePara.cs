@@ -213,9 +213,9 @@ namespace WindowsFormsDSP
             }
             if (oPara.CountFt < countFilter) tips += "滤波器不够用\n";
             //Contour
-            oPara.Contour.Set(iPara.Contour);
+            oPara.Contour?.Set(iPara.Contour);
             //Zoom factor
-            oPara.Factor.Set(iPara.Factor);
+            oPara.Factor?.Set(iPara.Factor);
             //Fir
             oPara?.fir?.Set(iPara?.fir);
         }

@@ -58,7 +58,7 @@ namespace WindowsFormsDSP
         public AlisAreaDspd alisArea = new AlisAreaDspd();
 
         readonly PresetOpearBase opearBase = new PresetOpearDspd();
-        readonly Thread thread;
+        Thread thread;
 
         public ProductDspd()
             : base()
@@ -454,6 +454,7 @@ namespace WindowsFormsDSP
                     {
                         opearBase.Init(this, 0, ParaOpCode.InitDevice);
                         Thread t = new Thread(opearBase.PresetOpearAll);
+                        thread = t;
                         t.Start();
                     }
                     break;
@@ -471,6 +472,7 @@ namespace WindowsFormsDSP
                                 if (EntityState != EntityState.Virtual)
                                 {
                                     Thread t = new Thread(opearBase.PresetOpearAll);
+                                    thread = t;
                                     t.Start();
                                 }
                             }
@@ -492,6 +494,7 @@ namespace WindowsFormsDSP
                                 opearBase.Init(this, ret, ParaOpCode.PaExpt);
                                 opearBase.FileName = strfile;
                                 Thread t = new Thread(opearBase.PresetOpearAll);
+                                thread = t;
                                 t.Start();
                             }
                         }
@@ -507,6 +510,7 @@ namespace WindowsFormsDSP
                             {
                                 opearBase.Init(this, ret, ParaOpCode.CallPreset);
                                 Thread t = new Thread(opearBase.PresetOpearAll);
+                                thread = t;
                                 t.Start();
                             }
                         }
@@ -529,6 +533,7 @@ namespace WindowsFormsDSP
                                     op = ParaOpCode.SavePreset;
                                 opearBase.Init(this, msgTwo.value1, op, null, msgTwo.value2);
                                 Thread t = new Thread(opearBase.PresetOpearAll);
+                                thread = t;
                                 t.Start();
                             }
                         }
@@ -583,6 +588,7 @@ namespace WindowsFormsDSP
                     {
                         opearBase.Init(this, msgPreset.value);
                         Thread t = new Thread(opearBase.PresetManage);
+                        thread = t;
                         t.Start();
                     }
                     break;

@@ -1028,6 +1028,17 @@ namespace WindowsFormsDSP
                         }
                         break;
                     }
+                case DestGrop.IntMid:
+                    {
+                        ChanPara pa = paraArea.modePara.IntPutPart[chan];
+                        if (FtIndex >= 0 && FtIndex < pa.CountFt)
+                        {
+                            dest_fn = DestFunc.IIR;
+                            Filter fa = pa.FtArry[FtIndex];
+                            PackDspt.NewPackCacheWrite(ref pDsp, chan, dest, dest_fn, FtIndex, fa.GetBytes(), 100);
+                        }
+                        break;
+                    }
                 case DestGrop.Limitr:
                     {
                         OutPutPara pa = paraArea.modePara.OutPutPart[chan];

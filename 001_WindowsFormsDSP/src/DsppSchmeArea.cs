@@ -147,8 +147,7 @@ namespace WindowsFormsDSP
             TableRecord table = BlockTable();
             int entry = table.addres;
             int index = table.addres + table.length;
-            // RegisterTable.ToBytes leaves a zero half behind the registers, so only Size bytes of
-            // it are stored.
+            // The register table takes regTable.Size bytes (4 per register).
             WriteBlock(arryTmp, ref entry, ref index, "Register", regTable.Addr, regTable.ToBytes(), regTable.Size);
             foreach (DMx image in Images())
             {

@@ -49,9 +49,8 @@ namespace WindowsFormsDSP
 
         public byte[] ToBytes()
         {
-            // Allocates 8 bytes per register but fills only the first 4 per register, so the
-            // second half stays zero.
-            byte[] bytes = new byte[(regList.Count) * 8];
+            // Allocates 4 bytes per register and fills each register's slot in order.
+            byte[] bytes = new byte[(regList.Count) * 4];
             for (int i = 0; i < regList.Count; i++)
                 Array.Copy(regList[i].GetBytes(), 0, bytes, i * 4, 4);
             return bytes;

@@ -182,7 +182,7 @@ namespace SOLLATIA
                 acc.Write(i, dataBytes[i]);
             }
             IntPtr wParam = new IntPtr(dataBytes.Length);
-            SendMessage(hwnd, WM_STRIG, IntPtr.Zero, wParam);
+            SendMessage(hwnd, WM_BYTES, IntPtr.Zero, wParam);
             acc.Dispose();
         }
 

@@ -180,8 +180,6 @@ namespace WindowsFormsDSP.SQLite.Dspd
 
         /// <summary>
         /// Sets FileName and Schme on the row with record.ID. Null strings are written as empty.
-        /// The result is reader.Read() on an UPDATE, which returns no rows, so the return value
-        /// does not report whether a row changed.
         /// </summary>
         public static bool SetPresetSchme(PresetRecordDspd record)
         {
@@ -204,7 +202,7 @@ namespace WindowsFormsDSP.SQLite.Dspd
             {
                 return false;
             }
-            return reader.Read();
+            return reader.RecordsAffected > 0;
         }
 
         /// <summary>
@@ -221,7 +219,7 @@ namespace WindowsFormsDSP.SQLite.Dspd
             {
                 return false;
             }
-            return reader.Read();
+            return reader.RecordsAffected > 0;
         }
 
         /// <summary>
@@ -333,8 +331,11 @@ namespace WindowsFormsDSP.SQLite.Dspd
                 listUpdate.Add(string.Format("{0}={1:X04}", PresetFilesDspd.ColStop, record.Stop));
             }
 
-            // If nothing differs, listUpdate is empty and the statement reads "SET  WHERE", which
-            // SQLite rejects. Callers should only pass records that have changed.
+            if (listUpdate.Count == 0)
+            {
+                listUpdate.Add(string.Format("{0}={0}", PresetFilesDspd.ColIDNo));
+            }
+
             string cmd = string.Format("UPDATE {0} SET {1} WHERE {2}='{3}'", 
                         PresetFilesDspd.TableName, string.Join(", ", listUpdate),
                         PresetFilesDspd.ColIDNo, record.ID);

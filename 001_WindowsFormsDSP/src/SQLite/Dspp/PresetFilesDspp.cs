@@ -174,8 +174,7 @@ namespace WindowsFormsDSP.SQLite.Dspp
         }
 
         /// <summary>
-        /// Only FileName is updated here. This table has no scheme column. The Read() result does
-        /// not show whether a row changed.
+        /// Only FileName is updated here. This table has no scheme column.
         /// </summary>
         public static bool SetPresetSchme(PresetRecordDspp record)
         {
@@ -196,7 +195,7 @@ namespace WindowsFormsDSP.SQLite.Dspp
             {
                 return false;
             }
-            return reader.Read();
+            return reader.RecordsAffected > 0;
         }
 
         /// <summary>
@@ -213,7 +212,7 @@ namespace WindowsFormsDSP.SQLite.Dspp
             {
                 return false;
             }
-            return reader.Read();
+            return reader.RecordsAffected > 0;
         }
 
         /// <summary>
@@ -307,6 +306,10 @@ namespace WindowsFormsDSP.SQLite.Dspp
             if (record.Stop != recold.Stop)
             {
                 listUpdate.Add(string.Format("{0}={1:X04}", PresetFilesDspp.ColStop, record.Stop));
+            }
+            if (listUpdate.Count == 0)
+            {
+                listUpdate.Add(string.Format("{0}={0}", PresetFilesDspp.ColIDNo));
             }
 
             string cmd = string.Format("UPDATE {0} SET {1} WHERE {2}='{3}'",

@@ -298,10 +298,7 @@ namespace WindowsFormsDSP
 			sql += string.Format(" WHERE {0}='{1}'",ColIDNo,	record.ID);		
 			cmd.CommandText = sql;
 			cmd.CommandType = System.Data.CommandType.Text;
-			SQLiteDataReader	sr = cmd.ExecuteReader();
-		
-			if(sr==null) return false;
-			return sr.Read();			
+			return cmd.ExecuteNonQuery() > 0;
 		}
 		/// <summary>
 		/// 设置SrsT60值
@@ -316,10 +313,11 @@ namespace WindowsFormsDSP
 			// find it; 0x1A2B is stored as '1A2B'.
 			sql += string.Format( "       {0}='{1:X04}'",	ColCRCA,	record.CRCA);
 			sql += string.Format(" WHERE {0}='{1}'",ColIDNo,	record.ID);	
-			SQLiteDataReader	sr = PresetFiles.sql.ExecuteQuery(sql);
-		
-			if(sr==null) return false;
-			return sr.Read();			
+			SQLiteCommand cmd = PresetFiles.sql.GetCommand();
+			if(cmd==null) return false;
+			cmd.CommandText = sql;
+			cmd.CommandType = System.Data.CommandType.Text;
+			return cmd.ExecuteNonQuery() > 0;
 
 		}
 		/// <summary>
@@ -424,6 +422,11 @@ namespace WindowsFormsDSP
 			if (record.Stop != recold.Stop)
 			{
 				varList.Add(string.Format("{0}={1:X04}", ColStop, record.Stop));
+			}
+			
+			if (varList.Count == 0)
+			{
+				varList.Add(string.Format("{0}={0}", ColIDNo));
 			}
 			
 			// 执行更新

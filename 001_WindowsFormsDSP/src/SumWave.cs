@@ -1264,13 +1264,13 @@ namespace WindowsFormsDSP
         }//计算滤波器的坐标位置
         /// <summary>
         /// One pair of arrow handles per band: up at 2·index and down at 2·index+1. The list grows
-        /// as needed and Count covers every band. A band that is off or is not Mesa hides its pair.
+        /// as needed and Count covers every band. A band that is off or is not Peaking hides its pair.
         /// </summary>
         public void GetOrg(ref FilterRcosine filter, int index)
         {
             while (cursor.list.Count < (index + 1) * 2) cursor.list.Add(new Cursor());
             cursor.Count = cursor.list.Count;
-            if (filter.enable == 0 || (PEQcode)filter.code != PEQcode.Mesa)
+            if (filter.enable == 0 || (PEQcode)filter.code != PEQcode.Peaking)
             {
                 cursor.list[index * 2].Set(false);
                 cursor.list[index * 2 + 1].Set(false);
@@ -2148,10 +2148,10 @@ namespace WindowsFormsDSP
             if (Number == 5) ValueX += 20;
             if (Number == 6) ValueX += -20;
             // The xnum factors cancel, so this is the fraction of the width times the axis span in
-            // decades. The +1 maps the left edge to 10^1 = 10 Hz.
+            // decades. Adding log10(AxisMin) maps the left edge to AxisMin.
             double fn = (double)ValueX / (double)co.Curve.Width * SyveTro.PictureBoxFilter.xnum;
             double xk = (Math.Log10((double)co.AxisMax) - Math.Log10((double)co.AxisMin)) / SyveTro.PictureBoxFilter.xnum;
-            double log10f = xk * fn + 1;
+            double log10f = xk * fn + Math.Log10((double)co.AxisMin);
             int f = (int)(Math.Pow(10, log10f) + 0.5);
             f = f > limit.fa.max ? (int)limit.fa.max : f;
             f = f < limit.fa.min ? (int)limit.fa.min : f;
@@ -2456,7 +2456,7 @@ namespace WindowsFormsDSP
             return chanRet;
         }
         /// <summary>
-        /// FIR frequency drag, with the same 10 Hz left-edge mapping as the HLC drag. It returns
+        /// FIR frequency drag, with the same AxisMin left-edge mapping as the HLC drag. It returns
         /// true on every move.
         /// </summary>
         public bool Cursor_Move(ref Fir filter, FilterLimit limit, System.Windows.Forms.MouseEventArgs e)
@@ -2472,7 +2472,7 @@ namespace WindowsFormsDSP
                         int ValueX = this.pointCursor.X + e.Location.X - pointMouse.X;
                         int ValueY = this.pointCursor.Y + e.Location.Y - pointMouse.Y;
                         double fn = (double)ValueX / (double)co.Curve.Width * SyveTro.PictureBoxFilter.xnum;
-                        double log10f = (Math.Log10((double)co.AxisMax)- Math.Log10((double)co.AxisMin))/SyveTro.PictureBoxFilter.xnum * fn + 1;
+                        double log10f = (Math.Log10((double)co.AxisMax)- Math.Log10((double)co.AxisMin))/SyveTro.PictureBoxFilter.xnum * fn + Math.Log10((double)co.AxisMin);
                         int f = (int)(Math.Pow(10, log10f) + 0.5);
                         f = f > limit.fa.max ? (int)limit.fa.max : f;
                         f = f < limit.fa.min ? (int)limit.fa.min : f;

@@ -477,7 +477,7 @@ namespace WindowsFormsDSP
                     if (x < F1[mid]) right = mid;
                 } while (left + 1 != right);
                 n = (int)left;
-                gain_[i] = (g1[n] + k[n] * (x - F1[n]));
+                if (x > F1[0] && x < F1[9]) gain_[i] = (g1[n] + k[n] * (x - F1[n]));
 
                 phase[i] = 0;
             }
@@ -923,7 +923,7 @@ namespace WindowsFormsDSP
                     double[] Hn1 = new double[PictureBoxFilter.xnum + 1];
                     double[] Hn2 = new double[PictureBoxFilter.xnum + 1];
                     FirAlgorithm.CalcGainPhaseParallel(ref fir.HnCac, fs, PictureBoxFilter.FrequStar, PictureBoxFilter.FrequStop,
-                        PictureBoxFilter.xnum, ref Hn1, ref Hn2);
+                        PictureBoxFilter.xnum, ref gain_, ref phase);
 
                     for (int i = 0; i < fir.Count; i++)
                     {

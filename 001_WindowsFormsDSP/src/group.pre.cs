@@ -184,22 +184,21 @@ namespace WindowsFormsDSP
                             // reached through this offset.
                             destFd.Set(srcFd);
                         }
-                        else if (index < prePara.CountFt)
+                        else if (index < prePara.CountFD + 1)
                         {
                             //声压补偿
                             FilterLFContour destContour = device_.prod.ParaArea().modePara.OutPrePart[chan_index].Contour;
                             FilterLFContour srcContour = prePara.Contour;
                             // The branches are tested in order, so Contour is reached only when
-                            // index is at least CountFD and below CountFt.
+                            // index equals CountFD.
                             destContour.Set(srcContour);
                         }
-                        else if (index < (prePara.CountFt + 1))
+                        else if (index < (prePara.CountFD + 2))
                         {
                             //频率变换
                             FilterZoomFactor destFactor = device_.prod.ParaArea().modePara.OutPrePart[chan_index].Factor;
                             FilterZoomFactor srcFactor = prePara.Factor;
-                            // Factor is reached only when index equals CountFt exactly, or earlier
-                            // branches do not cover that value.
+                            // Factor is reached only when index equals CountFD + 1.
                             destFactor.Set(srcFactor);
                         }
                         else

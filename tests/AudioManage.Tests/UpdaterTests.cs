@@ -171,7 +171,10 @@ namespace AudioManage.Tests
                 next.PerformClick();
                 Until(() => Text(f, "label1") == "安装包成下载成功");
                 next.PerformClick();
+                // No second press while the files are copied.
+                Assert.False(next.Enabled);
                 Until(() => Text(f, "label1") == "更新已完成");
+                Assert.True(next.Enabled);
                 Assert.Equal("启动", next.Text);
                 Assert.Equal(Log101, File.ReadAllText(Path.Combine(inst, "app.log")));
                 Assert.Equal("main program 1.0.1.0", File.ReadAllText(Path.Combine(inst, "AudioManageX.exe")));

@@ -190,7 +190,7 @@ namespace AudioManageUpdate
                     this.buttonNext.Enabled = false;
                     Step = Step.Installing;
                     ThreadCopyToAppDir();
-                    this.buttonNext.Enabled = true;
+                    this.buttonNext.Enabled = false;
                     Step = Step.Installing;
                     break;
                 case Step.Installing:
@@ -440,20 +440,34 @@ namespace AudioManageUpdate
         {
             Thread thcp = new Thread(() =>
             {
-                ChangeLabel2("Close " + Msgs.appx_name);
-                MessageUser.SendMessage(Msgs.appx_name, 0x0010);
-                Thread.Sleep(500);
-                string paths = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "temp");
-                CopyFolderContents(paths, Msgs.appx_loca);
-                this.BeginInvoke(new Action(() =>
+                try
                 {
-                    this.ChangeLabel1("更新已完成");
-                    this.label2.Text = "";
-                    this.buttonNext.Text = "启动";
-                    this.buttonNext.Visible = true;
-                    this.buttonNext.Enabled = true;
-                    this.buttonYes.Visible = false;
-                }));
+                    ChangeLabel2("Close " + Msgs.appx_name);
+                    MessageUser.SendMessage(Msgs.appx_name, 0x0010);
+                    Thread.Sleep(500);
+                    string paths = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "temp");
+                    CopyFolderContents(paths, Msgs.appx_loca);
+                    this.BeginInvoke(new Action(() =>
+                    {
+                        this.ChangeLabel1("更新已完成");
+                        this.label2.Text = "";
+                        this.buttonNext.Text = "启动";
+                        this.buttonNext.Visible = true;
+                        this.buttonNext.Enabled = true;
+                        this.buttonYes.Visible = false;
+                    }));
+                }
+                catch (Exception ex)
+                {
+                    Log(ex.Message);
+                    this.BeginInvoke(new Action<string>((log) =>
+                    {
+                        this.label2.Text = log;
+                        this.buttonCancel.Visible = false;
+                        this.buttonYes.Visible = true;
+                        this.buttonYes.Text = "确定";
+                    }), ex.Message);
+                }
             });
             thcp.Start();
         }

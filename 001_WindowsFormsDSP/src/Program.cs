@@ -78,8 +78,17 @@ namespace WindowsFormsDSP
                 Log(string.Format("Process ID:{0} Name:{1}", process.Id, process.ProcessName));
                 if (process.Id != current.Id)
                 {
+                    string file;
+                    try
+                    {
+                        file = process.MainModule.FileName;
+                    }
+                    catch (Exception)
+                    {
+                        continue;
+                    }
                     if (System.Reflection.Assembly.GetExecutingAssembly().Location.Replace("/", "\\") ==
-                        current.MainModule.FileName
+                        file
                        )
                     {
                         //返回另一个实例 

@@ -149,11 +149,20 @@ namespace AudioManageUpdate
                 //如果实例已经存在则忽略当前进程 
                 if (process.Id != current.Id)
                 {
-                    // The path test compares this assembly with the current module, not with the
-                    // found process, so any other process of the same name counts once the paths
-                    // match.
+                    // The path test compares this assembly with the found process's main module,
+                    // so only a process of the same name started from the same file counts. A
+                    // process that has just exited or belongs to another user gives no module.
+                    string file;
+                    try
+                    {
+                        file = process.MainModule.FileName;
+                    }
+                    catch (Exception)
+                    {
+                        continue;
+                    }
                     if (System.Reflection.Assembly.GetExecutingAssembly().
-                        Location.Replace("/", "\\") == current.MainModule.FileName)
+                        Location.Replace("/", "\\") == file)
                     {
                         //返回已经存在的进程
                         return process;

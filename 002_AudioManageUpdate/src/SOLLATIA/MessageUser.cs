@@ -167,7 +167,7 @@ namespace SOLLATIA
 
             IntPtr length = new IntPtr(dataBytes.Length);
 
-            SendMessage(hTargetWnd, MessageUser.WM_STRIG, IntPtr.Zero, length);
+            SendMessage(hTargetWnd, MessageUser.WM_BYTES, IntPtr.Zero, length);
             accessor.Dispose();
         }
 

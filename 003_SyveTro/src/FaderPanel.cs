@@ -88,6 +88,7 @@ namespace SyveTro
         //绘制背景画皮
         private void ReDraw()
         {
+            Bitmap oldImag = backImag;
             backImag = new Bitmap(this.Width, this.Height);
             Graphics g = Graphics.FromImage(backImag);
             g.Clear(BackColor);
@@ -134,7 +135,7 @@ namespace SyveTro
             do
             {
                 // The break also stops ShowValue.Length from being read when it is null.
-                if (Max <= Min || ShowValue == null)
+                if (Max <= Min || ShowValue == null || ShowValue.Length == 0)
                     break;
                 // Out-of-range labels are skipped; continue still advances i2 through the while
                 // condition.
@@ -159,6 +160,11 @@ namespace SyveTro
             }
 
             BackgroundImage = backImag;
+            g.Dispose();
+            p1.Dispose();
+            sb.Dispose();
+            sb2.Dispose();
+            if (oldImag != null) oldImag.Dispose();
         }
         /// <summary>
         /// Resets the range without moving the handle or clearing ShowText.

@@ -43,7 +43,7 @@ namespace SyveTro
             Size s = SignalDisplay.GetSize(new Size(w, h));
             // Centres the audio bar in the left half of the control and the video bar in the right
             // half.
-            int sl = Width / 4 - signalA.Width / 2;
+            int sl = Width / 4 - s.Width / 2;
             int vr = Width / 2 + sl;
             if (muteVisible) // Mute button in
             {
@@ -54,8 +54,8 @@ namespace SyveTro
                 }
                 w = Width - btnMute.Margin.Left - btnMute.Margin.Right;
                 h = (int)(btnMute.MinimumSize.Height * ratio + 0.5f);
-                int top = Height - (btnMute.Margin.Bottom + btnMute.Height);
                 btnMute.Size = new Size(w, h);
+                int top = Height - (btnMute.Margin.Bottom + btnMute.Height);
                 btnMute.Location = new Point(btnMute.Margin.Left, top);
                 
                 w = Width - textBoxNum.Margin.Left - textBoxNum.Margin.Right;
@@ -69,8 +69,8 @@ namespace SyveTro
                 textBoxNum.Visible = false;
             }
            
-            int al = signalA.Left + (int)((signalA.Width - labelA.Width) * 0.5f);
-            int vl = signalV.Left + (int)((signalV.Width - labelV.Width) * 0.5f);
+            int al = sl + (int)((s.Width - labelA.Width) * 0.5f);
+            int vl = vr + (int)((s.Width - labelV.Width) * 0.5f);
 
             // The labels sit just above the number box, or on the bottom edge when the mute row is
             // hidden.
@@ -132,7 +132,7 @@ namespace SyveTro
             if (StatusChanged != null)
                 StatusChanged(Chan, Mute);
         }
-        [Bindable(true), Category("Custom"), DefaultValue(1)
+        [Bindable(true), Category("Custom"), DefaultValue(0)
            , Description("指定通道序号(颜色)")]
         public int Chan { get { return this.chan; }
             set

@@ -284,7 +284,7 @@ namespace SyveTro
                         {
                             // The unit is stripped and the number is scaled back by ap. On a parse
                             // error, value keeps its previous content.
-                            value = ((float)double.Parse(Unit == null ? textbx.Text : textbx.Text.Replace(Unit, ""))) * ap;
+                            value = ((float)double.Parse(string.IsNullOrEmpty(Unit) ? textbx.Text : textbx.Text.Replace(Unit, ""))) * ap;
                         }
                         catch
                         { }
@@ -365,7 +365,7 @@ namespace SyveTro
                     case Change.NumEnter:
                         try
                         {
-                            value = ((float)double.Parse(Unit == null ? textbx.Text : textbx.Text.Replace(Unit, ""))) * ap;
+                            value = ((float)double.Parse(string.IsNullOrEmpty(Unit) ? textbx.Text : textbx.Text.Replace(Unit, ""))) * ap;
                         }
                         catch
                         { }

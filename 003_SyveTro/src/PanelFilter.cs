@@ -53,8 +53,8 @@ namespace SyveTro
             }
             int w = 45;
             // Slot width is the panel width split across all buttons, clamped to 40..54; a zero
-            // button count divides by zero here.
-            int leftW = this.Width / btnNum;
+            // button count is treated as one slot.
+            int leftW = this.Width / Math.Max(btnNum, 1);
             if (leftW < 40)
             {
                 leftW = 40;
@@ -97,7 +97,7 @@ namespace SyveTro
                 // The enfir button is last in the list but drawn at the left edge.
                 listBtn[btnNum - 1].Location = new Point(2, 12);
                 listBtn[btnNum - 1].Width = w;
-                listBtn[btnNum - 1].TabIndex = numFt + 2;
+                listBtn[btnNum - 1].TabIndex = btnNum - 1;
             }
 
             // Width reaches the right edge of the last slot plus a 2 pixel margin.
@@ -152,7 +152,7 @@ namespace SyveTro
                 return;
             }
             // The enhlc buttons cannot be dragged.
-            if (TimeIndex == CountFt || TimeIndex == CountFt + 1)
+            if (CountBt - CountFt >= 2 && (TimeIndex == CountFt || TimeIndex == CountFt + 1))
             {
                 return;
             }
@@ -200,7 +200,7 @@ namespace SyveTro
         /// </summary>
         public void SetBtn(int index, string text, bool en)
         {
-            if (index < CountFt || index >= CountFt + 2)
+            if (index < CountFt || index >= CountFt + 2 || CountBt - CountFt < 2)
             {
                 listBtn[index].Top = en ? 2 : 12;
             }

@@ -19,7 +19,7 @@ namespace SyveTro
         public int chan = 0;
         #endregion
         #region 四：一些事件
-        [Bindable(true), Category("Custom"), DefaultValue(1), Description("指定通道序号(颜色)")]
+        [Bindable(true), Category("Custom"), DefaultValue(0), Description("指定通道序号(颜色)")]
         public int Chan
         {
             get { return chan; }
@@ -198,7 +198,7 @@ namespace SyveTro
             h -= (labelA.Margin.Bottom + labelA.Height);
             h -= signalA.Margin.Top;
             Size size = SignalDisplay.GetSize(new Size(w, h));
-            int x1 = this.Width / 4 - signalA.Width / 2;
+            int x1 = this.Width / 4 - size.Width / 2;
             int x2 = this.Width / 2 + x1;
             if (muteVisible)
             {
@@ -212,8 +212,8 @@ namespace SyveTro
                 // Button height scales with the width ratio. Width 140 gives ratio 1.25 and height
                 // (int)(30 * 1.25 + 0.5) = 38. MinimumSize keeps it from going below 30.
                 h = (int)(btnMute.MinimumSize.Height * resize + 0.5f);
-                y = (this.Height - (btnMute.Margin.Bottom + btnMute.Height));
                 btnMute.Size = new Size(w, h);
+                y = (this.Height - (btnMute.Margin.Bottom + btnMute.Height));
                 btnMute.Location = new Point(btnMute.Margin.Left, y);
 
                 w = (int)(this.Width - textBoxNum.Margin.Left - textBoxNum.Margin.Right);
@@ -229,9 +229,9 @@ namespace SyveTro
                     textBoxNum.Visible = false;
                 }
             }
-            x = signalA.Left + (int)((signalA.Width - labelA.Width) * 0.5f);
+            x = x1 + (int)((size.Width - labelA.Width) * 0.5f);
             // y is reused here as labelV's x position.
-            y = (int)signalV.Left + (int)((signalV.Width - labelV.Width) * 0.5f);
+            y = x2 + (int)((size.Width - labelV.Width) * 0.5f);
             // Labels sit just above the number box, or at the bottom edge when the mute row is
             // hidden.
             h = (muteVisible == true ? textBoxNum.Top : this.Height) - (labelA.Margin.Bottom + labelA.Height);

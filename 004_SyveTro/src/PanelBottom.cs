@@ -68,9 +68,9 @@ namespace SyveTro
             g.FillPath(brush, slider);
             g.DrawPath(new Pen(Color.FromArgb(200, 200, 200), 1), slider);
 
-            // last is the number of intervals. With fewer than three labels it is forced to 2, so
+            // last is the number of intervals. With fewer than two labels it is forced to 2, so
             // the handle still has a scale to sit on.
-            int last = Text is null || Text.Length <= 2 ? 2 : Text.Length - 1;
+            int last = Text is null || Text.Length < 2 ? 2 : Text.Length - 1;
             if (null != Text && Text.Length > 2)
             {
                 SolidBrush bgBrush = new SolidBrush(Color.FromArgb(170, 170, 170));

@@ -23,6 +23,7 @@ namespace SyveTro
         }
         private int LastIndex = -1;
         private int TimeIndex = -1;
+        private bool lastLc, lastHc, lastFir;
         /// <summary>
         /// TabIndex identifies a button: filters 0 to numFt-1, LC numFt, HC numFt+1, FIR numFt+2.
         /// List order is filters, then whichever of LC, HC and FIR are enabled. On screen the order
@@ -35,10 +36,11 @@ namespace SyveTro
         public void SetFilterNum(int numFt, bool enlc, bool enhc, bool enfir)
         {
             int count = numFt + (enlc ? 1 : 0) + (enhc ? 1 : 0) + (enfir ? 1 : 0);
-            // Layout is redone only when the counts change.
-            if (countFt == numFt && listBtn.Count == count)
+            // Layout is redone only when the counts or the enabled buttons change.
+            if (countFt == numFt && listBtn.Count == count && lastLc == enlc && lastHc == enhc && lastFir == enfir)
                 return;
             countFt = numFt;
+            lastLc = enlc; lastHc = enhc; lastFir = enfir;
             while (listBtn.Count > count)
             {
                 ButtonFilter filterBtn = listBtn[listBtn.Count - 1];
@@ -56,9 +58,9 @@ namespace SyveTro
                 this.Controls.Add(filterBtn);
             }
             int width = 45;
-            // count must be at least 1; zero throws DivideByZeroException. Example: 750 / 12 = 62,
-            // clamped to 54, with buttons 45 wide. 750 / 18 = 41, so buttons are 39 wide.
-            int btw = this.Width / count;
+            // Example: 750 / 12 = 62, clamped to 54, with buttons 45 wide. 750 / 18 = 41, so
+            // buttons are 39 wide.
+            int btw = this.Width / Math.Max(count, 1);
             if (btw < 40) btw = 40;
             if (btw > 54) btw = 54;
             if (btw < 47)
@@ -86,7 +88,7 @@ namespace SyveTro
             if (enhc)
             {
                 listBtn[ix].TabIndex = numFt + 1;
-                listBtn[ix].Location = new Point(dx + btw * (numFt + 1), 2);
+                listBtn[ix].Location = new Point(dx + btw * (numFt + (enlc ? 1 : 0)), 2);
                 listBtn[ix].Size = new Size(width, 68);
                 ix++;
             }
@@ -138,12 +140,12 @@ namespace SyveTro
             {
                 return;
             }
-            if (TimeIndex < 0 || TimeIndex >= CountBt)
+            if (TimeIndex < 0 || TimeIndex > CountFt + 2)
                 return;
             // LC and HC cannot be switched by dragging.
             if (TimeIndex == CountFt || TimeIndex == CountFt + 1)
                 return;
-            ButtonFilter btn = listBtn[TimeIndex];
+            ButtonFilter btn = (ButtonFilter)sender;
             // dis lies between the two tops, 2 and 12, to tell which position a button is in.
             const int dis = 7;
             int dy = Cursor.Position.Y - pt.Y;
@@ -166,6 +168,8 @@ namespace SyveTro
         }
         public void FocusBtn(int dec)
         {
+            // dec is a TabIndex, as the click event reports it; find that button in the list.
+            dec = listBtn.FindIndex(b => b.TabIndex == dec);
             if (LastIndex >= 0 && LastIndex < CountBt && LastIndex != dec)
             {
                 listBtn[LastIndex].Focused = false;
@@ -182,7 +186,7 @@ namespace SyveTro
         public void SetBtn(int index, string text, bool en)
         {
             // index is not range-checked here, unlike the overload below.
-            if (index < CountFt || index >= CountFt + 2)
+            if (listBtn[index].TabIndex < CountFt || listBtn[index].TabIndex >= CountFt + 2)
                 listBtn[index].Top = en ? 2 : 12;
             listBtn[index].Text = text;
             listBtn[index].Refresh();

@@ -107,6 +107,8 @@ namespace SyveTro
 
         protected override void OnMouseLeave(EventArgs e) {}
 
+        protected override void OnClick(EventArgs e) {}
+
         protected override void OnMouseMove(MouseEventArgs e)
         {
             GetRectBtn(false);

@@ -78,6 +78,7 @@ namespace AudioManage.Tests
             var e = new MouseEventArgs(MouseButtons.Left, 1, x, y, 0);
             Call(c, "OnMouseDown", e);
             Call(c, "OnClick", e);
+            Call(c, "OnMouseClick", e);
             Call(c, "OnMouseUp", e);
             Pump();
         }
@@ -298,6 +299,8 @@ namespace AudioManage.Tests
                 Assert.Equal("SB18_60_Cx", bank[4].Text);
                 Assert.All(bank.Where((b, i) => i != 4), b => Assert.Equal("", b.Text));
                 Click(bank[4]);
+                Assert.Equal("SB18_60_Cx", bank[4].Text);
+                Click(bank[4], bank[4].Width - 28, bank[4].Height / 2);
                 Assert.Equal("", bank[4].Text);
             });
         }

@@ -367,6 +367,13 @@ namespace SyveTro
                         CtrlDown = true;
                         // Pressing Ctrl in the middle of a drag switches to fine mode and hides
                         // the cursor. Releasing it shows the cursor again in OnKeyUp.
+                        if (Moving)
+                        {
+                            CursorY = Cursor.Position.Y;
+                            FadrY = Fader.Y;
+                            DownY = PointToClient(Cursor.Position).Y;
+                            DownV = value;
+                        }
                         if (Moving && !CursorHide)
                         {
                             CursorHide = true;

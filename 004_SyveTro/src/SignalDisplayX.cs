@@ -216,11 +216,13 @@ namespace SyveTro
         /// <param name="e">参数</param>
         protected override void OnMouseEnter(EventArgs e)
         {
+            base.OnMouseEnter(e);
             MouseState = MouseState.Enter;
             Refresh();
         }
         protected override void OnMouseLeave(EventArgs e)
         {
+            base.OnMouseLeave(e);
             MouseState = MouseState.None;
             Refresh();
         }

@@ -116,6 +116,9 @@ namespace SyveTro
 
             MaxValue = 0.0f;//最大值;
             MinValue = -60f;//最小值;
+            // The meter starts empty; the level shows once CurValue is set.
+            curvalue = MinValue;
+            PekValue = MinValue;
             Topdis = 8;
             this.Margin = new Padding(10, 10, 10, 10);
             this.AutoSize = false;
@@ -383,11 +386,13 @@ namespace SyveTro
         }
         protected override void OnMouseEnter(EventArgs e)
         {
+            base.OnMouseEnter(e);
             MouseState = MouseState.Enter;
             Refresh();
         }
         protected override void OnMouseLeave(EventArgs e)
         {
+            base.OnMouseLeave(e);
             MouseState = MouseState.None;
             Refresh();
         }
@@ -406,6 +411,7 @@ namespace SyveTro
             Graphics grap = e.Graphics;
             PaintBackColor(grap);
             PaintKeDu(grap);
+            PaintColor(grap);
         }
 
         private void PaintOutside(Graphics grap)
@@ -569,9 +575,9 @@ namespace SyveTro
 
         private void PaintColor(Graphics grap)
         {
-            int x = 1, y0 = EnPeak1 ? PeakBtnHeight + Topdis + 1 : Topdis + 1;
-            int x1 = this.Size.Width - 2;
-            int y1 = this.Size.Height - Topdis - 2;
+            int x = Signl.X, y0 = Signl.Y;
+            int x1 = Signl.Width;
+            int y1 = Signl.Bottom - 1;
             Color red = Color.FromArgb(255, 192, 25, 25);
             Color gol = Color.FromArgb(255, 152, 115, 45);
             Color col = Color.FromArgb(255, 45, 99, 45);
@@ -613,7 +619,7 @@ namespace SyveTro
                 ry0 = ((int)((MaxValue - v0) / (MaxValue - MinValue) * (y1 - y0))) + y0;
                 rect = new Rectangle(x, ry0 - 2, x1, ry0 + 2);
                 lb= new LinearGradientBrush(rect, p0,p0, LinearGradientMode.Vertical);
-                grap.DrawLine(new Pen(Color.Pink, 1.5f), x, ry0, x1, ry0);
+                grap.DrawLine(new Pen(Color.Pink, 1.5f), x, ry0, x + x1 - 1, ry0);
             }
         }
         private Color GetColorT(Color s1, Color s2, float ratio)

@@ -52,5 +52,19 @@ namespace AudioManage.Tests
                 Assert.Equal(btn.CheckColor.ToArgb(), bmp.GetPixel(56, 26).ToArgb());
             }
         }
+
+        [Fact]
+        public void FaderStripMeterIsEmptyUntilALevelArrives()
+        {
+            var strip = new SignalDisplayXandFader();
+            using (var bmp = new Bitmap(strip.Width, strip.Height))
+            {
+                strip.DrawToBitmap(bmp, new Rectangle(0, 0, strip.Width, strip.Height));
+                Assert.Equal(Color.FromArgb(187, 187, 187).ToArgb(), bmp.GetPixel(17, 420).ToArgb());
+                strip.CurValue = -30;
+                strip.DrawToBitmap(bmp, new Rectangle(0, 0, strip.Width, strip.Height));
+                Assert.Equal(Color.FromArgb(45, 99, 45).ToArgb(), bmp.GetPixel(17, 420).ToArgb());
+            }
+        }
     }
 }

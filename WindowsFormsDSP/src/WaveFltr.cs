@@ -920,8 +920,6 @@ namespace WindowsFormsDSP
                     // Recomputes the coefficients into fir.HnCac, then writes them reversed into
                     // fir.HnDsp.
                     CalcHn(ref fir, ref fir.HnCac);
-                    double[] Hn1 = new double[PictureBoxFilter.xnum + 1];
-                    double[] Hn2 = new double[PictureBoxFilter.xnum + 1];
                     FirAlgorithm.CalcGainPhaseParallel(ref fir.HnCac, fs, PictureBoxFilter.FrequStar, PictureBoxFilter.FrequStop,
                         PictureBoxFilter.xnum, ref gain_, ref phase);
 

@@ -309,8 +309,9 @@ namespace WindowsFormsDSP.Communication
 			list.AddRange(BitConverter.GetBytes(addr));
 			list.AddRange(BitConverter.GetBytes(nums));
 			byte[] ident = new byte[(int)nums];
-			int len = Encoding.UTF8.GetByteCount(prod.Ident1) < nums ? Encoding.UTF8.GetByteCount(prod.Ident1) : nums;
-			Array.Copy(Encoding.UTF8.GetBytes(prod.Ident1), 0, ident, 0, len);
+			byte[] bytes = Encoding.UTF8.GetBytes(prod.Ident1);
+			int len = bytes.Length < nums ? bytes.Length : nums;
+			Array.Copy(bytes, 0, ident, 0, len);
 			list.AddRange(ident);
 			list.Add(Cacl.Eor(list, list.Count));
 			list.Add(0x03);
@@ -336,8 +337,9 @@ namespace WindowsFormsDSP.Communication
 			list.AddRange(BitConverter.GetBytes(addr));
 			list.AddRange(BitConverter.GetBytes(nums));
 			byte[] ident = new byte[(int)nums];
-			int len = Encoding.UTF8.GetByteCount(prod.Ident2) < nums ? Encoding.UTF8.GetByteCount(prod.Ident2) : nums;
-			Array.Copy(Encoding.UTF8.GetBytes(prod.Ident2), 0, ident, 0, len);
+			byte[] bytes = Encoding.UTF8.GetBytes(prod.Ident2);
+			int len = bytes.Length < nums ? bytes.Length : nums;
+			Array.Copy(bytes, 0, ident, 0, len);
 			list.AddRange(ident);
 			list.Add(Cacl.Eor(list, list.Count));
 			list.Add(0x03);

@@ -313,11 +313,10 @@ namespace WindowsFormsDSP
 			// find it; 0x1A2B is stored as '1A2B'.
 			sql += string.Format( "       {0}='{1:X04}'",	ColCRCA,	record.CRCA);
 			sql += string.Format(" WHERE {0}='{1}'",ColIDNo,	record.ID);	
-			SQLiteCommand cmd = PresetFiles.sql.GetCommand();
-			if(cmd==null) return false;
-			cmd.CommandText = sql;
-			cmd.CommandType = System.Data.CommandType.Text;
-			return cmd.ExecuteNonQuery() > 0;
+			SQLiteDataReader	sr = PresetFiles.sql.ExecuteQuery(sql);
+		
+			if(sr==null) return false;
+			return sr.RecordsAffected > 0;
 
 		}
 		/// <summary>

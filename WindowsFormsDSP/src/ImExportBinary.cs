@@ -157,7 +157,7 @@ namespace WindowsFormsDSP
             // The readable text goes next to the binary, with ".preset" turned into " preset.txt".
             // For example, "a.preset" becomes "a preset.txt". ExportSchmeAndPara uses the same
             // suffixes.
-            filepath = filepath.Contains(".preset") ? filepath.Replace(".preset", " preset.txt") : filepath + " preset.txt";
+            filepath = TextPath(filepath, "preset");
             FileStream fst = new FileStream(filepath, FileMode.Create);
             StreamWriter swt = new StreamWriter(fst, Encoding.Default);
             swt.Write(txt);
@@ -296,7 +296,7 @@ namespace WindowsFormsDSP
                 return;
             }
 
-            filepath = filepath.Contains(".schme") ? filepath.Replace(".schme", " schme.txt") : filepath + " schme.txt";
+            filepath = TextPath(filepath, "schme");
             FileStream fst = new FileStream(filepath, FileMode.Create);
             StreamWriter swt = new StreamWriter(fst, Encoding.Default);
             swt.Write(txt);
@@ -438,7 +438,7 @@ namespace WindowsFormsDSP
                 return;
             }
 
-            filepath = filepath.Contains(".preset") ? filepath.Replace(".preset", " preset.txt") : filepath + " preset.txt";
+            filepath = TextPath(filepath, "preset");
             FileStream fst = new FileStream(filepath, FileMode.Create);
             StreamWriter swt = new StreamWriter(fst, Encoding.Default);
             swt.Write(txt);
@@ -635,7 +635,7 @@ namespace WindowsFormsDSP
                 return;
             }
 
-            filepath = filepath.Contains(".envr") ? filepath.Replace(".envr", " envr.txt") : filepath + " envr.txt";
+            filepath = TextPath(filepath, "envr");
             FileStream fst = new FileStream(filepath, FileMode.Create);
             StreamWriter swt = new StreamWriter(fst, Encoding.Default);
             swt.Write(txt);
@@ -1056,6 +1056,15 @@ namespace WindowsFormsDSP
         /// Writes gain and phase as two columns per row, last index first. The result text is
         /// returned instead of being put in message, because the method is static.
         /// </summary>
+        /// <summary>
+        /// The readable text's path beside a binary: ".ext" becomes " ext.txt", and a name without
+        /// ".ext" gets " ext.txt" added, so the text never overwrites the binary.
+        /// </summary>
+        private static string TextPath(string filepath, string ext)
+        {
+            return filepath.Contains("." + ext) ? filepath.Replace("." + ext, " " + ext + ".txt") : filepath + " " + ext + ".txt";
+        }
+
         public static string ExportGainPhase(double[] gain, double[] phase)
         {
             string str = "";

@@ -351,6 +351,12 @@ namespace WindowsFormsDSP {
                     return;
                 }
                 fd.f0 = val;
+            } else if (Index == this.chanPara.CountFD) {
+                FilterHLC2 hlc = this.chanPara.LowCut;
+                if (hlc.f0 == val) {
+                    return;
+                }
+                hlc.f0 = val;
             } else {
                 return;
             }

@@ -875,5 +875,42 @@ namespace AudioManage.Tests
                 }
             });
         }
+
+        /// <summary>
+        /// An environment group holding input 1 of a DSP-T: the low cut picked on the group page
+        /// and a frequency typed for it is made on the input and reaches the device.
+        /// </summary>
+        [Fact]
+        public void AnEnvironmentGroupSetsTheLowCutFrequency()
+        {
+            PeqSetup.RunUi(() =>
+            {
+                using (PeqSetup.Session s = PeqSetup.Scan(DeviceSetup.Dspt()))
+                {
+                    ProductDspt prod = (ProductDspt)s.Found[0];
+                    MainForm main = new MainForm();
+                    main.Show();
+                    PictureBoxWork work = PeqSetup.Work(main);
+                    DeviceEntity tile = PeqSetup.Tile(main, prod);
+                    GroupEnv group = new GroupEnv();
+                    PeqSetup.Call(main, "AddGroup", group);
+                    DeviceEntity tileG = work.ListBtn.Last();
+                    PeqSetup.ClickWork(work, PeqSetup.Middle(tileG));
+                    PeqSetup.ClickWork(work, PeqSetup.ChanMark(work, tile, 0));
+                    Assert.Equal(new ProductDspBase[] { prod }, group.link.Select(l => l.prod));
+                    PeqSetup.Call(main, "OpenEntity", tileG);
+                    FormGroupIntEnv page = (FormGroupIntEnv)group.form;
+                    EnvPara para = prod.paraArea.modePara.IntEnvPart[0];
+                    PeqSetup.Call(page, "ButtonFilter_Click", para.CountFt + para.CountFD);
+                    PeqSetup.Type(PeqSetup.Ctl<SyveTro.PanelBtnUion>(page, "panelFreq"), "200");
+                    Assert.Equal(200f, group.envPara.LowCut.f0);
+                    Assert.Equal(200f, para.LowCut.f0);
+                    uint addr = PackDspt.AddrFuncs + ((uint)DestGrop.IntEnv << 16) + ((uint)DestFunc.HLC << 12);
+                    byte[] bytes = para.LowCut.GetBytes();
+                    Assert.True(PeqSetup.Pump(() => s.Device(prod).Read(addr, bytes.Length).SequenceEqual(bytes), 5000));
+                    main.Dispose();
+                }
+            });
+        }
     }
 }

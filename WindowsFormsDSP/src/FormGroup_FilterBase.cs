@@ -469,12 +469,18 @@ namespace WindowsFormsDSP
             Type cc = chanPara.GetType();
             Type vv = val.GetType();
             if (vv != cc) return;
-            // Unlike SetPast, only the PEQ part is copied, so only the FIR update is sent.
+            // Unlike SetPast, only the PEQ part is copied, so no gain update is sent.
             chanPara.SetPEQ(val as ChanPara, out string info1, out string info2);
             string info = info1 + info2;
             if (!string.IsNullOrEmpty(info)) MessageBoxEx.Show(info);
             ParaUpdata();
             SentWaveChan(-1);
+            TimeIndex = 0;
+            while (TimeIndex < chanPara.CountFt + chanPara.CountFD)
+            {
+                group.UpdataFilter(dest, 0, chan, TimeIndex);
+                TimeIndex++;
+            }
             group.UpdataFir(dest, 0, chan, 1);
             TimeIndex = -1;
         }

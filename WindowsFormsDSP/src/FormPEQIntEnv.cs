@@ -463,9 +463,7 @@ namespace WindowsFormsDSP
 
             if (es != EventSource.Msg)
             {
-                // Unlike the other setters, frequency sends the raw TimeIndex without the negative
-                // encoding used for later slots.
-                int temp = TimeIndex;
+                int temp = TimeIndex < chanPara.CountFt ? TimeIndex : -TimeIndex - 1 + chanPara.CountFt;
                 UserMessage.ThreeValueMessage<int, int, float> msg = new UserMessage.ThreeValueMessage<int, int, float>(chan, temp, val);
                 UserMessage.P2P d = new UserMessage.P2P(MsgSource);
                 MessageEvent?.BeginInvoke(d, UserMessage.MSG_TYPE.PEQ_FTF0, msg, null, null);

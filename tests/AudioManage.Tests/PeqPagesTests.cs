@@ -912,5 +912,44 @@ namespace AudioManage.Tests
                 }
             });
         }
+
+        /// <summary>
+        /// A frequency typed on a DSP-T environment page for the low cut goes to the linked pages
+        /// with the index of that slot as the other setters give it: past the tone filters, -1 for
+        /// the first shaped filter and on, so -1 - CountFD for the low cut.
+        /// </summary>
+        [Fact]
+        public void EnvironmentFrequencyGoesOutWithTheSlotOfItsFilter()
+        {
+            PeqSetup.RunUi(() =>
+            {
+                using (PeqSetup.Session s = PeqSetup.Scan(DeviceSetup.Dspt()))
+                {
+                    ProductDspt prod = (ProductDspt)s.Found[0];
+                    FormDSP form = PeqSetup.Open(prod, out Form host);
+                    FormPEQIntEnv page = PeqSetup.Jump<FormPEQIntEnv>(form, ButtonFuncCode.IntEnv, 1);
+                    EnvPara para = prod.paraArea.modePara.IntEnvPart[0];
+                    List<int> slots = new List<int>();
+                    UserBaseMsgEvent relay = page.MessageEvent;
+                    page.MessageEvent = (p, cmd, msg) =>
+                    {
+                        if (cmd == MSG_TYPE.PEQ_FTF0)
+                        {
+                            lock (slots)
+                            {
+                                slots.Add(((ThreeValueMessage<int, int, float>)msg).value2);
+                            }
+                        }
+                        return relay(p, cmd, msg);
+                    };
+                    PeqSetup.Call(page, "ButtonFilter_Click", para.CountFt + para.CountFD);
+                    PeqSetup.Type(PeqSetup.Ctl<SyveTro.PanelBtnUion>(page, "panelFreq"), "200");
+                    Assert.Equal(200f, para.LowCut.f0);
+                    Assert.True(PeqSetup.Pump(() => { lock (slots) { return slots.Count == 1; } }, 5000));
+                    Assert.Equal(new[] { -1 - para.CountFD }, slots);
+                    host.Dispose();
+                }
+            });
+        }
     }
 }

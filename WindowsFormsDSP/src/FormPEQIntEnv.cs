@@ -452,11 +452,11 @@ namespace WindowsFormsDSP
             {
                 return;
             }
-            if (es != EventSource.Msg)
+            if (es != EventSource.First_)
             {
-                // For local changes the panel is updated to show the new value, and remote updates
-                // skip it. The order matters because setting the panel may raise events again,
-                // which the equality check above stops.
+                // The panel is updated to show the new value unless the change came from it. The
+                // order matters because setting the panel may raise events again, which the
+                // equality check above stops.
                 panelFreq.Value = val;
             }
             GetCurve();

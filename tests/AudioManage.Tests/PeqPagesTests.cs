@@ -951,5 +951,32 @@ namespace AudioManage.Tests
                 }
             });
         }
+
+        /// <summary>
+        /// DSP-T environment inputs 1 and 2 linked: a frequency typed for a filter on input 1's
+        /// page is made on input 2's, and input 2's page shows it.
+        /// </summary>
+        [Fact]
+        public void LinkedEnvironmentPageShowsTheFrequencyOfTheOther()
+        {
+            PeqSetup.RunUi(() =>
+            {
+                using (PeqSetup.Session s = PeqSetup.Scan(DeviceSetup.Dspt()))
+                {
+                    ProductDspt prod = (ProductDspt)s.Found[0];
+                    FormDSP form = PeqSetup.Open(prod, out Form host);
+                    prod.Link.Change(DestGrop.IntEnv, true, 0, 1);
+                    FormPEQIntEnv one = PeqSetup.Jump<FormPEQIntEnv>(form, ButtonFuncCode.IntEnv, 1);
+                    PeqSetup.Call(one, "ButtonFilter_Click", 0);
+                    PeqSetup.Type(PeqSetup.Ctl<SyveTro.PanelBtnUion>(one, "panelFreq"), "500");
+                    Filter linked = prod.paraArea.modePara.IntEnvPart[1].FtArry[0];
+                    Assert.True(PeqSetup.Pump(() => linked.f0 == 500, 5000));
+                    FormPEQIntEnv two = PeqSetup.All<FormPEQIntEnv>(form).First(f => f != one);
+                    Assert.Equal(0, PeqSetup.Field(two, "TimeIndex"));
+                    Assert.Equal(500f, PeqSetup.Ctl<SyveTro.PanelBtnUion>(two, "panelFreq").Value);
+                    host.Dispose();
+                }
+            });
+        }
     }
 }

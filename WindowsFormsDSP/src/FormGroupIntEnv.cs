@@ -45,7 +45,7 @@ namespace WindowsFormsDSP {
         protected override void InitPanelFilter() {//初始化左下角的panelFilter
             this.btnStore.Visible = false;
 
-            this.panelFilter.SetFilterNum(this.chanPara.CountFt + this.chanPara.CountFD, true,false,false);
+            this.panelFilter.SetFilterNum(this.chanPara.CountFt + this.chanPara.CountFD, this.chanPara.LowCut != null,false,false);
             this.panelFilter.SetFilterBtn(ButtonFilter_Click, ButtonFirlter_MouseMove);
 
             for (int i = this.panelFilter.CountBt - 1; i >= 0; i--) {
@@ -87,7 +87,7 @@ namespace WindowsFormsDSP {
             // thread.
             this.CalcHn();
 
-            {
+            if (this.chanPara.LowCut != null) {
                 // The low cut curve sits right after the FIR descriptors. The last slot is not
                 // filled here.
                 Int32 WaveFtIndex = this.chanPara.CountFt + this.chanPara.CountFD;
@@ -241,23 +241,24 @@ namespace WindowsFormsDSP {
 
 
             FilterHLC2 hlc = this.chanPara.LowCut;
+            if (hlc != null) {
+                // Low cut defaults: disabled, code 0, 1000 Hz, slope 24.
+                hlc.enable = 0;
+                hlc.code = 0;
+                hlc.f0 = 1000;
+                hlc.slope = 24;
 
-            // Low cut defaults: disabled, code 0, 1000 Hz, slope 24.
-            hlc.enable = 0;
-            hlc.code = 0;
-            hlc.f0 = 1000;
-            hlc.slope = 24;
+                // After the FIR loop, i equals CountFD, so CountFt + i is the low cut slot. With 8
+                // IIR and 2 FIR this is slot 10.
+                this.ChangeBtnTextOrg(this.chanPara.CountFt + i);
+                TimeIndex = this.chanPara.CountFt + i;
 
-            // After the FIR loop, i equals CountFD, so CountFt + i is the low cut slot. With 8 IIR
-            // and 2 FIR this is slot 10.
-            this.ChangeBtnTextOrg(this.chanPara.CountFt + i);
-            TimeIndex = this.chanPara.CountFt + i;
+                DspAlgorithm.CalcAB(hlc, SampleRate);
 
-            DspAlgorithm.CalcAB(hlc, SampleRate);
-
-            this.sumWave.WaveFt[TimeIndex].CalcHLCGain(hlc);
-            this.sumWave.WaveFt[TimeIndex].CalcCurveMage();
-            group.UpdataFilter(dest, 0, chan, TimeIndex);
+                this.sumWave.WaveFt[TimeIndex].CalcHLCGain(hlc);
+                this.sumWave.WaveFt[TimeIndex].CalcCurveMage();
+                group.UpdataFilter(dest, 0, chan, TimeIndex);
+            }
 
             // The summed response is rebuilt once, after every slot curve is fresh.
             this.sumWave.CalcSum();

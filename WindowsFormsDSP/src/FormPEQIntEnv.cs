@@ -53,12 +53,12 @@ namespace WindowsFormsDSP
         protected override void InitPanelFilter()
         {
             // One button per tone filter and per shaped-filter entry. The low-cut gets no slot in
-            // this count.
+            // this count; it gets the LC button, when the channel has one (a DSP-PRO has none).
             int count = chanPara.CountFt + chanPara.CountFD; ;
-            panelFilter.SetFilterNum(count, true, false, false);
+            panelFilter.SetFilterNum(count, chanPara.LowCut != null, false, false);
             panelFilter.SetFilterBtn(ButtonFilter_Click, ButtonFirlter_MouseMove);
-            // Fills button captions from the stored parameters. All indices lie below CountFt +
-            // CountFD, so the low-cut branch of ChangeBtnTextOrg is never reached here.
+            // Fills button captions from the stored parameters. The LC button, when there, is the
+            // last, at CountFt + CountFD.
             for (int index = panelFilter.CountBt - 1; index >= 0; index--)
             {
                 ChangeBtnTextOrg(index);
@@ -102,7 +102,7 @@ namespace WindowsFormsDSP
             // hand this work to the worker thread.
             CalcHn();
 
-            for (int subW = 0; subW < 1; subW++)
+            for (int subW = 0; subW < (chanPara.LowCut == null ? 0 : 1); subW++)
             {
                 int fi = chanPara.CountFt + chanPara.CountFD + subW;
                 DspAlgorithm.CalcAB(chanPara.LowCut, SampleRate);
@@ -112,8 +112,8 @@ namespace WindowsFormsDSP
             // Bit 512 of the device fault word picks the meter layout. When it is clear, type 1
             // shows this channel's analog and digital levels. When it is set, channel 0 uses type
             // 2 and every other channel uses type 3, matching the two-channel display in
-            // RefreshAV.
-            muteAV1.Type = ((product as ProductDspt).state.fault & 512) == 0 ? 1 :
+            // RefreshAV. Only a DSP-T has the word; other products get type 1.
+            muteAV1.Type = (((product as ProductDspt)?.state.fault ?? 0) & 512) == 0 ? 1 :
                 (chan == 0 ? 2 : 3);
             // The meters start at -144, below the -85 floor set by SetLimit, so nothing lights
             // until the first level report.
@@ -288,17 +288,20 @@ namespace WindowsFormsDSP
             AutoEvent.Set();
 
             FilterHLC2 fif1 = chanPara.LowCut;
-            fif1.enable = 0;
-            fif1.code = 0;
-            fif1.f0 = 1000.0F;
-            fif1.slope = 24.0f;
-            // After the shaped-filter loop, n equals CountFD, so this index is the low-cut slot.
-            ChangeBtnTextOrg(chanPara.CountFt + n);
-            TimeIndex = chanPara.CountFt + n;
-            DspAlgorithm.CalcAB(fif1, SampleRate);
-            sumWave.WaveFt[TimeIndex].CalcHLCGain(fif1);
-            sumWave.WaveFt[TimeIndex].CalcCurveMage();
-            ((ProductInterface)product).UpdataFilter(dest, 0, chan, TimeIndex);
+            if (fif1 != null)
+            {
+                fif1.enable = 0;
+                fif1.code = 0;
+                fif1.f0 = 1000.0F;
+                fif1.slope = 24.0f;
+                // After the shaped-filter loop, n equals CountFD, so this index is the low-cut slot.
+                ChangeBtnTextOrg(chanPara.CountFt + n);
+                TimeIndex = chanPara.CountFt + n;
+                DspAlgorithm.CalcAB(fif1, SampleRate);
+                sumWave.WaveFt[TimeIndex].CalcHLCGain(fif1);
+                sumWave.WaveFt[TimeIndex].CalcCurveMage();
+                ((ProductInterface)product).UpdataFilter(dest, 0, chan, TimeIndex);
+            }
 
             CalcSumCurrent();
             // Clearing the selection at the end hides the cursor and editors, so no filter appears

@@ -85,6 +85,28 @@ namespace AudioManage.Tests
         }
 
         /// <summary>
+        /// A Dspp() whose scheme also has an environment input (gain, 4 PEQ, 16-tap FIR), as
+        /// DsppParaArea lays it out: no low cut.
+        /// </summary>
+        public static Stubs.Device DsppWithEnvironment()
+        {
+            DsppSchmeArea schme = Scheme();
+            schme.funcList.list.InsertRange(0, new[]
+            {
+                new FuncRecord(FuncName.IntEnvGain, 1, (ushort)0x7000, (ushort)1),
+                new FuncRecord(FuncName.IntEnvPEQ, 1, (ushort)0x7010, (ushort)4),
+                new FuncRecord(FuncName.IntEnvFIR, 1, (ushort)0x7040, (ushort)16)
+            });
+            schme.UpDataToArry();
+            DsppParaArea para = Preset(schme);
+            Stubs.Device device = Dspp();
+            device.Write(PackDspp.AddrSchme, schme.arry);
+            device.Write(PackDspp.AddrPara_, para.arry);
+            device.Write(PackDspp.AddrCache, para.arry.Skip(DsppParaTable.para.addres).ToArray());
+            return device;
+        }
+
+        /// <summary>
         /// Runs body on an STA thread that pumps messages, the way the program's windows run.
         /// </summary>
         public static void RunUi(Action body)
@@ -975,6 +997,74 @@ namespace AudioManage.Tests
                     Assert.Equal(0, PeqSetup.Field(two, "TimeIndex"));
                     Assert.Equal(500f, PeqSetup.Ctl<SyveTro.PanelBtnUion>(two, "panelFreq").Value);
                     host.Dispose();
+                }
+            });
+        }
+
+        /// <summary>
+        /// A DSP-PRO whose scheme has an environment input (no low cut there): its page opens
+        /// with a button per filter, takes a Reset, and a frequency typed for a filter reaches
+        /// the device.
+        /// </summary>
+        [Fact]
+        public void DsppEnvironmentPageOpensResetsAndEdits()
+        {
+            PeqSetup.RunUi(() =>
+            {
+                using (PeqSetup.Session s = PeqSetup.Scan(PeqSetup.DsppWithEnvironment()))
+                {
+                    ProductDspp prod = (ProductDspp)s.Found[0];
+                    FormDSP form = PeqSetup.Open(prod, out Form host);
+                    FormPEQIntEnv page = PeqSetup.Jump<FormPEQIntEnv>(form, ButtonFuncCode.IntEnv, 1);
+                    EnvPara para = prod.paraArea.modePara.IntEnvPart[0];
+                    Assert.Null(para.LowCut);
+                    Assert.Equal(para.CountFt + para.CountFD, PeqSetup.Ctl<SyveTro.PanelFilter>(page, "panelFilter").CountBt);
+                    para.FtArry[0].f0 = 63;
+                    PeqSetup.Click(PeqSetup.Ctl<Button>(page, "btnReset"));
+                    Assert.Equal(32f, para.FtArry[0].f0);
+                    PeqSetup.Call(page, "ButtonFilter_Click", 1);
+                    PeqSetup.Type(PeqSetup.Ctl<SyveTro.PanelBtnUion>(page, "panelFreq"), "400");
+                    Assert.Equal(400f, para.FtArry[1].f0);
+                    PeqSetup.AssertCache(s.Device(prod), para.FtArry[1].Addr, para.FtArry[1].GetBytes());
+                    host.Dispose();
+                }
+            });
+        }
+
+        /// <summary>
+        /// An environment group holding the environment input of a DSP-PRO (no low cut there):
+        /// the group page opens, takes a Reset, and a frequency typed there reaches the device.
+        /// </summary>
+        [Fact]
+        public void ADsppEnvironmentGroupOpensResetsAndEdits()
+        {
+            PeqSetup.RunUi(() =>
+            {
+                using (PeqSetup.Session s = PeqSetup.Scan(PeqSetup.DsppWithEnvironment()))
+                {
+                    ProductDspp prod = (ProductDspp)s.Found[0];
+                    MainForm main = new MainForm();
+                    main.Show();
+                    PictureBoxWork work = PeqSetup.Work(main);
+                    DeviceEntity tile = PeqSetup.Tile(main, prod);
+                    GroupEnv group = new GroupEnv();
+                    PeqSetup.Call(main, "AddGroup", group);
+                    DeviceEntity tileG = work.ListBtn.Last();
+                    PeqSetup.ClickWork(work, PeqSetup.Middle(tileG));
+                    PeqSetup.ClickWork(work, PeqSetup.ChanMark(work, tile, 0));
+                    Assert.Equal(new ProductDspBase[] { prod }, group.link.Select(l => l.prod));
+                    PeqSetup.Call(main, "OpenEntity", tileG);
+                    FormGroupIntEnv page = (FormGroupIntEnv)group.form;
+                    EnvPara para = prod.paraArea.modePara.IntEnvPart[0];
+                    Assert.Equal(para.CountFt + para.CountFD, PeqSetup.Ctl<SyveTro.PanelFilter>(page, "panelFilter").CountBt);
+                    group.envPara.FtArry[0].f0 = 63;
+                    PeqSetup.Call(page, "BtnReset_Click", null, EventArgs.Empty);
+                    Assert.Equal(32f, group.envPara.FtArry[0].f0);
+                    PeqSetup.Call(page, "ButtonFilter_Click", 1);
+                    PeqSetup.Type(PeqSetup.Ctl<SyveTro.PanelBtnUion>(page, "panelFreq"), "400");
+                    Assert.Equal(400f, para.FtArry[1].f0);
+                    PeqSetup.AssertCache(s.Device(prod), para.FtArry[1].Addr, para.FtArry[1].GetBytes());
+                    main.Dispose();
                 }
             });
         }

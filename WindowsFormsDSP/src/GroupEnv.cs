@@ -197,31 +197,34 @@ namespace WindowsFormsDSP
 				return;
 
 			// Same store flow as the base class, and DspBusyEnd counts the responses down in the
-			// same way.
-			CountBusy = 0;
-			foreach (LinkDevice ld in link)
-				if (ld.prod.EntityState == EntityState.Remote)
-				{
-					int preset = 0;
-					ProductDspd d = ld.prod as ProductDspd;
-					if (d != null)
-						preset = d.state.preset;
+			// same way, under CountLock, which is held until the busy form is shown.
+			lock (CountLock)
+			{
+				CountBusy = 0;
+				foreach (LinkDevice ld in link)
+					if (ld.prod.EntityState == EntityState.Remote)
+					{
+						int preset = 0;
+						ProductDspd d = ld.prod as ProductDspd;
+						if (d != null)
+							preset = d.state.preset;
 
-					ProductDspp h = ld.prod as ProductDspp;
-					if (h != null)
-						preset = h.state.preset;
+						ProductDspp h = ld.prod as ProductDspp;
+						if (h != null)
+							preset = h.state.preset;
 
-					ProductDspt t = ld.prod as ProductDspt;
-					if (t != null)
-						preset = t.state.preset;
+						ProductDspt t = ld.prod as ProductDspt;
+						if (t != null)
+							preset = t.state.preset;
 
-					ld.prod.MessageProcess(new UserMessage.P2P(UserMessage.MsgSource.GroupPEQ), UserMessage.MSG_TYPE.STORE,
-																						new UserMessage.TwoValueMessage<int, UserMessage.VoidFuncVoidEvent>(preset, DspBusyEnd));
-					CountBusy++;
-				}
+						ld.prod.MessageProcess(new UserMessage.P2P(UserMessage.MsgSource.GroupPEQ), UserMessage.MSG_TYPE.STORE,
+																							new UserMessage.TwoValueMessage<int, UserMessage.VoidFuncVoidEvent>(preset, DspBusyEnd));
+						CountBusy++;
+					}
 
-			if (CountBusy != 0)
-				form.BusyShow();
+				if (CountBusy != 0)
+					form.BusyShow();
+			}
 		}
 	}
 }

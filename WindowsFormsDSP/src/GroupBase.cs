@@ -133,44 +133,47 @@ namespace WindowsFormsDSP
             {
                 return;
             }
-            CountBusy = 0;
-            foreach (LinkDevice a in link)
+            lock (CountLock)
             {
-                if (a.prod.EntityState == EntityState.Remote)
+                CountBusy = 0;
+                foreach (LinkDevice a in link)
                 {
-                    // Each device stores into its own current preset; other product types use
-                    // preset 0.
-                    int preset = 0;
+                    if (a.prod.EntityState == EntityState.Remote)
                     {
-                        ProductDspd pd = a.prod as ProductDspd;
-                        if (pd != null)
+                        // Each device stores into its own current preset; other product types use
+                        // preset 0.
+                        int preset = 0;
                         {
-                            preset = pd.state.preset;
+                            ProductDspd pd = a.prod as ProductDspd;
+                            if (pd != null)
+                            {
+                                preset = pd.state.preset;
+                            }
                         }
-                    }
-                    {
-                        ProductDspp pd = a.prod as ProductDspp;
-                        if (pd != null)
                         {
-                            preset = pd.state.preset;
+                            ProductDspp pd = a.prod as ProductDspp;
+                            if (pd != null)
+                            {
+                                preset = pd.state.preset;
+                            }
                         }
-                    }
-                    {
-                        ProductDspt pd = a.prod as ProductDspt;
-                        if (pd != null)
                         {
-                            preset = pd.state.preset;
+                            ProductDspt pd = a.prod as ProductDspt;
+                            if (pd != null)
+                            {
+                                preset = pd.state.preset;
+                            }
                         }
+                        a.prod.MessageProcess(new P2P(MsgSource.GroupPEQ), MSG_TYPE.STORE,
+                            new TwoValueMessage<int, VoidFuncVoidEvent>(preset, DspBusyEnd));
+                        CountBusy++;
                     }
-                    a.prod.MessageProcess(new P2P(MsgSource.GroupPEQ), MSG_TYPE.STORE,
-                        new TwoValueMessage<int, VoidFuncVoidEvent>(preset, DspBusyEnd));
-                    CountBusy++;
                 }
-            }
-            // The busy form appears only when at least one store was started.
-            if (CountBusy != 0)
-            {
-                form.BusyShow();
+                // The busy form appears only when at least one store was started.
+                if (CountBusy != 0)
+                {
+                    form.BusyShow();
+                }
             }
         }
         protected void DspBusyEnd()

@@ -64,34 +64,37 @@ namespace WindowsFormsDSP
             }
             // CountBusy counts the outstanding store requests; DspBusyEnd is handed to each device
             // as its completion callback.
-            CountBusy = 0;
-            foreach (var device_ in link)
+            lock (CountLock)
             {
-                if (device_.prod.EntityState == EntityState.Remote)
+                CountBusy = 0;
+                foreach (var device_ in link)
                 {
-                    // Products that match none of the three DSP types store under preset 0.
-                    int presetNum = 0;
-                    var tmpDspd = device_.prod as ProductDspd;
-                    if (tmpDspd != null)
-                        presetNum = tmpDspd.state.preset;
-                    var tmpDspp = device_.prod as ProductDspp;
-                    if (tmpDspp != null)
-                        presetNum = tmpDspp.state.preset;
-					var tmpDspt = device_.prod as ProductDspt;
-					if (tmpDspt != null)
-						presetNum = tmpDspt.state.preset;
-                    device_.prod.MessageProcess(new P2P(MsgSource.GroupPEQ), MSG_TYPE.STORE,
-                                                 new TwoValueMessage
-                                                     <int,
-                                                      VoidFuncVoidEvent>(presetNum, DspBusyEnd));
-                    CountBusy++;
+                    if (device_.prod.EntityState == EntityState.Remote)
+                    {
+                        // Products that match none of the three DSP types store under preset 0.
+                        int presetNum = 0;
+                        var tmpDspd = device_.prod as ProductDspd;
+                        if (tmpDspd != null)
+                            presetNum = tmpDspd.state.preset;
+                        var tmpDspp = device_.prod as ProductDspp;
+                        if (tmpDspp != null)
+                            presetNum = tmpDspp.state.preset;
+						var tmpDspt = device_.prod as ProductDspt;
+						if (tmpDspt != null)
+							presetNum = tmpDspt.state.preset;
+                        device_.prod.MessageProcess(new P2P(MsgSource.GroupPEQ), MSG_TYPE.STORE,
+                                                     new TwoValueMessage
+                                                         <int,
+                                                          VoidFuncVoidEvent>(presetNum, DspBusyEnd));
+                        CountBusy++;
+                    }
                 }
-            }
-            // The busy display is shown only when at least one remote device was asked to store;
-            // with no remote devices nothing happens.
-            if (CountBusy != 0)
-            {
-                form.BusyShow();
+                // The busy display is shown only when at least one remote device was asked to store;
+                // with no remote devices nothing happens.
+                if (CountBusy != 0)
+                {
+                    form.BusyShow();
+                }
             }
         }
 

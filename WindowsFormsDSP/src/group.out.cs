@@ -65,32 +65,35 @@ namespace WindowsFormsDSP
             }
             // One busy count per store request sent; DspBusyEnd is passed so each device can
             // report completion.
-            CountBusy = 0;
-            foreach (var device_ in link)
+            lock (CountLock)
             {
-                if (device_.prod.EntityState == EntityState.Remote)
+                CountBusy = 0;
+                foreach (var device_ in link)
                 {
-                    // The preset stays 0 for products that match none of the DSP types.
-                    int presetNum = 0;
-                    var tmpDspd = device_.prod as ProductDspd;
-                    if (tmpDspd != null)
-                        presetNum = tmpDspd.state.preset;
-                    var tmpDspp = device_.prod as ProductDspp;
-                    if (tmpDspp != null)
-                        presetNum = tmpDspp.state.preset;
-					var tmpDspt = device_.prod as ProductDspt;
-					if (tmpDspt != null)
-						presetNum = tmpDspt.state.preset;
-                    device_.prod.MessageProcess(new P2P(MsgSource.GroupPEQ), MSG_TYPE.STORE,
-                                                 new TwoValueMessage
-                                                     <int,
-                                                      VoidFuncVoidEvent>(presetNum, DspBusyEnd));
-                    CountBusy++;
+                    if (device_.prod.EntityState == EntityState.Remote)
+                    {
+                        // The preset stays 0 for products that match none of the DSP types.
+                        int presetNum = 0;
+                        var tmpDspd = device_.prod as ProductDspd;
+                        if (tmpDspd != null)
+                            presetNum = tmpDspd.state.preset;
+                        var tmpDspp = device_.prod as ProductDspp;
+                        if (tmpDspp != null)
+                            presetNum = tmpDspp.state.preset;
+						var tmpDspt = device_.prod as ProductDspt;
+						if (tmpDspt != null)
+							presetNum = tmpDspt.state.preset;
+                        device_.prod.MessageProcess(new P2P(MsgSource.GroupPEQ), MSG_TYPE.STORE,
+                                                     new TwoValueMessage
+                                                         <int,
+                                                          VoidFuncVoidEvent>(presetNum, DspBusyEnd));
+                        CountBusy++;
+                    }
                 }
-            }
-            if (CountBusy != 0)
-            {
-                form.BusyShow();
+                if (CountBusy != 0)
+                {
+                    form.BusyShow();
+                }
             }
         }
 

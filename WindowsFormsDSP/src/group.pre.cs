@@ -64,32 +64,35 @@ namespace WindowsFormsDSP
             }
             // CountBusy is reset before counting so the busy display only tracks this round of
             // requests.
-            CountBusy = 0;
-            foreach (var device_ in link)
+            lock (CountLock)
             {
-                if (device_.prod.EntityState == EntityState.Remote)
+                CountBusy = 0;
+                foreach (var device_ in link)
                 {
-                    // Preset 0 is used when the product is none of the three DSP types.
-                    int presetNum = 0;
-                    var tmpDspd = device_.prod as ProductDspd;
-                    if (tmpDspd != null)
-                        presetNum = tmpDspd.state.preset;
-                    var tmpDspp = device_.prod as ProductDspp;
-                    if (tmpDspp != null)
-                        presetNum = tmpDspp.state.preset;
-                    var tmpDspt = device_.prod as ProductDspt;
-                    if (tmpDspt != null)
-                        presetNum = tmpDspt.state.preset;
-                    device_.prod.MessageProcess(new P2P(MsgSource.GroupPEQ), MSG_TYPE.STORE,
-                                                 new TwoValueMessage
-                                                     <int,
-                                                      VoidFuncVoidEvent>(presetNum, DspBusyEnd));
-                    CountBusy++;
+                    if (device_.prod.EntityState == EntityState.Remote)
+                    {
+                        // Preset 0 is used when the product is none of the three DSP types.
+                        int presetNum = 0;
+                        var tmpDspd = device_.prod as ProductDspd;
+                        if (tmpDspd != null)
+                            presetNum = tmpDspd.state.preset;
+                        var tmpDspp = device_.prod as ProductDspp;
+                        if (tmpDspp != null)
+                            presetNum = tmpDspp.state.preset;
+                        var tmpDspt = device_.prod as ProductDspt;
+                        if (tmpDspt != null)
+                            presetNum = tmpDspt.state.preset;
+                        device_.prod.MessageProcess(new P2P(MsgSource.GroupPEQ), MSG_TYPE.STORE,
+                                                     new TwoValueMessage
+                                                         <int,
+                                                          VoidFuncVoidEvent>(presetNum, DspBusyEnd));
+                        CountBusy++;
+                    }
                 }
-            }
-            if (CountBusy != 0)
-            {
-                form.BusyShow();
+                if (CountBusy != 0)
+                {
+                    form.BusyShow();
+                }
             }
         }
 

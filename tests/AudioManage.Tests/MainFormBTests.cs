@@ -427,6 +427,38 @@ namespace AudioManage.Tests
             });
         }
 
+        /// <summary>A DSP-X amp that keeps the gain updates its pages ask it to write.</summary>
+        class GainOps : ProductDspx
+        {
+            public List<GainOp> Ops = new List<GainOp>();
+            public override void UpdataGain(DestGrop dest, int mod_id, int chan, GainOp op) => Ops.Add(op);
+        }
+
+        [Fact]
+        public void TheGainPageWritesAMuteAsAMute()
+        {
+            WithMain(main =>
+            {
+                var amp = new GainOps();
+                var schme = new DspxSchmeArea();
+                ushort addr = 16;
+                for (int ch = 1; ch <= 4; ch++)
+                {
+                    schme.funcList.list.Add(new FuncRecord(FuncName.OutPreGain, ch, addr++));
+                    schme.funcList.list.Add(new FuncRecord(FuncName.OutPrePEQ, ch, addr++, 10));
+                }
+                amp.paraArea.funcList = schme.funcList;
+                amp.paraArea.InitFromAddrList();
+                var host = new Panel { Size = new Size(914, 400) };
+                main.Controls.Add(host);
+                ProductDspBase prod = amp;
+                var fader = Get<SignalDisplayXandFader[]>(new FormOnlyGain(ref prod, host), "Fader")[2];
+                Click(fader.Controls.OfType<PanelBtn>().First(c => c.Text == "M"));
+                Assert.Equal(1, amp.paraArea.modePara.OutPrePart[2].gain.mute);
+                Assert.Equal(new[] { GainOp.OpMute_ }, amp.Ops.ToArray());
+            });
+        }
+
         static void Press(PictureBoxWorkB work, Point p)
         {
             Mouse(work, "MouseDown", p.X, p.Y);

@@ -317,7 +317,7 @@ namespace WindowsFormsDSP
                     TwoValueMessage<int, float> tvmsg = new TwoValueMessage<int, float>(chan, val);
                     if (MessageEvent != null)
                         MessageEvent.BeginInvoke(new P2P(MsgSource),MSG_TYPE.PEQ_POLA,tvmsg,null,null);
-                    product.UpdataGain(dest, 0, chan, GainOp.OpDelay);
+                    product.UpdataGain(dest, 0, chan, GainOp.OpPhase);
                 }
             }
         }

@@ -435,7 +435,7 @@ namespace AudioManage.Tests
         }
 
         [Fact]
-        public void TheGainPageWritesAMuteAsAMute()
+        public void TheGainPageWritesAMuteAsAMuteAndAPolarityAsAPhase()
         {
             WithMain(main =>
             {
@@ -456,6 +456,9 @@ namespace AudioManage.Tests
                 Click(fader.Controls.OfType<PanelBtn>().First(c => c.Text == "M"));
                 Assert.Equal(1, amp.paraArea.modePara.OutPrePart[2].gain.mute);
                 Assert.Equal(new[] { GainOp.OpMute_ }, amp.Ops.ToArray());
+                Click(fader.Controls.OfType<PanelBtn>().First(c => c.Text == "+"));
+                Assert.Equal(1, amp.paraArea.modePara.OutPrePart[2].gain.phase);
+                Assert.Equal(new[] { GainOp.OpMute_, GainOp.OpPhase }, amp.Ops.ToArray());
             });
         }
 

@@ -211,7 +211,7 @@ namespace WindowsFormsDSP
 
                 for (int j = 0; j < chp.CountFt; j++)
                 {
-                    DspAlgorithm.CalcAB(chp.FtArry[j], product.SampleRate);
+                    if (product != null) DspAlgorithm.CalcAB(chp.FtArry[j], product.SampleRate);
                     swv.WaveFt[j].CalcGain(chp.FtArry[j]);
                 }
                 // Only two-stage cut filters get a gain curve here; FilterHLC1 arrays leave their
@@ -230,7 +230,7 @@ namespace WindowsFormsDSP
                         swv.WaveFt[ftx + 1].CalcHLCGain(filterHLC2[1]);
                     }
                 }
-                if (chp.fir != null)
+                if (chp.fir != null && product != null)
                 {
                     // The FIR curve goes in the slot after the CountFt PEQ sections and the two
                     // cut-filter slots, so the slot order is PEQ, two cut filters, FIR.
@@ -294,6 +294,7 @@ namespace WindowsFormsDSP
                 chp.GainType = GainType.GainBypass;
                 chp.gain.start = 1;
                 chp.CountFt = 8;
+                chp.FtArryHL = new FilterHLC1[2] { new FilterHLC1(0), new FilterHLC1(1) };
                 chp.fir = new Fir(768);
                 chp.fir.enable = 0;
                 chanPara[i] = chp;

@@ -462,6 +462,19 @@ namespace AudioManage.Tests
             });
         }
 
+        [Fact]
+        public void TheOutputPeqPageBuildsOnItsDefaultsWithoutAnAmp()
+        {
+            WithMain(main =>
+            {
+                using (var page = new FormOutPutPEQ())
+                {
+                    Assert.True(page.Visible);
+                    Assert.Equal(4, Get<OutPutPara[]>(page, "chanPara").Length);
+                }
+            });
+        }
+
         static void Press(PictureBoxWorkB work, Point p)
         {
             Mouse(work, "MouseDown", p.X, p.Y);

@@ -696,6 +696,39 @@ namespace AudioManage.Tests
             }
         }
 
+        /// <summary>
+        /// Preset 2's lock field, read from the device before its export (preset 1 is the running
+        /// one): unlocked, the export goes on; once the device stops answering, the read gets no
+        /// reply and the export stops with a message.
+        /// </summary>
+        private static void ExportLock(DeviceSetup s, ProductDspBase prod, PresetOpearBase opear)
+        {
+            Func<bool> locked = () => (bool)opear.GetType().GetMethod("ParaLockedDialog").Invoke(opear, null);
+            opear.Init(prod, 1, ParaOpCode.PaExpt);
+            Assert.False(locked());
+            ((Stubs.StandIn)Field(s, "standIn")).Stop();
+            opear.Init(prod, 1, ParaOpCode.PaExpt);
+            Assert.True(locked());
+            Assert.Equal("预设【2】锁定读失败", opear.error);
+        }
+
+        [Fact]
+        public void ExportOfAnotherPresetStopsWhenItsLockCannotBeRead()
+        {
+            using (DeviceSetup s = new DeviceSetup(DeviceSetup.Dspp()))
+            {
+                ExportLock(s, s.Scan<ProductDspp>(), new PresetOpearDspp());
+            }
+            using (DeviceSetup s = new DeviceSetup(DeviceSetup.Dspd()))
+            {
+                ExportLock(s, ScanDspd(s), new PresetOpearDspd());
+            }
+            using (DeviceSetup s = new DeviceSetup(DeviceSetup.Dspt()))
+            {
+                ExportLock(s, s.Scan<ProductDspt>(), new PresetOpearDspt());
+            }
+        }
+
         [Fact]
         public void ControllerVolumeAndSourceReachTheBoundAmplifier()
         {

@@ -175,6 +175,11 @@ namespace WindowsFormsDSP.Communication
                     {
                         return true;
                     }
+                    if ((int)listp[0].Error != 0)
+                    {
+                        error += string.Format("预设【{0}】锁定读失败", parano + 1);
+                        return true;
+                    }
                     lockb = new DspdLocked();
                     lockb.Set(listp[0].respPart.Orders[0].data, 0);
                     #endregion

@@ -239,7 +239,8 @@ namespace WindowsFormsDSP.Communication
         }
         /// <summary>
         /// Returns true when the user cancels the password prompt. Presets without a lock Key pass
-        /// through. A preset that is not loaded has its lock field read from the unit.
+        /// through. A preset that is not loaded has its lock field read from the unit; a failed read
+        /// also returns true.
         /// </summary>
         public bool ParaLockedDialog()
         {
@@ -258,6 +259,11 @@ namespace WindowsFormsDSP.Communication
                     List<Pack> packs = PackDspp.NewPackParaArea(ref product, parano, addr, nums, OpCode.Read);
                     if (Wait(packs))
                     {
+                        return true;
+                    }
+                    if (packs[0].Error != PackError.None)
+                    {
+                        error += string.Format("预设【{0}】锁定读失败", parano + 1);
                         return true;
                     }
                     ld = new DsppLocked();

@@ -317,6 +317,11 @@ namespace WindowsFormsDSP.Communication
                     // its address and length.
                     if (Wait(packs))
                         return true;
+                    if (packs[0].Error != PackError.None)
+                    {
+                        error += string.Format("预设【{0}】锁定读失败", parano + 1);
+                        return true;
+                    }
                     locked = new DsppLocked();
                     locked.Set(packs[0].respPart.Orders[0].data, 0);
                 }

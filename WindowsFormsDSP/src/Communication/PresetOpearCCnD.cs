@@ -181,14 +181,17 @@ namespace WindowsFormsDSP.Communication
                     dest.mcu.SetUID(flag_uid, flag_cnd);
 
                     // Reads block CRCs for the whole 0x1C000-byte MCU area before writing; orders
-                    // from every returned pack are gathered because the readback may be split
-                    // across packs.
+                    // from every answered pack are gathered because the readback may be split
+                    // across packs. A pack that ended in error has no reply to add.
                     packs = PackCCnD.NewPackMcuAreaRCRC(ref dest, 0x00000000, 0x0001C000);
                     Wait(packs);
                     List<Order> orders = new List<Order>();
                     foreach (Pack pack in packs)
                     {
-                        orders.AddRange(pack.respPart.Orders);
+                        if (pack.Error == PackError.None)
+                        {
+                            orders.AddRange(pack.respPart.Orders);
+                        }
                     }
                     foreach (Order order in orders)
                     {

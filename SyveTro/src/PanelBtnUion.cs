@@ -156,16 +156,12 @@ namespace SyveTro{
 
         private void Btn_MouseUp(object sender, MouseEventArgs e)
         {
-            if (DisableChange)
-                return;
             timer.Enabled = false;
             timer.Tick -= new EventHandler(Timer_Tick);
         }
 
         private void Btn_MouseLeave(object sender, EventArgs e)
         {
-            if (DisableChange)
-                return;
             timer.Enabled = false;
             timer.Tick -= new EventHandler(Timer_Tick);
         }

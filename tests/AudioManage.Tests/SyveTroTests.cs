@@ -38,6 +38,29 @@ namespace AudioManage.Tests
         }
 
         [Fact]
+        public void PanelBtnUionStopsStepsOnReleaseAfterChangesAreDisabled()
+        {
+            var panel = new PanelBtnUion();
+            panel.SetTabIndex(100, 7, "{0}");
+            panel.SetMaxMin(10, 0, 0.5f);
+            panel.Value = 3;
+            var seen = new List<float>();
+            panel.ValueChange += (code, value) => { seen.Add(value); panel.DisableChange = true; };
+
+            var inc = Child<ButtonChange>(panel, 1);
+            Raise(inc, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
+            Raise(inc, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
+            var wait = System.Diagnostics.Stopwatch.StartNew();
+            while (wait.ElapsedMilliseconds < 1500)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(10);
+            }
+
+            Assert.Equal(new[] { 3.5f }, seen);
+        }
+
+        [Fact]
         public void RoundStyleRoundsOnlyItsCorners()
         {
             var btn = PanelBtn.RectangleB(60, 30, UserColor.DspxChanEn, null);

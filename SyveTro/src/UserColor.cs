@@ -18,37 +18,37 @@ namespace SyveTro
         public static Color UserDefine6 = Color.FromArgb( 17,  76, 106);
         public static Color UserDefine7 = Color.FromArgb( 10,  53,  74);
 
-        public static Color DspxFormBack = Color.FromArgb(0x313131);
+        public static Color DspxFormBack = Color.FromArgb(0x31, 0x31, 0x31);
 
-        public static Color DspxLineDarkGray = Color.FromArgb(0x1c1c1c);
-        public static Color DspxLineLightGray = Color.FromArgb(0x363636);
+        public static Color DspxLineDarkGray = Color.FromArgb(0x1c, 0x1c, 0x1c);
+        public static Color DspxLineLightGray = Color.FromArgb(0x36, 0x36, 0x36);
 
-        public static Color DspxLockInRange = Color.FromArgb(0x2d872d);
-        public static Color DspxLockOutRange = Color.FromArgb(0xd42d2d);
+        public static Color DspxLockInRange = Color.FromArgb(0x2d, 0x87, 0x2d);
+        public static Color DspxLockOutRange = Color.FromArgb(0xd4, 0x2d, 0x2d);
 
-        public static Color DspxPanlBack = Color.FromArgb(0x313131);
-        public static Color DspxPanlFore = Color.FromArgb(0xbbbbbb);
+        public static Color DspxPanlBack = Color.FromArgb(0x31, 0x31, 0x31);
+        public static Color DspxPanlFore = Color.FromArgb(0xbb, 0xbb, 0xbb);
 
-        public static Color DspxPageBack = Color.FromArgb(0x1c1c1c);
-        public static Color DspxPageFore = Color.FromArgb(0xbbbbbb);
+        public static Color DspxPageBack = Color.FromArgb(0x1c, 0x1c, 0x1c);
+        public static Color DspxPageFore = Color.FromArgb(0xbb, 0xbb, 0xbb);
 
         /// <summary>
         /// Static fields are set in textual order, so DspxPageBack must stay declared above this
         /// line or BtnDefault would get an empty Color.
         /// </summary>
         public static Color BtnDefault = DspxPageBack;
-        public static Color BtnPress = Color.FromArgb(0x71b1ce);
-        public static Color BtnLock = Color.FromArgb(0xd42d2d);
-        public static Color BtnEnable = Color.FromArgb(0xd42d2d);
-        public static Color BtnChecked = Color.FromArgb(0x71b1ce);
+        public static Color BtnPress = Color.FromArgb(0x71, 0xb1, 0xce);
+        public static Color BtnLock = Color.FromArgb(0xd4, 0x2d, 0x2d);
+        public static Color BtnEnable = Color.FromArgb(0xd4, 0x2d, 0x2d);
+        public static Color BtnChecked = Color.FromArgb(0x71, 0xb1, 0xce);
 
-        public static Color BtnHighlight = Color.FromArgb(0xd4d4d4);
-        public static Color BtnUnHighlight = Color.FromArgb(0xababab);
-        public static Color BtnText = Color.FromArgb(0xd4d4d4);
+        public static Color BtnHighlight = Color.FromArgb(0xd4, 0xd4, 0xd4);
+        public static Color BtnUnHighlight = Color.FromArgb(0xab, 0xab, 0xab);
+        public static Color BtnText = Color.FromArgb(0xd4, 0xd4, 0xd4);
 
-        public static Color BtnTextDefault = Color.FromArgb(0xffffff);
+        public static Color BtnTextDefault = Color.FromArgb(0xff, 0xff, 0xff);
 
-        public static Color BtnFilter = Color.FromArgb(0x313131);
+        public static Color BtnFilter = Color.FromArgb(0x31, 0x31, 0x31);
 
         /// <summary>
         /// Each DspxColor takes three three-colour arrays and a single colour. Most sets here are
@@ -154,7 +154,7 @@ namespace SyveTro
             Color.FromArgb(105, 105, 105)
         );
 
-        public static Color DspxLpstLine = Color.FromArgb(0x282828);
+        public static Color DspxLpstLine = Color.FromArgb(0x28, 0x28, 0x28);
 
         public static Color Butt_Enable = Color.FromArgb(0xa9, 0xea, 0xea);
         public static Color Gray_Light = Color.FromArgb(0xdd, 0xdd, 0xdd);

@@ -56,37 +56,37 @@ namespace SyveTro
         /// </summary>
         public static DspxColor DspxPreset = new DspxColor
         (
-            new Color[] { Color.FromArgb(0x313131), Color.FromArgb(0x595959), Color.FromArgb(0x313131) },
-            new Color[] { Color.FromArgb(0x313131), Color.FromArgb(0x595959), Color.FromArgb(0x595959) },
-            new Color[] { Color.FromArgb(0x313131), Color.FromArgb(0x313131), Color.FromArgb(0x595959) },
+            new Color[] { Color.FromArgb(0x31, 0x31, 0x31), Color.FromArgb(0x59, 0x59, 0x59), Color.FromArgb(0x31, 0x31, 0x31) },
+            new Color[] { Color.FromArgb(0x31, 0x31, 0x31), Color.FromArgb(0x59, 0x59, 0x59), Color.FromArgb(0x59, 0x59, 0x59) },
+            new Color[] { Color.FromArgb(0x31, 0x31, 0x31), Color.FromArgb(0x31, 0x31, 0x31), Color.FromArgb(0x59, 0x59, 0x59) },
             Color.FromArgb(105, 105, 105)
         );
         public static DspxColor DspxFilter = new DspxColor
         (
-            new Color[] { Color.FromArgb(0x313131), Color.FromArgb(0x595959), Color.FromArgb(0x313131) },
-            new Color[] { Color.FromArgb(0x313131), Color.FromArgb(0x595959), Color.FromArgb(0x595959) },
-            new Color[] { Color.FromArgb(0x313131), Color.FromArgb(0x313131), Color.FromArgb(0x595959) },
+            new Color[] { Color.FromArgb(0x31, 0x31, 0x31), Color.FromArgb(0x59, 0x59, 0x59), Color.FromArgb(0x31, 0x31, 0x31) },
+            new Color[] { Color.FromArgb(0x31, 0x31, 0x31), Color.FromArgb(0x59, 0x59, 0x59), Color.FromArgb(0x59, 0x59, 0x59) },
+            new Color[] { Color.FromArgb(0x31, 0x31, 0x31), Color.FromArgb(0x31, 0x31, 0x31), Color.FromArgb(0x59, 0x59, 0x59) },
             Color.FromArgb(105, 105, 105)
         );
         public static DspxColor DspxLocNorm = new DspxColor
         (
-            new Color[] { Color.FromArgb(0x313131), Color.FromArgb(0x595959), Color.FromArgb(0x313131) },
-            new Color[] { Color.FromArgb(0x313131), Color.FromArgb(0x595959), Color.FromArgb(0x595959) },
-            new Color[] { Color.FromArgb(0x313131), Color.FromArgb(0x313131), Color.FromArgb(0x595959) },
+            new Color[] { Color.FromArgb(0x31, 0x31, 0x31), Color.FromArgb(0x59, 0x59, 0x59), Color.FromArgb(0x31, 0x31, 0x31) },
+            new Color[] { Color.FromArgb(0x31, 0x31, 0x31), Color.FromArgb(0x59, 0x59, 0x59), Color.FromArgb(0x59, 0x59, 0x59) },
+            new Color[] { Color.FromArgb(0x31, 0x31, 0x31), Color.FromArgb(0x31, 0x31, 0x31), Color.FromArgb(0x59, 0x59, 0x59) },
             Color.FromArgb(105, 105, 105)
         );
         public static DspxColor DspxLocFine = new DspxColor
         (
-            new Color[] { Color.FromArgb(0x313131), Color.FromArgb(0x595959), Color.FromArgb(0x313131) },
-            new Color[] { Color.FromArgb(0x313131), Color.FromArgb(0x595959), Color.FromArgb(0x595959) },
-            new Color[] { Color.FromArgb(0x313131), Color.FromArgb(0x313131), Color.FromArgb(0x595959) },
+            new Color[] { Color.FromArgb(0x31, 0x31, 0x31), Color.FromArgb(0x59, 0x59, 0x59), Color.FromArgb(0x31, 0x31, 0x31) },
+            new Color[] { Color.FromArgb(0x31, 0x31, 0x31), Color.FromArgb(0x59, 0x59, 0x59), Color.FromArgb(0x59, 0x59, 0x59) },
+            new Color[] { Color.FromArgb(0x31, 0x31, 0x31), Color.FromArgb(0x31, 0x31, 0x31), Color.FromArgb(0x59, 0x59, 0x59) },
             Color.FromArgb(105, 105, 105)
         );
         public static DspxColor DspxArray2 = new DspxColor
         (
-            new Color[] { Color.FromArgb(0x313131), Color.FromArgb(0x595959), Color.FromArgb(0x313131) },
-            new Color[] { Color.FromArgb(0x313131), Color.FromArgb(0x595959), Color.FromArgb(0x595959) },
-            new Color[] { Color.FromArgb(0x313131), Color.FromArgb(0x313131), Color.FromArgb(0x595959) },
+            new Color[] { Color.FromArgb(0x31, 0x31, 0x31), Color.FromArgb(0x59, 0x59, 0x59), Color.FromArgb(0x31, 0x31, 0x31) },
+            new Color[] { Color.FromArgb(0x31, 0x31, 0x31), Color.FromArgb(0x59, 0x59, 0x59), Color.FromArgb(0x59, 0x59, 0x59) },
+            new Color[] { Color.FromArgb(0x31, 0x31, 0x31), Color.FromArgb(0x31, 0x31, 0x31), Color.FromArgb(0x59, 0x59, 0x59) },
             Color.FromArgb(105, 105, 105)
         );
 
@@ -95,62 +95,62 @@ namespace SyveTro
         /// </summary>
         public static DspxColor DspxLpstState = new DspxColor
         (
-            new Color[] { Color.FromArgb(0x313131), Color.FromArgb(0x2d3131), Color.FromArgb(0x313131) },
-            new Color[] { Color.FromArgb(0x313131), Color.FromArgb(0x2d3131), Color.FromArgb(0x353c3c) },
-            new Color[] { Color.FromArgb(0x313131), Color.FromArgb(0x313131), Color.FromArgb(0x353c3c) },
+            new Color[] { Color.FromArgb(0x31, 0x31, 0x31), Color.FromArgb(0x2d, 0x31, 0x31), Color.FromArgb(0x31, 0x31, 0x31) },
+            new Color[] { Color.FromArgb(0x31, 0x31, 0x31), Color.FromArgb(0x2d, 0x31, 0x31), Color.FromArgb(0x35, 0x3c, 0x3c) },
+            new Color[] { Color.FromArgb(0x31, 0x31, 0x31), Color.FromArgb(0x31, 0x31, 0x31), Color.FromArgb(0x35, 0x3c, 0x3c) },
             Color.FromArgb(54,58,58)
         );
 
         public static DspxColor DspxSys3 = new DspxColor
         (
-            new Color[] { Color.FromArgb(0x313131), Color.FromArgb(0x595959), Color.FromArgb(0x313131) },
-            new Color[] { Color.FromArgb(0x313131), Color.FromArgb(0x595959), Color.FromArgb(0x595959) },
-            new Color[] { Color.FromArgb(0x313131), Color.FromArgb(0x313131), Color.FromArgb(0x595959) },
+            new Color[] { Color.FromArgb(0x31, 0x31, 0x31), Color.FromArgb(0x59, 0x59, 0x59), Color.FromArgb(0x31, 0x31, 0x31) },
+            new Color[] { Color.FromArgb(0x31, 0x31, 0x31), Color.FromArgb(0x59, 0x59, 0x59), Color.FromArgb(0x59, 0x59, 0x59) },
+            new Color[] { Color.FromArgb(0x31, 0x31, 0x31), Color.FromArgb(0x31, 0x31, 0x31), Color.FromArgb(0x59, 0x59, 0x59) },
             Color.FromArgb(105, 105, 105)
         );
         public static DspxColor DspxSys4 = new DspxColor
         (
-            new Color[] { Color.FromArgb(0x313131), Color.FromArgb(0x595959), Color.FromArgb(0x313131) },
-            new Color[] { Color.FromArgb(0x313131), Color.FromArgb(0x595959), Color.FromArgb(0x595959) },
-            new Color[] { Color.FromArgb(0x313131), Color.FromArgb(0x313131), Color.FromArgb(0x595959) },
+            new Color[] { Color.FromArgb(0x31, 0x31, 0x31), Color.FromArgb(0x59, 0x59, 0x59), Color.FromArgb(0x31, 0x31, 0x31) },
+            new Color[] { Color.FromArgb(0x31, 0x31, 0x31), Color.FromArgb(0x59, 0x59, 0x59), Color.FromArgb(0x59, 0x59, 0x59) },
+            new Color[] { Color.FromArgb(0x31, 0x31, 0x31), Color.FromArgb(0x31, 0x31, 0x31), Color.FromArgb(0x59, 0x59, 0x59) },
             Color.FromArgb(105, 105, 105)
         );
         public static DspxColor DspxSys5 = new DspxColor
         (
-            new Color[] { Color.FromArgb(0x313131), Color.FromArgb(0x595959), Color.FromArgb(0x313131) },
-            new Color[] { Color.FromArgb(0x313131), Color.FromArgb(0x595959), Color.FromArgb(0x595959) },
-            new Color[] { Color.FromArgb(0x313131), Color.FromArgb(0x313131), Color.FromArgb(0x595959) },
+            new Color[] { Color.FromArgb(0x31, 0x31, 0x31), Color.FromArgb(0x59, 0x59, 0x59), Color.FromArgb(0x31, 0x31, 0x31) },
+            new Color[] { Color.FromArgb(0x31, 0x31, 0x31), Color.FromArgb(0x59, 0x59, 0x59), Color.FromArgb(0x59, 0x59, 0x59) },
+            new Color[] { Color.FromArgb(0x31, 0x31, 0x31), Color.FromArgb(0x31, 0x31, 0x31), Color.FromArgb(0x59, 0x59, 0x59) },
             Color.FromArgb(105, 105, 105)
         );
         
         public static DspxColor DspxMenu = new DspxColor
         (
-            new Color[] { Color.FromArgb(0x313131), Color.FromArgb(0x595959), Color.FromArgb(0x313131) },
-            new Color[] { Color.FromArgb(0x313131), Color.FromArgb(0x595959), Color.FromArgb(0x595959) },
-            new Color[] { Color.FromArgb(0x313131), Color.FromArgb(0x313131), Color.FromArgb(0x595959) },
+            new Color[] { Color.FromArgb(0x31, 0x31, 0x31), Color.FromArgb(0x59, 0x59, 0x59), Color.FromArgb(0x31, 0x31, 0x31) },
+            new Color[] { Color.FromArgb(0x31, 0x31, 0x31), Color.FromArgb(0x59, 0x59, 0x59), Color.FromArgb(0x59, 0x59, 0x59) },
+            new Color[] { Color.FromArgb(0x31, 0x31, 0x31), Color.FromArgb(0x31, 0x31, 0x31), Color.FromArgb(0x59, 0x59, 0x59) },
             Color.FromArgb(105, 105, 105)
         );
 
         public static DspxColor DspxLpstPdft = new DspxColor
         (
-            new Color[] { Color.FromArgb(0x313131), Color.FromArgb(0x595959), Color.FromArgb(0x313131) },
-            new Color[] { Color.FromArgb(0x313131), Color.FromArgb(0x595959), Color.FromArgb(0x595959) },
-            new Color[] { Color.FromArgb(0x313131), Color.FromArgb(0x313131), Color.FromArgb(0x595959) },
+            new Color[] { Color.FromArgb(0x31, 0x31, 0x31), Color.FromArgb(0x59, 0x59, 0x59), Color.FromArgb(0x31, 0x31, 0x31) },
+            new Color[] { Color.FromArgb(0x31, 0x31, 0x31), Color.FromArgb(0x59, 0x59, 0x59), Color.FromArgb(0x59, 0x59, 0x59) },
+            new Color[] { Color.FromArgb(0x31, 0x31, 0x31), Color.FromArgb(0x31, 0x31, 0x31), Color.FromArgb(0x59, 0x59, 0x59) },
             Color.FromArgb(105, 105, 105)
         );
         public static DspxColor DspxLpstTime = new DspxColor
         (
-            new Color[] { Color.FromArgb(0x313131), Color.FromArgb(0x595959), Color.FromArgb(0x313131) },
-            new Color[] { Color.FromArgb(0x313131), Color.FromArgb(0x595959), Color.FromArgb(0x595959) },
-            new Color[] { Color.FromArgb(0x313131), Color.FromArgb(0x313131), Color.FromArgb(0x595959) },
+            new Color[] { Color.FromArgb(0x31, 0x31, 0x31), Color.FromArgb(0x59, 0x59, 0x59), Color.FromArgb(0x31, 0x31, 0x31) },
+            new Color[] { Color.FromArgb(0x31, 0x31, 0x31), Color.FromArgb(0x59, 0x59, 0x59), Color.FromArgb(0x59, 0x59, 0x59) },
+            new Color[] { Color.FromArgb(0x31, 0x31, 0x31), Color.FromArgb(0x31, 0x31, 0x31), Color.FromArgb(0x59, 0x59, 0x59) },
             Color.FromArgb(105, 105, 105)
         );
 
         public static DspxColor DspxChanEn = new DspxColor
         (
-            new Color[] { Color.FromArgb(0x313131), Color.FromArgb(0x595959), Color.FromArgb(0x313131) },
-            new Color[] { Color.FromArgb(0x313131), Color.FromArgb(0x595959), Color.FromArgb(0x595959) },
-            new Color[] { Color.FromArgb(0x313131), Color.FromArgb(0x313131), Color.FromArgb(0x595959) },
+            new Color[] { Color.FromArgb(0x31, 0x31, 0x31), Color.FromArgb(0x59, 0x59, 0x59), Color.FromArgb(0x31, 0x31, 0x31) },
+            new Color[] { Color.FromArgb(0x31, 0x31, 0x31), Color.FromArgb(0x59, 0x59, 0x59), Color.FromArgb(0x59, 0x59, 0x59) },
+            new Color[] { Color.FromArgb(0x31, 0x31, 0x31), Color.FromArgb(0x31, 0x31, 0x31), Color.FromArgb(0x59, 0x59, 0x59) },
             Color.FromArgb(105, 105, 105)
         );
 

@@ -579,7 +579,9 @@ namespace WindowsFormsDSP
                         if (entity != null)
                         {
                             GroupBass group = entity.Target as GroupBass;
-                            if (group != null)
+                            // A controller tile is a ProductDspBase too, but joins no group: its
+                            // mark left from an earlier controller selection binds nothing here.
+                            if (group != null && !(EntityMouse.Target is ProductCCnD))
                             {
                                 // OccupyFlag marks a channel already held by another, unselected
                                 // group of the same kind. That hold is released first and its bit
@@ -737,10 +739,10 @@ namespace WindowsFormsDSP
                             DeviceEntity entity = listBtn.Find(entity1 => entity1.Select);
                             List<DeviceEntity> same = new List<DeviceEntity>();
                             List<DeviceEntity> othr = new List<DeviceEntity>();
-                            Find((ProductCCnD)entity.Target, ref same, ref othr);
 
-                            if (entity.Target is ProductCCnD)
+                            if (entity != null && entity.Target is ProductCCnD)
                             {
+                                Find((ProductCCnD)entity.Target, ref same, ref othr);
                                 if ((EntityMouse.OccupyFlag & (1 << chan)) != 0)
                                 {
                                     QuitCCnDs(same, othr, EntityMouse, chan);

@@ -669,6 +669,35 @@ namespace AudioManage.Tests
         }
 
         /// <summary>
+        /// A controller's mark clicked with another controller selected ties the two; the mark
+        /// stays on the tile, and clicked while a group is selected it binds nothing and the group
+        /// stays selected.
+        /// </summary>
+        [Fact]
+        public void AControllerMarkClickedWhileAGroupIsSelectedBindsNothing()
+        {
+            OnWorkspace((s, main, work, a, b) =>
+            {
+                DeviceEntity tileC1 = PeqSetup.Tile(main, new ProductCCnD { mac = 0x0A01 });
+                DeviceEntity tileC2 = PeqSetup.Tile(main, new ProductCCnD { mac = 0x0A02 });
+                PeqSetup.Call(main, "AddGroup", new GroupOut());
+                DeviceEntity tileG = work.ListBtn.Last();
+                PeqSetup.ClickWork(work, PeqSetup.Middle(tileC1));
+                PeqSetup.ClickWork(work, PeqSetup.ChanMark(work, tileC2, 0));
+                Assert.Equal(1u, tileC2.ChanFlag);
+                Assert.Equal(new[] { tileC2.Target }, ((ProductCCnD)tileC1.Target).alisArea.link.Where(l => l.prod != null).Select(l => l.prod));
+
+                PeqSetup.ClickWork(work, PeqSetup.Middle(tileG));
+                Assert.True(work.GroupSelectChan);
+                Assert.Equal(1u, tileC2.EnabFlag);
+                PeqSetup.ClickWork(work, PeqSetup.ChanMark(work, tileC2, 0));
+                Assert.Equal(1u, tileC2.ChanFlag);
+                Assert.Equal(new[] { tileG }, work.ListBtn.Where(t => t.Select));
+                Assert.Empty(((GroupOut)tileG.Target).link);
+            });
+        }
+
+        /// <summary>
         /// An output pre group's Reset sets the contour of each linked channel back too.
         /// </summary>
         [Fact]

@@ -455,8 +455,9 @@ namespace WindowsFormsDSP
                 FactPresetBtns[indexOf].Checked = true;
                 AddSpeaker(indexOf, factor);
                 // This is searched after AddSpeaker, so the speaker buttons that were just
-                // inserted are present in the list.
-                indexOf = FactPresetBtns.FindIndex(a => a.Text.Contains(speaker));
+                // inserted are present in the list. The speaker row is matched by its whole name
+                // after its "  + " prefix, as a speaker name can be part of an earlier one.
+                indexOf = FactPresetBtns.FindIndex(a => a.Chan == 1 && a.Text.Substring(4) == speaker);
                 FactPresetBtns[indexOf].Checked = true;
                 AddSpeakerPreset(indexOf, factor, speaker);
             }

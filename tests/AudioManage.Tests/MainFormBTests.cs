@@ -271,6 +271,28 @@ namespace AudioManage.Tests
             });
         }
 
+        /// <summary>
+        /// The loader opens the factory list at the preset button's preset: its group and speaker
+        /// rows are checked and its presets listed under that speaker, also when an earlier
+        /// speaker of the group holds the name (115XTHiQ before 115XT).
+        /// </summary>
+        [Fact]
+        public void ThePresetLoaderOpensTheFactoryListAtTheSpeakerOfThePreset()
+        {
+            WithMain(main =>
+            {
+                Get<List<PanelBtn>>(main, "PanelCheckS")[3].Text = "001:115XT_Fi";
+                FormLoader loader = OpenLoader(main, "Preset Loader", "Menu_Loader_Click");
+                List<PanelBtn> rows = Get<List<PanelBtn>>(loader, "FactPresetBtns");
+                Assert.Equal(new[] { "+ COAXIAL", "  + 115XT" }, rows.Where(b => b.Checked).Select(b => b.Text));
+                int speaker = rows.FindIndex(b => b.Text == "  + 115XT");
+                Assert.Equal(new[] { "115XT_Fi", "115XT_Fi_100", "115XT_FR", "115XT_FR_100", "115XT_MO", "115XT_MO_100", "  + 112XT" },
+                    rows.Skip(speaker + 1).Take(7).Select(b => b.Text));
+                Assert.Equal("  + 12XTA", rows[rows.FindIndex(b => b.Text == "  + 115XTHiQ") + 1].Text);
+                Assert.Equal("115XT_Fi", Get<List<PanelBtn>>(loader, "UnitPresetBtns")[1].Text);
+            });
+        }
+
         [Fact]
         public void TheCustomPresetBuilderTakesADroppedPresetWithoutSlots()
         {

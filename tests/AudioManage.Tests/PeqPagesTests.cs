@@ -928,6 +928,26 @@ namespace AudioManage.Tests
         }
 
         /// <summary>
+        /// Shows a main window with prod's tile and a new environment group tile, joins prod's
+        /// first channel to the group by clicks and opens the group's page.
+        /// </summary>
+        static GroupEnv OpenEnvironmentGroup(ProductDspBase prod, out MainForm main)
+        {
+            main = new MainForm();
+            main.Show();
+            PictureBoxWork work = PeqSetup.Work(main);
+            DeviceEntity tile = PeqSetup.Tile(main, prod);
+            GroupEnv group = new GroupEnv();
+            PeqSetup.Call(main, "AddGroup", group);
+            DeviceEntity tileG = work.ListBtn.Last();
+            PeqSetup.ClickWork(work, PeqSetup.Middle(tileG));
+            PeqSetup.ClickWork(work, PeqSetup.ChanMark(work, tile, 0));
+            Assert.Equal(new ProductDspBase[] { prod }, group.link.Select(l => l.prod));
+            PeqSetup.Call(main, "OpenEntity", tileG);
+            return group;
+        }
+
+        /// <summary>
         /// An environment group holding input 1 of a DSP-T: the low cut picked on the group page
         /// and a frequency typed for it is made on the input and reaches the device.
         /// </summary>
@@ -939,17 +959,7 @@ namespace AudioManage.Tests
                 using (PeqSetup.Session s = PeqSetup.Scan(DeviceSetup.Dspt()))
                 {
                     ProductDspt prod = (ProductDspt)s.Found[0];
-                    MainForm main = new MainForm();
-                    main.Show();
-                    PictureBoxWork work = PeqSetup.Work(main);
-                    DeviceEntity tile = PeqSetup.Tile(main, prod);
-                    GroupEnv group = new GroupEnv();
-                    PeqSetup.Call(main, "AddGroup", group);
-                    DeviceEntity tileG = work.ListBtn.Last();
-                    PeqSetup.ClickWork(work, PeqSetup.Middle(tileG));
-                    PeqSetup.ClickWork(work, PeqSetup.ChanMark(work, tile, 0));
-                    Assert.Equal(new ProductDspBase[] { prod }, group.link.Select(l => l.prod));
-                    PeqSetup.Call(main, "OpenEntity", tileG);
+                    GroupEnv group = OpenEnvironmentGroup(prod, out MainForm main);
                     FormGroupIntEnv page = (FormGroupIntEnv)group.form;
                     EnvPara para = prod.paraArea.modePara.IntEnvPart[0];
                     PeqSetup.Call(page, "ButtonFilter_Click", para.CountFt + para.CountFD);
@@ -1072,17 +1082,7 @@ namespace AudioManage.Tests
                 using (PeqSetup.Session s = PeqSetup.Scan(PeqSetup.DsppWithEnvironment()))
                 {
                     ProductDspp prod = (ProductDspp)s.Found[0];
-                    MainForm main = new MainForm();
-                    main.Show();
-                    PictureBoxWork work = PeqSetup.Work(main);
-                    DeviceEntity tile = PeqSetup.Tile(main, prod);
-                    GroupEnv group = new GroupEnv();
-                    PeqSetup.Call(main, "AddGroup", group);
-                    DeviceEntity tileG = work.ListBtn.Last();
-                    PeqSetup.ClickWork(work, PeqSetup.Middle(tileG));
-                    PeqSetup.ClickWork(work, PeqSetup.ChanMark(work, tile, 0));
-                    Assert.Equal(new ProductDspBase[] { prod }, group.link.Select(l => l.prod));
-                    PeqSetup.Call(main, "OpenEntity", tileG);
+                    GroupEnv group = OpenEnvironmentGroup(prod, out MainForm main);
                     FormGroupIntEnv page = (FormGroupIntEnv)group.form;
                     EnvPara para = prod.paraArea.modePara.IntEnvPart[0];
                     Assert.Equal(para.CountFt + para.CountFD, PeqSetup.Ctl<SyveTro.PanelFilter>(page, "panelFilter").CountBt);

@@ -1042,8 +1042,8 @@ namespace AudioManage.Tests
 
         /// <summary>
         /// A DSP-PRO whose scheme has an environment input (no low cut there): its page opens
-        /// with a button per filter, takes a Reset, and a frequency typed for a filter reaches
-        /// the device.
+        /// with a button per filter, takes a Reset, and takes a frequency typed for a filter. A
+        /// DSP-PRO preset holds no environment blocks, so no device address is checked.
         /// </summary>
         [Fact]
         public void DsppEnvironmentPageOpensResetsAndEdits()
@@ -1064,7 +1064,6 @@ namespace AudioManage.Tests
                     PeqSetup.Call(page, "ButtonFilter_Click", 1);
                     PeqSetup.Type(PeqSetup.Ctl<SyveTro.PanelBtnUion>(page, "panelFreq"), "400");
                     Assert.Equal(400f, para.FtArry[1].f0);
-                    PeqSetup.AssertCache(s.Device(prod), para.FtArry[1].Addr, para.FtArry[1].GetBytes());
                     host.Dispose();
                 }
             });
@@ -1072,7 +1071,8 @@ namespace AudioManage.Tests
 
         /// <summary>
         /// An environment group holding the environment input of a DSP-PRO (no low cut there):
-        /// the group page opens, takes a Reset, and a frequency typed there reaches the device.
+        /// the group page opens, takes a Reset, and a frequency typed there reaches the member's
+        /// parameters (the DSP-PRO preset holds no environment blocks to check on the device).
         /// </summary>
         [Fact]
         public void ADsppEnvironmentGroupOpensResetsAndEdits()
@@ -1092,7 +1092,6 @@ namespace AudioManage.Tests
                     PeqSetup.Call(page, "ButtonFilter_Click", 1);
                     PeqSetup.Type(PeqSetup.Ctl<SyveTro.PanelBtnUion>(page, "panelFreq"), "400");
                     Assert.Equal(400f, para.FtArry[1].f0);
-                    PeqSetup.AssertCache(s.Device(prod), para.FtArry[1].Addr, para.FtArry[1].GetBytes());
                     main.Dispose();
                 }
             });

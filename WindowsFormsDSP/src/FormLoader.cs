@@ -448,7 +448,15 @@ namespace WindowsFormsDSP
                 var factor = node.Parent.Parent.Text;
                 var speaker = node.Parent.Text;
                 // 设置工厂预制的文件树更新
-                int indexOf;
+                // An open group is closed first, as BtnFactor_Click does, so that only this
+                // group is open and its rows are not added twice.
+                int indexOf = FactPresetBtns.FindIndex(a => a.Chan == 0 && a.Checked);
+                if (indexOf >= 0)
+                {
+                    FactPresetBtns[indexOf].Checked = false;
+                    FactPresetBtns[indexOf].Text = FactPresetBtns[indexOf].Text.Replace("-", "+");
+                    DelSpeaker(indexOf);
+                }
                 // The match uses Contains because button texts carry "+ " or "  + " prefixes. The
                 // first button whose text contains the name wins.
                 indexOf = FactPresetBtns.FindIndex(a => a.Text.Contains(factor));

@@ -290,6 +290,12 @@ namespace AudioManage.Tests
                     rows.Skip(speaker + 1).Take(7).Select(b => b.Text));
                 Assert.Equal("  + 12XTA", rows[rows.FindIndex(b => b.Text == "  + 115XTHiQ") + 1].Text);
                 Assert.Equal("115XT_Fi", Get<List<PanelBtn>>(loader, "UnitPresetBtns")[1].Text);
+                // Set again while another group is open: that group closes and no row is doubled.
+                List<string> shown = rows.Select(b => b.Text).ToList();
+                Call(rows.First(b => b.Text == "+ SUB"), "OnClick", EventArgs.Empty);
+                loader.SetUnitPreset(0, "115XT_Fi");
+                Assert.Equal(shown, rows.Select(b => b.Text));
+                Assert.Equal(new[] { "+ COAXIAL", "  + 115XT" }, rows.Where(b => b.Checked).Select(b => b.Text));
             });
         }
 

@@ -12,6 +12,8 @@ namespace SyveTro
         private int countFt = 0;
 
         List<ButtonFilter> listBtn = new List<ButtonFilter>();
+        // The width the panel had before its first layout, which every layout divides.
+        private int fullWidth;
 
         public PanelFilter()
         {
@@ -52,9 +54,10 @@ namespace SyveTro
                 this.Controls.Add(btn);
             }
             int w = 45;
-            // Slot width is the panel width split across all buttons, clamped to 40..54; a zero
-            // button count is treated as one slot.
-            int leftW = this.Width / Math.Max(btnNum, 1);
+            // Slot width is the panel's first width split across all buttons, clamped to 40..54;
+            // a zero button count is treated as one slot.
+            if (fullWidth == 0) fullWidth = this.Width;
+            int leftW = fullWidth / Math.Max(btnNum, 1);
             if (leftW < 40)
             {
                 leftW = 40;

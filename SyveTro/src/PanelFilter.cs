@@ -24,6 +24,8 @@ namespace SyveTro
         private int LastIndex = -1;
         private int TimeIndex = -1;
         private bool lastLc, lastHc, lastFir;
+        // The width the panel had before its first layout, which every layout divides.
+        private int fullWidth;
         /// <summary>
         /// TabIndex identifies a button: filters 0 to numFt-1, LC numFt, HC numFt+1, FIR numFt+2.
         /// List order is filters, then whichever of LC, HC and FIR are enabled. On screen the order
@@ -60,7 +62,8 @@ namespace SyveTro
             int width = 45;
             // Example: 750 / 12 = 62, clamped to 54, with buttons 45 wide. 750 / 18 = 41, so
             // buttons are 39 wide.
-            int btw = this.Width / Math.Max(count, 1);
+            if (fullWidth == 0) fullWidth = this.Width;
+            int btw = fullWidth / Math.Max(count, 1);
             if (btw < 40) btw = 40;
             if (btw > 54) btw = 54;
             if (btw < 47)
@@ -100,7 +103,7 @@ namespace SyveTro
             }
             dx = 2 + btw * (listBtn.Count - 1) + width + 2;
             // The panel shrinks to fit the buttons: 12 buttons of 54/45 give 2 + 594 + 45 + 2 =
-            // 643. A later call divides this new width, not 750.
+            // 643. A later call still divides the first width, 750.
             this.Size = new Size(dx, 72);
         }
         public ButtonFilterClick ButtonFilterClickEvent;

@@ -146,6 +146,8 @@ namespace AudioManage.Tests
                 Assert.Equal(-12, waves[4].gain_[0], 1);
 
                 PeqSetup.Ctl<Button>(tool.Form, "btnAddIIR").PerformClick();
+                // The fifth band's button is as wide as the first four, as the panel has room.
+                Assert.All(PeqSetup.Ctl<SyveTro.PanelFilter>(tool.Form, "panelFilter").Controls.Cast<Control>(), b => Assert.Equal(45, b.Width));
                 tool.Select(4, true);
                 PeqSetup.Type(PeqSetup.Ctl<SyveTro.PanelBtnUion>(tool.Form, "panelFa"), "10000");
                 PeqSetup.Type(PeqSetup.Ctl<SyveTro.PanelBtnUion>(tool.Form, "panelGain"), "6");

@@ -775,7 +775,8 @@ namespace WindowsFormsDSP
                         DeviceEntity select = listBtn.Find(entity => entity.Select);
                         if (select != null)
                         {
-                            if (select.Target is GroupPre_and_Out groupPre_and_Out)
+                            // A controller tile is a ProductDspBase too, but joins no group.
+                            if (select.Target is GroupPre_and_Out groupPre_and_Out && !(EntityMouse.Target is ProductCCnD))
                             {//输出组
                                 // A channel already held by another group is first taken out of
                                 // that group. This keeps a device channel in at most one group.
@@ -882,11 +883,9 @@ namespace WindowsFormsDSP
                             DeviceEntity select = listBtn.Find(entity => entity.Select);
                             List<DeviceEntity> same = new List<DeviceEntity>();
                             List<DeviceEntity> othr = new List<DeviceEntity>();
-                            // This cast assumes the selected tile is a controller. The type check
-                            // on the next line comes after the cast.
-                            Find((ProductCCnD)select.Target, ref same, ref othr);
-                            if (select.Target is ProductCCnD)
+                            if (select != null && select.Target is ProductCCnD)
                             {//控制器
+                                Find((ProductCCnD)select.Target, ref same, ref othr);
                                 if ((EntityMouse.OccupyFlag & (1 << chan)) != 0)
                                 {//把设备从控制器中退出
                                     QuitCCnDs(same, othr, EntityMouse, chan);
